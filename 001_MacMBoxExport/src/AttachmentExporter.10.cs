@@ -1,6 +1,8 @@
 using System;
 namespace MacMBoxExport
 {
+    using ConstantsDll = EngineConstantsDll;
+
     public partial class AttachmentExporter
     {
         /// <summary>

@@ -350,6 +350,57 @@ namespace MacMBoxExport
                 case "zoho mail IMAP Server (EML)":
                     iEM = (int)EM.FENLERA_27;
                     break;
+                case "EMLX":
+                    iEM = (int)EM.EMLX;
+                    break;
+                case "CSV":
+                    iEM = (int)EM.CSV;
+                    break;
+                case "Thunderbird":
+                    iEM = (int)EM.THUNDERBIRD;
+                    break;
+                case "OLM":
+                    iEM = (int)EM.OLM;
+                    break;
+                case "DOC":
+                    iEM = (int)EM.DOC;
+                    break;
+                case "DOCX":
+                    iEM = (int)EM.DOCX;
+                    break;
+                case "IMAP Server":
+                    iEM = (int)EM.FENLERA_06;
+                    break;
+                case "Gmail":
+                    iEM = (int)EM.FENLERA_18;
+                    break;
+                case "G Suite":
+                    iEM = (int)EM.GSUITE;
+                    break;
+                case "Outlook":
+                    iEM = (int)EM.OUTLOOKCOM;
+                    break;
+                case "Rediffmail":
+                    iEM = (int)EM.FENLERA_20;
+                    break;
+                case "Yahoo":
+                    iEM = (int)EM.FENLERA_22;
+                    break;
+                case "Exchange Server":
+                    iEM = (int)EM.EXCHANGESERVER;
+                    break;
+                case "Hotmail":
+                    iEM = (int)EM.HOTMAIL;
+                    break;
+                case "Delete Attachments":
+                    iEM = (int)EM.DELETEATTACHMENTS;
+                    break;
+                case "Extract Email Addresses":
+                    iEM = (int)EM.EXTRACTEMAILS;
+                    break;
+                case "Hosted Exchange Server":
+                    iEM = (int)EM.HOSTEDEXCHANGE;
+                    break;
 
             }
 

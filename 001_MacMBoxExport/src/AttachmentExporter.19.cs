@@ -1,5 +1,5 @@
 using System;
-using static MacMBoxExport.ConstantsDll;
+using static ConstantsDll;
 
 namespace MacMBoxExport
 {

@@ -4,12 +4,9 @@ using System.IO;
 using System.Collections.Generic;
 using Aspose.Email.Mapi;
 using System.Web;
-using MailDll;
-using PstHelperDll;
 using MacMBoxExport;
 
 
-using MacMBoxExportXML;
 
 namespace MacMBoxExport
 {

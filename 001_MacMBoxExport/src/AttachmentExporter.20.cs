@@ -5,21 +5,10 @@ using System.Collections.Generic;
 
 namespace MacMBoxExport
 {
-    public class AttachmentExporter
-    {
-        public string MailBeeDelimeterDest;
+    using ConstantsDll = EngineConstantsDll;
 
-        public List<string> strMailbox;
-        public List<int> ConvertedEMailsPerFolderCountList;
-        public List<int> DeletedAttPerFolderCountList;
-        public List<int> FailedEMailsPerFolderCountList;
-        public List<string> ExportedStatusList;
-        public List<Aspose.Email.Storage.Pst.FolderInfo> inputListFinPSTFolderInfo;
-        public List<string> inputListFinOLMFolderInfo;
-        public List<Aspose.Email.Storage.Mbox.MboxrdStorageWriter> inputListFinMBOXFileInfo;
-        public List<string> inputListFinCSVFolderInfo;
-        public List<string> inputListFinCSVAttFolderInfo;
-        public List<Aspose.Email.Storage.Mbox.MboxrdStorageWriter> inputListFinTBFileInfo;
+    public partial class AttachmentExporter
+    {
         public int Tab2MailBeeLoginReDLL(ref MailBee.ImapMail.Imap objMailBeeDest, string IMAPEmailDest, string IMAPPassDest, string IMAPHostDest, string IMAPPortDest, ref int ind)
         {
             // The ref index is set before any connection attempt, so a caller sees this value

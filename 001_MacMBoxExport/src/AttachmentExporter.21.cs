@@ -1,6 +1,6 @@
 namespace MacMBoxExport
 {
-    public class AttachmentExporter
+    public partial class AttachmentExporter
     {
 
         /// <summary>

@@ -5,12 +5,8 @@ using Aspose.Words.Saving;
 using Syncfusion.DocIO;
 using Syncfusion.DocIO.DLS;
 using Syncfusion.DocIORenderer;
-using Syncfusion.Drawing;
 using Syncfusion.Pdf;
-using Syncfusion.Pdf.Graphics;
-using Syncfusion.Pdf.Parsing;
 using Syncfusion.Presentation;
-using Syncfusion.PresentationRenderer;
 using Syncfusion.PresentationToPdfConverter;
 using Syncfusion.XlsIORenderer;
 using System;
@@ -24,7 +20,7 @@ namespace MacMBoxExport
     /// Appends the attachments found under a folder to a mail's PDF, converting each supported
     /// attachment to PDF first.
     /// </summary>
-    public class AttachmentExporter
+    public partial class AttachmentExporter
     {
         /// <summary>
         /// Returns 3 whether or not the work succeeded. Failures are only written to the error log,

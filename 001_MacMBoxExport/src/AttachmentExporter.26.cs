@@ -14,6 +14,8 @@ using NReco.Csv;
 
 namespace MacMBoxExport
 {
+    using ConstantsDll = EngineConstantsDll;
+
     public partial class AttachmentExporter
     {
         /// <summary>

@@ -10,6 +10,8 @@ using File = System.IO.File;
 using Directory = System.IO.Directory;
 namespace MacMBoxExport
 {
+    using ConstantsDll = EngineConstantsDll;
+
     public partial class AttachmentExporter
     {
         /// <summary>
@@ -149,7 +151,7 @@ namespace MacMBoxExport
 
                 var tokenValue = ConstantsDll.result.AccessToken;
                 ConstantsDll.graphClient = new GraphServiceClient(new AccessTokenCredential(tokenValue),
-                    null, null);
+                    ConstantsDll.GRAPH_URL);
 
 
             }
@@ -172,7 +174,7 @@ namespace MacMBoxExport
 
                 var tokenValue = ConstantsDll.resultTar.AccessToken;
                 ConstantsDll.graphClientTar = new GraphServiceClient(new AccessTokenCredential(tokenValue),
-                    null, null);
+                    ConstantsDll.GRAPH_URL);
 
 
             }

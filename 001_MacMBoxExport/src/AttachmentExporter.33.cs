@@ -482,7 +482,7 @@ namespace MacMBoxExport
                         {
                             if (mailMessage.LinkedResources.Count > 0)
                             {
-                                foreach (LinkedResource linkedResource in mailMessage.LinkedResources)
+                                foreach (Aspose.Email.LinkedResource linkedResource in mailMessage.LinkedResources)
                                 {
                                     Stream aStream = linkedResource.ContentStream;
                                     aStream.Position = 0;
@@ -549,7 +549,7 @@ namespace MacMBoxExport
                                 {
                                     if (altView.LinkedResources.Count > 0)
                                     {
-                                        foreach (LinkedResource linkedResource in altView.LinkedResources)
+                                        foreach (Aspose.Email.LinkedResource linkedResource in altView.LinkedResources)
                                         {
                                             // Unlike the loop above, a copy failure here ends the
                                             // loop for all remaining views.

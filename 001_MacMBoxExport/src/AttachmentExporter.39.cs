@@ -2,6 +2,8 @@ using System;
 
 namespace MacMBoxExport;
 
+using ConstantsDll = EngineConstantsDll;
+
 public partial class AttachmentExporter
 {
     public bool GetMailFoldersRoot(ref Microsoft.Graph.Models.MailFolderCollectionResponse folderID)

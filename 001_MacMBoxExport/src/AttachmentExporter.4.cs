@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Aspose.Email.Mapi;
-using UtilityDLL;
 
 namespace MacMBoxExport
 {

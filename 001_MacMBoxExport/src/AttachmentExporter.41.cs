@@ -1,20 +1,18 @@
 using Aspose.Email;
 using Aspose.Email.Mapi;
-using Google.Apis.Drive.v3;
 using Microsoft.Graph.Models;
 using Microsoft.Graph.Models.ExternalConnectors;
 using NReco.Csv;
 using Syncfusion.DocIO;
 using Syncfusion.DocIO.DLS;
 using Syncfusion.Presentation;
-using Syncfusion.XlsIO;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.Versioning;
 using static ConstantsDll;
-using static LogDll;
+using static MacMBoxExport.LogDll;
 
 namespace MacMBoxExport
 {

@@ -9,6 +9,8 @@ using System.Linq;
 
 namespace MacMBoxExport
 {
+    using ConstantsDll = EngineConstantsDll;
+
     public partial class AttachmentExporter
     {
         /// <summary>

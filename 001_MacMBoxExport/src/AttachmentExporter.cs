@@ -26,7 +26,6 @@ using Syncfusion.DocIO;
 using Syncfusion.DocIO.DLS;
 
 
-using Aspose.Words.Reporting;
 
 
 
@@ -41,7 +40,7 @@ namespace MacMBoxExport
     /// encrypted config file. Nothing here locks, so callers that share one instance must
     /// coordinate their own access.
     /// </summary>
-    public class AttachmentExporter
+    public partial class AttachmentExporter
     {
         public List<string> ToList = new List<string>();
         public List<string> CcList = new List<string>();
@@ -80,6 +79,7 @@ namespace MacMBoxExport
         public string MailBeeDelimeterDest;
         public List<Aspose.Email.Storage.Mbox.MboxrdStorageWriter> inputListFinTBFileInfo = new List<Aspose.Email.Storage.Mbox.MboxrdStorageWriter>();
         public bool sourceLoginFlag;
+        public string ExecutableFilePath = System.AppContext.BaseDirectory.TrimEnd('/');
 
         /// <summary>
         /// This fragment opens &lt;html&gt; and &lt;body&gt; and leaves both open, so whatever is

@@ -13,7 +13,7 @@ namespace MacMBoxExport
 	public partial class ActivateLicDlg : NSViewController
 	{
 		private NSViewController _presentor;
-		Class1 class1Obj;
+		AttachmentExporter class1Obj;
 		/// <summary>
 		/// Raised only after ActivateLic succeeds, just before the dialog is dismissed.
 		/// </summary>
@@ -61,7 +61,7 @@ namespace MacMBoxExport
 				// ViewDidLoad.
 				View.Window.StandardWindowButton (NSWindowButton.ZoomButton).Hidden = true;
 				try {
-					class1Obj = new Class1 ();
+					class1Obj = new AttachmentExporter ();
 				} catch (Exception ex) {
 					var message = string.Format ("{0} exception caught", ex);
 					LogDll.WriteErrorLog (" " + message+ " in VC.VWA04512");

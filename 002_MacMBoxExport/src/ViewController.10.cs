@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using Foundation;
 using AppKit;
-using MacMBoxExport.service.model;
 using Aspose.Email.Clients;
 using Aspose.Email.Clients.Exchange;
 using Aspose.Email.Clients.Exchange.WebService;

@@ -17,7 +17,6 @@ using Aspose.Email.Storage.Mbox;
 
 using Microsoft.Identity.Client;
 
-using IxlaRia;
 
 using Foundation;
 using AppKit;

@@ -2854,7 +2854,7 @@ namespace MacMBoxExport
                                                             }
 
                                                             strFN = DFP;
-                                                            Constants.class1Obj.Ten(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                                                            Constants.class1Obj.PrepareAttachmentOutput(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
                                                             string strFileNameTemp = strFilePathTemp1;
                                                             try
                                                             {
@@ -3065,7 +3065,7 @@ namespace MacMBoxExport
                                                         // Six saves the attachments into strFileAttDir,
                                                         // reports image content in strImageTemp and builds
                                                         // the HTML text used for the fallback conversion.
-                                                        Constants.class1Obj.Six(strFileAttDir, mail, ref strImageTemp, mailForTempFlag, strFileNameTemp, ref strMessBlder);
+                                                        Constants.class1Obj.ExportMessageToFile(strFileAttDir, mail, ref strImageTemp, mailForTempFlag, strFileNameTemp, ref strMessBlder);
 
                                                         var byteArray1 = Encoding.UTF8.GetBytes(strMessBlder);
                                                         var stream = new MemoryStream(byteArray1);
@@ -3838,7 +3838,7 @@ namespace MacMBoxExport
                                                         // and Eleven, and TwoEight or Thirty then builds the
                                                         // output. A return of 0 means success and anything
                                                         // else counts as failed.
-                                                        Constants.class1Obj.Ten(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                                                        Constants.class1Obj.PrepareAttachmentOutput(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
                                                         string strFileNameTemp = strFilePathTemp1;
                                                         try
                                                         {
@@ -3954,7 +3954,7 @@ namespace MacMBoxExport
                                                         }
 
                                                         string strFN = DFP;
-                                                        Constants.class1Obj.Ten(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                                                        Constants.class1Obj.PrepareAttachmentOutput(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
                                                         string strFileNameTemp = strFilePathTemp1;
                                                         try
                                                         {

@@ -735,7 +735,7 @@ namespace MacMBoxExport
                                         string outputFilePath1 = DFP;
                                         // Ten sets both the output directory and the file name by
                                         // ref, and both are passed on to Twelve.
-                                        Constants.class1Obj.Ten(ref outputFilePath1, ref strTBSaveFileName, DFP, strNewEmailSaveFileName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                                        Constants.class1Obj.PrepareAttachmentOutput(ref outputFilePath1, ref strTBSaveFileName, DFP, strNewEmailSaveFileName, curFolderList[index], iCurConvertedEMailsPerFolder);
                                         string outputFilePath12 = strTBSaveFileName;
                                         try{
                                             Constants.class1Obj.Eleven(msgClone, strTBSaveFileName);
@@ -924,7 +924,7 @@ namespace MacMBoxExport
                                     // Six fills in two values. strTemp67 decides by its length
                                     // whether attachments are embedded, and strHTMLContent67 feeds
                                     // the Aspose.Words fallback.
-                                    Constants.class1Obj.Six(outputFileName11, msg25, ref strTemp67, msgClone, outputFileName1123, ref strHTMLContent67);
+                                    Constants.class1Obj.ExportMessageToFile(outputFileName11, msg25, ref strTemp67, msgClone, outputFileName1123, ref strHTMLContent67);
                                     MemoryStream sourceByteArray572 = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(strHTMLContent67));
                                     try{
                                         StreamWriter htmlStreamWriter = new StreamWriter(sourceByteArray572);
@@ -1271,7 +1271,7 @@ namespace MacMBoxExport
                                     // For type 10, Ten sets the output directory and file name,
                                     // and Eleven writes the message to that file. TwoSeven then
                                     // derives folderName from the file name for TwoEight.
-                                    Constants.class1Obj.Ten(ref outputDirectoryPath1, ref strTBSaveFileName, DFP, strNewEmailSaveFileName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                                    Constants.class1Obj.PrepareAttachmentOutput(ref outputDirectoryPath1, ref strTBSaveFileName, DFP, strNewEmailSaveFileName, curFolderList[index], iCurConvertedEMailsPerFolder);
                                     outputFilePath1 = strTBSaveFileName;
                                     try{
                                         Constants.class1Obj.Eleven(msgClone, strTBSaveFileName);
@@ -1379,7 +1379,7 @@ namespace MacMBoxExport
                                     // Type 11 follows the same steps as type 10, with TwoNine and
                                     // Thirty in place of TwoSeven and TwoEight. A result of 0
                                     // again means success.
-                                    Constants.class1Obj.Ten(ref outputDirectoryPath1, ref strTBSaveFileName, DFP, strNewEmailSaveFileName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                                    Constants.class1Obj.PrepareAttachmentOutput(ref outputDirectoryPath1, ref strTBSaveFileName, DFP, strNewEmailSaveFileName, curFolderList[index], iCurConvertedEMailsPerFolder);
                                     outputFilePath1 = strTBSaveFileName;
                                     try{
                                         Constants.class1Obj.Eleven(msgClone, strTBSaveFileName);

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.IO;
 using AppKit;
 using Foundation;
-using EmailBackupDll;
 using Aspose.Email.Storage.Pst;
 using Aspose.Email.Mapi;
 using Aspose.Email.Storage.Mbox;
@@ -17,7 +16,6 @@ using Aspose.Email;
 using Aspose.Email.Clients;
 using Aspose.Email.Clients.Imap;
 using Mono.Data.Sqlite;
-using Dropbox.Api;
 using System.Security.Cryptography.X509Certificates;
 
 namespace MacMBoxExport

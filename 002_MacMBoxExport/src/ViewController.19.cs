@@ -72,12 +72,12 @@ namespace MacMBoxExport
 				{
 					NSColor blueColor = NSColor.Blue; NSMutableAttributedString stringHolder1 = new NSMutableAttributedString(Tab1Box1PassHelp.Cell.Title);
 					NSRange stringRange1 = new NSRange(0, Tab1Box1PassHelp.Cell.Title.Length); NSRange stringRange2 = new NSRange(0, Tab1Help1.Cell.Title.Length);
-					stringHolder1.AddAttribute(keyIn: NSStringAttributeKey.ForegroundColor, value: blueColor, range: stringRange1);
+					stringHolder1.AddAttribute(NSStringAttributeKey.ForegroundColor, blueColor, stringRange1);
 					Tab1Box1PassHelp.Cell.AttributedTitle = stringHolder1; NSMutableAttributedString stringHolder2 = new NSMutableAttributedString(Tab1Help1.Cell.Title);
-					stringHolder2.AddAttribute(keyIn: NSStringAttributeKey.ForegroundColor, value: blueColor, range: stringRange2);
+					stringHolder2.AddAttribute(NSStringAttributeKey.ForegroundColor, blueColor, stringRange2);
 					Tab1Help1.Cell.AttributedTitle = stringHolder2; NSRange stringRange3 = new NSRange(0, SourceAdminFlagHelp.Cell.Title.Length);
 					NSMutableAttributedString stringHolder3 = new NSMutableAttributedString(SourceAdminFlagHelp.Cell.Title);
-					stringHolder3.AddAttribute(keyIn: NSStringAttributeKey.ForegroundColor, value: blueColor, range: stringRange3); SourceAdminFlagHelp.Cell.AttributedTitle = stringHolder3;
+					stringHolder3.AddAttribute(NSStringAttributeKey.ForegroundColor, blueColor, stringRange3); SourceAdminFlagHelp.Cell.AttributedTitle = stringHolder3;
 				} else { darkmode(); }
 			}
             catch (Exception ex)

@@ -4,14 +4,11 @@ using System.Diagnostics;
 using System.Collections.Generic;
 using Foundation;
 using AppKit;
-using Quartz;
 using CoreGraphics;
 using Microsoft.Graph;
 using Microsoft.Identity.Client;
-using Microsoft.Identity.Client.AppConfig;
-using Dropbox.Api;
 using System.Net.Http.Headers;
-using static ConstantsDll.ConstantsDll;
+using static ConstantsDll;
 
 namespace MacMBoxExport
 {
@@ -452,9 +449,9 @@ namespace MacMBoxExport
             }
             try
             {
-                // New Class1 and cloud helper objects are created on every full appearance, and
+                // New AttachmentExporter and cloud helper objects are created on every full appearance, and
                 // the progress callbacks are attached to them.
-                Constants.class1Obj = new Class1();
+                Constants.class1Obj = new AttachmentExporter();
                 Constants.dropBoxImpl = new DropBoxImplDll();
                 Constants.dropBoxImpl.UpdateStatusMessageToMainApp += new DropBoxImplDll.MessageToService(UpdateProgressBarFromThread1);
                 Constants.googleDriveAPIV3 = new GoogleDriveAPIV3Dll();

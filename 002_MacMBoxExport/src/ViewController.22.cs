@@ -1,6 +1,5 @@
 using AppKit;
 using Foundation;
-using EmailBackupDll;
 
 namespace MacMBoxExport
 {

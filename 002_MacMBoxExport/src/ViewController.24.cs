@@ -5,7 +5,6 @@ using System.Net.Mail;
 using System.Threading.Tasks;
 using AppKit;
 using Foundation;
-using EmailBackupDll;
 using CoreGraphics;
 using RemoteCertificateValidationCallback = System.Net.Security.RemoteCertificateValidationCallback;
 using Microsoft.Graph;
@@ -18,9 +17,6 @@ using System.Net.Security;
 using MailBee.ImapMail;
 using MailBee.Mime;
 using MailBee;
-using MailBee.Pop3Mail;
-using MailBee.SmtpMail;
-using MailBee.Security;
 
 using Aspose.Email;
 using Aspose.Email.Clients.Imap;

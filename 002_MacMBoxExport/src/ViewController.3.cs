@@ -2,16 +2,13 @@ using System;
 using System.Collections.Generic;
 using AppKit;
 using Foundation;
-using MBDLL;
 using Aspose;
 using Aspose.Words;
 using Aspose.Email;
-using Aspose.Email.Outlook;
 using MailBee;
 using System.IO;
 using MailBee.ImapMail;
 using MailBee.Mime;
-using MailBee.SmtpMail;
 using System.Security.Cryptography.X509Certificates;
 using System.Runtime.Serialization.Formatters.Binary;
 using Microsoft.Identity.Client;
@@ -45,12 +42,12 @@ namespace MacMBoxExport
 					LogDll.WriteErrorLog(" " + strLogText + " in VC.IF01");
 				}
 
-				// Both calls share one try, so if CreateInfoFile throws, SynLic is not called.
-				// MBLic gets its own try and still runs.
+				// Both calls share one try, so if CreateInfoFile throws, RegisterSyncfusionLicense is not called.
+				// RegisterMailBeeLicense gets its own try and still runs.
 				try
 				{
 					LogDll.CreateInfoFile();
-					Constants.class1Obj.SynLic();
+					Constants.class1Obj.RegisterSyncfusionLicense();
 				}
 				catch (Exception e)
 				{
@@ -60,7 +57,7 @@ namespace MacMBoxExport
 
 				try
 				{
-					Constants.class1Obj.MBLic();
+					Constants.class1Obj.RegisterMailBeeLicense();
 				}
 				catch (Exception e)
 				{
@@ -323,7 +320,7 @@ namespace MacMBoxExport
 				HostHideFlag = false;
 				HideHostBox();
 				Tab1DataSourceObj = new Tab1TableDataSource();
-				NSTabViewItem tabItem = TabView.Items()[0];
+				NSTabViewItem tabItem = TabView.Items[0];
 			    TabView.Select(tabItem);
 				Tab2Combo.SelectItem(0);
 
@@ -812,6 +809,13 @@ namespace MacMBoxExport
 		public void ChangeColumnName(string name1)
 		{
 	      ((NSTableColumn)Tab2OutlineView.TableColumns().GetValue(0)).Title = name1;
+		}
+
+		// The report table's two count columns get the titles of the job.
+		public void ChangeColumnName(string name1, string name2)
+		{
+			Tab4TableColumn3.Title = name1;
+			Tab4TableColumn4.Title = name2;
 		}
 
 	}

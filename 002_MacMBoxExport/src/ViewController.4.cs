@@ -4,7 +4,6 @@ using AppKit;
 using Foundation;
 using Aspose.Email.Clients.Exchange;
 using Aspose.Email.Clients.Exchange.WebService;
-using TalsaTixEmailAttachmentRemover;
 
 namespace MacMBoxExport {
     public partial class ViewController : NSViewController {

@@ -10,7 +10,6 @@ using Folder = MailBee.ImapMail.Folder;
 using System.Runtime.InteropServices;
 using Microsoft.Identity.Client;
 using AppKit;
-using Dropbox.Api;
 using MailBee.ImapMail;
 using Microsoft.Graph;
 using System.Security.Cryptography;
@@ -19,7 +18,6 @@ namespace MacMBoxExport
 {
     using Aspose.Email.Clients.Exchange.WebService;
     using Foundation;
-    using ClassLibEAR;
     using Microsoft.Identity.Client;
     using System.Net.Mail;
 
@@ -109,7 +107,7 @@ namespace MacMBoxExport
                             k++;
                             if (k == ConstantsDll.ONEZED)
                             {
-                                tempnode3 = new Node(ConstantsDll.TENTWOSIX, ConstantsDll.TENTWOSIX, ConstantsDll.TENTWOSIX, t2, x2, ConstantsDll.ONEZED, ConstantsDll.ZEDL, ConstantsDll.ZEDL, ConstantsDll.TWO, ConstantsDll.TENTWOSIX, "", "", ConstantsDll.ZEDL, "");
+                                tempnode3 = new Node(ConstantsDll.TENTWOSIX, ConstantsDll.TENTWOSIX, ConstantsDll.TENTWOSIX, t2, x2, ConstantsDll.ONEZED, ConstantsDll.ZEDL, ConstantsDll.ZEDL, 2, ConstantsDll.TENTWOSIX, "", "", ConstantsDll.ZEDL, "");
                                 tempnode3.State = NodeCheckState.Checked;
                                 tempnode3.Parent = tempnode1;
                                 tempnode1.NodeList.Add(tempnode3);
@@ -291,7 +289,7 @@ namespace MacMBoxExport
                                                 k++;
                                                 if (k == ConstantsDll.ONEZED)
                                                 {
-                                                    tempnode6 = new Node(ConstantsDll.TENTWOSIX, ConstantsDll.TENTWOSIX, ConstantsDll.TENTWOSIX, t2, x2, ConstantsDll.ONEZED, ConstantsDll.ZEDL, ConstantsDll.ZEDL, ConstantsDll.TWO, ConstantsDll.TENTWOSIX, "", "", ConstantsDll.ZEDL, "");
+                                                    tempnode6 = new Node(ConstantsDll.TENTWOSIX, ConstantsDll.TENTWOSIX, ConstantsDll.TENTWOSIX, t2, x2, ConstantsDll.ONEZED, ConstantsDll.ZEDL, ConstantsDll.ZEDL, 2, ConstantsDll.TENTWOSIX, "", "", ConstantsDll.ZEDL, "");
                                                     tempnode6.State = NodeCheckState.Checked;
                                                     tempnode6.Parent = tempnode1;
                                                     tempnode1.NodeList.Add(tempnode6);
@@ -432,7 +430,7 @@ namespace MacMBoxExport
                                     k++;
                                     if (k == ConstantsDll.ONEZED)
                                     {
-                                        tempnode3 = new Node(ConstantsDll.TENTWOSIX, ConstantsDll.TENTWOSIX, ConstantsDll.TENTWOSIX, t2, x2, ConstantsDll.ONEZED, ConstantsDll.ZEDL, ConstantsDll.ZEDL, ConstantsDll.TWO, ConstantsDll.TENTWOSIX, "", "", ConstantsDll.ZEDL, "");
+                                        tempnode3 = new Node(ConstantsDll.TENTWOSIX, ConstantsDll.TENTWOSIX, ConstantsDll.TENTWOSIX, t2, x2, ConstantsDll.ONEZED, ConstantsDll.ZEDL, ConstantsDll.ZEDL, 2, ConstantsDll.TENTWOSIX, "", "", ConstantsDll.ZEDL, "");
                                         tempnode3.State = NodeCheckState.Checked;
                                         tempnode3.Parent = tempnode1;
                                         tempnode1.NodeList.Add(tempnode3);

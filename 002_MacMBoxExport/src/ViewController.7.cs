@@ -2,9 +2,7 @@ using System;
 using System.Threading;
 using Aspose.Email.Clients;
 using Aspose.Email.Clients.Exchange.WebService;
-using Aspose.Email.Clients.Exchange.WebService.Meetings;
 using Aspose.Email.Clients.Imap;
-using Aspose.Email.Clients.Office365;
 using Aspose.Email.Mapi;
 using Aspose.Email.Storage.Pst;
 using AppKit;
@@ -13,11 +11,8 @@ using Foundation;
 using MailBee;
 using MailBee.ImapMail;
 using System.IO;
-using Aspose.Email.Outlook;
 using System.Data;
 using System.Drawing;
-using Dropbox.Api;
-using Aspose.Email.Clients.Google;
 using System.Collections.Generic;
 using Microsoft.Graph;
 using Mono.Data.Sqlite;
@@ -383,7 +378,7 @@ namespace MacMBoxExport
                         // account can be used later.
                         IPublicClientApplication publicClientApp = PublicClientApplicationBuilder.Create(ConstantsDll.FOSTR).WithRedirectUri(ConstantsDll.SEVENTEEN).WithAuthority(AzureCloudInstance.AzurePublic, ConstantsDll.SIXTEEN, true).Build();
                         string[] scopes = { ConstantsDll.EIGHTEEN };
-                        string accessToken = (await publicClientApp.AcquireTokenInteractive(scopes).ExecuteAsync()).AccessToken;
+                        string accessToken = (await publicClientApp.AcquireTokenInteractive(scopes).WithLoginHint(Tab1SourceEmail).ExecuteAsync()).AccessToken;
                         credentialsSource = new OAuthNetworkCredential(accessToken);
                         publicClientAppBkpSource = publicClientApp;
                     }
@@ -526,7 +521,7 @@ namespace MacMBoxExport
                     IEnumerable<string> scopes = new List<string> { ConstantsDll.MAIL_RD_WR, ConstantsDll.MAIL_SND };
                     // ConfigureAwait(false) lets the code continue off the main thread. The window
                     // is brought forward through BeginInvokeOnMainThread because of this.
-                    ConstantsDll.result = await publicClientApp.AcquireTokenInteractive(scopes).ExecuteAsync().ConfigureAwait(false);
+                    ConstantsDll.result = await publicClientApp.AcquireTokenInteractive(scopes).WithLoginHint(Tab1SourceEmail).ExecuteAsync().ConfigureAwait(false);
                     ConstantsDll.lastAcquiredAccessTokenInMS = ConstantsDll.GetCurrentTimeInMS();
                     authenticationResultSource = ConstantsDll.result;
                     BeginInvokeOnMainThread(() =>

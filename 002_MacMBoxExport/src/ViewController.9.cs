@@ -3,35 +3,26 @@ using AppKit;
 using Foundation;
 using MailBee.ImapMail;
 using MimeKit;
-using ComponentAce.Compression.Libs.zlib;
 using System.IO;
-using ACL.UI.Controls.TreeGridView;
 using System.ComponentModel;
 using System.Threading;
 using System.Net;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using Aspose.Email;
-using Aspose.Email.Storage.Ost;
 using Aspose.Email.Storage.Pst;
 using Aspose.Email.Clients.Exchange;
 using Aspose.Email.Clients.Exchange.WebService;
 using Aspose.Email.Clients.Imap;
 using Aspose.Email.Clients;
-using Aspose.Email.Outlook;
-using Aspose.Email.Clients.Exchange.WebService.Meeting;
-using MailBee.ImapMail.Headers;
 using System.Threading.Tasks;
 using Microsoft.Identity.Client;
 using Microsoft.Graph;
-using Dropbox.Api;
 using System.Linq;
 using Foundation;
-using ObjCRuntime;
 using AppKit;
 using CoreGraphics;
 using System.Runtime.CompilerServices;
-using EmailBackupDLL;
 
 namespace MacMBoxExport
 {
@@ -532,7 +523,7 @@ namespace MacMBoxExport
 						string[] scopes = new string[] { ConstantsDll.EIGHTEEN };
 						// Interactive sign-in. If the user closes it, ExecuteAsync throws and the
 						// catch below handles it.
-						AuthenticationResult result = await publicClientApp.AcquireTokenInteractive(scopes)
+						AuthenticationResult result = await publicClientApp.AcquireTokenInteractive(scopes).WithLoginHint(EWSEmail)
 						.ExecuteAsync();
 
 						string accessToken = result.AccessToken;
@@ -596,8 +587,8 @@ namespace MacMBoxExport
 
 					if (iIndex != -1)
 					{
-						EDomain = EWSEmail.Substring(ConstantsDll.ZEDL, iIndex);
-						EWSEmailD = EWSEmail.Substring(iIndex + 1);
+						EWSEmailD = EWSEmail.Substring(ConstantsDll.ZEDL, iIndex);
+						EDomain = EWSEmail.Substring(iIndex + 1);
 					}
 					else
 					{

@@ -1,0 +1,34 @@
+using Foundation;
+
+namespace MacMBoxExport
+{
+	partial class DestBatchModeDlg
+	{
+		[Outlet]
+		AppKit.NSTextField EmailEdit { get; set; }
+
+		[Outlet]
+		AppKit.NSSecureTextField PassEdit { get; set; }
+
+		[Outlet]
+		AppKit.NSBox HostBox { get; set; }
+
+		[Outlet]
+		AppKit.NSTextField HostEdit { get; set; }
+
+		[Outlet]
+		AppKit.NSTextField PortEdit { get; set; }
+
+		[Outlet]
+		AppKit.NSTextField AccountsText { get; set; }
+
+		[Action ("AddButtonClick:")]
+		partial void AddButtonClick (Foundation.NSObject sender);
+
+		[Action ("StartButtonClick:")]
+		partial void StartButtonClick (Foundation.NSObject sender);
+
+		[Action ("CancelButtonClick:")]
+		partial void CancelButtonClick (Foundation.NSObject sender);
+	}
+}
