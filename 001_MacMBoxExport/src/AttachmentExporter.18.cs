@@ -152,8 +152,12 @@ at.com and t.net) by AT&T."):
                     Tab1SourcePort = ConstantsDll.BatchModePort;
                     break;
 
-                // Custom IMAP copies the typed host and port through unchanged. Nothing is trimmed
-                // or checked, so empty fields give an empty host and port.
+                // Custom IMAP, and the window's generic IMAP entries, copy the typed host and port
+                // through unchanged. Nothing is trimmed or checked, so empty fields give an empty host and port.
+                case "IMAP Server":
+                case "FTP Email Accounts":
+                case "ISP (Internet Service Provider)":
+                case "Webmail":
                 case "IMAP":
                     Tab1SourceHost = Tab1Host;
                     Tab1SourcePort = Tab1Port;

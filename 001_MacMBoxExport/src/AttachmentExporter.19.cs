@@ -234,11 +234,15 @@ namespace MacMBoxExport
                     }
                     break;
 
-                // These two address labels and the bridge take the host and port the user typed,
+                // These two address labels, the window's generic IMAP entries and the bridge take the host and port the user typed,
                 // unchanged. An empty field stays empty, and the address is never read, so null is
                 // accepted here.
                 case "203.0.113.39":    //----- Others
                 case "192.168.1.132":   //----- Others
+                case "IMAP Server":
+                case "FTP Email Accounts":
+                case "ISP (Internet Service Provider)":
+                case "Webmail":
                 case "Proton IMAP_BRIDGE":
                     Tab1SourceHost = Tab1Host;
                     Tab1SourcePort = Tab1Port;

@@ -113,8 +113,8 @@ namespace MacMBoxExport
             {
                 
 
-                //Truncate it
-                writeStream = new FileStream(strActualName, FileMode.Truncate, FileAccess.ReadWrite);
+                //Create it empty (Fourteen deleted its probe file)
+                writeStream = new FileStream(strActualName, FileMode.Create, FileAccess.ReadWrite);
                 //Create m-box
                 mboxrdStorageWriter = new MboxrdStorageWriter(writeStream, true);
                 

@@ -8,14 +8,14 @@ namespace MacMBoxExport
     public partial class AttachmentExporter
     {
         /// <summary>
-        /// Returns the raw content stream of the message with id messID from the target mailbox.
+        /// Returns the raw content stream of the message with id messID from the source mailbox.
         /// There is no error handling here, so exceptions reach the caller, and the caller owns and
         /// disposes the returned stream.
         /// </summary>
         public async Task<System.IO.Stream> GetMessageContent(String messID)
         {
             Stream messStream;
-            messStream = await ConstantsDll.graphClientTar.Me.Messages[messID].Content.GetAsync();
+            messStream = await ConstantsDll.graphClient.Me.Messages[messID].Content.GetAsync();
 
             return messStream;
         }

@@ -705,11 +705,11 @@ namespace MacMBoxExport
                 }
                 try
                 {
-                    if (contact.Title != null)
+                    if (contact.JobTitle != null)
                     {
-                        if (contact.Title.Length > 0)
+                        if (contact.JobTitle.Length > 0)
                         {
-                            mapiContact.ProfessionalInfo.Title = contact.Title;
+                            mapiContact.ProfessionalInfo.Title = contact.JobTitle;
                         }
                     }
                 }

@@ -211,7 +211,7 @@ public partial class AttachmentExporter
     }
     /// <summary>
     /// Reads the first message page of a folder. Top limits the page to ConstantsDll.TWENTY
-    /// messages and Skip = 1 leaves out the first message of the listing.
+    /// messages.
     /// </summary>
     public  bool GetMailFromFolders(ref Microsoft.Graph.Models.MessageCollectionResponse messageCollectionResponse, string folderID)
     {
@@ -223,9 +223,6 @@ public partial class AttachmentExporter
             messageCollectionResponse = ConstantsDll.graphClient.Me.MailFolders[folderID].Messages.GetAsync((requestConfiguration) =>
             {
                 requestConfiguration.QueryParameters.Top = ConstantsDll.TWENTY;
-                // With Skip = 1 and a folder of 21 messages, the page holds messages 2 to 21 and
-                // has no next link.
-                requestConfiguration.QueryParameters.Skip = 1;
             }).Result;
             return true;
 

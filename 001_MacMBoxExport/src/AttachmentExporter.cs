@@ -434,14 +434,14 @@ namespace MacMBoxExport
             try
             {
 
-                 string codeBase = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\" + ConstantsDll.PRODUCTROOTDIR + @"\" + ConstantsDll.PRODUCTNAMEDIR;
+                 string codeBase = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "/" + ConstantsDll.PRODUCTROOTDIR + "/" + ConstantsDll.PRODUCTNAMEDIR;
 
                 if (!Directory.Exists(codeBase))
                 {
                     Directory.CreateDirectory(codeBase);
                 }
 
-                using (FileStream Fs = new FileStream(codeBase + @"\" + strFileName, FileMode.Create, FileAccess.Write))
+                using (FileStream Fs = new FileStream(codeBase + "/" + strFileName, FileMode.Create, FileAccess.Write))
                 using (StreamWriter ConfigFileWriter = new StreamWriter(Fs))
                 {
                     string strData = Security.Encrypt(ConstantsDll.PRODUCTNAMEDIR + ConstantsDll.FILECREATEDVERIFICATIONSTRING, ConstantsDll.ENC_DEC_KEY);
@@ -469,9 +469,9 @@ namespace MacMBoxExport
 
 
 
-                string codeBase = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\" + ConstantsDll.PRODUCTROOTDIR + @"\" + ConstantsDll.PRODUCTNAMEDIR;
+                string codeBase = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "/" + ConstantsDll.PRODUCTROOTDIR + "/" + ConstantsDll.PRODUCTNAMEDIR;
 
-                using (FileStream Fs = new FileStream(codeBase + @"\" + strFileName, FileMode.Open, FileAccess.Write))
+                using (FileStream Fs = new FileStream(codeBase + "/" + strFileName, FileMode.Open, FileAccess.Write))
                 using (StreamWriter ConfigFileWriter = new StreamWriter(Fs))
                 {
 
@@ -504,7 +504,7 @@ namespace MacMBoxExport
 
 
 
-                string strPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\" + ConstantsDll.PRODUCTROOTDIR + @"\" + ConstantsDll.PRODUCTNAMEDIR + @"\" + ConstantsDll.CONFIGFILE;
+                string strPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "/" + ConstantsDll.PRODUCTROOTDIR + "/" + ConstantsDll.PRODUCTNAMEDIR + "/" + ConstantsDll.CONFIGFILE;
 
                 if (!File.Exists(strPath))
                 {
@@ -550,7 +550,7 @@ namespace MacMBoxExport
             try
             {
 
-                string strPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\" + ConstantsDll.PRODUCTROOTDIR + @"\" + ConstantsDll.PRODUCTNAMEDIR + @"\" + ConstantsDll.CONFIGFILE;
+                string strPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "/" + ConstantsDll.PRODUCTROOTDIR + "/" + ConstantsDll.PRODUCTNAMEDIR + "/" + ConstantsDll.CONFIGFILE;
                 iReturnVal = ConstantsDll.SUCCESS;
                 if (!File.Exists(strPath))
                 {
@@ -610,7 +610,7 @@ namespace MacMBoxExport
 
 
 
-                using (FileStream Fs = new FileStream(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\" + ConstantsDll.PRODUCTROOTDIR + @"\" + ConstantsDll.PRODUCTNAMEDIR + @"\" + ConstantsDll.CONFIGFILE, FileMode.Open, FileAccess.Write))
+                using (FileStream Fs = new FileStream(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "/" + ConstantsDll.PRODUCTROOTDIR + "/" + ConstantsDll.PRODUCTNAMEDIR + "/" + ConstantsDll.CONFIGFILE, FileMode.Open, FileAccess.Write))
                 using (StreamWriter ConfigFileWriter = new StreamWriter(Fs))
                 {
                     strData = Security.Encrypt(strData, ConstantsDll.SECURITY_KEY);

@@ -61,7 +61,7 @@ public class ConstantsDll
     public const string STROPENTRIPPLEANGLEBRAKET = "<<<", STRCLOSETRIPPLEANGLEBRAKET = ">>>", THIRTEENEIGHT = "\"";
     public const string http2 = "http://", http3 = "https://", CSS = "css";
     public const string TWENTY_ONE = "InvalidAuthenticationToken", TWENTY_TWO = "80049228", TKN_EXPIRED = "token has expired", TKN_INVALID = "InvalidAuthenticationToken";
-    public const string ErrorTokenExpired = "expired", ErrorTokenIssue = "InvalidAuthenticationToken", ErrorTooManyRequests = "TooManyRequests";
+    public const string ErrorTokenExpired = "expired", ErrorTokenIssue = "InvalidAuthenticationToken", ErrorTooManyRequests = "already exists";
     public const string GRAPHAPIUNSUPPORTEDQUERY = "UnsupportedQuery", GRAPHAPIINVALIDREQUEST = "invalidRequest";
     public const string STRARCHIVE = "Archive", NKEXIT = "ALREADYEXISTS", FIVEEIGHTONE = "TRYCREATE", EIGHTEIGHT = "denied";
     public const string FIVEFOUR = "connection", FIVEFIVE = "socket", FIVESIX = "timed out", FIVESEVEN = "aborted", FIVEEIGHT = "closed";

@@ -14,7 +14,7 @@ namespace MacMBoxExport
 
         static string LogFolder
         {
-            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), ConstantsDll.PRODUCTROOTDIR, ConstantsDll.PRODUCTNAMEDIR); }
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Desktop, Environment.SpecialFolderOption.Create), ConstantsDll.PRODUCTROOTDIR, ConstantsDll.PRODUCTNAMEDIR); }
         }
 
         static string InfoFile

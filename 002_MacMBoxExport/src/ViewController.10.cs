@@ -262,7 +262,8 @@ namespace MacMBoxExport
                 
 
                 // Host and port follow the export type, not the title. Types 14 and 15 share the
-                // Gmail host. Type 13 takes the batch-mode host and port. Types not listed keep
+                // Gmail host. Type 13 takes the batch-mode host and port of a destination batch, else
+                // the typed ones. Types not listed keep
                 // whatever IMAPHostDest and IMAPPortDest already hold.
                 if (iExportType == 14)
                 {
@@ -297,8 +298,8 @@ namespace MacMBoxExport
                 }
                 else if (iExportType == 13)
                 {
-                    IMAPHostDest = ConstantsDll.BatchModeHostDest;
-                    IMAPPortDest = ConstantsDll.BatchModePortDest;
+                    IMAPHostDest = ConstantsDll.bBatchModeFlagDest ? ConstantsDll.BatchModeHostDest : Tab2Box3HostEdit.StringValue.Trim();
+                    IMAPPortDest = ConstantsDll.bBatchModeFlagDest ? ConstantsDll.BatchModePortDest : Tab2Box3PortEdit.StringValue.Trim();
                 }
                 else if (iExportType == 23)
                 {

@@ -162,10 +162,10 @@ namespace MacMBoxExport
                     #region Connecting to source server First Time
                     try
                     {
-                        // A result of 1 from the MailBee login ends the worker after the
+                        // A failed MailBee login (any result but 1) ends the worker after the
                         // connection alert is queued. An exception instead falls through to the
                         // Aspose login below.
-                        if (Constants.class1Obj.Tab1NextThread_LoginForLib2(ref imapSrc, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource) == 1)
+                        if (Constants.class1Obj.Tab1NextThread_LoginForLib2(ref imapSrc, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource) != 1)
                         {
                             Connection1AlertResponse = 0;
                             this.BeginInvokeOnMainThread(() =>

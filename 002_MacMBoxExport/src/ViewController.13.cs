@@ -536,8 +536,8 @@ namespace MacMBoxExport
                         try
                         {
                             // Fifteen opens the stream and writer for this folder's mbox file. A
-                            // result of 1 skips the folder.
-                            if (Constants.class1Obj.Fifteen(ref writeStream, strFilePathTemp, ref mboxrdStorageWriter) == 1)
+                            // result of 0 (not opened) skips the folder.
+                            if (Constants.class1Obj.Fifteen(ref writeStream, strFilePathTemp, ref mboxrdStorageWriter) == 0)
                                 continue;
 
                         }
@@ -621,10 +621,10 @@ namespace MacMBoxExport
                                                     try
                                                     {
                                                         // Seventeen opens the writer into
-                                                        // mboxrdStorageWriterTB. A result of 1 disposes the
-                                                        // writer and, together with the catch below,
-                                                        // advances iForIndex.
-                                                        if (Constants.class1Obj.Seventeen(ref writeStreamTB, strTemp2, ref mboxrdStorageWriterTB) == 1)
+                                                        // mboxrdStorageWriterTB. A result of 0 (not opened)
+                                                        // disposes the writer and, together with the catch
+                                                        // below, advances iForIndex.
+                                                        if (Constants.class1Obj.Seventeen(ref writeStreamTB, strTemp2, ref mboxrdStorageWriterTB) == 0)
                                                         {
                                                             if (mboxrdStorageWriterTB != null)
                                                             {

@@ -261,6 +261,15 @@ namespace MacMBoxExport
 						Tab2StartBackupClickBatchMode();
 					};
 					break;
+
+				case "ActivateLicDlg":
+					// A successful activation hides the activation button and retitles the window.
+					ActivateLicDlg dialogLic = segue.DestinationController as ActivateLicDlg;
+					dialogLic.HideActButton += (object s, EventArgs e) => {
+						ActLic.Hidden = true;
+						PostActivation();
+					};
+					break;
 			}
 		}
 

@@ -45,7 +45,7 @@ namespace MacMBoxExport
 						// Generic IMAP sources clear the host so the user must type it. These are
 						// the only sources that set bBatModeIMAPFlag to true, since it is reset to
 						// false on every selection.
-						Tab1Host.StringValue = ""; Tab1Port.StringValue = ConstantsDll.IMAP_PORT; ConstantsDll.bBatModeIMAPFlag = true; break;
+						UnHideHostBox(); Tab1Host.StringValue = ""; Tab1Port.StringValue = ConstantsDll.IMAP_PORT; ConstantsDll.bBatModeIMAPFlag = true; break;
 					case "Proton Mail": Tab1Host.StringValue = ConstantsDll.PROTON_HOST; Tab1Port.StringValue = ConstantsDll.IMAP_PORT_PROTON; break;
 					case "Office 365":
 						if (strProductType != "2") { Tab1BatchModeCheck.Hidden = true; Tab1BatchModeCheckLabel.Hidden = true; }

@@ -892,6 +892,78 @@ namespace MacMBoxExport
 			}
 		}
 
+		// The master box enables the filter boxes; switched off, it clears them, and each box's
+		// own handler then sets its fields.
+		[Action("Tab3Check1Click:")]
+		void Tab3Check1Click(Foundation.NSObject sender)
+		{
+			bool bOn = Tab3Check1.State == NSCellStateValue.On;
+			foreach (NSButton check in new NSButton[] { Tab3Check1DateRangeCheck, Tab3Check1FromCheck, Tab3Check1ToCheck, Tab3Check1SubCheck, Tab3Check1CcCheck, Tab3Check1BccCheck, Tab3Check1BodyCheck, Tab3Check1SizeCheck })
+			{
+				check.Enabled = bOn;
+				if (!bOn)
+				{
+					check.State = NSCellStateValue.Off;
+				}
+			}
+			Tab3DateRangeClick(sender);
+			Tab3FromClick(sender);
+			Tab3ToClick(sender);
+			Tab3SubClick(sender);
+			Tab3CcClick(sender);
+			Tab3BccClick(sender);
+			Tab3BodyClick(sender);
+			Tab3SizeClick(sender);
+		}
+
+		[Action("Tab3DateRangeClick:")]
+		void Tab3DateRangeClick(Foundation.NSObject sender)
+		{
+			bool bOn = Tab3Check1DateRangeCheck.State == NSCellStateValue.On;
+			SDate.Enabled = bOn;
+			SMonth.Enabled = bOn;
+			SYear.Enabled = bOn;
+			EDate.Enabled = bOn;
+			EMonth.Enabled = bOn;
+			EYear.Enabled = bOn;
+		}
+
+		[Action("Tab3FromClick:")]
+		void Tab3FromClick(Foundation.NSObject sender)
+		{
+			Tab3Check1FromText.Enabled = Tab3Check1FromCheck.State == NSCellStateValue.On;
+		}
+
+		[Action("Tab3ToClick:")]
+		void Tab3ToClick(Foundation.NSObject sender)
+		{
+			Tab3Check1ToText.Enabled = Tab3Check1ToCheck.State == NSCellStateValue.On;
+		}
+
+		[Action("Tab3SubClick:")]
+		void Tab3SubClick(Foundation.NSObject sender)
+		{
+			Tab3Check1SubText.Enabled = Tab3Check1SubCheck.State == NSCellStateValue.On;
+		}
+
+		[Action("Tab3SizeClick:")]
+		void Tab3SizeClick(Foundation.NSObject sender)
+		{
+			bool bOn = Tab3Check1SizeCheck.State == NSCellStateValue.On;
+			Tab3Check1SizeText.Enabled = bOn;
+			Tab3Check1SizePopup.Enabled = bOn;
+			Tab3Check1SizeLabel.Enabled = bOn;
+		}
+
+		// The attachment filter box enables its two choices.
+		[Action("Tab3Check2Click:")]
+		void Tab3Check2Click(Foundation.NSObject sender)
+		{
+			bool bOn = Tab3Check2.State == NSCellStateValue.On;
+			Tab3Check21.Enabled = bOn;
+			Tab3Check22.Enabled = bOn;
+		}
+
 		[Action("Tab3Check1BccHelpClick:")]
 		void Tab3Check1BccHelpClick(Foundation.NSObject sender)
 		{

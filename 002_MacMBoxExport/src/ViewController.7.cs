@@ -524,6 +524,8 @@ namespace MacMBoxExport
                     ConstantsDll.result = await publicClientApp.AcquireTokenInteractive(scopes).WithLoginHint(Tab1SourceEmail).ExecuteAsync().ConfigureAwait(false);
                     ConstantsDll.lastAcquiredAccessTokenInMS = ConstantsDll.GetCurrentTimeInMS();
                     authenticationResultSource = ConstantsDll.result;
+                    await T1EL1();
+                    ConstantsDll.iAsyncThreadRet = 1;
                     BeginInvokeOnMainThread(() =>
                     {
                         BringWindowFront();
@@ -534,6 +536,7 @@ namespace MacMBoxExport
                 {
                     string specific_err1 = string.Format(ConstantsDll.TWELVE, e);
                     LogDll.WriteErrorLog(" " + specific_err1 + " in VC.T1EWS_L01");
+                    ConstantsDll.iAsyncThreadRet = 1;
                     return 1;
                 }
             });

@@ -20,7 +20,7 @@ namespace GraphServer
     {
         private static readonly (string Graph, string Vcf)[] TextFields =
         {
-            ("displayName", "FN"), ("nickName", "NICKNAME"), ("fileAs", "SORT-STRING"), ("profession", "ROLE"),
+            ("displayName", "FN"), ("jobTitle", "TITLE"), ("nickName", "NICKNAME"), ("fileAs", "SORT-STRING"), ("profession", "ROLE"),
             ("businessHomePage", "URL"), ("personalNotes", "NOTE"), ("manager", "X-MS-MANAGER"),
             ("assistantName", "X-MS-ASSISTANT"), ("spouseName", "X-MS-SPOUSE")
         };

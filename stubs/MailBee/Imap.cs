@@ -113,6 +113,50 @@ namespace MailBee.ImapMail
             return true;
         }
 
+        // Only the flags and the internal date are fetched, whatever parts are asked for.
+        public EnvelopeCollection DownloadEnvelopes(string messageIndexSet, bool indexIsUid, EnvelopeParts parts, int bodyPreviewSize)
+        {
+            var items = indexIsUid ? selected.Fetch(ToUids(messageIndexSet), MessageSummaryItems.Flags | MessageSummaryItems.InternalDate)
+                : selected.Fetch(ToIndexes(messageIndexSet), MessageSummaryItems.Flags | MessageSummaryItems.InternalDate);
+            return new EnvelopeCollection(items.Select(m => new Envelope(m)).ToList());
+        }
+
+        public bool DeleteMessages(string messageIndexSet, bool indexIsUid)
+        {
+            if (indexIsUid)
+                selected.AddFlags(ToUids(messageIndexSet), MessageFlags.Deleted, true);
+            else
+                selected.AddFlags(ToIndexes(messageIndexSet), MessageFlags.Deleted, true);
+            return true;
+        }
+
+        public bool Expunge()
+        {
+            selected.Expunge();
+            return true;
+        }
+
+        private static UniqueIdSet ToUids(string set)
+        {
+            UniqueIdSet.TryParse(set, out UniqueIdSet uids);
+            return uids;
+        }
+
+        // "3", "1,4" or "2:5" (sequence numbers from 1) as zero-based indexes.
+        private static List<int> ToIndexes(string set)
+        {
+            var list = new List<int>();
+            foreach (string item in set.Split(','))
+            {
+                string[] range = item.Split(':');
+                int first = int.Parse(range[0]);
+                int last = range.Length > 1 ? int.Parse(range[1]) : first;
+                for (int i = first; i <= last; i++)
+                    list.Add(i - 1);
+            }
+            return list;
+        }
+
         private bool Open(string folderName, FolderAccess access)
         {
             selected = null;
@@ -120,6 +164,53 @@ namespace MailBee.ImapMail
             folder.Open(access);
             selected = folder;
             return true;
+        }
+    }
+
+    [Flags]
+    public enum EnvelopeParts
+    {
+        Flags = 1,
+        InternalDate = 2
+    }
+
+    public class Envelope
+    {
+        internal Envelope(IMessageSummary summary)
+        {
+            var set = SystemMessageFlags.Seen & 0;
+            foreach (SystemMessageFlags flag in Enum.GetValues<SystemMessageFlags>())
+            {
+                if (Enum.TryParse(flag.ToString(), out MessageFlags imapFlag) && summary.Flags.HasValue && summary.Flags.Value.HasFlag(imapFlag))
+                    set |= flag;
+            }
+            Flags = new MessageFlagSet(set);
+            DateReceived = summary.InternalDate.HasValue ? summary.InternalDate.Value.LocalDateTime : DateTime.MinValue;
+        }
+
+        public MessageFlagSet Flags { get; }
+
+        // Local time; the server's internal date of the message.
+        public DateTime DateReceived { get; }
+    }
+
+    public class EnvelopeCollection
+    {
+        private readonly List<Envelope> envelopes;
+
+        internal EnvelopeCollection(List<Envelope> envelopes)
+        {
+            this.envelopes = envelopes;
+        }
+
+        public int Count
+        {
+            get { return envelopes.Count; }
+        }
+
+        public Envelope this[int index]
+        {
+            get { return envelopes[index]; }
         }
     }
 
@@ -159,11 +250,22 @@ namespace MailBee.ImapMail
     [Flags]
     public enum SystemMessageFlags
     {
-        Seen = 1
+        Seen = 1,
+        Answered = 2,
+        Flagged = 4,
+        Deleted = 8,
+        Draft = 16
     }
 
-    public static class MessageFlagSet
+    public class MessageFlagSet
     {
+        internal MessageFlagSet(SystemMessageFlags systemFlags)
+        {
+            SystemFlags = systemFlags;
+        }
+
+        public SystemMessageFlags SystemFlags { get; }
+
         public static string SystemFlagsToString(SystemMessageFlags flags)
         {
             return string.Join(" ", Enum.GetValues<SystemMessageFlags>().Where(f => flags.HasFlag(f)).Select(f => "\\" + f));

@@ -13,7 +13,13 @@ namespace AppKit
 		readonly Dictionary<NSWindowButton, NSButton> buttons = new Dictionary<NSWindowButton, NSButton>();
 		internal NSViewController Controller;
 
-		public string Title { get; set; } = "";
+		string title = "";
+		// What the user sees of the window's title bar: each new title is printed.
+		public string Title
+		{
+			get { return title; }
+			set { if (value != title) { title = value; AppKit.NSApplication.Out.WriteLine("window title: " + value); } }
+		}
 		public NSButton StandardWindowButton(NSWindowButton b) => buttons.TryGetValue(b, out var x) ? x : buttons[b] = new NSButton();
 		public void MakeKeyAndOrderFront(NSObject sender) { }
 		// Closing a presented controller's window takes it off screen.
@@ -44,7 +50,8 @@ namespace AppKit
 
 		public NSView View
 		{
-			get { if (view == null) View = new NSView(); return view; }
+			// As in AppKit, the first use of View loads the view and runs ViewDidLoad.
+			get { if (view == null) { View = new NSView(); if (!Loaded && Scene != null) { Loaded = true; ViewDidLoad(); } } return view; }
 			set { view = value; if (view != null) view.window ??= new NSWindow { Controller = this }; }
 		}
 		public virtual NSObject RepresentedObject { get; set; }

@@ -63,6 +63,9 @@ ssl_key = <$dir/key.pem
 ssl_dh = </usr/share/dovecot/dh.pem
 disable_plaintext_auth = no
 auth_mechanisms = plain login
+# Test accounts on loopback: refuse a wrong password at once (no failure delay, no per-IP penalty).
+auth_failure_delay = 0
+login_trusted_networks = 127.0.0.0/8
 first_valid_uid = $mail_uid
 first_valid_gid = $mail_gid
 mail_location = maildir:~/Maildir:LAYOUT=fs

@@ -59,6 +59,8 @@ namespace Aspose.Email.Clients.Exchange.WebService
         string CreateAppointment(Appointment appointment);
 
         void SetReadFlag(string messageUri, bool isRead);
+
+        void DeleteItem(string itemUri, DeletionOptions options);
     }
 
     public static class EWSClient
@@ -88,6 +90,11 @@ namespace Aspose.Email.Clients.Exchange.WebService
         {
             return GetEWSClient(mailboxUri, new NetworkCredential(username, password, domain));
         }
+    }
+
+    public class DeletionOptions
+    {
+        public static DeletionOptions DeletePermanently { get; } = new DeletionOptions();
     }
 
     internal class StoreEwsClient : IEWSClient
@@ -294,6 +301,11 @@ namespace Aspose.Email.Clients.Exchange.WebService
         public void SetReadFlag(string messageUri, bool isRead)
         {
             MailStore.SetRead(Item(messageUri), isRead);
+        }
+
+        public void DeleteItem(string itemUri, DeletionOptions options)
+        {
+            File.Delete(Item(itemUri));
         }
 
         public void Dispose()

@@ -1,0 +1,1306 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
+
+using Aspose.Email.Clients.Exchange;
+using Aspose.Email.Clients.Exchange.WebService;
+using Aspose.Email.Mapi;
+using Microsoft.Identity.Client;
+
+using Foundation;
+using AppKit;
+
+namespace MacMBoxExport
+{
+    public partial class ViewController : NSViewController
+    {
+        #region T2EWS_LO
+        /// <summary>
+        /// Signs in to an Outlook.com / Hotmail destination (export types 17 and 23) through
+        /// Microsoft Graph, for the address in EWSEmail. The sign-in result goes to
+        /// ConstantsDll.resultTar; the target's Aspose Graph client (T1EL1_Tar, used for calendars)
+        /// and graphClientTar are built from it, and one folder listing checks that the mailbox
+        /// answers. Tab2_EWSLoginThread waits for ConstantsDll.iAsyncThreadRet to leave zero, so
+        /// every exit sets it, and only after T1EL1_Tar, which resets it. Returns 1 on failure and
+        /// the zero constant on success.
+        /// </summary>
+        public async Task<int> Tab2EWS_LoginO()
+        {
+            try
+            {
+                if (ServicePointManager.SecurityProtocol != SecurityProtocolType.Tls12)
+                {
+                    ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12;
+                }
+                ServicePointManager.ServerCertificateValidationCallback = RemoteCertificateValidationHandler;
+
+                IPublicClientApplication publicClientApp = PublicClientApplicationBuilder.Create(ConstantsDll.CLIENT_ID).WithRedirectUri(ConstantsDll.RED_URI).WithAuthority(AzureCloudInstance.AzurePublic, ConstantsDll.RED_EXT, true).Build();
+                IEnumerable<string> scopes = new List<string> { ConstantsDll.MAIL_RD_WR, ConstantsDll.MAIL_SND };
+                // Interactive sign-in. If the user closes it, ExecuteAsync throws and the catch
+                // below reports the failure.
+                ConstantsDll.resultTar = await publicClientApp.AcquireTokenInteractive(scopes).WithLoginHint(EWSEmail).ExecuteAsync().ConfigureAwait(false);
+                if (ConstantsDll.resultTar == null || ConstantsDll.resultTar.AccessToken == null)
+                {
+                    ConstantsDll.iAsyncThreadRet = 1;
+                    return 1;
+                }
+                await T1EL1_Tar().ConfigureAwait(false);
+                Constants.class1Obj.CreateMSGraphObjTar();
+                // The first call on the new client. A wrong account or a mailbox without mail
+                // access surfaces here as an exception.
+                await ConstantsDll.graphClientTar.Me.MailFolders.GetAsync(config => config.QueryParameters.Top = 1).ConfigureAwait(false);
+            }
+            catch (Exception ex)
+            {
+                string strErr = string.Format(ConstantsDll.TWELVE, ex);
+                LogDll.WriteErrorLog(" " + strErr + " in VC.T2EWS_LO01");
+                ConstantsDll.iAsyncThreadRet = 1;
+                return 1;
+            }
+            ConstantsDll.iAsyncThreadRet = 1;
+            return ConstantsDll.ZEDL;
+        }
+        #endregion
+
+        #region BkThread next TO
+        /// <summary>
+        /// Background-worker body that copies the mail of an IMAP source into an Outlook.com /
+        /// Hotmail destination through Microsoft Graph (export types 17 and 23). The source side
+        /// is that of bkThreadTab4Next_DoWorkOffice365 (MailBee when iLibFlag is 1, with the
+        /// Aspose client as fallback, resume points every ten messages); the destination side is
+        /// that of bkThreadTab4Next_DoWorkSourceOffice365TO: the run's root folder DFP unless bDF
+        /// is set, one target folder per source folder through CreateFolderOut, and each message
+        /// through CreateMessageMSGraph.
+        /// </summary>
+        void bkThreadTab4Next_DoWorkTO(object sender, DoWorkEventArgs eArgs)
+        {
+            Aspose.Email.Clients.Imap.ImapClient imapClientSrc = null;
+            MailBee.ImapMail.Imap imapSrc = null;
+            try
+            {
+                BeginRunGraph();
+                bool bCMSource = bDF;
+                if (!bCMSource && CreateRootFolderGraph() == false)
+                {
+                    return;
+                }
+                #region lib
+                // The source library is the one the source login chose: MailBee when iLibFlag is
+                // 1 (Tab1NextThread_LoginForLib2 returns 1 on success), with the Aspose client as
+                // fallback (iLibFlag then becomes 2). When neither connects, the connection alert
+                // is queued and the worker ends.
+                if (iLibFlag == 1)
+                {
+                    try
+                    {
+                        if (Constants.class1Obj.Tab1NextThread_LoginForLib2(ref imapSrc, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource) != 1)
+                        {
+                            imapSrc = null;
+                        }
+                    }
+                    catch (Exception exc)
+                    {
+                        string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                        LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.001");
+                        imapSrc = null;
+                    }
+                    if (imapSrc == null)
+                    {
+                        iLibFlag = 2;
+                    }
+                }
+                if (iLibFlag == 2)
+                {
+                    if (Tab1NextThread_Login(ref imapClientSrc) != ConstantsDll.ZEDL || imapClientSrc == null)
+                    {
+                        Connection1AlertResponse = 0;
+                        this.BeginInvokeOnMainThread(() =>
+                        {
+                            Connection1Alert1();
+                        });
+                        return;
+                    }
+                }
+                #endregion
+                this.BeginInvokeOnMainThread(() =>
+                {
+                    DisableStartBackupButton();
+                });
+
+                #region convert
+                foreach (string strEachFolder in Constants.class1Obj.inputListFin)
+                {
+                    if (StopOrLimitGraph())
+                    {
+                        break;
+                    }
+                    ConstantsDll.iFileIndexForProgress = 0;
+                    FailedList.Clear();
+                    // The resume key is built as in bkThreadTab4Next_DoWorkOffice365, so a resumed
+                    // run finds the points an earlier run of either worker wrote.
+                    string sTarget = strEachFolder;
+                    if (MailBeeDelimeter == ConstantsDll.THIRTEEN)
+                    {
+                        sTarget = sTarget.Replace(ConstantsDll.TWO, "");
+                    }
+                    string sScanInfoStr = selectedSource + ConstantsDll.TWOFOUR + Tab1SourceEmail + ConstantsDll.TWOFOUR + sTarget;
+                    bool bIsDone = false;
+                    int iStartFromThisMessageNo = 1;
+                    try
+                    {
+                        if (bResume && iLibFlag == 1)
+                        {
+                            LogDll.FindEntryInInfoFile(sScanInfoStr, ref iStartFromThisMessageNo, ref bIsDone);
+                        }
+                    }
+                    catch (Exception exc)
+                    {
+                        string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                        LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.002");
+                        iStartFromThisMessageNo = 1;
+                    }
+                    curFolder = strEachFolder;
+                    curFolderList.Insert(iForIndex, strEachFolder);
+                    if (Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex] == 0)
+                    {
+                        SkipFolderGraph();
+                        continue;
+                    }
+                    this.BeginInvokeOnMainThread(() =>
+                    {
+                        ChangeColumnName(ConstantsDll.TWOSIXONE, ConstantsDll.TWOSEVENONE);
+                    });
+                    string strDestFolder = bCMSource ? TranslateFolderPathGraph(strEachFolder) : DFP + ConstantsDll.TEN + strEachFolder;
+                    // IMAPDestPath names the Desktop folder for messages that could not be sent.
+                    IMAPDestPath = strDestFolder;
+                    string strPath = Constants.class1Obj.CreateFolderOut(strDestFolder);
+                    if (strPath.Length == 0)
+                    {
+                        FailFolderGraph();
+                        continue;
+                    }
+                    BeginFolderGraph();
+                    int k = iForIndex;
+
+                    if (iLibFlag == 1)
+                    {
+                        #region using MailBeeLib
+                        int messageCount = 0;
+                        try
+                        {
+                            imapSrc.SelectFolder(strEachFolder);
+                            messageCount = imapSrc.MessageCount;
+                        }
+                        catch (Exception exc)
+                        {
+                            string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                            LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.003");
+                            iFlag1 = 2;
+                            Connection1AlertResponse = 0;
+                            this.BeginInvokeOnMainThread(() =>
+                            {
+                                Connection1Alert1();
+                            });
+                        }
+                        // MailBee addresses messages by their 1-based sequence number, so a resume
+                        // point is a position in the folder.
+                        for (int i = iStartFromThisMessageNo; i <= messageCount; i++)
+                        {
+                            if (StopOrLimitGraph())
+                            {
+                                break;
+                            }
+                            if ((i % 10) == 0)
+                            {
+                                int iDone = i - 1;
+                                this.BeginInvokeOnMainThread(() =>
+                                {
+                                    LogDll.AddEntryToInfoFile(sScanInfoStr, iDone);
+                                });
+                            }
+                            Aspose.Email.MailMessage asposeMessage = null;
+                            try
+                            {
+                                // The MailBee message is handed on through its MIME text.
+                                MailBee.Mime.MailMessage mailMessage = imapSrc.DownloadEntireMessage(i, false);
+                                if (mailMessage != null)
+                                {
+                                    MemoryStream memStrm = new MemoryStream();
+                                    mailMessage.SaveMessage(memStrm);
+                                    memStrm.Position = 0;
+                                    asposeMessage = Aspose.Email.MailMessage.Load(memStrm);
+                                }
+                            }
+                            catch (Exception exc)
+                            {
+                                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.004");
+                            }
+                            if (asposeMessage == null)
+                            {
+                                LogDll.WriteErrorLog(ConstantsDll.FOURFIVE + i.ToString() + ConstantsDll.FOURSIX + strEachFolder);
+                                FailedList.Add(i);
+                                CountItemGraph(k, false);
+                                continue;
+                            }
+                            // IMAP gives no read state here, so the copies arrive unread.
+                            CopyMessageGraphTar(asposeMessage, false, strPath, k);
+                            ProgressItemGraph(k, i);
+                        }
+                        #endregion using MailBeeLib
+                    }
+                    else if (iLibFlag == 2)
+                    {
+                        #region using Aspose
+                        Aspose.Email.Clients.Imap.PageSettings ps = new Aspose.Email.Clients.Imap.PageSettings { AscendingSorting = true };
+                        Aspose.Email.Clients.Imap.ImapPageInfo page = null;
+                        try
+                        {
+                            imapClientSrc.SelectFolder(strEachFolder);
+                            page = imapClientSrc.ListMessagesByPage(30, ps);
+                        }
+                        catch (Exception exc)
+                        {
+                            string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                            LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.005");
+                            iFlag1 = 2;
+                        }
+                        int i = 0;
+                        while (page != null)
+                        {
+                            foreach (Aspose.Email.Clients.Imap.ImapMessageInfo messageInfo in page.Items)
+                            {
+                                if (StopOrLimitGraph())
+                                {
+                                    break;
+                                }
+                                i++;
+                                Aspose.Email.MailMessage asposeMessage = null;
+                                try
+                                {
+                                    asposeMessage = imapClientSrc.FetchMessage(messageInfo.UniqueId);
+                                }
+                                catch (Exception exc)
+                                {
+                                    string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                                    LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.006");
+                                }
+                                if (asposeMessage == null)
+                                {
+                                    LogDll.WriteErrorLog(ConstantsDll.FOURFIVE + i.ToString() + ConstantsDll.FOURSIX + strEachFolder);
+                                    FailedList.Add(i);
+                                    CountItemGraph(k, false);
+                                    continue;
+                                }
+                                CopyMessageGraphTar(asposeMessage, false, strPath, k);
+                                ProgressItemGraph(k, i);
+                            }
+                            if (StopOrLimitGraph() || page.LastPage)
+                            {
+                                break;
+                            }
+                            try
+                            {
+                                page = imapClientSrc.ListMessagesByPage(page.NextPage, ps);
+                            }
+                            catch (Exception exc)
+                            {
+                                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.007");
+                                iFlag1 = 2;
+                                break;
+                            }
+                        }
+                        #endregion using Aspose
+                    }
+                    EndFolderGraph(iStartFromThisMessageNo);
+                }
+                #endregion convert
+                DisconnectImapGraph(imapSrc, imapClientSrc);
+                EndRunGraph();
+            }
+            catch (Exception exc)
+            {
+                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.008");
+                DisconnectImapGraph(imapSrc, imapClientSrc);
+                EndRunGraph();
+            }
+        }
+        #endregion BkThread next TO
+
+        #region BkThread next Office365SO
+        /// <summary>
+        /// Background-worker body that copies the mail of an Outlook.com / Hotmail source (read
+        /// through Microsoft Graph, as bkThreadTab4Next_DoWorkSO reads it) into Office 365,
+        /// Exchange Server or Hosted Exchange (export types 16, 22 and 26, signed in before as
+        /// Client). The destination side is that of bkThreadTab4Next_DoWorkOffice365: the root
+        /// folder DFP under the primary or archive root unless bDF is set, one folder per source
+        /// folder through CreateEWSFolder, and each message through AppendMessage. Contact and
+        /// calendar folders of the source have no such step here and are recorded as skipped.
+        /// </summary>
+        void bkThreadTab4Next_DoWorkOffice365SO(object sender, DoWorkEventArgs eArgs)
+        {
+            try
+            {
+                BeginRunGraph();
+                bool bCMSource = bDF;
+                IEWSClient ews = Client;
+                string necessaryPath = bPMailBox ? mailboxInfo.RootUri : ConstantsDll.EIGHT;
+                try
+                {
+                    if (!bCMSource)
+                    {
+                        // An existing folder named DFP is reused rather than created again.
+                        if (!ews.FolderExists(necessaryPath, DFP))
+                        {
+                            RootFolder = ews.CreateFolder(necessaryPath, DFP);
+                        }
+                        else
+                        {
+                            RootFolder = ews.GetFolderInfo(DFP);
+                        }
+                    }
+                }
+                catch (Exception exc)
+                {
+                    string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                    LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.010");
+                    RootFolderFailedGraph(excStrr1.IndexOf(ConstantsDll.EIGHTEIGHT) != -1);
+                    return;
+                }
+                this.BeginInvokeOnMainThread(() =>
+                {
+                    DisableStartBackupButton();
+                });
+                foreach (string strEachFolder in Constants.class1Obj.inputListFin)
+                {
+                    if (StopOrLimitGraph())
+                    {
+                        break;
+                    }
+                    ConstantsDll.iFileIndexForProgress = 0;
+                    FailedList.Clear();
+                    curFolder = strEachFolder;
+                    curFolderList.Insert(iForIndex, strEachFolder);
+                    string strFID = Constants.inputListFinFID[iForIndex];
+                    if (Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex] == 0 || strFID.StartsWith("Con") || strFID.StartsWith("Cal"))
+                    {
+                        SkipFolderGraph();
+                        continue;
+                    }
+                    this.BeginInvokeOnMainThread(() =>
+                    {
+                        ChangeColumnName(ConstantsDll.TWOSIXONE, ConstantsDll.TWOSEVENONE);
+                    });
+                    string strDestFolder = bCMSource ? TranslateFolderPathGraph(strEachFolder) : DFP + ConstantsDll.TEN + strEachFolder;
+                    IMAPDestPath = strDestFolder;
+                    ExchangeFolderInfo rFolder = new ExchangeFolderInfo();
+                    if (CreateEWSFolderGraph(ref ews, strDestFolder, necessaryPath, ref rFolder) == false)
+                    {
+                        FailFolderGraph();
+                        continue;
+                    }
+                    BeginFolderGraph();
+                    ReadMailGraphSource((message, isRead, k) =>
+                    {
+                        CopyMessageEWSTar(message, ref ews, ref rFolder, strDestFolder, k);
+                    });
+                    EndFolderGraph(1);
+                }
+                EndRunGraph();
+            }
+            catch (Exception exc)
+            {
+                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.011");
+                if (excStrr1.IndexOf(ConstantsDll.EIGHTEIGHT) != -1)
+                {
+                    this.BeginInvokeOnMainThread(() =>
+                    {
+                        CreatFolderFailedAlert();
+                    });
+                }
+                EndRunGraph();
+            }
+        }
+        #endregion BkThread next Office365SO
+
+        #region BkThread next SOTO
+        /// <summary>
+        /// Background-worker body that copies an Outlook.com / Hotmail source into an Outlook.com /
+        /// Hotmail destination, both through Microsoft Graph (export types 17 and 23). The source
+        /// is read as bkThreadTab4Next_DoWorkSO reads it (the "Con" and "Cal" folder ids mark
+        /// contact and calendar folders); the destination steps are those of
+        /// bkThreadTab4Next_DoWorkSourceOffice365TO: mail through CreateFolderOut and
+        /// CreateMessageMSGraph, contacts through CreateSingleContact into the folder of the same
+        /// name (the default "Contacts" folder goes to the root contact list), and events into the
+        /// calendar of the same name, created when missing.
+        /// </summary>
+        void bkThreadTab4Next_DoWorkSOTO(object sender, DoWorkEventArgs eArgs)
+        {
+            try
+            {
+                BeginRunGraph();
+                bool bCMSource = bDF;
+                if (!bCMSource && CreateRootFolderGraph() == false)
+                {
+                    return;
+                }
+                this.BeginInvokeOnMainThread(() =>
+                {
+                    DisableStartBackupButton();
+                });
+                foreach (string strEachFolder in Constants.class1Obj.inputListFin)
+                {
+                    if (StopOrLimitGraph())
+                    {
+                        break;
+                    }
+                    ConstantsDll.iFileIndexForProgress = 0;
+                    FailedList.Clear();
+                    curFolder = strEachFolder;
+                    curFolderList.Insert(iForIndex, strEachFolder);
+                    if (Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex] == 0)
+                    {
+                        SkipFolderGraph();
+                        continue;
+                    }
+                    this.BeginInvokeOnMainThread(() =>
+                    {
+                        ChangeColumnName(ConstantsDll.TWOSIXONE, ConstantsDll.TWOSEVENONE);
+                    });
+                    IMAPDestPath = strEachFolder;
+                    string strFID = Constants.inputListFinFID[iForIndex];
+                    if (strFID.StartsWith("Con"))
+                    {
+                        #region contacts
+                        // The default contacts ("Con0") go to the target's root contact list;
+                        // other folders to the folder of the same name, created when missing.
+                        bool bFF = strEachFolder == "Contacts";
+                        string strTemp = string.Empty;
+                        if (!bFF)
+                        {
+                            strTemp = Constants.class1Obj.FindContactFolder(strEachFolder);
+                            if (strTemp.Length <= 0)
+                            {
+                                strTemp = Constants.class1Obj.CreateContactFolder(strEachFolder);
+                            }
+                            if (strTemp.Length <= 0)
+                            {
+                                FailFolderGraph();
+                                continue;
+                            }
+                        }
+                        BeginFolderGraph();
+                        CopyContactsGraph(strFID.Remove(0, 3), strTemp, bFF);
+                        #endregion contacts
+                    }
+                    else if (strFID.StartsWith("Cal"))
+                    {
+                        #region calendars
+                        string strTemp = Constants.class1Obj.FindCalendarFolder(strEachFolder);
+                        if (strTemp.Length <= 0)
+                        {
+                            strTemp = Constants.class1Obj.CreateCandendarFolder(strEachFolder);
+                        }
+                        if (strTemp.Length <= 0)
+                        {
+                            FailFolderGraph();
+                            continue;
+                        }
+                        BeginFolderGraph();
+                        CopyCalendarsGraph(strFID.Remove(0, 3), strTemp);
+                        #endregion calendars
+                    }
+                    else
+                    {
+                        #region mail
+                        string strDestFolder = bCMSource ? TranslateFolderPathGraph(strEachFolder) : DFP + ConstantsDll.TEN + strEachFolder;
+                        IMAPDestPath = strDestFolder;
+                        string strPath = Constants.class1Obj.CreateFolderOut(strDestFolder);
+                        if (strPath.Length == 0)
+                        {
+                            FailFolderGraph();
+                            continue;
+                        }
+                        BeginFolderGraph();
+                        ReadMailGraphSource((message, isRead, k) =>
+                        {
+                            CopyMessageGraphTar(message, isRead, strPath, k);
+                        });
+                        #endregion mail
+                    }
+                    EndFolderGraph(1);
+                }
+                EndRunGraph();
+            }
+            catch (Exception exc)
+            {
+                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.020");
+                EndRunGraph();
+            }
+        }
+        #endregion BkThread next SOTO
+
+        #region Graph worker steps
+        /// <summary>
+        /// The start of a run, as in the sibling workers: the log banner and export type, the
+        /// per-run state and counters reset, and DFP, the run's root folder name, from entry 16 of
+        /// the current culture's date-time formats.
+        /// </summary>
+        void BeginRunGraph()
+        {
+            try
+            {
+                LogDll.WriteLog(ConstantsDll.FIVE);
+                LogDll.WriteLog(ConstantsDll.SIX);
+                LogDll.WriteLog(ConstantsDll.SEVEN + DateTime.Now.ToString());
+                LogDll.WriteLog(ConstantsDll.SIX);
+                LogDll.WriteLog(ConstantsDll.FOUR);
+            }
+            catch (Exception exc)
+            {
+                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.030");
+            }
+            LogDll.WriteLog(ConstantsDll.THREE + Constants.class1Obj.GetExportTypeString(iExportType));
+            LogDll.WriteLog(ConstantsDll.FOUR);
+            ThreadInitializaion();
+            ConstantsDll.iFileIndexForProgress = 0;
+            ConstantsDll.iLastUpload = 0;
+            ConstantsDll.lUploadFiles.Clear();
+            iUploadCount = 0;
+            bIsThreadRunning = false;
+            ConstantsDll.strDestRoot = strDestFilePathTab3;
+            string strTime = DateTime.Now.GetDateTimeFormats()[16];
+            DFP = ConstantsDll.PRODUCTROOTDIR + ConstantsDll.NINE + strTime;
+            ConstantsDll.PathForDropBox = DFP;
+            ConstantsDll.RootPathForDropBox = strTime;
+            iForIndex = 0;
+            IntermediateProgress = 0;
+            iCurMsgFilesCount = 0;
+            iFileCountForDispaly = 0;
+            iCurThreadCount = 0;
+        }
+
+        /// <summary>
+        /// Creates the run's root folder DFP in the Graph target. A failure ends the run as a
+        /// failed root folder does in bkThreadTab4Next_DoWorkOffice365, and false is returned.
+        /// </summary>
+        bool CreateRootFolderGraph()
+        {
+            if (Constants.class1Obj.CreateFolderOut(DFP).Length > 0)
+            {
+                return true;
+            }
+            LogDll.WriteErrorLog(" " + ConstantsDll.CreateFolderErre + " in VC.G.031");
+            RootFolderFailedGraph(true);
+            return false;
+        }
+
+        /// <summary>
+        /// Ends a run whose root folder could not be made: the alert when bAlert is set, then the
+        /// completion flag and the buttons, without the completion procedure.
+        /// </summary>
+        void RootFolderFailedGraph(bool bAlert)
+        {
+            if (bAlert)
+            {
+                this.BeginInvokeOnMainThread(() =>
+                {
+                    CreatFolderFailedAlert();
+                });
+            }
+            bMainThreadComplete = true;
+            this.BeginInvokeOnMainThread(() =>
+            {
+                ShowXButton();
+            });
+            this.BeginInvokeOnMainThread(() =>
+            {
+                EnableStartBackupButton();
+            });
+        }
+
+        /// <summary>
+        /// The end of a run: the completion flag first, then the completion procedure and the
+        /// start button on the main thread.
+        /// </summary>
+        void EndRunGraph()
+        {
+            bMainThreadComplete = true;
+            this.BeginInvokeOnMainThread(() =>
+            {
+                MainThreadCompleteProc();
+            });
+            this.BeginInvokeOnMainThread(() =>
+            {
+                EnableStartBackupButton();
+            });
+        }
+
+        /// <summary>
+        /// True when no further item may start: the user stopped the run, or the Demo edition has
+        /// converted its 25 items (counted across all folders).
+        /// </summary>
+        bool StopOrLimitGraph()
+        {
+            return StopFlag || (strProductType == ConstantsDll.TWOFIVE && iTotConvertedEmailsCount >= 25);
+        }
+
+        /// <summary>
+        /// Records the folder at iForIndex as skipped (status FIFTEEN through One) and moves on,
+        /// keeping every per-folder list aligned.
+        /// </summary>
+        void SkipFolderGraph()
+        {
+            Constants.class1Obj.One(iForIndex, iExportType);
+            LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
+            LogDll.WriteLog(ConstantsDll.FOURNINE);
+            LogDll.WriteLog(ConstantsDll.FIFTY);
+            LogDll.WriteLog(ConstantsDll.FIVEONE);
+            LogDll.WriteLog(ConstantsDll.FOUR);
+            iTotFoldersSkippedCount++;
+            iFileCountForDispaly++;
+            iForIndex++;
+        }
+
+        /// <summary>
+        /// Records the folder at iForIndex as failed (SEVENNINE) because its target folder could
+        /// not be made, and moves on.
+        /// </summary>
+        void FailFolderGraph()
+        {
+            Constants.class1Obj.One(iForIndex, iExportType);
+            Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENNINE;
+            LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
+            LogDll.WriteLog(ConstantsDll.EIGHTNINE);
+            LogDll.WriteLog(ConstantsDll.NINETY);
+            LogDll.WriteLog(ConstantsDll.FOUR);
+            this.BeginInvokeOnMainThread(() =>
+            {
+                UpdateExportStatus();
+            });
+            iFileCountForDispaly++;
+            iForIndex++;
+        }
+
+        /// <summary>
+        /// Adds the folder's zero counters and its in-progress status (FOURTWO) at iForIndex,
+        /// once its target exists, and resets the per-folder state.
+        /// </summary>
+        void BeginFolderGraph()
+        {
+            iFileCountForDispaly++;
+            iCurConvertedEMailsPerFolder = 0;
+            Constants.class1Obj.ConvertedEMailsPerFolderCountList.Insert(iForIndex, 0);
+            Constants.class1Obj.DeletedAttPerFolderCountList.Insert(iForIndex, 0);
+            Constants.class1Obj.FailedEMailsPerFolderCountList.Insert(iForIndex, 0);
+            Constants.class1Obj.ExportedStatusList.Insert(iForIndex, ConstantsDll.FOURTWO);
+            iTotalMessages = 0;
+            num = 0;
+            iFlag1 = 0;
+            this.BeginInvokeOnMainThread(() =>
+            {
+                UpdateExportStatus();
+            });
+        }
+
+        /// <summary>
+        /// The folder's final status (SEVENEIGHT when stopped, SEVENNINE when a listing failed,
+        /// SEVENFIVE otherwise), its share of the progress bar and its log lines; then the next
+        /// folder index.
+        /// </summary>
+        void EndFolderGraph(int iStartNo)
+        {
+            if (StopFlag)
+            {
+                Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENEIGHT;
+            }
+            else if (iFlag1 == 2)
+            {
+                Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENNINE;
+            }
+            else
+            {
+                Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENFIVE;
+            }
+            Progress = ProgressValue * (iForIndex + 1);
+            this.BeginInvokeOnMainThread(() =>
+            {
+                UpdateProgressBar();
+            });
+            LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
+            LogDll.WriteLog(ConstantsDll.EIGHTY + iStartNo.ToString());
+            LogDll.WriteLog(ConstantsDll.EIGHTTWO + Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex]);
+            LogDll.WriteLog(ConstantsDll.EIGHTTHREE + Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex]);
+            if (FailedList.Count > 0)
+            {
+                LogDll.WriteLog(ConstantsDll.EIGHTFOUR + string.Join(", ", FailedList));
+            }
+            LogDll.WriteLog(ConstantsDll.EIGHTFIVE + Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex]);
+            LogDll.WriteLog(ConstantsDll.SIX);
+            LogDll.WriteLog(ConstantsDll.FOUR);
+            iCurMsgFilesCount++;
+            iForIndex++;
+        }
+
+        /// <summary>
+        /// Counts one item of folder k as converted or as failed and refreshes the status table.
+        /// </summary>
+        void CountItemGraph(int k, bool bConverted)
+        {
+            try
+            {
+                if (bConverted)
+                {
+                    Constants.class1Obj.ConvertedEMailsPerFolderCountList[k]++;
+                    iTotConvertedEmailsCount++;
+                }
+                else
+                {
+                    Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                    iTotFailedEmailsCount++;
+                }
+                this.BeginInvokeOnMainThread(() =>
+                {
+                    UpdateExportStatus();
+                });
+            }
+            catch (Exception exc)
+            {
+                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.032");
+            }
+        }
+
+        /// <summary>
+        /// Intermediate progress after item n of folder k: k whole folders plus n items' share of
+        /// one folder, as the sibling workers compute it.
+        /// </summary>
+        void ProgressItemGraph(int k, int n)
+        {
+            try
+            {
+                if (Constants.class1Obj.TotEMailsPerFolderCountList[k] > 0)
+                {
+                    IntermediateProgress = (k * ProgressValue) + (n * (ProgressValue / Constants.class1Obj.TotEMailsPerFolderCountList[k]));
+                    this.BeginInvokeOnMainThread(() =>
+                    {
+                        UpdateIntermediateProgressBar();
+                    });
+                }
+            }
+            catch (Exception exc)
+            {
+                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.033");
+            }
+        }
+
+        /// <summary>
+        /// With bDF set the target keeps the source folder's path. When a language change is on,
+        /// each segment is translated as in bkThreadTab4Next_DoWorkOffice365, and a segment
+        /// without a translation keeps its text.
+        /// </summary>
+        string TranslateFolderPathGraph(string strFolder)
+        {
+            if (!ChangeLangFlag || selectedLang == ConstantsDll.NINEONE)
+            {
+                return strFolder;
+            }
+            string[] parts = strFolder.Split(ConstantsDll.SLASH);
+            for (int i = 0; i < parts.Length; i++)
+            {
+                string CurrentFolder = parts[i];
+                string ModifiedFolder = Constants.class1Obj.ReturnLanguageText(ref CurrentFolder, selectedLang);
+                parts[i] = ModifiedFolder.Length > 0 ? ModifiedFolder : CurrentFolder;
+            }
+            return string.Join(ConstantsDll.TEN, parts);
+        }
+
+        /// <summary>
+        /// Makes the EWS target folder strDestFolder under necessaryPath, with the two tries of
+        /// bkThreadTab4Next_DoWorkOffice365 (under export type 16 a result of 2 refreshes the
+        /// target token first). False when the refresh throws or no folder was reached.
+        /// </summary>
+        bool CreateEWSFolderGraph(ref IEWSClient ews, string strDestFolder, string necessaryPath, ref ExchangeFolderInfo rFolder)
+        {
+            int i = 0;
+            int createFolderReturnValue = 0;
+            do
+            {
+                createFolderReturnValue = Constants.class1Obj.CreateEWSFolder(ref ews, strDestFolder, necessaryPath, ref rFolder);
+                if (createFolderReturnValue == 2 && iExportType == 16)
+                {
+                    try
+                    {
+                        RefreshOfficeToken(16, strOffice365URINameTarget, ref rFolder, strDestFolder, "", "", false, false);
+                    }
+                    catch (Exception exc)
+                    {
+                        string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                        LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.034");
+                        return false;
+                    }
+                    ews = Client;
+                }
+                i++;
+            } while ((createFolderReturnValue != 0) && (i < 2));
+            return rFolder != null && !string.IsNullOrEmpty(rFolder.Uri);
+        }
+
+        /// <summary>
+        /// Applies the Tab3 filter (CheckMessageSave) and the headers-only option (T3C2 with
+        /// T3C22) to a message before it is copied. A message the filter rejects is skipped
+        /// without being counted, as in the sibling workers.
+        /// </summary>
+        bool PrepareMessageGraph(Aspose.Email.MailMessage message)
+        {
+            if (T3C1 && !Constants.class1Obj.CheckMessageSave(message, T3C11, nsDate1, nsDate2, T3C12, strFromCtrl, T3C13, T3C14, T3C15, T3C16, T3C17, T3C18, strSubCtrl, dTab3Check1SizeCheckDouble, iTab3Check1SizeCheckType))
+            {
+                return false;
+            }
+            try
+            {
+                message.BodyEncoding = Encoding.UTF8;
+                if (T3C2 && T3C22)
+                {
+                    message.Body = "";
+                    message.HtmlBody = "";
+                    if (message.Attachments != null && message.Attachments.Count > 0)
+                    {
+                        message.Attachments.Clear();
+                    }
+                    if (message.LinkedResources != null && message.LinkedResources.Count > 0)
+                    {
+                        message.LinkedResources.Clear();
+                    }
+                }
+            }
+            catch (Exception exc)
+            {
+                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.035");
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// TwoFive decides whether a message is sent at all; a false result or an exception counts
+        /// it as failed.
+        /// </summary>
+        bool TwoFiveGraph(Aspose.Email.MailMessage message, int k)
+        {
+            try
+            {
+                if (Constants.class1Obj.TwoFive(message))
+                {
+                    return true;
+                }
+            }
+            catch (Exception exc)
+            {
+                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.036");
+            }
+            CountItemGraph(k, false);
+            return false;
+        }
+
+        /// <summary>
+        /// Copies one message into the Graph target folder strPath through CreateMessageMSGraph,
+        /// with up to three tries (a null result counts as a failed try). After the third the
+        /// message is saved on the Desktop and counted as failed. SkipFile stops the run after
+        /// this message.
+        /// </summary>
+        void CopyMessageGraphTar(Aspose.Email.MailMessage message, bool isRead, string strPath, int k)
+        {
+            if (!PrepareMessageGraph(message) || !TwoFiveGraph(message, k))
+            {
+                return;
+            }
+            if (SkipFile)
+            {
+                StopFlag = true;
+            }
+            for (int j1 = 0; j1 < 3; j1++)
+            {
+                try
+                {
+                    if (Constants.class1Obj.CreateMessageMSGraph(message, isRead, strPath) != null)
+                    {
+                        CountItemGraph(k, true);
+                        return;
+                    }
+                }
+                catch (Exception exc)
+                {
+                    string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                    LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.037");
+                }
+            }
+            SaveFailedMessageGraph(message, k);
+        }
+
+        /// <summary>
+        /// Copies one message into the EWS target folder rFolder through AppendMessage, with up to
+        /// three tries; under export type 16 a 401 refreshes the target token (and rFolder) before
+        /// the next try. After the third the message is saved on the Desktop and counted as failed.
+        /// </summary>
+        void CopyMessageEWSTar(Aspose.Email.MailMessage message, ref IEWSClient ews, ref ExchangeFolderInfo rFolder, string strDestFolder, int k)
+        {
+            if (!PrepareMessageGraph(message) || !TwoFiveGraph(message, k))
+            {
+                return;
+            }
+            if (SkipFile)
+            {
+                StopFlag = true;
+            }
+            for (int j1 = 0; j1 < 3; j1++)
+            {
+                try
+                {
+                    Client.AppendMessage(rFolder.Uri, message);
+                    CountItemGraph(k, true);
+                    return;
+                }
+                catch (Exception exc)
+                {
+                    string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                    LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.038");
+                    if (iExportType == 16 && excStrr1.IndexOf("401") != -1)
+                    {
+                        try
+                        {
+                            RefreshOfficeToken(16, strOffice365URINameTarget, ref rFolder, strDestFolder, "", "", false, false);
+                            ews = Client;
+                        }
+                        catch (Exception exc1)
+                        {
+                            string excStrr2 = string.Format(ConstantsDll.TWELVE, exc1);
+                            LogDll.WriteErrorLog(" " + excStrr2 + " in VC.G.039");
+                        }
+                    }
+                }
+            }
+            SaveFailedMessageGraph(message, k);
+        }
+
+        /// <summary>
+        /// Saves a message that could not be sent as EML under the Desktop, in PRODUCTROOTDIR,
+        /// PRODUCTNAMEDIR and IMAPDestPath, never over an existing file, and counts it as failed.
+        /// </summary>
+        void SaveFailedMessageGraph(Aspose.Email.MailMessage message, int k)
+        {
+            try
+            {
+                string DesktopPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+                DesktopPath = DesktopPath + ConstantsDll.TEN + ConstantsDll.PRODUCTROOTDIR + ConstantsDll.TEN + ConstantsDll.PRODUCTNAMEDIR + ConstantsDll.TEN + IMAPDestPath;
+                if (!Directory.Exists(DesktopPath))
+                {
+                    Directory.CreateDirectory(DesktopPath);
+                }
+                string strSubjectName = MessageFileName(message.Subject);
+                string strFileNamePath1 = DesktopPath + ConstantsDll.TEN + strSubjectName + ConstantsDll.FIVETHREE;
+                int nameIndex = 1;
+                while (File.Exists(strFileNamePath1))
+                {
+                    strFileNamePath1 = DesktopPath + ConstantsDll.TEN + strSubjectName + ConstantsDll.NINE + nameIndex.ToString() + ConstantsDll.FIVETHREE;
+                    nameIndex++;
+                }
+                message.Save(strFileNamePath1, Aspose.Email.SaveOptions.DefaultEml);
+            }
+            catch (Exception exc)
+            {
+                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.040");
+            }
+            CountItemGraph(k, false);
+        }
+
+        /// <summary>
+        /// Walks the messages of the Graph source mail folder at iForIndex page by page, as
+        /// bkThreadTab4Next_DoWorkSO does, and hands each one, with its read state and the folder
+        /// index, to copyMessage. The MIME content is read with the source client
+        /// (ConstantsDll.graphClient). A message without content counts as failed, and a listing
+        /// that fails part-way marks the folder failed (iFlag1 = 2).
+        /// </summary>
+        void ReadMailGraphSource(Action<Aspose.Email.MailMessage, bool, int> copyMessage)
+        {
+            int k = iForIndex;
+            string strFID = Constants.inputListFinFID[k];
+            Microsoft.Graph.Models.MessageCollectionResponse mailsList = null;
+            try
+            {
+                Constants.class1Obj.GetMailFromFolders(ref mailsList, strFID);
+            }
+            catch (Exception exc)
+            {
+                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.041");
+            }
+            int mNo = 0;
+            while (mailsList != null && mailsList.Value != null)
+            {
+                foreach (Microsoft.Graph.Models.Message message in mailsList.Value)
+                {
+                    if (StopOrLimitGraph())
+                    {
+                        break;
+                    }
+                    mNo++;
+                    Aspose.Email.MailMessage mailMessage = null;
+                    // A failed read renews the source sign-in (RefreshO) and is tried once more.
+                    for (int iTry = 0; iTry < 2 && mailMessage == null; iTry++)
+                    {
+                        try
+                        {
+                            Stream strea = ConstantsDll.graphClient.Me.Messages[message.Id].Content.GetAsync().Result;
+                            if (strea != null)
+                            {
+                                MemoryStream mem = new MemoryStream();
+                                strea.CopyTo(mem);
+                                mem.Position = 0;
+                                mailMessage = Aspose.Email.MailMessage.Load(mem);
+                            }
+                        }
+                        catch (Exception exc)
+                        {
+                            string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                            LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.042");
+                            if (iTry > 0 || Constants.class1Obj.RefreshO() == false)
+                            {
+                                break;
+                            }
+                        }
+                    }
+                    if (mailMessage == null)
+                    {
+                        LogDll.WriteErrorLog(ConstantsDll.FOURFIVE + mNo.ToString() + ConstantsDll.FOURSIX + curFolder);
+                        FailedList.Add(mNo);
+                        CountItemGraph(k, false);
+                        continue;
+                    }
+                    try
+                    {
+                        copyMessage(mailMessage, message.IsRead == true, k);
+                    }
+                    catch (Exception exc)
+                    {
+                        string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                        LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.043");
+                    }
+                    ProgressItemGraph(k, mNo);
+                }
+                if (StopOrLimitGraph() || string.IsNullOrEmpty(mailsList.OdataNextLink))
+                {
+                    break;
+                }
+                try
+                {
+                    if (Constants.class1Obj.GetMailFromFoldersNextPage(ref mailsList, strFID) == false)
+                    {
+                        iFlag1 = 2;
+                        break;
+                    }
+                }
+                catch (Exception exc)
+                {
+                    string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                    LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.044");
+                    iFlag1 = 2;
+                    break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Copies the contacts of the Graph source folder strSourceID ("0" for the root contact
+        /// list) into the Graph target: each one becomes a MAPI contact (CreateMapiContactFromGraph)
+        /// and is created by CreateSingleContact in folder strTemp, or in the root list when bFF is
+        /// set. A contact that is not created counts as failed.
+        /// </summary>
+        void CopyContactsGraph(string strSourceID, string strTemp, bool bFF)
+        {
+            int k = iForIndex;
+            int n = 0;
+            Microsoft.Graph.Models.ContactCollectionResponse conts = null;
+            try
+            {
+                if (strSourceID == "0")
+                {
+                    Constants.class1Obj.GetContactsFromRoot(ref conts);
+                }
+                else
+                {
+                    Constants.class1Obj.GetContactsFromFolders(ref conts, strSourceID);
+                }
+            }
+            catch (Exception exc)
+            {
+                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.050");
+            }
+            while (conts != null && conts.Value != null)
+            {
+                foreach (Microsoft.Graph.Models.Contact contact in conts.Value)
+                {
+                    if (StopOrLimitGraph())
+                    {
+                        break;
+                    }
+                    n++;
+                    if (SkipFile)
+                    {
+                        StopFlag = true;
+                    }
+                    bool bConverted = false;
+                    try
+                    {
+                        MapiContact cont = new MapiContact();
+                        Constants.class1Obj.CreateMapiContactFromGraph(ref cont, contact);
+                        bConverted = Constants.class1Obj.CreateSingleContact(cont, strTemp, bFF) != null;
+                    }
+                    catch (Exception exc)
+                    {
+                        string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                        LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.051");
+                    }
+                    if (!bConverted)
+                    {
+                        FailedList.Add(n);
+                    }
+                    CountItemGraph(k, bConverted);
+                    ProgressItemGraph(k, n);
+                }
+                if (StopOrLimitGraph() || string.IsNullOrEmpty(conts.OdataNextLink))
+                {
+                    break;
+                }
+                try
+                {
+                    bool bNext = strSourceID == "0" ? Constants.class1Obj.GetContactsFromRootNextPage(ref conts) : Constants.class1Obj.GetContactsFromFoldersNextPage(ref conts, strSourceID);
+                    if (!bNext)
+                    {
+                        iFlag1 = 2;
+                        break;
+                    }
+                }
+                catch (Exception exc)
+                {
+                    string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                    LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.052");
+                    iFlag1 = 2;
+                    break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Copies the events of the Graph source calendar strSourceID into the target calendar
+        /// strTemp: each one becomes a MAPI calendar item (CreateMapiCalendarFromGraph), a new
+        /// event (CreateSingleCalendar), and is created by CreateEventInTarget. An event that is
+        /// not created counts as failed.
+        /// </summary>
+        void CopyCalendarsGraph(string strSourceID, string strTemp)
+        {
+            int k = iForIndex;
+            int n = 0;
+            Microsoft.Graph.Models.EventCollectionResponse conts = null;
+            try
+            {
+                Constants.class1Obj.GetCalendarsFromFolders(ref conts, strSourceID);
+            }
+            catch (Exception exc)
+            {
+                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.060");
+            }
+            while (conts != null && conts.Value != null)
+            {
+                foreach (Microsoft.Graph.Models.Event evn in conts.Value)
+                {
+                    if (StopOrLimitGraph())
+                    {
+                        break;
+                    }
+                    n++;
+                    if (SkipFile)
+                    {
+                        StopFlag = true;
+                    }
+                    bool bConverted = false;
+                    try
+                    {
+                        MapiCalendar cal = new MapiCalendar();
+                        Constants.class1Obj.CreateMapiCalendarFromGraph(ref cal, evn);
+                        Microsoft.Graph.Models.Event event1 = Constants.class1Obj.CreateSingleCalendar(cal);
+                        bConverted = event1 != null && Constants.class1Obj.CreateEventInTarget(event1, strTemp) != null;
+                    }
+                    catch (Exception exc)
+                    {
+                        string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                        LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.061");
+                    }
+                    if (!bConverted)
+                    {
+                        FailedList.Add(n);
+                    }
+                    CountItemGraph(k, bConverted);
+                    ProgressItemGraph(k, n);
+                }
+                if (StopOrLimitGraph() || string.IsNullOrEmpty(conts.OdataNextLink))
+                {
+                    break;
+                }
+                try
+                {
+                    if (Constants.class1Obj.GetCalendarsFromFoldersNextPage(ref conts, strSourceID) == false)
+                    {
+                        iFlag1 = 2;
+                        break;
+                    }
+                }
+                catch (Exception exc)
+                {
+                    string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                    LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.062");
+                    iFlag1 = 2;
+                    break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Releases the IMAP source connection of the library in use; errors are only logged.
+        /// </summary>
+        void DisconnectImapGraph(MailBee.ImapMail.Imap imapSrc, Aspose.Email.Clients.Imap.ImapClient imapClientSrc)
+        {
+            try
+            {
+                if (imapSrc != null)
+                {
+                    imapSrc.Disconnect();
+                }
+                if (imapClientSrc != null)
+                {
+                    imapClientSrc.Dispose();
+                }
+            }
+            catch (Exception exc)
+            {
+                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
+                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.063");
+            }
+        }
+        #endregion Graph worker steps
+    }
+}
