@@ -7,9 +7,6 @@
 here=$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)
 export MBOXEXPORT_MAILSTORE=${MBOXEXPORT_MAILSTORE:-/tmp/mbx-store}
 export MBOXEXPORT_CLOUD_DIR=${MBOXEXPORT_CLOUD_DIR:-/tmp/mbx-cloud}
-export MBOXEXPORT_GRAPH_URL=http://127.0.0.1:5099/v1.0
-export http_proxy=http://127.0.0.1:18080 HTTP_PROXY=http://127.0.0.1:18080
-export no_proxy=127.0.0.1,localhost NO_PROXY=127.0.0.1,localhost
 mkdir -p "$MBOXEXPORT_MAILSTORE" "$MBOXEXPORT_CLOUD_DIR"
 listening() { (exec 3<>/dev/tcp/127.0.0.1/$1) 2>/dev/null; }
 listening 10143 || bash "$here/dovecot/start.sh" >&2
@@ -20,3 +17,7 @@ if ! listening 5099; then
   for i in $(seq 1 50); do listening 5099 && break; sleep 0.2; done
 fi
 for i in $(seq 1 25); do listening 18080 && break; sleep 0.2; done
+# Set after the build above, which must reach the package registry directly.
+export MBOXEXPORT_GRAPH_URL=http://127.0.0.1:5099/v1.0
+export http_proxy=http://127.0.0.1:18080 HTTP_PROXY=http://127.0.0.1:18080
+export no_proxy=127.0.0.1,localhost NO_PROXY=127.0.0.1,localhost

@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts the local IMAP server (Debian's Dovecot) on 127.0.0.1: plain IMAP on 10143, IMAPS on 10993.
-# Accounts test1@localhost, test2@localhost, test3@localhost, password "secret", Maildir under DIR/mail.
+# Accounts test1@localhost, test2@localhost, test3@localhost (any name works), password "secret", Maildir under DIR/mail.
 # Usage: start.sh [--reset] [--stop] [DIR]   (DIR defaults to /tmp/mbx-dovecot; --reset empties the accounts,
 # --stop only stops the instance started for DIR). Run as root; a rerun restarts the server.
 set -euo pipefail
@@ -46,10 +46,6 @@ if [ ! -f "$dir/cert.pem" ]; then
     -keyout "$dir/key.pem" -out "$dir/cert.pem" 2> /dev/null
 fi
 
-: > "$dir/users"
-for u in test1 test2 test3; do echo "$u@localhost:{PLAIN}secret" >> "$dir/users"; done
-chmod 644 "$dir/users"
-
 mail_uid=$(id -u mail) mail_gid=$(id -g mail)
 cat > "$conf" << EOF
 protocols = imap
@@ -73,9 +69,10 @@ namespace inbox {
   inbox = yes
   separator = /
 }
+# Every account (test1@localhost, test2@localhost, or any other name) has the password "secret".
 passdb {
-  driver = passwd-file
-  args = scheme=PLAIN $dir/users
+  driver = static
+  args = password=secret
 }
 userdb {
   driver = static

@@ -2,40 +2,19 @@ using System;
 using System.Diagnostics;
 using System.Collections.Generic;
 using System.IO;
-using System.Net.Sockets;
 using MailBee.ImapMail;
 using Xunit;
 
 namespace MacMBoxExport.Tests
 {
-    // Starts the local Dovecot (stubs/dovecot/start.sh) when nothing listens on 127.0.0.1:10143.
+    // The local Dovecot (started with the other local servers by Session.StartServers).
     public sealed class Dovecot
     {
         public const string Host = "127.0.0.1", Port = "10143", Password = "secret";
 
         public Dovecot()
         {
-            if (Listening()) return;
-            string root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "MacMBoxExport.csproj")))
-                root = Path.GetDirectoryName(root.TrimEnd('/')) ?? throw new InvalidOperationException("repository root not found");
-            using Process start = Process.Start("bash", Path.Combine(root, "stubs/dovecot/start.sh"));
-            start.WaitForExit();
-            Assert.True(Listening(), "Dovecot did not start");
-        }
-
-        static bool Listening()
-        {
-            try
-            {
-                using var client = new TcpClient();
-                client.Connect(Host, int.Parse(Port));
-                return true;
-            }
-            catch (SocketException)
-            {
-                return false;
-            }
+            Session.StartServers();
         }
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Net.Sockets;
 
 namespace MacMBoxExport.Tests
 {
@@ -19,6 +20,35 @@ namespace MacMBoxExport.Tests
             }
         }
 
+        static readonly object serversLock = new object();
+
+        // Starts the local servers (stubs/servers.sh: Dovecot, the Graph stand-in, the web
+        // responder) where they do not run yet.
+        public static void StartServers()
+        {
+            lock (serversLock)
+            {
+                if (Listening(10143) && Listening(5099) && Listening(18080))
+                    return;
+                using (var start = Process.Start("bash", Path.Combine(Repo, "stubs/servers.sh")))
+                    start.WaitForExit();
+            }
+        }
+
+        static bool Listening(int port)
+        {
+            try
+            {
+                using (var client = new TcpClient())
+                    client.Connect("127.0.0.1", port);
+                return true;
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
+        }
+
         public static string Run(string actions, string home = null)
         {
             var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "MacMBoxExport.dll"))
@@ -29,6 +59,12 @@ namespace MacMBoxExport.Tests
                 WorkingDirectory = AppContext.BaseDirectory,
             };
             start.Environment["LANG"] = "en_US.UTF-8";
+            // The settings stubs/servers.sh exports for the program.
+            start.Environment["MBOXEXPORT_MAILSTORE"] = "/tmp/mbx-store";
+            start.Environment["MBOXEXPORT_CLOUD_DIR"] = "/tmp/mbx-cloud";
+            start.Environment["MBOXEXPORT_GRAPH_URL"] = "http://127.0.0.1:5099/v1.0";
+            start.Environment["http_proxy"] = start.Environment["HTTP_PROXY"] = "http://127.0.0.1:18080";
+            start.Environment["no_proxy"] = start.Environment["NO_PROXY"] = "127.0.0.1,localhost";
             if (home != null)
             {
                 Directory.CreateDirectory(Path.Combine(home, "Desktop"));
