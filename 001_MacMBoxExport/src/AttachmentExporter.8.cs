@@ -297,9 +297,9 @@ namespace MacMBoxExport
                 int nIndex = 0;
 
                 BodyList.Clear();
-                // Each pass restarts the search at the '@' found after the latest '<'. The loop
-                // stops when no further '<' exists, and any exception is logged and reported as
-                // false.
+                // Each pass takes the text between the next '<' and its '>', kept when it holds
+                // an '@'. The loop stops when no further '<' exists, and any exception is logged
+                // and reported as false.
                 while (true)
                 {
                     int newfrom = body.IndexOf("<", nIndex);
@@ -308,12 +308,11 @@ namespace MacMBoxExport
                         break;
 
                     }
-                    int intTo = body.IndexOf("@", newfrom);
-                    int intSpace = body.LastIndexOf("@", newfrom);
+                    int intTo = body.IndexOf(">", newfrom);
                     nIndex = intTo;
                     string strEmail;
 
-                    strEmail = body.Substring(intSpace + 1, intTo - intSpace);
+                    strEmail = body.Substring(newfrom + 1, intTo - newfrom - 1);
                     // Line breaks are stripped so text wrapped across lines is stored as one
                     // string.
                     strEmail = strEmail.Replace(Environment.NewLine, "");
@@ -321,7 +320,10 @@ namespace MacMBoxExport
 
 
 
-                    BodyList.Add(strEmail);
+                    if (strEmail.Contains("@"))
+                    {
+                        BodyList.Add(strEmail);
+                    }
                 }
 
                 // True only when at least one entry was collected.

@@ -52,7 +52,7 @@ public class ConstantsDll
 
     // ---- Text pieces ----
     public const string TWELVE = "{0}", CYANS = "{0}", TWENTY_THREE = "{0}", TWO_ONE = "{0}", createMailBoxFin = "{0}";
-    public const string TEN = "/", THREEONE = "/", NINE = "_", at = "@", TWOTWO = "@", SEVEN_THOUSAND_SEVEN_HUNDRED_EIGHTY_FIVE = "@";
+    public const string TEN = "/", THREEONE = "/Local/", NINE = "_", at = "@", TWOTWO = "@", SEVEN_THOUSAND_SEVEN_HUNDRED_EIGHTY_FIVE = "@";
     public const string Empty = "", ZERO_STR = "0", DASH = "-", COLON = ":", LETTER_T = "T", LETTER_S = "s";
     public const string TENTWONINE = " (", TENTWOEIGHT = ")", TWOFOUR = "|", STRINCLUSIVECOMMA = ",";
     public const string btnmFolders_Tag1 = "Inbox", btnmFolders_Tag2 = "Sent", btnmFolders_Tag3 = "Drafts", btnmFolders_Tag4 = "Trash";
@@ -70,9 +70,9 @@ public class ConstantsDll
     public const string TENTHREEONE = "NSAppearanceNameDarkAqua", TENTHREETWO = "NSAppearanceNameAqua";
 
     // File names and endings.
-    public const string FIVETHREE = ".eml", DOCX_EXT = ".docx", ZEROFOUR = ".doc", ZEROSIXONE = ".doc", TWOEIGHT = ".mbox", SIXTWO = ".msg";
+    public const string FIVETHREE = ".eml", DOCX_EXT = ".docx", ZEROFOUR = ".doc", ZEROSIXONE = ".docx", TWOEIGHT = ".mbox", SIXTWO = ".msg";
     public const string SIXONE = "application/vnd.ms-outlook", FIVETWO = "_merged.pdf", SIXTY = ".xml", FIVENINE = "message_", FOURTEEN = ".sbd";
-    public const string SEVENSEVEN = "*.upload", FOURSEVEN = "*.eml", TWOTHREE = "\\";
+    public const string SEVENSEVEN = "*.upload", FOURSEVEN = "*", TWOTHREE = "\\";
     public const string TEN0ONE = "recurrence", TEN0TWO = ".ics", TEN0THREE = "Calendar_", TEN0FOUR = "Calendar";
     public const string TEN0FIVE = "BEGIN:VCALENDAR\r\n", HUNDREDTEN = "VERSION:2.0\r\n", TENELEVEN = "METHOD:PUBLISH\r\n", TENTWELVE = "CALSCALE:GREGORIAN\r\n";
     public const string TEN0EIGHT = "X-MS-OLK-FORCEINSPECTOROPEN:TRUE\r\n", TEN0NINE = "X-WR-CALNAME:Calendar\r\n", TEN0SIX = "END:VCALENDAR\r\n", TENTHIRTEEN = "END:VCALENDAR\r\n";

@@ -66,8 +66,8 @@ namespace MacMBoxExport
 					var message = string.Format ("{0} exception caught", ex);
 					LogDll.WriteErrorLog (" " + message+ " in VC.VWA04512");
 				}
-				// Apply stays enabled only when the config entry reads exactly "1".
-				if (class1Obj.ReadEntryFromConfigFile () != "1") {
+				// Apply stays enabled only for the demo edition (TWOFIVE, as the window reads it).
+				if (class1Obj.ReadEntryFromConfigFile () != ConstantsDll.TWOFIVE) {
 					ApplyButton.Enabled = false;
 				}
 

@@ -22,14 +22,17 @@ namespace MacMBoxExport
             return Path.Combine(root, service);
         }
 
-        // Copies each queued file under PathForDropBox to the same place under the account's
-        // RootPathForDropBox folder, then renames the local file with ".upload" so the next batch
-        // skips it; each upload is reported once.
+        // Copies each queued file under PathForDropBox (on the final pass, iLastUpload 1, every file
+        // left there) to the same place under the account's RootPathForDropBox folder, then renames
+        // the local file with ".upload", which marks it as sent; each upload is reported once.
         internal static void Upload(string accountFolder, Action<string> report)
         {
-            foreach (string file in ConstantsDll.lUploadFiles.ToArray())
+            string[] files = ConstantsDll.iLastUpload == 1
+                ? Directory.GetFiles(ConstantsDll.PathForDropBox, ConstantsDll.FOURSEVEN, SearchOption.AllDirectories)
+                : ConstantsDll.lUploadFiles.ToArray();
+            foreach (string file in files)
             {
-                if (!File.Exists(file))
+                if (!File.Exists(file) || file.EndsWith(".upload"))
                     continue;
                 string target = Path.Combine(accountFolder, ConstantsDll.RootPathForDropBox, Path.GetRelativePath(ConstantsDll.PathForDropBox, file));
                 Directory.CreateDirectory(Path.GetDirectoryName(target));

@@ -555,6 +555,8 @@ namespace MacMBoxExport
                             // Sixteen sets the CSV file name and the attachment directory for this
                             // folder. Both are stored in the per-folder lists further down.
                             Constants.class1Obj.Sixteen(ref strCsvFileName, ref strCsvAttDir, curFolder, DFP);
+                            // Sixteen makes only the attachment directory, not the CSV file's.
+                            Directory.CreateDirectory(Path.GetDirectoryName(strCsvFileName));
                         }
                         catch (Exception e)
                         {
@@ -1161,8 +1163,7 @@ namespace MacMBoxExport
                     }
                     else if (iExportType == 13)
                     {
-                        // This type 13 branch is unreachable, because type 13 is taken by the IMAP
-                        // branch above. What it does repeats that branch.
+                        // Type 13 (IMAP Server); the IMAP branch above takes the other IMAP types.
                         string strTemp = curFolder;
                         if (bDF)
                         {
@@ -1230,6 +1231,10 @@ namespace MacMBoxExport
                         else
                         {
                             strTemp = DFP;
+                            // CreateIMAPFolderMailBee handed DFP back with SEP in front (ind ONET) and puts
+                            // SEP in front of the child again, so the child is built from the bare name.
+                            if (ind == ConstantsDll.ONET && strTemp.StartsWith(ConstantsDll.SEP))
+                                strTemp = strTemp.Substring(ConstantsDll.SEP.Length);
                             string strTemp2 = curFolder;
 
                             int iCurInt = -1;
@@ -4142,7 +4147,8 @@ namespace MacMBoxExport
                                                                         foreach (string strFilPTemp in FilterExt)
                                                                         {
 
-                                                                            if (strExt == strFilPTemp)
+                                                                            // FilterExt holds ".pdf" and the like: compared without the dot.
+                                                                            if (strExt.TrimStart('.') == strFilPTemp.TrimStart('.'))
                                                                             {
                                                                                 boolExtFlag = true;
                                                                                 break;

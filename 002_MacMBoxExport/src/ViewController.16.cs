@@ -714,9 +714,9 @@ namespace MacMBoxExport
         {
             try
             {
-                // Process.Start hands ADMIN_CSV_HELP to the system to open. A failure is only
+                // NSWorkspace opens ADMIN_CSV_HELP. A failure is only
                 // logged, and the user sees no alert.
-                System.Diagnostics.Process.Start(ConstantsDll.ADMIN_CSV_HELP);
+                NSWorkspace.SharedWorkspace.OpenFile(ConstantsDll.ADMIN_CSV_HELP);
             }
             catch (Exception ae)
             {

@@ -572,9 +572,9 @@ namespace MacMBoxExport
         {
             try
             {
-                // ADMIN_HELP is passed directly to Process.Start. A failure is only logged; the
+                // ADMIN_HELP is handed to NSWorkspace to open. A failure is only logged; the
                 // user sees no message.
-                System.Diagnostics.Process.Start(ConstantsDll.ADMIN_HELP);
+                NSWorkspace.SharedWorkspace.OpenFile(ConstantsDll.ADMIN_HELP);
             }
             catch (Exception ex)
             {

@@ -122,8 +122,8 @@ namespace MacMBoxExport
 					// The report path is built under the user's Desktop folder, from the product
 					// folder constants.
 					reportNameVal = reportNameVal + ConstantsDll.TEN + ConstantsDll.PRODUCTROOTDIR + ConstantsDll.TEN + ConstantsDll.PRODUCTNAMEDIR + "/SavingLog.txt";
-					// A missing report file throws, and the catch below logs it.
-					Process.Start(reportNameVal);
+					// A missing report file is not opened (OpenFile returns false).
+					NSWorkspace.SharedWorkspace.OpenFile(reportNameVal);
 				}
 			}catch(Exception exp)
             {
@@ -171,13 +171,13 @@ namespace MacMBoxExport
                 // different pages from the two buttons.
                 switch (selectedSource)
                 {
-                    case "AOL": Process.Start(ConstantsDll.AOL_HELP_LINK); break;
-                    case "Proton Mail": Process.Start(ConstantsDll.PROTON_HELP_LINK); break;
-                    case "Yahoo Mail": Process.Start(ConstantsDll.YAHOO_HELP_LINK); break;
-                    case "Yahoo Small Business Mail": Process.Start(ConstantsDll.YAHOO_HELP_LINK); break;
-                    case "Yandex": Process.Start(ConstantsDll.YANDEX_HELP_LINK); break;
-                    case "Gmail": Process.Start(ConstantsDll.GMAIL_HELP_LINK); break;
-                    default: Process.Start(ConstantsDll.IMAPHELPURL); break;
+                    case "AOL": NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(ConstantsDll.AOL_HELP_LINK)); break;
+                    case "Proton Mail": NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(ConstantsDll.PROTON_HELP_LINK)); break;
+                    case "Yahoo Mail": NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(ConstantsDll.YAHOO_HELP_LINK)); break;
+                    case "Yahoo Small Business Mail": NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(ConstantsDll.YAHOO_HELP_LINK)); break;
+                    case "Yandex": NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(ConstantsDll.YANDEX_HELP_LINK)); break;
+                    case "Gmail": NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(ConstantsDll.GMAIL_HELP_LINK)); break;
+                    default: NSWorkspace.SharedWorkspace.OpenFile(ConstantsDll.IMAPHELPURL); break;
                 }
             }
             catch(Exception exp)
@@ -192,17 +192,17 @@ namespace MacMBoxExport
             {
                 switch (selectedSource)
                 {
-                    case "GMX": Process.Start(ConstantsDll.GMX_HELP_LINK); break;
-                    case "AOL": Process.Start(ConstantsDll.AOL_HELP_LINK); break;
-                    case "G Suite": case "Gmail": Process.Start(ConstantsDll.GMAIL_HELP_LINK); break;
-                    case "Proton Mail": Process.Start(ConstantsDll.PROTON_HELP_LINK); break;
-                    case "Yahoo Mail": Process.Start(ConstantsDll.YAHOO_HELP_LINK); break;
-                    case "Yahoo Small Business Mail": Process.Start(ConstantsDll.YAHOO_HELP_LINK); break;
-                    case "Yandex": Process.Start(ConstantsDll.YANDEX_HELP_LINK); break;
+                    case "GMX": NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(ConstantsDll.GMX_HELP_LINK)); break;
+                    case "AOL": NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(ConstantsDll.AOL_HELP_LINK)); break;
+                    case "G Suite": case "Gmail": NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(ConstantsDll.GMAIL_HELP_LINK)); break;
+                    case "Proton Mail": NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(ConstantsDll.PROTON_HELP_LINK)); break;
+                    case "Yahoo Mail": NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(ConstantsDll.YAHOO_HELP_LINK)); break;
+                    case "Yahoo Small Business Mail": NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(ConstantsDll.YAHOO_HELP_LINK)); break;
+                    case "Yandex": NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(ConstantsDll.YANDEX_HELP_LINK)); break;
                     // These sources share the newer help link. Anything not listed falls through
                     // to the older one.
-                    case "Office 365": case "Hotmail": case "Outlook": case "AT&T": case "Comcast": case "FastMail": case "Zoho Mail": case "iCloud": case "Exchange Server": case "Hosted Exchange Server": Process.Start(ConstantsDll.IMAPHELPURL_NEW); break;
-                    default: Process.Start(ConstantsDll.IMAPHELPURL); break;
+                    case "Office 365": case "Hotmail": case "Outlook": case "AT&T": case "Comcast": case "FastMail": case "Zoho Mail": case "iCloud": case "Exchange Server": case "Hosted Exchange Server": NSWorkspace.SharedWorkspace.OpenFile(ConstantsDll.IMAPHELPURL_NEW); break;
+                    default: NSWorkspace.SharedWorkspace.OpenFile(ConstantsDll.IMAPHELPURL); break;
                 }
             }
             catch(Exception exp)
@@ -213,7 +213,7 @@ namespace MacMBoxExport
 
 		partial void Tab1HostClick(NSObject sender)
 		{
-            try { Process.Start(ConstantsDll.IMAPHELPURL); } catch(Exception exp)
+            try { NSWorkspace.SharedWorkspace.OpenFile(ConstantsDll.IMAPHELPURL); } catch(Exception exp)
             {
                 string exc = string.Format(ConstantsDll.TWELVE, exp); LogDll.WriteErrorLog(" " + exc + " in VC.T1HC01");
             }
@@ -254,10 +254,11 @@ namespace MacMBoxExport
 			{
 				string txt = "";
 				// NINETEEN and TWENTY take their host from the Exchange host field instead of
-				// Tab1Host.
-				if (selectedSource == ConstantsDll.NINETEEN || selectedSource == ConstantsDll.TWENTY) { txt = HostExServer.StringValue; } else { txt = Tab1Host.StringValue; }
+				// Tab1Host, and have no port (ShowHostBoxForExchangeServer hides Tab1Port).
+				bool bExchange = selectedSource == ConstantsDll.NINETEEN || selectedSource == ConstantsDll.TWENTY;
+				if (bExchange) { txt = HostExServer.StringValue; } else { txt = Tab1Host.StringValue; }
 				if (txt.Length == ConstantsDll.ZEDL) { NSAlert showAlert = new NSAlert { AlertStyle = NSAlertStyle.Warning, Icon = NSImage.ImageNamed(NSImageName.Computer), InformativeText = "You have not entered host details.", MessageText = "Host is missing" }; showAlert.RunModal(); BeginInvokeOnMainThread(() => { EnableTab1LoginButton(); }); return; }
-				if (Tab1Port.StringValue.Length == ConstantsDll.ZEDL) { NSAlert showAlert = new NSAlert { AlertStyle = NSAlertStyle.Warning, Icon = NSImage.ImageNamed(NSImageName.Computer), InformativeText = "You have not entered port details.", MessageText = "Port is missing" }; showAlert.RunModal(); BeginInvokeOnMainThread(() => { EnableTab1LoginButton(); }); return; }
+				if (!bExchange && Tab1Port.StringValue.Length == ConstantsDll.ZEDL) { NSAlert showAlert = new NSAlert { AlertStyle = NSAlertStyle.Warning, Icon = NSImage.ImageNamed(NSImageName.Computer), InformativeText = "You have not entered port details.", MessageText = "Port is missing" }; showAlert.RunModal(); BeginInvokeOnMainThread(() => { EnableTab1LoginButton(); }); return; }
 			}
 			Tab1ProgressBar.Hidden = false; Tab1ConnectionStatusText.Hidden = false; Tab1ConnectionStatusText.StringValue = "Connecting. Please wait...";
             Tab1ProgressBar.StartAnimation(this);
@@ -283,7 +284,7 @@ namespace MacMBoxExport
 		#region OTHERS
 		partial void Tab2Box3HostHelpClick(NSObject sender)
 		{
-            try { Process.Start(ConstantsDll.IMAPHELPURL); }catch(Exception exp) { string exc = string.Format(ConstantsDll.TWELVE, exp); LogDll.WriteErrorLog(" " + exc + " in VC.T1H1C01"); }
+            try { NSWorkspace.SharedWorkspace.OpenFile(ConstantsDll.IMAPHELPURL); }catch(Exception exp) { string exc = string.Format(ConstantsDll.TWELVE, exp); LogDll.WriteErrorLog(" " + exc + " in VC.T1H1C01"); }
 		}
 
 		partial void Tab2Box4ACheckClick(NSObject sender)

@@ -503,10 +503,10 @@ namespace MacMBoxExport
             try
             {
                 string strExecPath = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
-                // Only top-level files in the product folder are listed. A file contributes the
-                // part of its name before the first "___", and files without that marker are
-                // ignored.
-                IEnumerable<string> files = Directory.EnumerateFiles(strExecPath + TEN + PRODUCTROOTDIR + TEN + PRODUCTNAMEDIR, "*.*", SearchOption.TopDirectoryOnly);
+                // Only top-level files in the Google Drive token folder (where DestPopupAuthClick
+                // saves them) are listed. A file contributes the part of its name before the first
+                // "___", and files without that marker are ignored.
+                IEnumerable<string> files = Directory.EnumerateFiles(strExecPath + TEN + PRODUCTROOTDIR + TEN + PRODUCTNAMEDIR + TEN + TokFile, "*.*", SearchOption.TopDirectoryOnly);
                 AuthCombo.RemoveAll();
                 foreach (string curfile in files)
                 {

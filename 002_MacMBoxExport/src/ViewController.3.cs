@@ -763,9 +763,9 @@ namespace MacMBoxExport
 		{
 			try
 			{
-				// Process.Start hands the address to the system. A failure is only logged, and the
+				// NSWorkspace opens the page. A failure is only logged, and the
 				// user sees nothing.
-				System.Diagnostics.Process.Start(ConstantsDll.HELPURL);
+				NSWorkspace.SharedWorkspace.OpenFile(ConstantsDll.HELPURL);
 			}
 			catch (Exception e)
 			{
@@ -778,7 +778,7 @@ namespace MacMBoxExport
 		{
 			try
 			{
-				System.Diagnostics.Process.Start(ConstantsDll.SUPPORTURL);
+				NSWorkspace.SharedWorkspace.OpenFile(ConstantsDll.SUPPORTURL);
 			}
 			catch (Exception e)
 			{
@@ -790,7 +790,7 @@ namespace MacMBoxExport
 		{
 			try
 			{
-				System.Diagnostics.Process.Start(ConstantsDll.BUYURL);
+				NSWorkspace.SharedWorkspace.OpenFile(ConstantsDll.BUYURL);
 			}
 			catch (Exception e)
 			{

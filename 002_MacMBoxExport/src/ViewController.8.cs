@@ -187,7 +187,8 @@ namespace MacMBoxExport
 
         /// <summary>
         /// Background-worker handler that fills the Tab2 folder tree for the selected source. The
-        /// column rename and tree clear are queued before the fill begins.
+        /// column rename is queued, and the tree clear runs on the main thread before the fill
+        /// begins (queued, it could empty nodes the fill had already added).
         /// </summary>
         private void Tab1NextThread_FillTreeData(object sender, DoWorkEventArgs e)
         {
@@ -197,7 +198,7 @@ namespace MacMBoxExport
                 {
                     ChangeColumnName("Email Folders");
                 });
-                BeginInvokeOnMainThread(() =>
+                InvokeOnMainThread(() =>
                 {
                     ClearTab2Tree();
                 });
@@ -880,7 +881,7 @@ namespace MacMBoxExport
 
                     try
                     {
-                        System.Diagnostics.Process.Start(AppPath);
+                        NSWorkspace.SharedWorkspace.OpenFile(AppPath);
                     }
                     catch (Exception ex)
                     {
@@ -892,7 +893,7 @@ namespace MacMBoxExport
                 // To open destination folder (Converted location) after converion is completed
                 if (iExportType < 13 || iExportType == 24 || iExportType == 25)
                 {
-                    System.Diagnostics.Process.Start(DFP);
+                    NSWorkspace.SharedWorkspace.OpenFile(DFP);
                 }
 
             }
@@ -988,7 +989,7 @@ namespace MacMBoxExport
 
                     try
                     {
-                        System.Diagnostics.Process.Start(AppPath);
+                        NSWorkspace.SharedWorkspace.OpenFile(AppPath);
                     }
                     catch (Exception ex)
                     {
@@ -1000,9 +1001,9 @@ namespace MacMBoxExport
                 // To open destination folder (Converted location) after converion is completed
                 if (iExportType < 13 || iExportType == 24 || iExportType == 25)
                 {
-                    System.Diagnostics.Process.Start(DFP);
-                    // This path also opens strDestFilePathTab3 through the system "open" command.
-                    System.Diagnostics.Process.Start("open", strDestFilePathTab3);
+                    NSWorkspace.SharedWorkspace.OpenFile(DFP);
+                    // This path also opens strDestFilePathTab3.
+                    NSWorkspace.SharedWorkspace.OpenFile(strDestFilePathTab3);
                 }
 
             }

@@ -212,14 +212,14 @@ namespace MacMBoxExport
 				{
 					case "G Suite":
 					case "Gmail":
-						System.Diagnostics.Process.Start(ConstantsDll.GMAIL_HELP_LINK);
+						NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(ConstantsDll.GMAIL_HELP_LINK));
 						break;
 					case "Yahoo Mail":
-						System.Diagnostics.Process.Start(ConstantsDll.YAHOO_HELP_LINK);
+						NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(ConstantsDll.YAHOO_HELP_LINK));
 						break;
 
 					case "Yahoo Small Business Mail":
-						System.Diagnostics.Process.Start(ConstantsDll.YAHOO_HELP_LINK);
+						NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(ConstantsDll.YAHOO_HELP_LINK));
 						break;				
 				}
 			}
@@ -256,13 +256,13 @@ namespace MacMBoxExport
 				{
 					case "G Suite":
 					case "Gmail":
-						System.Diagnostics.Process.Start(ConstantsDll.GMAIL_HELP_LINK);
+						NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(ConstantsDll.GMAIL_HELP_LINK));
 						break;
 					case "Yahoo Mail":
-						System.Diagnostics.Process.Start(ConstantsDll.YAHOO_HELP_LINK);
+						NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(ConstantsDll.YAHOO_HELP_LINK));
 						break;
 				case "Yahoo Small Business Mail":
-					System.Diagnostics.Process.Start(ConstantsDll.YAHOO_HELP_LINK);
+					NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(ConstantsDll.YAHOO_HELP_LINK));
 					break;
 			}
 			}

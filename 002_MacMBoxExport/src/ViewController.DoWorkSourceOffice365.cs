@@ -248,7 +248,7 @@ namespace MacMBoxExport
 
                     if (Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex] == 0)
                     {
-                        Constants.class1Obj.One(iForIndex, iExportType);
+                        SkipFolderEntries();
                         LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
                         LogDll.WriteLog(ConstantsDll.FOURNINE);
                         LogDll.WriteLog(ConstantsDll.FIFTY);
@@ -337,7 +337,12 @@ namespace MacMBoxExport
                             strTemp = strTemp.Replace(ConstantsDll.TEN, Constants.class1Obj.MailBeeDelimeterDest);
                             if (!bDF)
                             {
-                                strTemp = DFP + Constants.class1Obj.MailBeeDelimeterDest + strTemp;
+                                // With ind ONET, CreateIMAPFolderMailBee handed DFP back with SEP
+                                // in front and puts SEP in front again, so the bare parent is used.
+                                string strParent = DFP;
+                                if (ind == ConstantsDll.ONET && strParent.StartsWith(ConstantsDll.SEP))
+                                    strParent = strParent.Substring(ConstantsDll.SEP.Length);
+                                strTemp = strParent + Constants.class1Obj.MailBeeDelimeterDest + strTemp;
                             }
                             if (Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind) == 1)
                             {

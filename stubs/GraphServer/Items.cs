@@ -357,7 +357,8 @@ namespace GraphServer
                 ["end"] = Time(e.DtEnd ?? e.DtStart),
                 ["isAllDay"] = e.IsAllDay,
                 ["location"] = new JsonObject { ["displayName"] = e.Location ?? "" },
-                ["organizer"] = e.Organizer == null ? null : Person(e.Organizer.CommonName, e.Organizer.Value),
+                // An event stored without an organizer is the mailbox owner's own, as the service reports it.
+                ["organizer"] = Person(e.Organizer?.CommonName, e.Organizer?.Value ?? new Uri("mailto:" + Path.GetFileName(root))),
                 ["attendees"] = new JsonArray(attendees),
                 ["categories"] = new JsonArray(e.Categories.Select(v => (JsonNode)v).ToArray()),
                 ["isReminderOn"] = reminder != null,

@@ -45,7 +45,7 @@ namespace MailBee.ImapMail
 
         public bool Login(string accountName, string password)
         {
-            client.Authenticate(accountName, password);
+            client.Authenticate(new MailKit.Security.SaslMechanismPlain(accountName, password));
             return true;
         }
 

@@ -61,7 +61,7 @@ namespace MacMBoxExport.Tests
             start.Environment["LANG"] = "en_US.UTF-8";
             // The settings stubs/servers.sh exports for the program.
             start.Environment["MBOXEXPORT_MAILSTORE"] = "/tmp/mbx-store";
-            start.Environment["MBOXEXPORT_CLOUD_DIR"] = "/tmp/mbx-cloud";
+            start.Environment["MBOXEXPORT_CLOUD_DIR"] = home != null ? Path.Combine(home, "cloud") : "/tmp/mbx-cloud";
             start.Environment["MBOXEXPORT_GRAPH_URL"] = "http://127.0.0.1:5099/v1.0";
             start.Environment["http_proxy"] = start.Environment["HTTP_PROXY"] = "http://127.0.0.1:18080";
             start.Environment["no_proxy"] = start.Environment["NO_PROXY"] = "127.0.0.1,localhost";

@@ -1,9 +1,12 @@
 // Stand-in for Aspose.Email's own Graph client (not served here): folders and calendars of the local mailbox
 // store (MailStore) for the mailbox named by ResourceId or, when that is empty, by the access token.
+// Calendar ids are the Graph service's (stubs/GraphServer): the path inside the mailbox, base64url-encoded.
 using System;
+using System.Buffers.Text;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using Aspose.Email.Mapi;
 
 namespace Aspose.Email.Clients.Graph
@@ -95,19 +98,19 @@ namespace Aspose.Email.Clients.Graph
         public CalendarInfoCollection ListCalendars()
         {
             CalendarInfoCollection list = new CalendarInfoCollection();
-            string calendar = MailStore.FindChild(Mailbox, "Calendar");
+            string mailbox = Mailbox;
+            string calendar = MailStore.FindChild(mailbox, "Calendar");
             if (calendar == null)
                 return list;
-            list.Add(new CalendarInfo { Name = Path.GetFileName(calendar), ItemId = Path.GetFileName(calendar) });
-            foreach (string dir in MailStore.SubFolders(calendar))
-                list.Add(new CalendarInfo { Name = Path.GetFileName(dir), ItemId = Path.GetFileName(calendar) + "/" + Path.GetFileName(dir) });
+            foreach (string dir in new[] { calendar }.Concat(MailStore.SubFolders(calendar)))
+                list.Add(new CalendarInfo { Name = Path.GetFileName(dir), ItemId = Base64Url.EncodeToString(Encoding.UTF8.GetBytes(Path.GetRelativePath(mailbox, dir).Replace('\\', '/'))) });
             return list;
         }
 
         public MapiCalendar CreateCalendarItem(string calendarId, MapiCalendar calendarItem)
         {
             string mailbox = Mailbox;
-            string dir = MailStore.ResolveFolder(mailbox, calendarId, '/');
+            string dir = MailStore.ResolveFolder(mailbox, Encoding.UTF8.GetString(Base64Url.DecodeFromChars(calendarId)), '/');
             string calendar = MailStore.FindChild(mailbox, "Calendar");
             if (calendar == null || !(dir == calendar || dir.StartsWith(calendar + Path.DirectorySeparatorChar, StringComparison.Ordinal)))
                 throw new ArgumentException("ErrorItemNotFound: the id is not a calendar (" + calendarId + ").");

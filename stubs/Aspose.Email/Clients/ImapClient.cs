@@ -111,7 +111,7 @@ namespace Aspose.Email.Clients.Imap
             client.Connect(host, port, SecurityOptions == SecurityOptions.SSLExplicit ? SecureSocketOptions.StartTls : SecureSocketOptions.Auto);
             try
             {
-                client.Authenticate(username, password);
+                client.Authenticate(new MailKit.Security.SaslMechanismPlain(username, password));
             }
             catch (AuthenticationException e)
             {
