@@ -259,31 +259,7 @@ namespace MacMBoxExport
                         continue;
                     }
 
-                    if (iExportType == 0)
-                    {
-                        Constants.class1Obj.inputListFinPSTFolderInfo.Insert(iForIndex, folderInfo_Write);
-                    }
-                    if (iExportType == 9)
-                    {
-                        Constants.class1Obj.inputListFinOLMFolderInfo.Insert(iForIndex, OLMDestPath);
-                    }
-                    if (iExportType == 4)
-                    {
-                        Constants.class1Obj.inputListFinMBOXFileInfo.Insert(iForIndex, mboxrdStorageWriter);
-                    }
-                    if (iExportType == 7)
-                    {
-                        Constants.class1Obj.inputListFinCSVFolderInfo.Insert(iForIndex, strCsvFileName);
-                        Constants.class1Obj.inputListFinCSVAttFolderInfo.Insert(iForIndex, strCsvAttDir);
-                    }
-                    if (iExportType == 8)
-                    {
-                        Constants.class1Obj.inputListFinTBFileInfo.Insert(iForIndex, mboxrdStorageWriterTB);
-                    }
-                    Constants.class1Obj.ConvertedEMailsPerFolderCountList.Insert(iForIndex, 0);
-                    Constants.class1Obj.DeletedAttPerFolderCountList.Insert(iForIndex, 0);
-                    Constants.class1Obj.FailedEMailsPerFolderCountList.Insert(iForIndex, 0);
-                    Constants.class1Obj.ExportedStatusList.Insert(iForIndex, ConstantsDll.FOURTWO);
+                    InsertFolderEntries();
                     this.BeginInvokeOnMainThread(() =>
                     {
                         UpdateExportStatus();
@@ -521,6 +497,37 @@ namespace MacMBoxExport
         /// destination IMAP folder (IMAPDestPath) or the folder's output directory. Returns false
         /// when the folder cannot be exported.
         /// </summary>
+        // The folder's entries at iForIndex in the per-folder lists: the target the set-up made for
+        // the export type, zero counts and the pending status.
+        private void InsertFolderEntries()
+        {
+            if (iExportType == 0)
+            {
+                Constants.class1Obj.inputListFinPSTFolderInfo.Insert(iForIndex, folderInfo_Write);
+            }
+            if (iExportType == 9)
+            {
+                Constants.class1Obj.inputListFinOLMFolderInfo.Insert(iForIndex, OLMDestPath);
+            }
+            if (iExportType == 4)
+            {
+                Constants.class1Obj.inputListFinMBOXFileInfo.Insert(iForIndex, mboxrdStorageWriter);
+            }
+            if (iExportType == 7)
+            {
+                Constants.class1Obj.inputListFinCSVFolderInfo.Insert(iForIndex, strCsvFileName);
+                Constants.class1Obj.inputListFinCSVAttFolderInfo.Insert(iForIndex, strCsvAttDir);
+            }
+            if (iExportType == 8)
+            {
+                Constants.class1Obj.inputListFinTBFileInfo.Insert(iForIndex, mboxrdStorageWriterTB);
+            }
+            Constants.class1Obj.ConvertedEMailsPerFolderCountList.Insert(iForIndex, 0);
+            Constants.class1Obj.DeletedAttPerFolderCountList.Insert(iForIndex, 0);
+            Constants.class1Obj.FailedEMailsPerFolderCountList.Insert(iForIndex, 0);
+            Constants.class1Obj.ExportedStatusList.Insert(iForIndex, ConstantsDll.FOURTWO);
+        }
+
         private bool PrepareFolderTarget(string curFolder)
         {
             try

@@ -397,23 +397,7 @@ namespace MacMBoxExport
 
                     iFileCountForDispaly++;
                     iCurConvertedEMailsPerFolder = 0;
-                    if (iExportType == 0)
-                        Constants.class1Obj.inputListFinPSTFolderInfo.Insert(iForIndex, folderInfo_Write);
-                    if (iExportType == 9)
-                        Constants.class1Obj.inputListFinOLMFolderInfo.Insert(iForIndex, OLMDestPath);
-                    if (iExportType == 4)
-                        Constants.class1Obj.inputListFinMBOXFileInfo.Insert(iForIndex, mboxrdStorageWriter);
-                    if (iExportType == 7)
-                    {
-                        Constants.class1Obj.inputListFinCSVFolderInfo.Insert(iForIndex, strCsvFileName);
-                        Constants.class1Obj.inputListFinCSVAttFolderInfo.Insert(iForIndex, strCsvAttDir);
-                    }
-                    if (iExportType == 8)
-                        Constants.class1Obj.inputListFinTBFileInfo.Insert(iForIndex, mboxrdStorageWriterTB);
-                    Constants.class1Obj.ConvertedEMailsPerFolderCountList.Insert(iForIndex, 0);
-                    Constants.class1Obj.DeletedAttPerFolderCountList.Insert(iForIndex, 0);
-                    Constants.class1Obj.FailedEMailsPerFolderCountList.Insert(iForIndex, 0);
-                    Constants.class1Obj.ExportedStatusList.Insert(iForIndex, ConstantsDll.FOURTWO);
+                    InsertFolderEntries();
                     BeginInvokeOnMainThread(delegate
                     {
                         UpdateExportStatus();
