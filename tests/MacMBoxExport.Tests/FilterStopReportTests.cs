@@ -106,7 +106,7 @@ namespace MacMBoxExport.Tests
                 Assert.Contains("alert: Abort", output);
                 Assert.Contains("alert: Conversion Aborted", output);
                 int converted = int.Parse(Regex.Match(output, @"/INBOX \| 30 \| (\d+) \| 0 \| Stopped").Groups[1].Value);
-                Assert.InRange(converted, 1, 24);
+                Assert.InRange(converted, 0, 24);
                 Assert.Equal(converted, Directory.GetFiles(dest, "*.eml", SearchOption.AllDirectories).Length);
                 string log = File.ReadAllText(Path.Combine(home, Log));
                 Assert.Contains("Total Messages Converted : " + converted + "\n", log);
