@@ -33,19 +33,7 @@ namespace MacMBoxExport
             // the argument: the run's set-up and completion are theirs, and only this account's
             // folders are done here.
             bool bBatchCall = eArgs.Argument != null;
-            try
-            {
-                LogDll.WriteLog(ConstantsDll.FIVE);
-                LogDll.WriteLog(ConstantsDll.SIX);
-                LogDll.WriteLog(ConstantsDll.SEVEN + DateTime.Now.ToString());
-                LogDll.WriteLog(ConstantsDll.SIX);
-                LogDll.WriteLog(ConstantsDll.FOUR);
-            }
-            catch (Exception e)
-            {
-                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
-                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.DW.001");
-            }
+            WriteRunBanner();
             try
             {
                 LogDll.WriteLog(ConstantsDll.THREE + Constants.class1Obj.GetExportTypeString(iExportType));
@@ -497,6 +485,24 @@ namespace MacMBoxExport
         /// destination IMAP folder (IMAPDestPath) or the folder's output directory. Returns false
         /// when the folder cannot be exported.
         /// </summary>
+        // The banner that opens a run in the saving log, as the sibling workers write it.
+        private void WriteRunBanner()
+        {
+            try
+            {
+                LogDll.WriteLog(ConstantsDll.FIVE);
+                LogDll.WriteLog(ConstantsDll.SIX);
+                LogDll.WriteLog(ConstantsDll.SEVEN + DateTime.Now.ToString());
+                LogDll.WriteLog(ConstantsDll.SIX);
+                LogDll.WriteLog(ConstantsDll.FOUR);
+            }
+            catch (Exception e)
+            {
+                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.DW.001");
+            }
+        }
+
         // The folder's entries at iForIndex in the per-folder lists: the target the set-up made for
         // the export type, zero counts and the pending status.
         private void InsertFolderEntries()

@@ -556,19 +556,7 @@ namespace MacMBoxExport
         /// </summary>
         void BeginRunGraph()
         {
-            try
-            {
-                LogDll.WriteLog(ConstantsDll.FIVE);
-                LogDll.WriteLog(ConstantsDll.SIX);
-                LogDll.WriteLog(ConstantsDll.SEVEN + DateTime.Now.ToString());
-                LogDll.WriteLog(ConstantsDll.SIX);
-                LogDll.WriteLog(ConstantsDll.FOUR);
-            }
-            catch (Exception exc)
-            {
-                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.030");
-            }
+            WriteRunBanner();
             LogDll.WriteLog(ConstantsDll.THREE + Constants.class1Obj.GetExportTypeString(iExportType));
             LogDll.WriteLog(ConstantsDll.FOUR);
             ThreadInitializaion();

@@ -33,19 +33,7 @@ namespace MacMBoxExport
         /// </summary>
         void bkThreadTab4Next_DoWorkSourceOffice365(object sender, DoWorkEventArgs eArgs)
         {
-            try
-            {
-                LogDll.WriteLog(ConstantsDll.FIVE);
-                LogDll.WriteLog(ConstantsDll.SIX);
-                LogDll.WriteLog(ConstantsDll.SEVEN + DateTime.Now.ToString());
-                LogDll.WriteLog(ConstantsDll.SIX);
-                LogDll.WriteLog(ConstantsDll.FOUR);
-            }
-            catch (Exception ex)
-            {
-                string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                LogDll.WriteErrorLog(" " + strErr + " in VC.5.001");
-            }
+            WriteRunBanner();
             try
             {
                 string strExportType = Constants.class1Obj.GetExportTypeString(iExportType);
