@@ -340,8 +340,9 @@ namespace MacMBoxExport
         /// Exchange Server or Hosted Exchange (export types 16, 22 and 26, signed in before as
         /// Client). The destination side is that of bkThreadTab4Next_DoWorkOffice365: the root
         /// folder DFP under the primary or archive root unless bDF is set, one folder per source
-        /// folder through CreateEWSFolder, and each message through AppendMessage. Contact and
-        /// calendar folders of the source have no such step here and are recorded as skipped.
+        /// folder through CreateEWSFolder, and each message through AppendMessage. Events go into the
+        /// destination's calendar; contact folders of the source have no such step here and are
+        /// recorded as skipped.
         /// </summary>
         void bkThreadTab4Next_DoWorkOffice365SO(object sender, DoWorkEventArgs eArgs)
         {
@@ -388,7 +389,7 @@ namespace MacMBoxExport
                     curFolder = strEachFolder;
                     curFolderList.Insert(iForIndex, strEachFolder);
                     string strFID = Constants.inputListFinFID[iForIndex];
-                    if (Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex] == 0 || strFID.StartsWith("Con") || strFID.StartsWith("Cal"))
+                    if (Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex] == 0 || strFID.StartsWith("Con"))
                     {
                         SkipFolderGraph();
                         continue;
@@ -397,6 +398,23 @@ namespace MacMBoxExport
                     {
                         ChangeColumnName(ConstantsDll.TWOSIXONE, ConstantsDll.TWOSEVENONE);
                     });
+                    if (strFID.StartsWith("Cal"))
+                    {
+                        // Events go into the destination's calendar through CreateAppointment.
+                        BeginFolderGraph();
+                        CopyCalendarsGraph(strFID.Remove(0, 3), cal =>
+                        {
+                            Aspose.Email.MailAddressCollection attendees = new Aspose.Email.MailAddressCollection();
+                            foreach (MapiRecipient rec in cal.Attendees.AppointmentRecipients)
+                            {
+                                attendees.Add(new Aspose.Email.MailAddress(rec.EmailAddress));
+                            }
+                            CreateAppointmentEWSTar(new Aspose.Email.Calendar.Appointment(cal.Location ?? " ", cal.StartDate, cal.EndDate, null, attendees) { Summary = cal.Subject, Description = cal.Body });
+                            return true;
+                        });
+                        EndFolderGraph(1);
+                        continue;
+                    }
                     string strDestFolder = bCMSource ? TranslateFolderPathGraph(strEachFolder) : DFP + ConstantsDll.TEN + strEachFolder;
                     IMAPDestPath = strDestFolder;
                     ExchangeFolderInfo rFolder = new ExchangeFolderInfo();
@@ -514,7 +532,11 @@ namespace MacMBoxExport
                             continue;
                         }
                         BeginFolderGraph();
-                        CopyCalendarsGraph(strFID.Remove(0, 3), strTemp);
+                        CopyCalendarsGraph(strFID.Remove(0, 3), cal =>
+                        {
+                            Microsoft.Graph.Models.Event event1 = Constants.class1Obj.CreateSingleCalendar(cal);
+                            return event1 != null && Constants.class1Obj.CreateEventInTarget(event1, strTemp) != null;
+                        });
                         #endregion calendars
                     }
                     else
@@ -1193,12 +1215,11 @@ namespace MacMBoxExport
         }
 
         /// <summary>
-        /// Copies the events of the Graph source calendar strSourceID into the target calendar
-        /// strTemp: each one becomes a MAPI calendar item (CreateMapiCalendarFromGraph), a new
-        /// event (CreateSingleCalendar), and is created by CreateEventInTarget. An event that is
-        /// not created counts as failed.
+        /// Copies the events of the Graph source calendar strSourceID: each one becomes a MAPI
+        /// calendar item (CreateMapiCalendarFromGraph) that createEvent creates in the destination.
+        /// An event that is not created counts as failed.
         /// </summary>
-        void CopyCalendarsGraph(string strSourceID, string strTemp)
+        void CopyCalendarsGraph(string strSourceID, Func<MapiCalendar, bool> createEvent)
         {
             int k = iForIndex;
             int n = 0;
@@ -1230,8 +1251,7 @@ namespace MacMBoxExport
                     {
                         MapiCalendar cal = new MapiCalendar();
                         Constants.class1Obj.CreateMapiCalendarFromGraph(ref cal, evn);
-                        Microsoft.Graph.Models.Event event1 = Constants.class1Obj.CreateSingleCalendar(cal);
-                        bConverted = event1 != null && Constants.class1Obj.CreateEventInTarget(event1, strTemp) != null;
+                        bConverted = createEvent(cal);
                     }
                     catch (Exception exc)
                     {

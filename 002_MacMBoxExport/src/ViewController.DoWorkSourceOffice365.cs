@@ -446,10 +446,18 @@ namespace MacMBoxExport
                             break;
                         }
                         iUIDCount++;
-                        // Only mail is handled here; contacts, calendar items and tasks in the
-                        // folder are passed over.
-                        if (emailInfoObj.MessageInfoType == MessageInfoType.ContactMessage || emailInfoObj.MessageInfoType == MessageInfoType.AppointmentMessage || emailInfoObj.MessageInfoType == MessageInfoType.TaskMessage)
+                        // Tasks are passed over; contacts and calendar items have their own step.
+                        if (emailInfoObj.MessageInfoType == MessageInfoType.TaskMessage)
                             continue;
+                        if (emailInfoObj.MessageInfoType == MessageInfoType.ContactMessage || emailInfoObj.MessageInfoType == MessageInfoType.AppointmentMessage)
+                        {
+                            ExportItemSourceOffice365(ewsClientSource, emailInfoObj, bEWSDest);
+                            BeginInvokeOnMainThread(delegate
+                            {
+                                UpdateExportStatus();
+                            });
+                            continue;
+                        }
 
                         Aspose.Email.MailMessage message = null;
                         try
@@ -856,6 +864,123 @@ namespace MacMBoxExport
                 Client.AppendMessage(rFolder.Uri, message);
                 CountMessageSourceOffice365(true);
             }
+        }
+
+        /// <summary>
+        /// A contact or calendar item of the folder, fetched as
+        /// bkThreadTab4Next_DoWorkSourceOffice365TO fetches it. The file formats (0-12) write it
+        /// as bkThreadTab4Next_DoWorkSO writes Graph contacts and events: into the folder's PST
+        /// folder, as a CSV line under the contact or calendar header, or as a .vcf / .ics file
+        /// named from the display name or subject. An EWS destination (16, 22, 26) receives the
+        /// calendar items; the other destinations pass both over.
+        /// </summary>
+        void ExportItemSourceOffice365(IEWSClient ewsClientSource, ExchangeMessageInfo emailInfoObj, bool bEWSDest)
+        {
+            int index = iForIndex;
+            bool bContact = emailInfoObj.MessageInfoType == MessageInfoType.ContactMessage;
+            if (iExportType > 12 && (bContact || !bEWSDest))
+                return;
+            try
+            {
+                MapiMessageItemBase item;
+                string strCsvHead, strCsvLine = string.Empty, strName, strExt;
+                Action<string> save;
+                if (bContact)
+                {
+                    MapiContact mapiCon = (MapiContact)ewsClientSource.GetContact(emailInfoObj.UniqueUri);
+                    if (iExportType == 7)
+                        strCsvLine = Constants.class1Obj.GetCSVString(mapiCon);
+                    item = mapiCon;
+                    strCsvHead = Constants.class1Obj.strContentsConDll;
+                    strName = mapiCon.NameInfo.DisplayName;
+                    strExt = ".vcf";
+                    save = mapiCon.Save;
+                }
+                else
+                {
+                    Aspose.Email.Calendar.Appointment app1 = ewsClientSource.FetchAppointment(emailInfoObj.UniqueUri);
+                    if (bEWSDest)
+                    {
+                        CreateAppointmentEWSTar(app1);
+                        CountMessageSourceOffice365(true);
+                        return;
+                    }
+                    // The appointment is wrapped in a mail message as an alternate view and
+                    // converted to a MAPI calendar item.
+                    MailMessage msg = new MailMessage();
+                    msg.AddAlternateView(app1.RequestApointment());
+                    MapiCalendar mapiCal = (MapiCalendar)MapiMessage.FromMailMessage(msg, MapiConversionOptions.UnicodeFormat).ToMapiMessageItem();
+                    if (iExportType == 7)
+                        strCsvLine = Constants.class1Obj.GetCalendarCSVString(mapiCal);
+                    item = mapiCal;
+                    strCsvHead = Constants.class1Obj.strContentsCalDll;
+                    strName = mapiCal.Subject;
+                    strExt = ".ics";
+                    save = mapiCal.Save;
+                }
+                if (iExportType == 0)
+                {
+                    Constants.class1Obj.inputListFinPSTFolderInfo[index].AddMapiMessageItem(item);
+                }
+                else if (iExportType == 7)
+                {
+                    if (File.Exists(Constants.class1Obj.inputListFinCSVFolderInfo[index]) == false)
+                    {
+                        File.WriteAllText(Constants.class1Obj.inputListFinCSVFolderInfo[index], strCsvHead, Encoding.UTF8);
+                    }
+                    File.AppendAllText(Constants.class1Obj.inputListFinCSVFolderInfo[index], ConstantsDll.FOUR);
+                    File.AppendAllText(Constants.class1Obj.inputListFinCSVFolderInfo[index], strCsvLine);
+                }
+                else
+                {
+                    // Without a name the running count names the file; "/" becomes "_", and
+                    // _1, _2 and so on keep items of the same name apart.
+                    string strDir = DFP + ConstantsDll.TEN + curFolderList[index];
+                    Directory.CreateDirectory(strDir);
+                    string strBase = strDir + ConstantsDll.TEN + (string.IsNullOrEmpty(strName) ? iTotConvertedEmailsCount.ToString() : strName.Trim()).Replace("/", "_");
+                    string strFile = strBase + strExt;
+                    for (int i = 1; File.Exists(strFile); i++)
+                    {
+                        strFile = strBase + "_" + i.ToString() + strExt;
+                    }
+                    save(strFile);
+                }
+                CountMessageSourceOffice365(true);
+            }
+            catch (Exception ex)
+            {
+                string strErr = string.Format(ConstantsDll.TWELVE, ex);
+                LogDll.WriteErrorLog(" " + strErr + " in VC.5.014");
+                CountMessageSourceOffice365(false);
+            }
+        }
+
+        /// <summary>
+        /// Creates a calendar item in the EWS destination (Client), as
+        /// bkThreadTab4Next_DoWorkSourceOffice365TO does: a missing organizer is taken from the
+        /// attendees, or is the placeholder address, which also stands in for an empty attendee
+        /// list.
+        /// </summary>
+        void CreateAppointmentEWSTar(Aspose.Email.Calendar.Appointment ap)
+        {
+            string email = "organizer@mail.example";
+            if (ap.Organizer == null)
+            {
+                if (ap.Attendees.Count > 0)
+                {
+                    ap.Organizer = ap.Attendees;
+                }
+                else
+                {
+                    ap.Organizer = new MailAddress(email);
+                }
+            }
+            if (ap.Attendees.Count == 0)
+            {
+                ap.Attendees = new MailAddressCollection();
+                ap.Attendees.Add(email);
+            }
+            Client.CreateAppointment(ap);
         }
 
         /// <summary>

@@ -106,23 +106,26 @@ namespace MacMBoxExport.Tests
         }
 
         // Exchange source to Outlook.com (bkThreadTab4Next_DoWorkSourceOffice365TO after
-        // Tab2EWS_LoginO): mail, the contact and the event arrive.
-        [Fact]
-        public void ExchangeSourceCopiesMailContactAndEventToOutlookCom()
+        // Tab2EWS_LoginO): mail, the contact and the event arrive; to Exchange Server
+        // (bkThreadTab4Next_DoWorkSourceOffice365): mail and the event, contacts having no upload.
+        [Theory]
+        [InlineData("Outlook", "Tab2Box3EmailEdit", "", true)]
+        [InlineData("Exchange Server", "Tab2Box4EmailEdit", "set Tab2Box4PassEdit secret\nset Tab2Box4ServerEdit 127.0.0.1\n", false)]
+        public void ExchangeSourceCopiesMailAndEventsToOutlookComOrExchange(string destination, string emailField, string more, bool graph)
         {
-            string source = Unique("ex") + "@example.com", address = Unique("ol") + "@outlook.com", box = StoreMailbox(address);
+            string source = Unique("ex") + "@example.com", address = Unique("dst") + "@example.com", box = StoreMailbox(address);
             StoreMailbox(source, Path.Combine("Contacts", "Contacts"));
             string output = Session.Run("row SourceList 21\nset Tab1Email " + source + "\nset Tab1Pass secret\nset HostExServer 127.0.0.1\nclick Tab1LoginButton\nwait\n" +
-                "select Tab2Combo Outlook\nset Tab2Box3EmailEdit " + address + "\n" + Start, temp.Path);
+                "select Tab2Combo " + destination + "\nset " + emailField + " " + address + "\n" + more + Start, temp.Path);
 
             Assert.Contains("alert: Conversion Complete", output);
             Assert.Equal(Messages("Inbox", 2), Copied(box));
-            Assert.Contains("FN:Carol Stone", Items(Path.Combine(box, "Contacts"), "*.vcf"));
-            Assert.Contains("SUMMARY:Planning meeting", Items(Path.Combine(box, "Calendar", "Calendar"), "*.ics"));
+            Assert.Equal(graph, Directory.Exists(Path.Combine(box, "Contacts")) && Items(Path.Combine(box, "Contacts"), "*.vcf").Contains("FN:Carol Stone"));
+            Assert.Contains("SUMMARY:Planning meeting", Items(Path.Combine(box, "Calendar"), "*.ics"));
         }
 
-        // Outlook.com source to Office 365 (bkThreadTab4Next_DoWorkOffice365SO: mail only, contacts
-        // and calendars skipped) and to Hotmail (bkThreadTab4Next_DoWorkSOTO: mail, contact, event).
+        // Outlook.com source to Office 365 (bkThreadTab4Next_DoWorkOffice365SO: mail and the event,
+        // contacts skipped) and to Hotmail (bkThreadTab4Next_DoWorkSOTO: mail, contact, event).
         [Theory]
         [InlineData("Office 365", "Tab2Box4EmailEdit", false)]
         [InlineData("Hotmail", "Tab2Box3EmailEdit", true)]
@@ -136,7 +139,7 @@ namespace MacMBoxExport.Tests
             Assert.Contains("alert: Conversion Complete", output);
             Assert.Equal(Messages("Inbox", 2), Copied(box));
             Assert.Equal(graph, Directory.Exists(Path.Combine(box, "Contacts")) && Items(Path.Combine(box, "Contacts"), "*.vcf").Contains("FN:Carol Stone"));
-            Assert.Equal(graph, Directory.Exists(Path.Combine(box, "Calendar")) && Items(Path.Combine(box, "Calendar"), "*.ics").Contains("SUMMARY:Planning meeting"));
+            Assert.Contains("SUMMARY:Planning meeting", Items(Path.Combine(box, "Calendar"), "*.ics"));
         }
 
         // An Exchange destination that refuses the sign-in stops before any copy, with the status

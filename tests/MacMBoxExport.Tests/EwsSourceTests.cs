@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using Aspose.Email.Storage.Pst;
 using MailKit;
 using MailKit.Net.Imap;
 using MailKit.Security;
@@ -61,6 +62,34 @@ namespace MacMBoxExport.Tests
             Assert.Equal(new[] { root, root + "/Inbox", root + "/Inbox/Projects" }, folders.Select(f => f.FullName).OrderBy(n => n, StringComparer.Ordinal));
             Assert.Equal(new[] { "First", "Second" }, Subjects(folders.Single(f => f.FullName == root + "/Inbox")));
             Assert.Equal(new[] { "Plan" }, Subjects(folders.Single(f => f.FullName == root + "/Inbox/Projects")));
+        }
+
+        // Exchange Server: the contact and the calendar item go into the PST, under the CSV headers
+        // of their kind, and beside the EML files as .vcf and .ics files; the report counts them.
+        [Fact]
+        public void ContactAndCalendarItemAreBackedUpToPstCsvAndEml()
+        {
+            using var temp = new TempDir();
+            using var source = new Mailbox("items", ("Inbox", "First"));
+            File.WriteAllText(Path.Combine(source.Dir, "Contacts", "c1.vcf"), "BEGIN:VCARD\r\nVERSION:3.0\r\nN:Holm;Greta;;;\r\nFN:Greta Holm\r\nEMAIL;TYPE=INTERNET:greta@example.com\r\nEND:VCARD\r\n");
+            Directory.CreateDirectory(Path.Combine(source.Dir, "Calendar"));
+            File.WriteAllText(Path.Combine(source.Dir, "Calendar", "e1.ics"), "BEGIN:VCALENDAR\r\nVERSION:2.0\r\nPRODID:-//test//EN\r\nBEGIN:VEVENT\r\nUID:e1\r\n" +
+                "DTSTAMP:20260401T090000Z\r\nDTSTART:20260512T100000Z\r\nDTEND:20260512T113000Z\r\nSUMMARY:Budget review\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n");
+            string log = Session.Run(SignIn(21, source.Address) + string.Concat(new[] { "Outlook(.pst)", "CSV", "EML" }.Select(format => "select Tab2Combo " + format +
+                "\nchoose " + temp.Sub(format.Substring(0, 3)) + "\nclick Tab2Box1DestPathBrowseBT\nclick Tab2StartBackup\nwait 120\nshow Tab4Table\n")) + "quit\n", temp.Sub("home"));
+
+            Assert.Equal(3, log.Split("/Contacts | 1 | 1 | 0 | Completed").Length - 1);
+            Assert.Equal(3, log.Split("/Calendar | 1 | 1 | 0 | Completed").Length - 1);
+            using (PersonalStorage pst = PersonalStorage.FromFile(Directory.GetFiles(Path.Combine(temp.Path, "Out"), "*.pst", SearchOption.AllDirectories).Single()))
+            {
+                Assert.Equal(1, pst.RootFolder.GetSubFolder("Contacts").ContentCount);
+                Assert.Equal(1, pst.RootFolder.GetSubFolder("Calendar").ContentCount);
+            }
+            string Read(string dir, string name) => File.ReadAllText(Directory.GetFiles(Path.Combine(temp.Path, dir), name, SearchOption.AllDirectories).Single());
+            Assert.Contains("greta@example.com", Read("CSV", "Contacts.csv"));
+            Assert.Contains("Budget review", Read("CSV", "Calendar.csv"));
+            Assert.Contains("FN:Greta Holm", Read("EML", "Greta Holm.vcf"));
+            Assert.Contains("SUMMARY:Budget review", Read("EML", "Budget review.ics"));
         }
 
         // Office 365 to another mailbox on an Exchange server: without the server name the start
