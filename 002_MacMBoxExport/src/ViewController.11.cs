@@ -195,7 +195,6 @@ namespace MacMBoxExport
                     Constants.class1Obj.BccListF.Clear();
                     Constants.class1Obj.BodyList.Clear();
                     Constants.class1Obj.BodyListF.Clear();
-                    Constants.class1Obj.BodyListSource.Clear();
                     int iTotNonConvertedEmails = ConstantsDll.ZEDL;
                     // DFP goes back to the run root on every folder, because the admin branch
                     // below appends the user's address to it.

@@ -417,7 +417,6 @@ namespace MacMBoxExport
                     Constants.class1Obj.BccListF.Clear();
                     Constants.class1Obj.BodyList.Clear();
                     Constants.class1Obj.BodyListF.Clear();
-                    Constants.class1Obj.BodyListSource.Clear();
 
                     string strNewFolderTemp = curFolder;
                     int nCount = 0;

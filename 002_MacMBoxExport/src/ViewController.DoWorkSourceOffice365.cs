@@ -203,7 +203,6 @@ namespace MacMBoxExport
                     Constants.class1Obj.BccListF.Clear();
                     Constants.class1Obj.BodyList.Clear();
                     Constants.class1Obj.BodyListF.Clear();
-                    Constants.class1Obj.BodyListSource.Clear();
                     ConstantsDll.iFileIndexForProgress = 0;
                     FailedList.Clear();
                     int nCount = 0;

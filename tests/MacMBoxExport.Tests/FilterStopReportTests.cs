@@ -53,6 +53,35 @@ namespace MacMBoxExport.Tests
             }
         }
 
+        // The body filter keeps the message whose body names an address holding the typed text; the
+        // typed text lasts past the start of the folder.
+        [Fact]
+        public void BodyFilterKeepsMessageNamingTheAddress()
+        {
+            string account = NewAccount();
+            using (ImapClient client = Connect(account))
+            {
+                AddMail(client, "Bob <bob@example.com>", "Write to <dave@example.com>", new DateTime(2024, 3, 5));
+                AddMail(client, "Bob <bob@example.com>", "Write to <erin@example.com>", new DateTime(2024, 3, 6));
+                AddMail(client, "Bob <bob@example.com>", "No address", new DateTime(2024, 3, 7));
+                client.Disconnect(true);
+            }
+            using var dir = new TempDir();
+            string dest = dir.Sub("out");
+            try
+            {
+                string output = Session.Run(string.Format(SignIn, account, dest) + "click FilterOptions\ncheck Tab3Check1 on\n" +
+                    "check Tab3Check1BodyCheck on\nset Tab3Check1BodyText dave@\nclick Tab3StartBackup\nwait 120\nshow Tab4Table\nquit\n", dir.Sub("home"));
+
+                Assert.Equal("Write to <dave@example.com>", MimeMessage.Load(Directory.GetFiles(dest, "*.eml", SearchOption.AllDirectories).Single()).Subject);
+                Assert.Contains("/INBOX | 3 | 1 | 0 | Completed", output);
+            }
+            finally
+            {
+                Clean(account);
+            }
+        }
+
         // Headers only (Tab3Check2 with Tab3Check22) keeps the header and drops body and attachment.
         [Fact]
         public void HeadersOnlyDropsBodyAndAttachment()
