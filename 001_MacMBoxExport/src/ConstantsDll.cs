@@ -135,7 +135,7 @@ public class ConstantsDll
     public const string EIGHTNINE = "Folder could not be created.", NINETY = "Skipped.", EIGHTY = "Messages: ";
     public const string EIGHTONE = "Processed: ", EIGHTTWO = "Converted: ", EIGHTTHREE = "Failed: ", EIGHTFOUR = "Folder: ", EIGHTFIVE = "Total: ";
     public const string EIGHTSIX = "Total failed: ", EIGHTSEVEN = "Total not converted: ";
-    public const string TENNINETEEN = "Feb", TENTHREETHREE = "KB", TENTHREEFOUR = "MB", TENTHREEFIVE = "GB", NINEONE = "None";
+    public const string TENNINETEEN = "Feb", TENTHREETHREE = "Bytes", TENTHREEFOUR = "KB", TENTHREEFIVE = "MB", NINEONE = "None";
     public static readonly string[] sDateDll = Numbers(1, 31), sYearDll = Numbers(2000, 2040);
     public static readonly string[] sMonthDll = { "Jan", "Feb", "Mar", "Apr", "May", "Jun", "Jul", "Aug", "Sep", "Oct", "Nov", "Dec" };
     public static readonly string[] LanDL = { "EN", "PT", "DE", "FR", "ES", "NL", "EL", "SV" };
@@ -148,7 +148,7 @@ public class ConstantsDll
     public const string TENTHREETEN = "Please enter your e-mail address.", TENTHREESIX = "Thank you. The product is activated.", TENTHREESEVEN = "Activation Successful";
     public const string To_HELP = "Only messages sent to these addresses.", From_HELP = "Only messages from these addresses.";
     public const string Cc_HELP = "Only messages copied to these addresses.", Bcc_HELP = "Only messages blind-copied to these addresses.";
-    public const string Size_HELP = "Only messages larger than this size.", Sub_HELP = "Only messages whose subject contains this text.";
+    public const string Size_HELP = "Only messages smaller than this size.", Sub_HELP = "Only messages whose subject contains this text.";
     public const string Body_HELP = "Only messages whose body contains this text.", Att_HELP = "Attachment extensions, separated by commas, e.g. zip,exe";
     public const string TAB2_AUTH_HELP_TEXT = "Choose a saved Google Drive profile or sign in with a new one.";
     public const string TAB3_TB_HELP_TEXT = "No Thunderbird profile was found. Please choose the destination folder.";
