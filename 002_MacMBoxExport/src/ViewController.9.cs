@@ -74,6 +74,7 @@ namespace MacMBoxExport
 				iCurConvertedEMailsPerFolder = ConstantsDll.ZEDL;
 				bMainThreadComplete = false;
 				iTotConvertedEmailsCount = ConstantsDll.ZEDL;
+				iTotSavedForCloudCount = ConstantsDll.ZEDL;
 				iTotAttDeletedEmailsCount = ConstantsDll.ZEDL;
 				iTotAttDeletedCount = ConstantsDll.ZEDL;
 				iTotFailedEmailsCount = ConstantsDll.ZEDL;

@@ -475,6 +475,12 @@ namespace MacMBoxExport
             {
                 return iTotAttDeletedCount >= 20;
             }
+            // The cloud drives count an item when its upload callback runs, so the files saved
+            // and not yet uploaded are counted here as well.
+            if (iExportType == 20 || iExportType == 21)
+            {
+                return iTotSavedForCloudCount >= 25;
+            }
             return iTotConvertedEmailsCount >= 25;
         }
 
@@ -1021,6 +1027,7 @@ namespace MacMBoxExport
             string strTempFileName1 = string.Empty;
             Constants.class1Obj.Twenty(ref strFilePathTemp1, DFP, curFolderList[index], strName, index, ref strTempFileName1, iExportType);
             Constants.class1Obj.TwentyOne(iExportType, ref mailMessage, strFilePathTemp1, strTempFileName1);
+            iTotSavedForCloudCount++;
             iUploadCount++;
             if (iUploadCount >= 10 && bIsThreadRunning == false)
             {

@@ -118,6 +118,7 @@ namespace MacMBoxExport {
 		bool bGoogleDriveAuth;
 		bool bOneNoteAuth;
 		int iUploadCount;
+		int iTotSavedForCloudCount;
 		bool bIsThreadRunning;
 		int iFileIndexForProgress;
 		bool bDF;

@@ -178,5 +178,17 @@ namespace MacMBoxExport.Tests
                 Assert.Contains("AuthCombo NSComboBox value=\"j11-profile@gmail.com\" items=\"j11-profile@gmail.com\"",
                     Session.Run("select Tab2Combo google drive\nshow AuthCombo\nquit\n", home));
         }
+
+        // The Demo limit of 25 holds for a cloud destination too, though the files are counted
+        // only as they are uploaded.
+        [Fact]
+        public void CloudDestinationUploadsUpToDemoLimit()
+        {
+            string home = temp.Sub("home");
+            string output = Session.Run(ImapSource(26) + "select Tab2Combo DropBox\nclick DestPopupAuth\n" + Start, home);
+
+            Assert.Contains("INBOX | 26 | 25 | 0", output);
+            Assert.Equal(25, Directory.GetFiles(Path.Combine(home, "cloud", "Dropbox"), "*", SearchOption.AllDirectories).Length);
+        }
     }
 }
