@@ -70,7 +70,7 @@ public class ConstantsDll
     public const string TENTHREEONE = "NSAppearanceNameDarkAqua", TENTHREETWO = "NSAppearanceNameAqua";
 
     // File names and endings.
-    public const string FIVETHREE = ".eml", DOCX_EXT = ".docx", ZEROFOUR = ".doc", ZEROSIXONE = ".docx", TWOEIGHT = ".mbox", SIXTWO = ".msg";
+    public const string FIVETHREE = ".eml", DOCX_EXT = ".docx", ZEROFOUR = ".docx", ZEROSIXONE = ".docx", TWOEIGHT = ".mbox", SIXTWO = ".msg";
     public const string SIXONE = "application/vnd.ms-outlook", FIVETWO = "_merged.pdf", SIXTY = ".xml", FIVENINE = "message_", FOURTEEN = ".sbd";
     public const string SEVENSEVEN = "*.upload", FOURSEVEN = "*", TWOTHREE = "\\";
     public const string TEN0ONE = "recurrence", TEN0TWO = ".ics", TEN0THREE = "Calendar_", TEN0FOUR = "Calendar";
