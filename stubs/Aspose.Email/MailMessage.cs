@@ -229,6 +229,13 @@ namespace Aspose.Email
             foreach (LinkedResource res in LinkedResources)
                 related.Add(res.Entity);
             m.Body = related;
+            if (Attachments.Count == 0)
+                return m;
+            Multipart mixed = new Multipart("mixed");
+            mixed.Add(related);
+            foreach (Attachment att in Attachments)
+                mixed.Add(att.Entity);
+            m.Body = mixed;
             return m;
         }
 
