@@ -296,7 +296,7 @@ namespace MacMBoxExport
                 long attSizeToBefilteredTemp = Convert.ToInt64(dTab3AttSizeCheckDouble1 * ConstantsDll.Int1024 * ConstantsDll.Int1024);
                 if (attSizeToBefiltered > attSizeToBefilteredTemp)
                 {
-                    return ConstantsDll.FalseFlag;
+                    return ConstantsDll.TrueFalg;
                 }
             }
             catch (Exception ex)
