@@ -212,15 +212,7 @@ namespace MacMBoxExport
 
                     if (Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex] == 0)
                     {
-                        SkipFolderEntries();
-                        LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
-                        LogDll.WriteLog(ConstantsDll.FOURNINE);
-                        LogDll.WriteLog(ConstantsDll.FIFTY);
-                        LogDll.WriteLog(ConstantsDll.FIVEONE);
-                        LogDll.WriteLog(ConstantsDll.FOUR);
-                        iTotFoldersSkippedCount++;
-                        iFileCountForDispaly++;
-                        iForIndex++;
+                        SkipFolder();
                         continue;
                     }
 
@@ -230,31 +222,12 @@ namespace MacMBoxExport
                     });
 
                     folderInfo_Write = folderInfo_ReadTemp;
-                    iFileCountForDispaly++;
-                    iCurConvertedEMailsPerFolder = 0;
-
-                    // A folder whose target cannot be made keeps its place in every per-folder
-                    // list (One inserts empty entries) and is marked failed.
                     if (!PrepareFolderTarget(curFolder))
                     {
-                        SkipFolderEntries();
-                        Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENNINE;
-                        LogDll.WriteLog(ConstantsDll.FOUREIGHT + curFolder);
-                        LogDll.WriteLog(ConstantsDll.EIGHTNINE);
-                        LogDll.WriteLog(ConstantsDll.FOUR);
-                        iForIndex++;
+                        FailFolder();
                         continue;
                     }
-
-                    InsertFolderEntries();
-                    this.BeginInvokeOnMainThread(() =>
-                    {
-                        UpdateExportStatus();
-                    });
-
-                    iTotalMessages = 0;
-                    num = 0;
-                    iFlag1 = 0;
+                    BeginFolder();
                     int nCount = 0;
                     int messageCount = 0;
                     try
@@ -302,11 +275,7 @@ namespace MacMBoxExport
                             }
                             if (iExportType != 20 && iExportType != 21)
                             {
-                                IntermediateProgress = iForIndex * ProgressValue + i * (ProgressValue / Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex]);
-                                this.BeginInvokeOnMainThread(() =>
-                                {
-                                    UpdateIntermediateProgressBar();
-                                });
+                                ProgressItem(iForIndex, i);
                             }
                         }
                         // The originals of the stripped messages were only marked deleted; they
@@ -329,66 +298,9 @@ namespace MacMBoxExport
                         }
                     }
 
-                    // The per-folder mbox files are complete once their folder is done.
-                    try
-                    {
-                        if (iExportType == 4 && mboxrdStorageWriter != null)
-                        {
-                            mboxrdStorageWriter.Dispose();
-                        }
-                        if (iExportType == 8 && mboxrdStorageWriterTB != null)
-                        {
-                            mboxrdStorageWriterTB.Dispose();
-                        }
-                    }
-                    catch (Exception e)
-                    {
-                        var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
-                        LogDll.WriteErrorLog(" " + strTemp1 + " in VC.DW.007");
-                    }
-
-                    if (StopFlag)
-                        Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENEIGHT;
-                    else if (iFlag1 == 2)
-                        Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENNINE;
-                    else
-                        Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENFIVE;
-                    Progress = ProgressValue * (iForIndex + 1);
-                    this.BeginInvokeOnMainThread(() =>
-                    {
-                        UpdateProgressBar();
-                        UpdateExportStatus();
-                    });
-
-                    LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
-                    if (iExportType == 24 || iExportType == 25)
-                    {
-                        LogDll.WriteLog(ConstantsDll.EIGHTONE + Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex].ToString());
-                    }
-                    else
-                    {
-                        LogDll.WriteLog(ConstantsDll.EIGHTTWO + Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex].ToString());
-                    }
-                    LogDll.WriteLog(ConstantsDll.EIGHTTHREE + Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex].ToString());
-                    List<int> lStillFailed = iExportType <= 12 ? NewFailedList : FailedList;
-                    if (lStillFailed.Count > 0)
-                    {
-                        LogDll.WriteLog(ConstantsDll.EIGHTFOUR + string.Join(", ", lStillFailed));
-                    }
-                    LogDll.WriteLog(ConstantsDll.EIGHTFIVE + Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex].ToString());
-                    if (iExportType == 24)
-                    {
-                        LogDll.WriteLog(ConstantsDll.EIGHTSIX + nCount.ToString());
-                    }
-                    if (iExportType == 25)
-                    {
-                        LogDll.WriteLog(ConstantsDll.EIGHTSEVEN + nCount.ToString());
-                    }
-                    LogDll.WriteLog(ConstantsDll.SIX);
-                    LogDll.WriteLog(ConstantsDll.FOUR);
-
-                    iCurMsgFilesCount++;
-                    iForIndex++;
+                    // The IMAP worker's log gives no message count; the file formats list the
+                    // messages that failed in both passes of retry().
+                    EndFolder(-1, iExportType <= 12 ? NewFailedList : FailedList, nCount);
                 }
             }
             catch (Exception e)
@@ -419,10 +331,34 @@ namespace MacMBoxExport
                 var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
                 LogDll.WriteErrorLog(" " + strTemp1 + " in VC.DW.009");
             }
-            if (bBatchCall)
+            if (!bBatchCall)
             {
-                return;
+                EndRun();
             }
+        }
+
+        // The banner that opens a run in the saving log, as the sibling workers write it.
+        private void WriteRunBanner()
+        {
+            try
+            {
+                LogDll.WriteLog(ConstantsDll.FIVE);
+                LogDll.WriteLog(ConstantsDll.SIX);
+                LogDll.WriteLog(ConstantsDll.SEVEN + DateTime.Now.ToString());
+                LogDll.WriteLog(ConstantsDll.SIX);
+                LogDll.WriteLog(ConstantsDll.FOUR);
+            }
+            catch (Exception e)
+            {
+                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.DW.001");
+            }
+        }
+
+        // The end of a run: the completion flag first, then the completion procedure and the start
+        // button on the main thread.
+        private void EndRun()
+        {
             bMainThreadComplete = true;
             this.BeginInvokeOnMainThread(() =>
             {
@@ -458,6 +394,208 @@ namespace MacMBoxExport
             }
         }
 
+        // A folder with nothing to export: its empty entries and its lines in the saving log, then
+        // the next folder.
+        private void SkipFolder()
+        {
+            SkipFolderEntries();
+            LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
+            LogDll.WriteLog(ConstantsDll.FOURNINE);
+            LogDll.WriteLog(ConstantsDll.FIFTY);
+            LogDll.WriteLog(ConstantsDll.FIVEONE);
+            LogDll.WriteLog(ConstantsDll.FOUR);
+            iTotFoldersSkippedCount++;
+            iFileCountForDispaly++;
+            iForIndex++;
+        }
+
+        // A folder whose target cannot be made keeps its place in every per-folder list and is
+        // marked failed; then the next folder.
+        private void FailFolder()
+        {
+            SkipFolderEntries();
+            Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENNINE;
+            LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
+            LogDll.WriteLog(ConstantsDll.EIGHTNINE);
+            LogDll.WriteLog(ConstantsDll.NINETY);
+            LogDll.WriteLog(ConstantsDll.FOUR);
+            this.BeginInvokeOnMainThread(() =>
+            {
+                UpdateExportStatus();
+            });
+            iFileCountForDispaly++;
+            iForIndex++;
+        }
+
+        // The folder's entries at iForIndex in the per-folder lists, once its target exists: what
+        // the set-up made for the export type, zero counts and the pending status. The per-folder
+        // state starts again.
+        private void BeginFolder()
+        {
+            iFileCountForDispaly++;
+            iCurConvertedEMailsPerFolder = 0;
+            if (iExportType == 0)
+            {
+                Constants.class1Obj.inputListFinPSTFolderInfo.Insert(iForIndex, folderInfo_Write);
+            }
+            if (iExportType == 9)
+            {
+                Constants.class1Obj.inputListFinOLMFolderInfo.Insert(iForIndex, OLMDestPath);
+            }
+            if (iExportType == 4)
+            {
+                Constants.class1Obj.inputListFinMBOXFileInfo.Insert(iForIndex, mboxrdStorageWriter);
+            }
+            if (iExportType == 7)
+            {
+                Constants.class1Obj.inputListFinCSVFolderInfo.Insert(iForIndex, strCsvFileName);
+                Constants.class1Obj.inputListFinCSVAttFolderInfo.Insert(iForIndex, strCsvAttDir);
+            }
+            if (iExportType == 8)
+            {
+                Constants.class1Obj.inputListFinTBFileInfo.Insert(iForIndex, mboxrdStorageWriterTB);
+            }
+            Constants.class1Obj.ConvertedEMailsPerFolderCountList.Insert(iForIndex, 0);
+            Constants.class1Obj.DeletedAttPerFolderCountList.Insert(iForIndex, 0);
+            Constants.class1Obj.FailedEMailsPerFolderCountList.Insert(iForIndex, 0);
+            Constants.class1Obj.ExportedStatusList.Insert(iForIndex, ConstantsDll.FOURTWO);
+            iTotalMessages = 0;
+            num = 0;
+            iFlag1 = 0;
+            this.BeginInvokeOnMainThread(() =>
+            {
+                UpdateExportStatus();
+            });
+        }
+
+        /// <summary>
+        /// The end of a folder: the per-folder mbox files are closed, the folder gets its final
+        /// status (SEVENEIGHT when stopped, SEVENNINE when its listing failed, SEVENFIVE otherwise)
+        /// and its share of the progress bar, and its lines go into the saving log: the number of
+        /// messages read (none when iMsgNo is negative), the counts, the numbers of the messages
+        /// that failed, and for deletion and extraction nCount. Then the next folder.
+        /// </summary>
+        private void EndFolder(int iMsgNo, List<int> lFailed, int nCount)
+        {
+            try
+            {
+                if (iExportType == 4 && mboxrdStorageWriter != null)
+                {
+                    mboxrdStorageWriter.Dispose();
+                }
+                if (iExportType == 8 && mboxrdStorageWriterTB != null)
+                {
+                    mboxrdStorageWriterTB.Dispose();
+                }
+            }
+            catch (Exception e)
+            {
+                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.DW.007");
+            }
+
+            if (StopFlag)
+            {
+                Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENEIGHT;
+            }
+            else if (iFlag1 == 2)
+            {
+                Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENNINE;
+            }
+            else
+            {
+                Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENFIVE;
+            }
+            Progress = ProgressValue * (iForIndex + 1);
+            this.BeginInvokeOnMainThread(() =>
+            {
+                UpdateProgressBar();
+                UpdateExportStatus();
+            });
+
+            LogDll.WriteLog(ConstantsDll.FOUREIGHT + curFolderList[iForIndex]);
+            if (iMsgNo >= 0)
+            {
+                LogDll.WriteLog(ConstantsDll.EIGHTY + iMsgNo.ToString());
+            }
+            if (iExportType == 24 || iExportType == 25)
+            {
+                LogDll.WriteLog(ConstantsDll.EIGHTONE + Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex].ToString());
+            }
+            else
+            {
+                LogDll.WriteLog(ConstantsDll.EIGHTTWO + Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex].ToString());
+            }
+            LogDll.WriteLog(ConstantsDll.EIGHTTHREE + Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex].ToString());
+            if (lFailed.Count > 0)
+            {
+                LogDll.WriteLog(ConstantsDll.EIGHTFOUR + string.Join(", ", lFailed));
+            }
+            LogDll.WriteLog(ConstantsDll.EIGHTFIVE + Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex].ToString());
+            if (iExportType == 24)
+            {
+                LogDll.WriteLog(ConstantsDll.EIGHTSIX + nCount.ToString());
+            }
+            if (iExportType == 25)
+            {
+                LogDll.WriteLog(ConstantsDll.EIGHTSEVEN + nCount.ToString());
+            }
+            LogDll.WriteLog(ConstantsDll.SIX);
+            LogDll.WriteLog(ConstantsDll.FOUR);
+
+            iCurMsgFilesCount++;
+            iForIndex++;
+        }
+
+        // Counts one item of folder index as converted or as failed and refreshes the status table.
+        private void CountItem(int index, bool bConverted)
+        {
+            try
+            {
+                if (bConverted)
+                {
+                    Constants.class1Obj.ConvertedEMailsPerFolderCountList[index]++;
+                    iTotConvertedEmailsCount++;
+                }
+                else
+                {
+                    Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                    iTotFailedEmailsCount++;
+                }
+                this.BeginInvokeOnMainThread(() =>
+                {
+                    UpdateExportStatus();
+                });
+            }
+            catch (Exception e)
+            {
+                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.DW.024");
+            }
+        }
+
+        // Intermediate progress after item n of folder index: index whole folders plus n items'
+        // share of one folder.
+        private void ProgressItem(int index, int n)
+        {
+            try
+            {
+                if (Constants.class1Obj.TotEMailsPerFolderCountList[index] > 0)
+                {
+                    IntermediateProgress = (index * ProgressValue) + (n * (ProgressValue / Constants.class1Obj.TotEMailsPerFolderCountList[index]));
+                    this.BeginInvokeOnMainThread(() =>
+                    {
+                        UpdateIntermediateProgressBar();
+                    });
+                }
+            }
+            catch (Exception e)
+            {
+                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.DW.025");
+            }
+        }
+
         // The IMAP destinations that this worker uploads to through objMailBeeDest.
         private bool IsImapDestType()
         {
@@ -484,61 +622,33 @@ namespace MacMBoxExport
             return iTotConvertedEmailsCount >= 25;
         }
 
+        // With a language chosen, each segment of a folder path is translated through
+        // ReturnLanguageText; a segment without a translation keeps its text.
+        private string TranslateFolderPath(string strPath)
+        {
+            if (!ChangeLangFlag || selectedLang == ConstantsDll.NINEONE)
+            {
+                return strPath;
+            }
+            string[] arrParts = strPath.Split(ConstantsDll.TEN);
+            for (int j = 0; j < arrParts.Length; j++)
+            {
+                string strPart = arrParts[j];
+                string strCPr1 = Constants.class1Obj.ReturnLanguageText(ref strPart, selectedLang);
+                if (strCPr1.Length > 0)
+                {
+                    arrParts[j] = strCPr1;
+                }
+            }
+            return string.Join(ConstantsDll.TEN, arrParts);
+        }
+
         /// <summary>
         /// The per-folder set-up of bkThreadTab4Next_DoWorkSO for this worker's types: the PST
         /// folder, the mbox writer, the CSV file, the Thunderbird writer, the OLM directory, the
         /// destination IMAP folder (IMAPDestPath) or the folder's output directory. Returns false
         /// when the folder cannot be exported.
         /// </summary>
-        // The banner that opens a run in the saving log, as the sibling workers write it.
-        private void WriteRunBanner()
-        {
-            try
-            {
-                LogDll.WriteLog(ConstantsDll.FIVE);
-                LogDll.WriteLog(ConstantsDll.SIX);
-                LogDll.WriteLog(ConstantsDll.SEVEN + DateTime.Now.ToString());
-                LogDll.WriteLog(ConstantsDll.SIX);
-                LogDll.WriteLog(ConstantsDll.FOUR);
-            }
-            catch (Exception e)
-            {
-                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
-                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.DW.001");
-            }
-        }
-
-        // The folder's entries at iForIndex in the per-folder lists: the target the set-up made for
-        // the export type, zero counts and the pending status.
-        private void InsertFolderEntries()
-        {
-            if (iExportType == 0)
-            {
-                Constants.class1Obj.inputListFinPSTFolderInfo.Insert(iForIndex, folderInfo_Write);
-            }
-            if (iExportType == 9)
-            {
-                Constants.class1Obj.inputListFinOLMFolderInfo.Insert(iForIndex, OLMDestPath);
-            }
-            if (iExportType == 4)
-            {
-                Constants.class1Obj.inputListFinMBOXFileInfo.Insert(iForIndex, mboxrdStorageWriter);
-            }
-            if (iExportType == 7)
-            {
-                Constants.class1Obj.inputListFinCSVFolderInfo.Insert(iForIndex, strCsvFileName);
-                Constants.class1Obj.inputListFinCSVAttFolderInfo.Insert(iForIndex, strCsvAttDir);
-            }
-            if (iExportType == 8)
-            {
-                Constants.class1Obj.inputListFinTBFileInfo.Insert(iForIndex, mboxrdStorageWriterTB);
-            }
-            Constants.class1Obj.ConvertedEMailsPerFolderCountList.Insert(iForIndex, 0);
-            Constants.class1Obj.DeletedAttPerFolderCountList.Insert(iForIndex, 0);
-            Constants.class1Obj.FailedEMailsPerFolderCountList.Insert(iForIndex, 0);
-            Constants.class1Obj.ExportedStatusList.Insert(iForIndex, ConstantsDll.FOURTWO);
-        }
-
         private bool PrepareFolderTarget(string curFolder)
         {
             try
@@ -638,21 +748,7 @@ namespace MacMBoxExport
             string strTemp;
             if (bDF)
             {
-                strTemp = curFolder;
-                if (ChangeLangFlag && selectedLang != ConstantsDll.NINEONE)
-                {
-                    string[] arrParts = curFolder.Split(ConstantsDll.TEN);
-                    for (int j = 0; j < arrParts.Length; j++)
-                    {
-                        string strPart = arrParts[j];
-                        string strCPr1 = Constants.class1Obj.ReturnLanguageText(ref strPart, selectedLang);
-                        if (strCPr1.Length > 0)
-                        {
-                            arrParts[j] = strCPr1;
-                        }
-                    }
-                    strTemp = string.Join(ConstantsDll.TEN, arrParts);
-                }
+                strTemp = TranslateFolderPath(curFolder);
                 if (iExportType == 13)
                 {
                     strTemp = strTemp.Replace(ConstantsDll.TEN, strDelim);
@@ -817,27 +913,6 @@ namespace MacMBoxExport
             }
         }
 
-        private void CountFailed(int index, int iMsgNo)
-        {
-            Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
-            iTotFailedEmailsCount++;
-            FailedList.Add(iMsgNo);
-            this.BeginInvokeOnMainThread(() =>
-            {
-                UpdateExportStatus();
-            });
-        }
-
-        private void CountConverted(int index)
-        {
-            Constants.class1Obj.ConvertedEMailsPerFolderCountList[index]++;
-            iTotConvertedEmailsCount++;
-            this.BeginInvokeOnMainThread(() =>
-            {
-                UpdateExportStatus();
-            });
-        }
-
         /// <summary>
         /// One message of an IMAP destination, cloud, attachment-deletion or address job: it is
         /// downloaded by its sequence number, read into Aspose.Email for the filter and the
@@ -861,12 +936,14 @@ namespace MacMBoxExport
                 var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
                 LogDll.WriteErrorLog(" " + strTemp1 + " in VC.DW.013");
                 LogDll.WriteErrorLog(ConstantsDll.FOURFIVE + i.ToString() + ConstantsDll.FOURSIX + curFolder);
-                CountFailed(index, i);
+                FailedList.Add(i);
+                CountItem(index, false);
                 return (imapSrc != null && imapSrc.IsConnected) || ReconnectSource(ref imapSrc, curFolder);
             }
             if (msg == null || mailMessage == null)
             {
-                CountFailed(index, i);
+                FailedList.Add(i);
+                CountItem(index, false);
                 return true;
             }
             if (T3C1 && !Constants.class1Obj.CheckMessageSave(mailMessage, T3C11, nsDate1, nsDate2, T3C12, strFromCtrl, T3C13, T3C14, T3C15, T3C16, T3C17, T3C18, strSubCtrl, dTab3Check1SizeCheckDouble, iTab3Check1SizeCheckType))
@@ -878,7 +955,16 @@ namespace MacMBoxExport
             {
                 if (IsImapDestType())
                 {
-                    UploadToImapDest(imapSrc, i, msg, mailMessage, index);
+                    if (!Constants.class1Obj.TwoFive(mailMessage))
+                    {
+                        FailedList.Add(i);
+                        CountItem(index, false);
+                        return true;
+                    }
+                    string strFlags = "";
+                    DateTime dtDate = DateTime.MinValue;
+                    GetSourceFlags(imapSrc, i, msg, ref strFlags, ref dtDate);
+                    UploadToImapDest(msg, mailMessage, strFlags, dtDate, index, i);
                 }
                 else if (iExportType == 20 || iExportType == 21)
                 {
@@ -897,7 +983,8 @@ namespace MacMBoxExport
             {
                 var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
                 LogDll.WriteErrorLog(" " + strTemp1 + " in VC.DW.014");
-                CountFailed(index, i);
+                FailedList.Add(i);
+                CountItem(index, false);
             }
             return true;
         }
@@ -928,21 +1015,13 @@ namespace MacMBoxExport
         }
 
         /// <summary>
-        /// Types 13-19: appends the message to IMAPDestPath on objMailBeeDest with its flags and
-        /// date. Up to three tries, signing in to the destination again when the session dropped;
-        /// after that the message is kept as EML under
+        /// Types 13-19: appends message number iMsgNo to IMAPDestPath on objMailBeeDest with the
+        /// flags and date given. Up to three tries, signing in to the destination again when the
+        /// session dropped; after that the message is kept as EML under
         /// ~/PRODUCTROOTDIR/PRODUCTNAMEDIR/IMAPDestPath and counted as failed.
         /// </summary>
-        private void UploadToImapDest(MailBee.ImapMail.Imap imapSrc, int i, MailBee.Mime.MailMessage msg, MailMessage mailMessage, int index)
+        private void UploadToImapDest(MailBee.Mime.MailMessage msg, MailMessage mailMessage, string strFlags, DateTime dtDate, int index, int iMsgNo)
         {
-            if (!Constants.class1Obj.TwoFive(mailMessage))
-            {
-                CountFailed(index, i);
-                return;
-            }
-            string strFlags = "";
-            DateTime dtDate = DateTime.MinValue;
-            GetSourceFlags(imapSrc, i, msg, ref strFlags, ref dtDate);
             for (int iCur = 0; ; iCur++)
             {
                 if (SkipFile)
@@ -952,7 +1031,7 @@ namespace MacMBoxExport
                 try
                 {
                     objMailBeeDest.UploadMessage(msg, IMAPDestPath, strFlags, dtDate);
-                    CountConverted(index);
+                    CountItem(index, true);
                     return;
                 }
                 catch (Exception e)
@@ -994,7 +1073,8 @@ namespace MacMBoxExport
                 var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
                 LogDll.WriteErrorLog(" " + strTemp1 + " in VC.DW.017");
             }
-            CountFailed(index, i);
+            FailedList.Add(iMsgNo);
+            CountItem(index, false);
         }
 
         /// <summary>
@@ -1090,13 +1170,39 @@ namespace MacMBoxExport
         }
 
         /// <summary>
-        /// Type 24 on an IMAP source: the attachments that the filter picks (extension list,
-        /// size; inline parts always stay) are taken out of the message, optionally saved first
-        /// with ThreeTwoO, and the stripped copy replaces the original in the same folder with
-        /// the original's flags and date. The original is marked deleted and expunged at the end
-        /// of the folder. A message with nothing to remove is left as it is.
+        /// Type 24 on an IMAP source: the attachments that the filter picks are taken out of the
+        /// message (TakeOutAttachments), and the stripped copy replaces the original in the same
+        /// folder with the original's flags and date. The original is marked deleted and expunged
+        /// at the end of the folder. A message with nothing to remove is left as it is.
         /// </summary>
         private void RemoveAttachments(MailBee.ImapMail.Imap imapSrc, string curFolder, int i, MailBee.Mime.MailMessage msg, MailMessage mailMessage, int index, ref int nCount)
+        {
+            int iDeleted = TakeOutAttachments(mailMessage, index);
+            if (iDeleted == 0)
+            {
+                return;
+            }
+            MemoryStream memStrm = new MemoryStream();
+            mailMessage.Save(memStrm, SaveOptions.DefaultEml);
+            MailBee.Mime.MailMessage msgStripped = new MailBee.Mime.MailMessage();
+            msgStripped.LoadMessage(memStrm.ToArray());
+            string strFlags = "";
+            DateTime dtDate = DateTime.MinValue;
+            GetSourceFlags(imapSrc, i, msg, ref strFlags, ref dtDate);
+            // The copy goes in first, so a failed upload leaves the original untouched.
+            imapSrc.UploadMessage(msgStripped, curFolder, strFlags, dtDate);
+            imapSrc.DeleteMessages(i.ToString(), false);
+
+            CountDeleted(index, iDeleted, ref nCount);
+        }
+
+        /// <summary>
+        /// Type 24: takes out of the message the attachments that the filter picks (extension
+        /// list, size; inline parts always stay), up to the Demo edition's 20, each saved first
+        /// with ThreeTwoO under the folder's name when bFilter8 is set. Returns how many were taken
+        /// out; the caller puts the message back in place of the original.
+        /// </summary>
+        private int TakeOutAttachments(MailMessage mailMessage, int index)
         {
             List<Attachment> lDeleteAtt = new List<Attachment>();
             foreach (Attachment att in mailMessage.Attachments)
@@ -1146,7 +1252,7 @@ namespace MacMBoxExport
                     if (bFilter8 && boolExtFlag && boolANo)
                     {
                         Microsoft.Graph.Models.FileAttachment fileAtt = new Microsoft.Graph.Models.FileAttachment { Name = att.Name, ContentBytes = attData.ToArray() };
-                        Constants.class1Obj.ThreeTwoO(DFP, curFolder, att.Name, fileAtt);
+                        Constants.class1Obj.ThreeTwoO(DFP, curFolderList[index], att.Name, fileAtt);
                     }
                 }
                 if (boolANo && boolExtFlag)
@@ -1154,30 +1260,20 @@ namespace MacMBoxExport
                     lDeleteAtt.Add(att);
                 }
             }
-            if (lDeleteAtt.Count == 0)
-            {
-                return;
-            }
-
             foreach (Attachment att in lDeleteAtt)
             {
                 mailMessage.Attachments.Remove(att);
             }
-            MemoryStream memStrm = new MemoryStream();
-            mailMessage.Save(memStrm, SaveOptions.DefaultEml);
-            MailBee.Mime.MailMessage msgStripped = new MailBee.Mime.MailMessage();
-            msgStripped.LoadMessage(memStrm.ToArray());
-            string strFlags = "";
-            DateTime dtDate = DateTime.MinValue;
-            GetSourceFlags(imapSrc, i, msg, ref strFlags, ref dtDate);
-            // The copy goes in first, so a failed upload leaves the original untouched.
-            imapSrc.UploadMessage(msgStripped, curFolder, strFlags, dtDate);
-            imapSrc.DeleteMessages(i.ToString(), false);
+            return lDeleteAtt.Count;
+        }
 
-            nCount += lDeleteAtt.Count;
-            iTotAttDeletedCount += lDeleteAtt.Count;
+        // Counts the attachments deleted from one message of folder index, and the message.
+        private void CountDeleted(int index, int iDeleted, ref int nCount)
+        {
+            nCount += iDeleted;
+            iTotAttDeletedCount += iDeleted;
             Constants.class1Obj.DeletedAttPerFolderCountList[index] = nCount;
-            CountConverted(index);
+            CountItem(index, true);
         }
 
         /// <summary>
@@ -1191,7 +1287,7 @@ namespace MacMBoxExport
             {
                 return;
             }
-            CountConverted(index);
+            CountItem(index, true);
 
             List<MailAddress> lFrom = new List<MailAddress>();
             if (mailMessage.From != null)

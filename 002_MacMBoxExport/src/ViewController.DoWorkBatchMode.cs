@@ -14,7 +14,7 @@ namespace MacMBoxExport
         /// account's user node go to the one destination chosen on Tab 2 (for a server, the
         /// account Tab2_IMAPLoginThread signed in to).
         /// </summary>
-        void bkThreadTab4Next_DoWork_BatchMode(object sender, DoWorkEventArgs eArgs)
+        private void bkThreadTab4Next_DoWork_BatchMode(object sender, DoWorkEventArgs eArgs)
         {
             BatchModeRun(sender, false);
         }
@@ -24,7 +24,7 @@ namespace MacMBoxExport
         /// source batch). Source and destination accounts are paired by their position in the two
         /// dialogs' lists: the n-th source account is copied to the n-th destination account.
         /// </summary>
-        void bkThreadTab4Next_DoWork_BatchModeDest(object sender, DoWorkEventArgs eArgs)
+        private void bkThreadTab4Next_DoWork_BatchModeDest(object sender, DoWorkEventArgs eArgs)
         {
             BatchModeRun(sender, true);
         }
@@ -36,7 +36,7 @@ namespace MacMBoxExport
         /// at iForIndex, stops at the first folder of another account, and leaves the completion to
         /// this method, which completes once after the last account.
         /// </summary>
-        void BatchModeRun(object sender, bool bDest)
+        private void BatchModeRun(object sender, bool bDest)
         {
             string strBaseDFP = DFP;
             // Only a file destination made a dated folder (Tab2StartBackupClickBatchMode). Each
@@ -122,7 +122,9 @@ namespace MacMBoxExport
                         objMailBee.Disconnect();
                         objMailBee.Dispose();
                     }
-                    catch { }
+                    catch
+                    {
+                    }
                     if (iLogin != ConstantsDll.ZEDL)
                     {
                         LogDll.WriteLog("Login failed for email id: " + strEmail);
@@ -143,7 +145,9 @@ namespace MacMBoxExport
                         {
                             objMailBeeDest.Disconnect();
                         }
-                        catch { }
+                        catch
+                        {
+                        }
                         if (Tab2MailBeeLogin() == 1)
                         {
                             LogDll.WriteLog("Login failed for email id: " + IMAPEmailDest);
@@ -155,19 +159,19 @@ namespace MacMBoxExport
                         if (bDest && !bDestConnected)
                         {
                             bDestConnected = true;
-                            BeginInvokeOnMainThread(() =>
+                            this.BeginInvokeOnMainThread(() =>
                             {
                                 ChangeTab2StatusTextSuccess();
                             });
-                            BeginInvokeOnMainThread(() =>
+                            this.BeginInvokeOnMainThread(() =>
                             {
                                 StopTab2ProgressBar();
                             });
-                            BeginInvokeOnMainThread(() =>
+                            this.BeginInvokeOnMainThread(() =>
                             {
                                 ShowStopButton();
                             });
-                            BeginInvokeOnMainThread(() =>
+                            this.BeginInvokeOnMainThread(() =>
                             {
                                 CallTab4();
                             });
@@ -181,10 +185,10 @@ namespace MacMBoxExport
                         {
                             Directory.CreateDirectory(DFP);
                         }
-                        catch (Exception ex)
+                        catch (Exception e)
                         {
-                            string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                            LogDll.WriteErrorLog(" " + strErr + " in VC.BMR01");
+                            var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                            LogDll.WriteErrorLog(" " + strTemp1 + " in VC.BMR01");
                             DFP = strBaseDFP;
                         }
                     }
@@ -198,10 +202,10 @@ namespace MacMBoxExport
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception e)
             {
-                string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                LogDll.WriteErrorLog(" " + strErr + " in VC.BMR02");
+                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.BMR02");
             }
 
             if (bFileDest)
@@ -212,29 +216,21 @@ namespace MacMBoxExport
             // Tab2_IMAPLoginThread, with nothing to complete.
             if (bDest && !bDestConnected)
             {
-                BeginInvokeOnMainThread(() =>
+                this.BeginInvokeOnMainThread(() =>
                 {
                     ChangeTab2StatusTextFailure();
                 });
-                BeginInvokeOnMainThread(() =>
+                this.BeginInvokeOnMainThread(() =>
                 {
                     StopTab2ProgressBar();
                 });
-                BeginInvokeOnMainThread(() =>
+                this.BeginInvokeOnMainThread(() =>
                 {
                     ShowXButton();
                 });
                 return;
             }
-            bMainThreadComplete = true;
-            BeginInvokeOnMainThread(() =>
-            {
-                MainThreadCompleteProc();
-            });
-            BeginInvokeOnMainThread(() =>
-            {
-                EnableStartBackupButton();
-            });
+            EndRun();
         }
 
         /// <summary>
@@ -242,7 +238,7 @@ namespace MacMBoxExport
         /// to) from the selection lists, so the later accounts' folders keep their place in the
         /// per-folder result lists.
         /// </summary>
-        void DropBatchModeFolders(int iEnd)
+        private void DropBatchModeFolders(int iEnd)
         {
             int iCount = iEnd - iForIndex;
             Constants.class1Obj.inputListFin.RemoveRange(iForIndex, iCount);

@@ -54,10 +54,10 @@ namespace MacMBoxExport
                 // access surfaces here as an exception.
                 await ConstantsDll.graphClientTar.Me.MailFolders.GetAsync(config => config.QueryParameters.Top = 1).ConfigureAwait(false);
             }
-            catch (Exception ex)
+            catch (Exception e)
             {
-                string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                LogDll.WriteErrorLog(" " + strErr + " in VC.T2EWS_LO01");
+                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.T2EWS_LO01");
                 ConstantsDll.iAsyncThreadRet = 1;
                 return 1;
             }
@@ -76,15 +76,15 @@ namespace MacMBoxExport
         /// is set, one target folder per source folder through CreateFolderOut, and each message
         /// through CreateMessageMSGraph.
         /// </summary>
-        void bkThreadTab4Next_DoWorkTO(object sender, DoWorkEventArgs eArgs)
+        private void bkThreadTab4Next_DoWorkTO(object sender, DoWorkEventArgs eArgs)
         {
             Aspose.Email.Clients.Imap.ImapClient imapClientSrc = null;
             MailBee.ImapMail.Imap imapSrc = null;
             try
             {
-                BeginRunGraph();
+                BeginCopyRun();
                 bool bCMSource = bDF;
-                if (!bCMSource && CreateRootFolderGraph() == false)
+                if (!bCMSource && CreateGraphRootFolder() == false)
                 {
                     return;
                 }
@@ -102,10 +102,10 @@ namespace MacMBoxExport
                             imapSrc = null;
                         }
                     }
-                    catch (Exception exc)
+                    catch (Exception e)
                     {
-                        string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                        LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.001");
+                        var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                        LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.001");
                         imapSrc = null;
                     }
                     if (imapSrc == null)
@@ -134,7 +134,7 @@ namespace MacMBoxExport
                 #region convert
                 foreach (string strEachFolder in Constants.class1Obj.inputListFin)
                 {
-                    if (StopOrLimitGraph())
+                    if (StopFlag || TrialLimitReached())
                     {
                         break;
                     }
@@ -157,33 +157,33 @@ namespace MacMBoxExport
                             LogDll.FindEntryInInfoFile(sScanInfoStr, ref iStartFromThisMessageNo, ref bIsDone);
                         }
                     }
-                    catch (Exception exc)
+                    catch (Exception e)
                     {
-                        string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                        LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.002");
+                        var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                        LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.002");
                         iStartFromThisMessageNo = 1;
                     }
                     curFolder = strEachFolder;
                     curFolderList.Insert(iForIndex, strEachFolder);
                     if (Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex] == 0)
                     {
-                        SkipFolderGraph();
+                        SkipFolder();
                         continue;
                     }
                     this.BeginInvokeOnMainThread(() =>
                     {
                         ChangeColumnName(ConstantsDll.TWOSIXONE, ConstantsDll.TWOSEVENONE);
                     });
-                    string strDestFolder = bCMSource ? TranslateFolderPathGraph(strEachFolder) : DFP + ConstantsDll.TEN + strEachFolder;
+                    string strDestFolder = bCMSource ? TranslateFolderPath(strEachFolder) : DFP + ConstantsDll.TEN + strEachFolder;
                     // IMAPDestPath names the Desktop folder for messages that could not be sent.
                     IMAPDestPath = strDestFolder;
                     string strPath = Constants.class1Obj.CreateFolderOut(strDestFolder);
                     if (strPath.Length == 0)
                     {
-                        FailFolderGraph();
+                        FailFolder();
                         continue;
                     }
-                    BeginFolderGraph();
+                    BeginFolder();
                     int k = iForIndex;
 
                     if (iLibFlag == 1)
@@ -195,10 +195,10 @@ namespace MacMBoxExport
                             imapSrc.SelectFolder(strEachFolder);
                             messageCount = imapSrc.MessageCount;
                         }
-                        catch (Exception exc)
+                        catch (Exception e)
                         {
-                            string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                            LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.003");
+                            var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                            LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.003");
                             iFlag1 = 2;
                             Connection1AlertResponse = 0;
                             this.BeginInvokeOnMainThread(() =>
@@ -210,7 +210,7 @@ namespace MacMBoxExport
                         // point is a position in the folder.
                         for (int i = iStartFromThisMessageNo; i <= messageCount; i++)
                         {
-                            if (StopOrLimitGraph())
+                            if (StopFlag || TrialLimitReached())
                             {
                                 break;
                             }
@@ -235,21 +235,21 @@ namespace MacMBoxExport
                                     asposeMessage = Aspose.Email.MailMessage.Load(memStrm);
                                 }
                             }
-                            catch (Exception exc)
+                            catch (Exception e)
                             {
-                                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.004");
+                                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.004");
                             }
                             if (asposeMessage == null)
                             {
                                 LogDll.WriteErrorLog(ConstantsDll.FOURFIVE + i.ToString() + ConstantsDll.FOURSIX + strEachFolder);
                                 FailedList.Add(i);
-                                CountItemGraph(k, false);
+                                CountItem(k, false);
                                 continue;
                             }
                             // IMAP gives no read state here, so the copies arrive unread.
-                            CopyMessageGraphTar(asposeMessage, false, strPath, k);
-                            ProgressItemGraph(k, i);
+                            CopyMessageToGraph(asposeMessage, false, strPath, k);
+                            ProgressItem(k, i);
                         }
                         #endregion using MailBeeLib
                     }
@@ -263,10 +263,10 @@ namespace MacMBoxExport
                             imapClientSrc.SelectFolder(strEachFolder);
                             page = imapClientSrc.ListMessagesByPage(30, ps);
                         }
-                        catch (Exception exc)
+                        catch (Exception e)
                         {
-                            string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                            LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.005");
+                            var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                            LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.005");
                             iFlag1 = 2;
                         }
                         int i = 0;
@@ -274,7 +274,7 @@ namespace MacMBoxExport
                         {
                             foreach (Aspose.Email.Clients.Imap.ImapMessageInfo messageInfo in page.Items)
                             {
-                                if (StopOrLimitGraph())
+                                if (StopFlag || TrialLimitReached())
                                 {
                                     break;
                                 }
@@ -284,22 +284,22 @@ namespace MacMBoxExport
                                 {
                                     asposeMessage = imapClientSrc.FetchMessage(messageInfo.UniqueId);
                                 }
-                                catch (Exception exc)
+                                catch (Exception e)
                                 {
-                                    string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                                    LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.006");
+                                    var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                                    LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.006");
                                 }
                                 if (asposeMessage == null)
                                 {
                                     LogDll.WriteErrorLog(ConstantsDll.FOURFIVE + i.ToString() + ConstantsDll.FOURSIX + strEachFolder);
                                     FailedList.Add(i);
-                                    CountItemGraph(k, false);
+                                    CountItem(k, false);
                                     continue;
                                 }
-                                CopyMessageGraphTar(asposeMessage, false, strPath, k);
-                                ProgressItemGraph(k, i);
+                                CopyMessageToGraph(asposeMessage, false, strPath, k);
+                                ProgressItem(k, i);
                             }
-                            if (StopOrLimitGraph() || page.LastPage)
+                            if (StopFlag || TrialLimitReached() || page.LastPage)
                             {
                                 break;
                             }
@@ -307,28 +307,28 @@ namespace MacMBoxExport
                             {
                                 page = imapClientSrc.ListMessagesByPage(page.NextPage, ps);
                             }
-                            catch (Exception exc)
+                            catch (Exception e)
                             {
-                                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.007");
+                                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.007");
                                 iFlag1 = 2;
                                 break;
                             }
                         }
                         #endregion using Aspose
                     }
-                    EndFolderGraph(iStartFromThisMessageNo);
+                    EndFolder(iStartFromThisMessageNo, FailedList, 0);
                 }
                 #endregion convert
-                DisconnectImapGraph(imapSrc, imapClientSrc);
-                EndRunGraph();
+                DisconnectImapSource(imapSrc, imapClientSrc);
+                EndRun();
             }
-            catch (Exception exc)
+            catch (Exception e)
             {
-                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.008");
-                DisconnectImapGraph(imapSrc, imapClientSrc);
-                EndRunGraph();
+                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.008");
+                DisconnectImapSource(imapSrc, imapClientSrc);
+                EndRun();
             }
         }
         #endregion BkThread next TO
@@ -340,15 +340,15 @@ namespace MacMBoxExport
         /// Exchange Server or Hosted Exchange (export types 16, 22 and 26, signed in before as
         /// Client). The destination side is that of bkThreadTab4Next_DoWorkOffice365: the root
         /// folder DFP under the primary or archive root unless bDF is set, one folder per source
-        /// folder through CreateEWSFolder, and each message through AppendMessage. Events go into the
-        /// destination's calendar; contact folders of the source have no such step here and are
-        /// recorded as skipped.
+        /// folder through CreateEWSFolder, and each message through AppendMessage. Events go into
+        /// the destination's calendar; contact folders of the source have no such step here and
+        /// are recorded as skipped.
         /// </summary>
-        void bkThreadTab4Next_DoWorkOffice365SO(object sender, DoWorkEventArgs eArgs)
+        private void bkThreadTab4Next_DoWorkOffice365SO(object sender, DoWorkEventArgs eArgs)
         {
             try
             {
-                BeginRunGraph();
+                BeginCopyRun();
                 bool bCMSource = bDF;
                 IEWSClient ews = Client;
                 string necessaryPath = bPMailBox ? mailboxInfo.RootUri : ConstantsDll.EIGHT;
@@ -367,11 +367,11 @@ namespace MacMBoxExport
                         }
                     }
                 }
-                catch (Exception exc)
+                catch (Exception e)
                 {
-                    string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                    LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.010");
-                    RootFolderFailedGraph(excStrr1.IndexOf(ConstantsDll.EIGHTEIGHT) != -1);
+                    var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                    LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.010");
+                    RootFolderFailed(strTemp1.IndexOf(ConstantsDll.EIGHTEIGHT) != -1);
                     return;
                 }
                 this.BeginInvokeOnMainThread(() =>
@@ -380,7 +380,7 @@ namespace MacMBoxExport
                 });
                 foreach (string strEachFolder in Constants.class1Obj.inputListFin)
                 {
-                    if (StopOrLimitGraph())
+                    if (StopFlag || TrialLimitReached())
                     {
                         break;
                     }
@@ -391,7 +391,7 @@ namespace MacMBoxExport
                     string strFID = Constants.inputListFinFID[iForIndex];
                     if (Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex] == 0 || strFID.StartsWith("Con"))
                     {
-                        SkipFolderGraph();
+                        SkipFolder();
                         continue;
                     }
                     this.BeginInvokeOnMainThread(() =>
@@ -401,49 +401,48 @@ namespace MacMBoxExport
                     if (strFID.StartsWith("Cal"))
                     {
                         // Events go into the destination's calendar through CreateAppointment.
-                        BeginFolderGraph();
-                        CopyCalendarsGraph(strFID.Remove(0, 3), cal =>
+                        BeginFolder();
+                        CopyGraphContactsOrEvents(strFID.Remove(0, 3), false, item =>
                         {
+                            MapiCalendar cal = (MapiCalendar)item;
                             Aspose.Email.MailAddressCollection attendees = new Aspose.Email.MailAddressCollection();
                             foreach (MapiRecipient rec in cal.Attendees.AppointmentRecipients)
                             {
                                 attendees.Add(new Aspose.Email.MailAddress(rec.EmailAddress));
                             }
-                            CreateAppointmentEWSTar(new Aspose.Email.Calendar.Appointment(cal.Location ?? " ", cal.StartDate, cal.EndDate, null, attendees) { Summary = cal.Subject, Description = cal.Body });
+                            CreateEWSAppointment(new Aspose.Email.Calendar.Appointment(cal.Location ?? " ", cal.StartDate, cal.EndDate, null, attendees) { Summary = cal.Subject, Description = cal.Body });
                             return true;
                         });
-                        EndFolderGraph(1);
+                        EndFolder(1, FailedList, 0);
                         continue;
                     }
-                    string strDestFolder = bCMSource ? TranslateFolderPathGraph(strEachFolder) : DFP + ConstantsDll.TEN + strEachFolder;
-                    IMAPDestPath = strDestFolder;
                     ExchangeFolderInfo rFolder = new ExchangeFolderInfo();
-                    if (CreateEWSFolderGraph(ref ews, strDestFolder, necessaryPath, ref rFolder) == false)
+                    if (MakeEWSDestFolder(ref ews, strEachFolder, necessaryPath, ref rFolder) == false)
                     {
-                        FailFolderGraph();
+                        FailFolder();
                         continue;
                     }
-                    BeginFolderGraph();
-                    ReadMailGraphSource((message, isRead, k) =>
+                    BeginFolder();
+                    ReadGraphSourceMail((message, isRead, k) =>
                     {
-                        CopyMessageEWSTar(message, ref ews, ref rFolder, strDestFolder, k);
+                        CopyMessageToEWS(message, ref ews, ref rFolder, k);
                     });
-                    EndFolderGraph(1);
+                    EndFolder(1, FailedList, 0);
                 }
-                EndRunGraph();
+                EndRun();
             }
-            catch (Exception exc)
+            catch (Exception e)
             {
-                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.011");
-                if (excStrr1.IndexOf(ConstantsDll.EIGHTEIGHT) != -1)
+                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.011");
+                if (strTemp1.IndexOf(ConstantsDll.EIGHTEIGHT) != -1)
                 {
                     this.BeginInvokeOnMainThread(() =>
                     {
                         CreatFolderFailedAlert();
                     });
                 }
-                EndRunGraph();
+                EndRun();
             }
         }
         #endregion BkThread next Office365SO
@@ -459,13 +458,13 @@ namespace MacMBoxExport
         /// name (the default "Contacts" folder goes to the root contact list), and events into the
         /// calendar of the same name, created when missing.
         /// </summary>
-        void bkThreadTab4Next_DoWorkSOTO(object sender, DoWorkEventArgs eArgs)
+        private void bkThreadTab4Next_DoWorkSOTO(object sender, DoWorkEventArgs eArgs)
         {
             try
             {
-                BeginRunGraph();
+                BeginCopyRun();
                 bool bCMSource = bDF;
-                if (!bCMSource && CreateRootFolderGraph() == false)
+                if (!bCMSource && CreateGraphRootFolder() == false)
                 {
                     return;
                 }
@@ -475,7 +474,7 @@ namespace MacMBoxExport
                 });
                 foreach (string strEachFolder in Constants.class1Obj.inputListFin)
                 {
-                    if (StopOrLimitGraph())
+                    if (StopFlag || TrialLimitReached())
                     {
                         break;
                     }
@@ -485,7 +484,7 @@ namespace MacMBoxExport
                     curFolderList.Insert(iForIndex, strEachFolder);
                     if (Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex] == 0)
                     {
-                        SkipFolderGraph();
+                        SkipFolder();
                         continue;
                     }
                     this.BeginInvokeOnMainThread(() =>
@@ -510,12 +509,12 @@ namespace MacMBoxExport
                             }
                             if (strTemp.Length <= 0)
                             {
-                                FailFolderGraph();
+                                FailFolder();
                                 continue;
                             }
                         }
-                        BeginFolderGraph();
-                        CopyContactsGraph(strFID.Remove(0, 3), strTemp, bFF);
+                        BeginFolder();
+                        CopyGraphContactsOrEvents(strFID.Remove(0, 3), true, item => Constants.class1Obj.CreateSingleContact((MapiContact)item, strTemp, bFF) != null);
                         #endregion contacts
                     }
                     else if (strFID.StartsWith("Cal"))
@@ -528,13 +527,13 @@ namespace MacMBoxExport
                         }
                         if (strTemp.Length <= 0)
                         {
-                            FailFolderGraph();
+                            FailFolder();
                             continue;
                         }
-                        BeginFolderGraph();
-                        CopyCalendarsGraph(strFID.Remove(0, 3), cal =>
+                        BeginFolder();
+                        CopyGraphContactsOrEvents(strFID.Remove(0, 3), false, item =>
                         {
-                            Microsoft.Graph.Models.Event event1 = Constants.class1Obj.CreateSingleCalendar(cal);
+                            Microsoft.Graph.Models.Event event1 = Constants.class1Obj.CreateSingleCalendar((MapiCalendar)item);
                             return event1 != null && Constants.class1Obj.CreateEventInTarget(event1, strTemp) != null;
                         });
                         #endregion calendars
@@ -542,30 +541,30 @@ namespace MacMBoxExport
                     else
                     {
                         #region mail
-                        string strDestFolder = bCMSource ? TranslateFolderPathGraph(strEachFolder) : DFP + ConstantsDll.TEN + strEachFolder;
+                        string strDestFolder = bCMSource ? TranslateFolderPath(strEachFolder) : DFP + ConstantsDll.TEN + strEachFolder;
                         IMAPDestPath = strDestFolder;
                         string strPath = Constants.class1Obj.CreateFolderOut(strDestFolder);
                         if (strPath.Length == 0)
                         {
-                            FailFolderGraph();
+                            FailFolder();
                             continue;
                         }
-                        BeginFolderGraph();
-                        ReadMailGraphSource((message, isRead, k) =>
+                        BeginFolder();
+                        ReadGraphSourceMail((message, isRead, k) =>
                         {
-                            CopyMessageGraphTar(message, isRead, strPath, k);
+                            CopyMessageToGraph(message, isRead, strPath, k);
                         });
                         #endregion mail
                     }
-                    EndFolderGraph(1);
+                    EndFolder(1, FailedList, 0);
                 }
-                EndRunGraph();
+                EndRun();
             }
-            catch (Exception exc)
+            catch (Exception e)
             {
-                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.020");
-                EndRunGraph();
+                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.020");
+                EndRun();
             }
         }
         #endregion BkThread next SOTO
@@ -576,7 +575,7 @@ namespace MacMBoxExport
         /// per-run state and counters reset, and DFP, the run's root folder name, from entry 16 of
         /// the current culture's date-time formats.
         /// </summary>
-        void BeginRunGraph()
+        private void BeginCopyRun()
         {
             WriteRunBanner();
             LogDll.WriteLog(ConstantsDll.THREE + Constants.class1Obj.GetExportTypeString(iExportType));
@@ -603,14 +602,14 @@ namespace MacMBoxExport
         /// Creates the run's root folder DFP in the Graph target. A failure ends the run as a
         /// failed root folder does in bkThreadTab4Next_DoWorkOffice365, and false is returned.
         /// </summary>
-        bool CreateRootFolderGraph()
+        private bool CreateGraphRootFolder()
         {
             if (Constants.class1Obj.CreateFolderOut(DFP).Length > 0)
             {
                 return true;
             }
             LogDll.WriteErrorLog(" " + ConstantsDll.CreateFolderErre + " in VC.G.031");
-            RootFolderFailedGraph(true);
+            RootFolderFailed(true);
             return false;
         }
 
@@ -618,7 +617,7 @@ namespace MacMBoxExport
         /// Ends a run whose root folder could not be made: the alert when bAlert is set, then the
         /// completion flag and the buttons, without the completion procedure.
         /// </summary>
-        void RootFolderFailedGraph(bool bAlert)
+        private void RootFolderFailed(bool bAlert)
         {
             if (bAlert)
             {
@@ -639,209 +638,17 @@ namespace MacMBoxExport
         }
 
         /// <summary>
-        /// The end of a run: the completion flag first, then the completion procedure and the
-        /// start button on the main thread.
+        /// Makes the EWS destination folder for the source folder strFolder under necessaryPath:
+        /// with bDF the source path (translated when a language is chosen), otherwise a child of
+        /// the run's root folder DFP; IMAPDestPath names it for the messages that cannot be sent.
+        /// Two tries, as bkThreadTab4Next_DoWorkOffice365 makes them (under export type 16 a result
+        /// of 2 refreshes the target token first). False when the refresh throws or no folder was
+        /// reached.
         /// </summary>
-        void EndRunGraph()
+        private bool MakeEWSDestFolder(ref IEWSClient ews, string strFolder, string necessaryPath, ref ExchangeFolderInfo rFolder)
         {
-            bMainThreadComplete = true;
-            this.BeginInvokeOnMainThread(() =>
-            {
-                MainThreadCompleteProc();
-            });
-            this.BeginInvokeOnMainThread(() =>
-            {
-                EnableStartBackupButton();
-            });
-        }
-
-        /// <summary>
-        /// True when no further item may start: the user stopped the run, or the Demo edition has
-        /// converted its 25 items (counted across all folders).
-        /// </summary>
-        bool StopOrLimitGraph()
-        {
-            return StopFlag || (strProductType == ConstantsDll.TWOFIVE && iTotConvertedEmailsCount >= 25);
-        }
-
-        /// <summary>
-        /// Records the folder at iForIndex as skipped (status FIFTEEN through One) and moves on,
-        /// keeping every per-folder list aligned.
-        /// </summary>
-        void SkipFolderGraph()
-        {
-            Constants.class1Obj.One(iForIndex, iExportType);
-            LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
-            LogDll.WriteLog(ConstantsDll.FOURNINE);
-            LogDll.WriteLog(ConstantsDll.FIFTY);
-            LogDll.WriteLog(ConstantsDll.FIVEONE);
-            LogDll.WriteLog(ConstantsDll.FOUR);
-            iTotFoldersSkippedCount++;
-            iFileCountForDispaly++;
-            iForIndex++;
-        }
-
-        /// <summary>
-        /// Records the folder at iForIndex as failed (SEVENNINE) because its target folder could
-        /// not be made, and moves on.
-        /// </summary>
-        void FailFolderGraph()
-        {
-            Constants.class1Obj.One(iForIndex, iExportType);
-            Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENNINE;
-            LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
-            LogDll.WriteLog(ConstantsDll.EIGHTNINE);
-            LogDll.WriteLog(ConstantsDll.NINETY);
-            LogDll.WriteLog(ConstantsDll.FOUR);
-            this.BeginInvokeOnMainThread(() =>
-            {
-                UpdateExportStatus();
-            });
-            iFileCountForDispaly++;
-            iForIndex++;
-        }
-
-        /// <summary>
-        /// Adds the folder's zero counters and its in-progress status (FOURTWO) at iForIndex,
-        /// once its target exists, and resets the per-folder state.
-        /// </summary>
-        void BeginFolderGraph()
-        {
-            iFileCountForDispaly++;
-            iCurConvertedEMailsPerFolder = 0;
-            Constants.class1Obj.ConvertedEMailsPerFolderCountList.Insert(iForIndex, 0);
-            Constants.class1Obj.DeletedAttPerFolderCountList.Insert(iForIndex, 0);
-            Constants.class1Obj.FailedEMailsPerFolderCountList.Insert(iForIndex, 0);
-            Constants.class1Obj.ExportedStatusList.Insert(iForIndex, ConstantsDll.FOURTWO);
-            iTotalMessages = 0;
-            num = 0;
-            iFlag1 = 0;
-            this.BeginInvokeOnMainThread(() =>
-            {
-                UpdateExportStatus();
-            });
-        }
-
-        /// <summary>
-        /// The folder's final status (SEVENEIGHT when stopped, SEVENNINE when a listing failed,
-        /// SEVENFIVE otherwise), its share of the progress bar and its log lines; then the next
-        /// folder index.
-        /// </summary>
-        void EndFolderGraph(int iStartNo)
-        {
-            if (StopFlag)
-            {
-                Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENEIGHT;
-            }
-            else if (iFlag1 == 2)
-            {
-                Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENNINE;
-            }
-            else
-            {
-                Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENFIVE;
-            }
-            Progress = ProgressValue * (iForIndex + 1);
-            this.BeginInvokeOnMainThread(() =>
-            {
-                UpdateProgressBar();
-            });
-            LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
-            LogDll.WriteLog(ConstantsDll.EIGHTY + iStartNo.ToString());
-            LogDll.WriteLog(ConstantsDll.EIGHTTWO + Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex]);
-            LogDll.WriteLog(ConstantsDll.EIGHTTHREE + Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex]);
-            if (FailedList.Count > 0)
-            {
-                LogDll.WriteLog(ConstantsDll.EIGHTFOUR + string.Join(", ", FailedList));
-            }
-            LogDll.WriteLog(ConstantsDll.EIGHTFIVE + Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex]);
-            LogDll.WriteLog(ConstantsDll.SIX);
-            LogDll.WriteLog(ConstantsDll.FOUR);
-            iCurMsgFilesCount++;
-            iForIndex++;
-        }
-
-        /// <summary>
-        /// Counts one item of folder k as converted or as failed and refreshes the status table.
-        /// </summary>
-        void CountItemGraph(int k, bool bConverted)
-        {
-            try
-            {
-                if (bConverted)
-                {
-                    Constants.class1Obj.ConvertedEMailsPerFolderCountList[k]++;
-                    iTotConvertedEmailsCount++;
-                }
-                else
-                {
-                    Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
-                    iTotFailedEmailsCount++;
-                }
-                this.BeginInvokeOnMainThread(() =>
-                {
-                    UpdateExportStatus();
-                });
-            }
-            catch (Exception exc)
-            {
-                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.032");
-            }
-        }
-
-        /// <summary>
-        /// Intermediate progress after item n of folder k: k whole folders plus n items' share of
-        /// one folder, as the sibling workers compute it.
-        /// </summary>
-        void ProgressItemGraph(int k, int n)
-        {
-            try
-            {
-                if (Constants.class1Obj.TotEMailsPerFolderCountList[k] > 0)
-                {
-                    IntermediateProgress = (k * ProgressValue) + (n * (ProgressValue / Constants.class1Obj.TotEMailsPerFolderCountList[k]));
-                    this.BeginInvokeOnMainThread(() =>
-                    {
-                        UpdateIntermediateProgressBar();
-                    });
-                }
-            }
-            catch (Exception exc)
-            {
-                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.033");
-            }
-        }
-
-        /// <summary>
-        /// With bDF set the target keeps the source folder's path. When a language change is on,
-        /// each segment is translated as in bkThreadTab4Next_DoWorkOffice365, and a segment
-        /// without a translation keeps its text.
-        /// </summary>
-        string TranslateFolderPathGraph(string strFolder)
-        {
-            if (!ChangeLangFlag || selectedLang == ConstantsDll.NINEONE)
-            {
-                return strFolder;
-            }
-            string[] parts = strFolder.Split(ConstantsDll.SLASH);
-            for (int i = 0; i < parts.Length; i++)
-            {
-                string CurrentFolder = parts[i];
-                string ModifiedFolder = Constants.class1Obj.ReturnLanguageText(ref CurrentFolder, selectedLang);
-                parts[i] = ModifiedFolder.Length > 0 ? ModifiedFolder : CurrentFolder;
-            }
-            return string.Join(ConstantsDll.TEN, parts);
-        }
-
-        /// <summary>
-        /// Makes the EWS target folder strDestFolder under necessaryPath, with the two tries of
-        /// bkThreadTab4Next_DoWorkOffice365 (under export type 16 a result of 2 refreshes the
-        /// target token first). False when the refresh throws or no folder was reached.
-        /// </summary>
-        bool CreateEWSFolderGraph(ref IEWSClient ews, string strDestFolder, string necessaryPath, ref ExchangeFolderInfo rFolder)
-        {
+            string strDestFolder = bDF ? TranslateFolderPath(strFolder) : DFP + ConstantsDll.TEN + strFolder;
+            IMAPDestPath = strDestFolder;
             int i = 0;
             int createFolderReturnValue = 0;
             do
@@ -853,10 +660,10 @@ namespace MacMBoxExport
                     {
                         RefreshOfficeToken(16, strOffice365URINameTarget, ref rFolder, strDestFolder, "", "", false, false);
                     }
-                    catch (Exception exc)
+                    catch (Exception e)
                     {
-                        string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                        LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.034");
+                        var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                        LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.034");
                         return false;
                     }
                     ews = Client;
@@ -871,7 +678,7 @@ namespace MacMBoxExport
         /// T3C22) to a message before it is copied. A message the filter rejects is skipped
         /// without being counted, as in the sibling workers.
         /// </summary>
-        bool PrepareMessageGraph(Aspose.Email.MailMessage message)
+        private bool PrepareMessageCopy(Aspose.Email.MailMessage message)
         {
             if (T3C1 && !Constants.class1Obj.CheckMessageSave(message, T3C11, nsDate1, nsDate2, T3C12, strFromCtrl, T3C13, T3C14, T3C15, T3C16, T3C17, T3C18, strSubCtrl, dTab3Check1SizeCheckDouble, iTab3Check1SizeCheckType))
             {
@@ -894,10 +701,10 @@ namespace MacMBoxExport
                     }
                 }
             }
-            catch (Exception exc)
+            catch (Exception e)
             {
-                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.035");
+                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.035");
             }
             return true;
         }
@@ -906,7 +713,7 @@ namespace MacMBoxExport
         /// TwoFive decides whether a message is sent at all; a false result or an exception counts
         /// it as failed.
         /// </summary>
-        bool TwoFiveGraph(Aspose.Email.MailMessage message, int k)
+        private bool PassesTwoFive(Aspose.Email.MailMessage message, int k)
         {
             try
             {
@@ -915,12 +722,12 @@ namespace MacMBoxExport
                     return true;
                 }
             }
-            catch (Exception exc)
+            catch (Exception e)
             {
-                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.036");
+                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.036");
             }
-            CountItemGraph(k, false);
+            CountItem(k, false);
             return false;
         }
 
@@ -930,9 +737,9 @@ namespace MacMBoxExport
         /// message is saved on the Desktop and counted as failed. SkipFile stops the run after
         /// this message.
         /// </summary>
-        void CopyMessageGraphTar(Aspose.Email.MailMessage message, bool isRead, string strPath, int k)
+        private void CopyMessageToGraph(Aspose.Email.MailMessage message, bool isRead, string strPath, int k)
         {
-            if (!PrepareMessageGraph(message) || !TwoFiveGraph(message, k))
+            if (!PrepareMessageCopy(message) || !PassesTwoFive(message, k))
             {
                 return;
             }
@@ -946,17 +753,17 @@ namespace MacMBoxExport
                 {
                     if (Constants.class1Obj.CreateMessageMSGraph(message, isRead, strPath) != null)
                     {
-                        CountItemGraph(k, true);
+                        CountItem(k, true);
                         return;
                     }
                 }
-                catch (Exception exc)
+                catch (Exception e)
                 {
-                    string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                    LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.037");
+                    var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                    LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.037");
                 }
             }
-            SaveFailedMessageGraph(message, k);
+            SaveUnsentMessage(message, k);
         }
 
         /// <summary>
@@ -964,9 +771,9 @@ namespace MacMBoxExport
         /// three tries; under export type 16 a 401 refreshes the target token (and rFolder) before
         /// the next try. After the third the message is saved on the Desktop and counted as failed.
         /// </summary>
-        void CopyMessageEWSTar(Aspose.Email.MailMessage message, ref IEWSClient ews, ref ExchangeFolderInfo rFolder, string strDestFolder, int k)
+        private void CopyMessageToEWS(Aspose.Email.MailMessage message, ref IEWSClient ews, ref ExchangeFolderInfo rFolder, int k)
         {
-            if (!PrepareMessageGraph(message) || !TwoFiveGraph(message, k))
+            if (!PrepareMessageCopy(message) || !PassesTwoFive(message, k))
             {
                 return;
             }
@@ -979,36 +786,36 @@ namespace MacMBoxExport
                 try
                 {
                     Client.AppendMessage(rFolder.Uri, message);
-                    CountItemGraph(k, true);
+                    CountItem(k, true);
                     return;
                 }
-                catch (Exception exc)
+                catch (Exception e)
                 {
-                    string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                    LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.038");
-                    if (iExportType == 16 && excStrr1.IndexOf("401") != -1)
+                    var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                    LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.038");
+                    if (iExportType == 16 && strTemp1.IndexOf("401") != -1)
                     {
                         try
                         {
-                            RefreshOfficeToken(16, strOffice365URINameTarget, ref rFolder, strDestFolder, "", "", false, false);
+                            RefreshOfficeToken(16, strOffice365URINameTarget, ref rFolder, IMAPDestPath, "", "", false, false);
                             ews = Client;
                         }
-                        catch (Exception exc1)
+                        catch (Exception e1)
                         {
-                            string excStrr2 = string.Format(ConstantsDll.TWELVE, exc1);
-                            LogDll.WriteErrorLog(" " + excStrr2 + " in VC.G.039");
+                            var strTemp2 = string.Format(ConstantsDll.TWELVE, e1);
+                            LogDll.WriteErrorLog(" " + strTemp2 + " in VC.G.039");
                         }
                     }
                 }
             }
-            SaveFailedMessageGraph(message, k);
+            SaveUnsentMessage(message, k);
         }
 
         /// <summary>
         /// Saves a message that could not be sent as EML under the Desktop, in PRODUCTROOTDIR,
         /// PRODUCTNAMEDIR and IMAPDestPath, never over an existing file, and counts it as failed.
         /// </summary>
-        void SaveFailedMessageGraph(Aspose.Email.MailMessage message, int k)
+        private void SaveUnsentMessage(Aspose.Email.MailMessage message, int k)
         {
             try
             {
@@ -1028,12 +835,12 @@ namespace MacMBoxExport
                 }
                 message.Save(strFileNamePath1, Aspose.Email.SaveOptions.DefaultEml);
             }
-            catch (Exception exc)
+            catch (Exception e)
             {
-                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.040");
+                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.040");
             }
-            CountItemGraph(k, false);
+            CountItem(k, false);
         }
 
         /// <summary>
@@ -1043,7 +850,7 @@ namespace MacMBoxExport
         /// (ConstantsDll.graphClient). A message without content counts as failed, and a listing
         /// that fails part-way marks the folder failed (iFlag1 = 2).
         /// </summary>
-        void ReadMailGraphSource(Action<Aspose.Email.MailMessage, bool, int> copyMessage)
+        private void ReadGraphSourceMail(Action<Aspose.Email.MailMessage, bool, int> copyMessage)
         {
             int k = iForIndex;
             string strFID = Constants.inputListFinFID[k];
@@ -1052,17 +859,17 @@ namespace MacMBoxExport
             {
                 Constants.class1Obj.GetMailFromFolders(ref mailsList, strFID);
             }
-            catch (Exception exc)
+            catch (Exception e)
             {
-                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.041");
+                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.041");
             }
             int mNo = 0;
             while (mailsList != null && mailsList.Value != null)
             {
                 foreach (Microsoft.Graph.Models.Message message in mailsList.Value)
                 {
-                    if (StopOrLimitGraph())
+                    if (StopFlag || TrialLimitReached())
                     {
                         break;
                     }
@@ -1082,10 +889,10 @@ namespace MacMBoxExport
                                 mailMessage = Aspose.Email.MailMessage.Load(mem);
                             }
                         }
-                        catch (Exception exc)
+                        catch (Exception e)
                         {
-                            string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                            LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.042");
+                            var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                            LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.042");
                             if (iTry > 0 || Constants.class1Obj.RefreshO() == false)
                             {
                                 break;
@@ -1096,21 +903,21 @@ namespace MacMBoxExport
                     {
                         LogDll.WriteErrorLog(ConstantsDll.FOURFIVE + mNo.ToString() + ConstantsDll.FOURSIX + curFolder);
                         FailedList.Add(mNo);
-                        CountItemGraph(k, false);
+                        CountItem(k, false);
                         continue;
                     }
                     try
                     {
                         copyMessage(mailMessage, message.IsRead == true, k);
                     }
-                    catch (Exception exc)
+                    catch (Exception e)
                     {
-                        string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                        LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.043");
+                        var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                        LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.043");
                     }
-                    ProgressItemGraph(k, mNo);
+                    ProgressItem(k, mNo);
                 }
-                if (StopOrLimitGraph() || string.IsNullOrEmpty(mailsList.OdataNextLink))
+                if (StopFlag || TrialLimitReached() || string.IsNullOrEmpty(mailsList.OdataNextLink))
                 {
                     break;
                 }
@@ -1122,10 +929,10 @@ namespace MacMBoxExport
                         break;
                     }
                 }
-                catch (Exception exc)
+                catch (Exception e)
                 {
-                    string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                    LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.044");
+                    var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                    LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.044");
                     iFlag1 = 2;
                     break;
                 }
@@ -1133,19 +940,25 @@ namespace MacMBoxExport
         }
 
         /// <summary>
-        /// Copies the contacts of the Graph source folder strSourceID ("0" for the root contact
-        /// list) into the Graph target: each one becomes a MAPI contact (CreateMapiContactFromGraph)
-        /// and is created by CreateSingleContact in folder strTemp, or in the root list when bFF is
-        /// set. A contact that is not created counts as failed.
+        /// Copies the contacts (bContacts) or the events of the Graph source folder strSourceID
+        /// ("0" for the root contact list) page by page: each one becomes a MAPI contact or
+        /// calendar item (CreateMapiContactFromGraph, CreateMapiCalendarFromGraph) that copyItem
+        /// creates in the destination. An item that is not created counts as failed, and a page
+        /// that cannot be read marks the folder failed (iFlag1 = 2).
         /// </summary>
-        void CopyContactsGraph(string strSourceID, string strTemp, bool bFF)
+        private void CopyGraphContactsOrEvents(string strSourceID, bool bContacts, Func<MapiMessageItemBase, bool> copyItem)
         {
             int k = iForIndex;
             int n = 0;
             Microsoft.Graph.Models.ContactCollectionResponse conts = null;
+            Microsoft.Graph.Models.EventCollectionResponse events = null;
             try
             {
-                if (strSourceID == "0")
+                if (!bContacts)
+                {
+                    Constants.class1Obj.GetCalendarsFromFolders(ref events, strSourceID);
+                }
+                else if (strSourceID == "0")
                 {
                     Constants.class1Obj.GetContactsFromRoot(ref conts);
                 }
@@ -1154,16 +967,17 @@ namespace MacMBoxExport
                     Constants.class1Obj.GetContactsFromFolders(ref conts, strSourceID);
                 }
             }
-            catch (Exception exc)
+            catch (Exception e)
             {
-                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.050");
+                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.050");
             }
-            while (conts != null && conts.Value != null)
+            while (bContacts ? conts != null && conts.Value != null : events != null && events.Value != null)
             {
-                foreach (Microsoft.Graph.Models.Contact contact in conts.Value)
+                IEnumerable<object> items = bContacts ? conts.Value : events.Value;
+                foreach (object graphItem in items)
                 {
-                    if (StopOrLimitGraph())
+                    if (StopFlag || TrialLimitReached())
                     {
                         break;
                     }
@@ -1175,112 +989,60 @@ namespace MacMBoxExport
                     bool bConverted = false;
                     try
                     {
-                        MapiContact cont = new MapiContact();
-                        Constants.class1Obj.CreateMapiContactFromGraph(ref cont, contact);
-                        bConverted = Constants.class1Obj.CreateSingleContact(cont, strTemp, bFF) != null;
+                        if (bContacts)
+                        {
+                            MapiContact cont = new MapiContact();
+                            Constants.class1Obj.CreateMapiContactFromGraph(ref cont, (Microsoft.Graph.Models.Contact)graphItem);
+                            bConverted = copyItem(cont);
+                        }
+                        else
+                        {
+                            MapiCalendar cal = new MapiCalendar();
+                            Constants.class1Obj.CreateMapiCalendarFromGraph(ref cal, (Microsoft.Graph.Models.Event)graphItem);
+                            bConverted = copyItem(cal);
+                        }
                     }
-                    catch (Exception exc)
+                    catch (Exception e)
                     {
-                        string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                        LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.051");
+                        var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                        LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.051");
                     }
                     if (!bConverted)
                     {
                         FailedList.Add(n);
                     }
-                    CountItemGraph(k, bConverted);
-                    ProgressItemGraph(k, n);
+                    CountItem(k, bConverted);
+                    ProgressItem(k, n);
                 }
-                if (StopOrLimitGraph() || string.IsNullOrEmpty(conts.OdataNextLink))
+                if (StopFlag || TrialLimitReached() || string.IsNullOrEmpty(bContacts ? conts.OdataNextLink : events.OdataNextLink))
                 {
                     break;
                 }
                 try
                 {
-                    bool bNext = strSourceID == "0" ? Constants.class1Obj.GetContactsFromRootNextPage(ref conts) : Constants.class1Obj.GetContactsFromFoldersNextPage(ref conts, strSourceID);
+                    bool bNext;
+                    if (!bContacts)
+                    {
+                        bNext = Constants.class1Obj.GetCalendarsFromFoldersNextPage(ref events, strSourceID);
+                    }
+                    else if (strSourceID == "0")
+                    {
+                        bNext = Constants.class1Obj.GetContactsFromRootNextPage(ref conts);
+                    }
+                    else
+                    {
+                        bNext = Constants.class1Obj.GetContactsFromFoldersNextPage(ref conts, strSourceID);
+                    }
                     if (!bNext)
                     {
                         iFlag1 = 2;
                         break;
                     }
                 }
-                catch (Exception exc)
+                catch (Exception e)
                 {
-                    string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                    LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.052");
-                    iFlag1 = 2;
-                    break;
-                }
-            }
-        }
-
-        /// <summary>
-        /// Copies the events of the Graph source calendar strSourceID: each one becomes a MAPI
-        /// calendar item (CreateMapiCalendarFromGraph) that createEvent creates in the destination.
-        /// An event that is not created counts as failed.
-        /// </summary>
-        void CopyCalendarsGraph(string strSourceID, Func<MapiCalendar, bool> createEvent)
-        {
-            int k = iForIndex;
-            int n = 0;
-            Microsoft.Graph.Models.EventCollectionResponse conts = null;
-            try
-            {
-                Constants.class1Obj.GetCalendarsFromFolders(ref conts, strSourceID);
-            }
-            catch (Exception exc)
-            {
-                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.060");
-            }
-            while (conts != null && conts.Value != null)
-            {
-                foreach (Microsoft.Graph.Models.Event evn in conts.Value)
-                {
-                    if (StopOrLimitGraph())
-                    {
-                        break;
-                    }
-                    n++;
-                    if (SkipFile)
-                    {
-                        StopFlag = true;
-                    }
-                    bool bConverted = false;
-                    try
-                    {
-                        MapiCalendar cal = new MapiCalendar();
-                        Constants.class1Obj.CreateMapiCalendarFromGraph(ref cal, evn);
-                        bConverted = createEvent(cal);
-                    }
-                    catch (Exception exc)
-                    {
-                        string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                        LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.061");
-                    }
-                    if (!bConverted)
-                    {
-                        FailedList.Add(n);
-                    }
-                    CountItemGraph(k, bConverted);
-                    ProgressItemGraph(k, n);
-                }
-                if (StopOrLimitGraph() || string.IsNullOrEmpty(conts.OdataNextLink))
-                {
-                    break;
-                }
-                try
-                {
-                    if (Constants.class1Obj.GetCalendarsFromFoldersNextPage(ref conts, strSourceID) == false)
-                    {
-                        iFlag1 = 2;
-                        break;
-                    }
-                }
-                catch (Exception exc)
-                {
-                    string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                    LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.062");
+                    var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                    LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.052");
                     iFlag1 = 2;
                     break;
                 }
@@ -1290,7 +1052,7 @@ namespace MacMBoxExport
         /// <summary>
         /// Releases the IMAP source connection of the library in use; errors are only logged.
         /// </summary>
-        void DisconnectImapGraph(MailBee.ImapMail.Imap imapSrc, Aspose.Email.Clients.Imap.ImapClient imapClientSrc)
+        private void DisconnectImapSource(MailBee.ImapMail.Imap imapSrc, Aspose.Email.Clients.Imap.ImapClient imapClientSrc)
         {
             try
             {
@@ -1303,10 +1065,10 @@ namespace MacMBoxExport
                     imapClientSrc.Dispose();
                 }
             }
-            catch (Exception exc)
+            catch (Exception e)
             {
-                string excStrr1 = string.Format(ConstantsDll.TWELVE, exc);
-                LogDll.WriteErrorLog(" " + excStrr1 + " in VC.G.063");
+                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.063");
             }
         }
         #endregion Graph worker steps

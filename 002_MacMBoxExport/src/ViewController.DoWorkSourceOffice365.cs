@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Text;
-using System.Threading;
 
 using Aspose.Email;
 using Aspose.Email.Clients.Exchange;
@@ -27,25 +26,24 @@ namespace MacMBoxExport
         /// source, to every destination the start button sends there: the file formats (0-12), an
         /// IMAP account (13-15, 18, 19, signed in before as objMailBeeDest), another EWS mailbox
         /// (16, 22, 26, signed in before as Client), Dropbox and Google Drive (20, 21), deleting
-        /// attachments in the source mailbox (24) and extracting addresses (25). Per-folder
-        /// counters live in lists indexed by iForIndex, as in the other workers. Screen changes go
-        /// through BeginInvokeOnMainThread.
+        /// attachments in the source mailbox (24) and extracting addresses (25). The folder steps
+        /// are those of bkThreadTab4Next_DoWork; per-folder counters live in lists indexed by
+        /// iForIndex. Screen changes go through BeginInvokeOnMainThread.
         /// </summary>
-        void bkThreadTab4Next_DoWorkSourceOffice365(object sender, DoWorkEventArgs eArgs)
+        private void bkThreadTab4Next_DoWorkSourceOffice365(object sender, DoWorkEventArgs eArgs)
         {
             WriteRunBanner();
             try
             {
-                string strExportType = Constants.class1Obj.GetExportTypeString(iExportType);
-                LogDll.WriteLog(ConstantsDll.THREE + strExportType);
+                LogDll.WriteLog(ConstantsDll.THREE + Constants.class1Obj.GetExportTypeString(iExportType));
                 LogDll.WriteLog(ConstantsDll.FOUR);
 
                 ThreadInitializaion();
                 // Upload state in ConstantsDll outlives a run, so it is reset here.
-                ConstantsDll.iFileIndexForProgress = ConstantsDll.ZEDL;
-                ConstantsDll.iLastUpload = ConstantsDll.ZEDL;
+                ConstantsDll.iFileIndexForProgress = 0;
+                ConstantsDll.iLastUpload = 0;
                 ConstantsDll.lUploadFiles.Clear();
-                iUploadCount = ConstantsDll.ZEDL;
+                iUploadCount = 0;
                 bIsThreadRunning = false;
                 folderInfo_Write = null;
                 mboxrdStorageWriter = null;
@@ -73,16 +71,16 @@ namespace MacMBoxExport
                     }
                     mailboxInfoSource = ewsClientSource.GetMailboxInfo();
                 }
-                catch (Exception ex)
+                catch (Exception e)
                 {
-                    string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                    LogDll.WriteErrorLog(" " + strErr + " in VC.5.002");
-                    Connection1AlertResponse = ConstantsDll.ZEDL;
-                    BeginInvokeOnMainThread(delegate
+                    var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                    LogDll.WriteErrorLog(" " + strTemp1 + " in VC.5.002");
+                    Connection1AlertResponse = 0;
+                    this.BeginInvokeOnMainThread(() =>
                     {
                         Connection1Alert1();
                     });
-                    BeginInvokeOnMainThread(delegate
+                    this.BeginInvokeOnMainThread(() =>
                     {
                         OnExportCompleteInCaseOfError();
                     });
@@ -107,7 +105,7 @@ namespace MacMBoxExport
                     Constants.class1Obj.Thirteen(ref Write, strPSTFilePath, ref folderInfo_Write, strNow);
                     if (folderInfo_Write == null)
                     {
-                        BeginInvokeOnMainThread(delegate
+                        this.BeginInvokeOnMainThread(() =>
                         {
                             OnExportCompleteInCaseOfError();
                         });
@@ -117,8 +115,7 @@ namespace MacMBoxExport
                 }
 
                 // Thunderbird (type 8): the run goes into the local profile when one is found, or
-                // into DFP. flag12 set means the folders are built under DFP.
-                flag12 = 0;
+                // into DFP.
                 if (iExportType == 8)
                 {
                     string strThunderBirdPath = Constants.class1Obj.FindThunderbirdPath();
@@ -135,17 +132,16 @@ namespace MacMBoxExport
                         strDestFilePathForDisplay = TBPP;
                         DFP = TBPP;
                     }
-                    catch (Exception ex)
+                    catch (Exception e)
                     {
-                        string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                        LogDll.WriteErrorLog(" " + strErr + " in VC.5.003");
-                        flag12 = 1;
+                        var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                        LogDll.WriteErrorLog(" " + strTemp1 + " in VC.5.003");
                     }
                 }
 
                 // IMAP destinations: without the default-folder option every folder goes under one
                 // new parent folder named from the product and the time.
-                bool bIMAPDest = iExportType == 13 || iExportType == 14 || iExportType == 15 || iExportType == 18 || iExportType == 19;
+                bool bIMAPDest = IsImapDestType();
                 bool bEWSDest = iExportType == 16 || iExportType == 22 || iExportType == 26;
                 if (bIMAPDest && !bDF)
                 {
@@ -158,10 +154,10 @@ namespace MacMBoxExport
                             Constants.class1Obj.CreateIMAPFolderMailBee(ref DFP, objMailBeeDest, ind);
                         }
                     }
-                    catch (Exception ex)
+                    catch (Exception e)
                     {
-                        string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                        LogDll.WriteErrorLog(" " + strErr + " in VC.5.004");
+                        var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                        LogDll.WriteErrorLog(" " + strTemp1 + " in VC.5.004");
                     }
                 }
 
@@ -180,7 +176,7 @@ namespace MacMBoxExport
                 iCurMsgFilesCount = 0;
                 iFileCountForDispaly = 0;
                 iCurThreadCount = 0;
-                BeginInvokeOnMainThread(delegate
+                this.BeginInvokeOnMainThread(() =>
                 {
                     DisableStartBackupButton();
                 });
@@ -188,12 +184,6 @@ namespace MacMBoxExport
                 string strTempDFP = DFP;
                 ConstantsDll.PathForDropBox = DFP;
                 ConstantsDll.RootPathForDropBox = strNow;
-                Constants.class1Obj.FromListF.Clear();
-                Constants.class1Obj.ToListF.Clear();
-                Constants.class1Obj.CcListF.Clear();
-                Constants.class1Obj.BccListF.Clear();
-                Constants.class1Obj.BodyList.Clear();
-                Constants.class1Obj.BodyListF.Clear();
 
                 foreach (string strFNIN in Constants.class1Obj.inputListFin)
                 {
@@ -208,14 +198,7 @@ namespace MacMBoxExport
                     int nCount = 0;
                     int iUIDCount = 0;
 
-                    if (StopFlag)
-                        break;
-                    if (iExportType == 24 || iExportType == 25)
-                    {
-                        if (strProductType == ConstantsDll.TWOFIVE && iTotAttDeletedCount >= 20)
-                            break;
-                    }
-                    else if (strProductType == ConstantsDll.TWOFIVE && iTotConvertedEmailsCount >= 25)
+                    if (StopFlag || TrialLimitReached())
                     {
                         break;
                     }
@@ -235,161 +218,35 @@ namespace MacMBoxExport
 
                     if (Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex] == 0)
                     {
-                        SkipFolderEntries();
-                        LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
-                        LogDll.WriteLog(ConstantsDll.FOURNINE);
-                        LogDll.WriteLog(ConstantsDll.FIFTY);
-                        LogDll.WriteLog(ConstantsDll.FIVEONE);
-                        LogDll.WriteLog(ConstantsDll.FOUR);
-                        iTotFoldersSkippedCount++;
-                        iFileCountForDispaly++;
-                        iForIndex++;
+                        SkipFolder();
                         continue;
                     }
 
-                    BeginInvokeOnMainThread(delegate
+                    this.BeginInvokeOnMainThread(() =>
                     {
                         ChangeColumnName(ConstantsDll.TWOSIXONE, ConstantsDll.TWOSEVENONE);
                     });
 
-                    // Per-folder set-up of the destination, the same steps as in
-                    // bkThreadTab4Next_DoWorkSO.
+                    // Per-folder set-up of the destination: a folder in the EWS destination, or the
+                    // set-up of bkThreadTab4Next_DoWork, for an IMAP destination with the path in
+                    // the destination's delimiter.
                     folderInfo_Write = folderInfo_ReadTemp;
-                    ExchangeFolderInfo rFolder = null;
-                    try
+                    ExchangeFolderInfo rFolder = new ExchangeFolderInfo();
+                    bool bReady;
+                    if (bEWSDest)
                     {
-                        if (iExportType == 0)
-                        {
-                            Constants.class1Obj.Two(strDestName, ref folderInfo_Write);
-                        }
-                        else if (iExportType == 4)
-                        {
-                            string strFilePathTemp = string.Empty;
-                            mboxrdStorageWriter = null;
-                            Constants.class1Obj.Fourteen(ref strFilePathTemp, strDestName, DFP);
-                            // Fourteen only probes the name and removes its probe file, and
-                            // Fifteen opens the file with Truncate, so the file is made here.
-                            if (!File.Exists(strFilePathTemp))
-                                File.Create(strFilePathTemp).Close();
-                            Constants.class1Obj.Fifteen(ref writeStream, strFilePathTemp, ref mboxrdStorageWriter);
-                        }
-                        else if (iExportType == 7)
-                        {
-                            Constants.class1Obj.Sixteen(ref strCsvFileName, ref strCsvAttDir, strDestName, DFP);
-                            // Sixteen makes only the attachment directory, not the CSV file's.
-                            Directory.CreateDirectory(Path.GetDirectoryName(strCsvFileName));
-                        }
-                        else if (iExportType == 8)
-                        {
-                            // Each level gets a .sbd directory for its children and a sibling mbox
-                            // file; only the deepest level gets an open writer.
-                            mboxrdStorageWriterTB = null;
-                            string strTemp1 = flag12 == 1 ? DFP : TBPP;
-                            string[] arrTemp = Constants.class1Obj.getSubDirInfo(strDestName);
-                            for (int cnt = 0; arrTemp != null && cnt < arrTemp.Length; cnt++)
-                            {
-                                string strTemp2 = strTemp1 + ConstantsDll.TEN + arrTemp[cnt];
-                                strTemp1 = strTemp2 + ConstantsDll.FOURTEEN;
-                                Directory.CreateDirectory(strTemp1);
-                                if (cnt == arrTemp.Length - 1)
-                                {
-                                    Constants.class1Obj.Seventeen(ref writeStreamTB, strTemp2, ref mboxrdStorageWriterTB);
-                                }
-                                else if (!File.Exists(strTemp2))
-                                {
-                                    File.Create(strTemp2).Close();
-                                }
-                            }
-                        }
-                        else if (iExportType == 9)
-                        {
-                            string strTemp = DFP + ConstantsDll.THREEONE + strDestName;
-                            string strTempTT = strTemp;
-                            int i = 1;
-                            while (Directory.Exists(strTemp))
-                            {
-                                strTemp = strTempTT + ConstantsDll.NINE + i.ToString();
-                                i++;
-                            }
-                            Directory.CreateDirectory(strTemp);
-                            OLMDestPath = strTemp;
-                        }
-                        else if (bIMAPDest)
-                        {
-                            string strTemp = strDestName;
-                            if (ChangeLangFlag && selectedLang != ConstantsDll.NINEONE)
-                            {
-                                strTemp = TranslateFolderPathSourceOffice365(strTemp);
-                            }
-                            strTemp = strTemp.Replace(ConstantsDll.TEN, Constants.class1Obj.MailBeeDelimeterDest);
-                            if (!bDF)
-                            {
-                                // With ind ONET, CreateIMAPFolderMailBee handed DFP back with SEP
-                                // in front and puts SEP in front again, so the bare parent is used.
-                                string strParent = DFP;
-                                if (ind == ConstantsDll.ONET && strParent.StartsWith(ConstantsDll.SEP))
-                                    strParent = strParent.Substring(ConstantsDll.SEP.Length);
-                                strTemp = strParent + Constants.class1Obj.MailBeeDelimeterDest + strTemp;
-                            }
-                            if (Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind) == 1)
-                            {
-                                strTemp = ConstantsDll.TWO + strTemp;
-                                Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
-                            }
-                            IMAPDestPath = strTemp;
-                        }
-                        else if (bEWSDest)
-                        {
-                            string strDestFolder = strDestName;
-                            if (ChangeLangFlag && selectedLang != ConstantsDll.NINEONE)
-                            {
-                                strDestFolder = TranslateFolderPathSourceOffice365(strDestFolder);
-                            }
-                            if (!bDF)
-                            {
-                                strDestFolder = DFP + ConstantsDll.TEN + strDestFolder;
-                            }
-                            rFolder = new ExchangeFolderInfo();
-                            if (Constants.class1Obj.CreateEWSFolder(ref ews, strDestFolder, necessaryPath, ref rFolder) != 0)
-                            {
-                                Constants.class1Obj.CreateEWSFolder(ref ews, strDestFolder, necessaryPath, ref rFolder);
-                            }
-                            IMAPDestPath = strDestFolder;
-                        }
-                        else if (iExportType == 24)
-                        {
-                            BeginInvokeOnMainThread(delegate
-                            {
-                                ChangeColumnName(ConstantsDll.THREETWO, ConstantsDll.THREETHREE);
-                            });
-                        }
-                        else if (iExportType == 25)
-                        {
-                            BeginInvokeOnMainThread(delegate
-                            {
-                                ChangeColumnName(ConstantsDll.THREETWO, ConstantsDll.FOURONE);
-                            });
-                            Directory.CreateDirectory(DFP + ConstantsDll.TEN + strDestName);
-                        }
-                        else
-                        {
-                            Directory.CreateDirectory(DFP + ConstantsDll.TEN + strDestName);
-                        }
+                        bReady = MakeEWSDestFolder(ref ews, strDestName, necessaryPath, ref rFolder);
                     }
-                    catch (Exception ex)
+                    else
                     {
-                        string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                        LogDll.WriteErrorLog(" " + strErr + " in VC.5.005");
+                        bReady = PrepareFolderTarget(bIMAPDest ? strDestName.Replace(ConstantsDll.TEN, Constants.class1Obj.MailBeeDelimeterDest) : strDestName);
                     }
-
-                    iFileCountForDispaly++;
-                    iCurConvertedEMailsPerFolder = 0;
-                    InsertFolderEntries();
-                    BeginInvokeOnMainThread(delegate
+                    if (!bReady)
                     {
-                        UpdateExportStatus();
-                    });
-                    iFlag1 = 0;
+                        FailFolder();
+                        continue;
+                    }
+                    BeginFolder();
 
                     // The display path is resolved one level at a time from the mailbox root, or
                     // from the archive root for archive folders. The whole listing is read before
@@ -401,7 +258,9 @@ namespace MacMBoxExport
                     {
                         strMailboxUri = ConstantsDll.EIGHT;
                         if (strSourcePath.StartsWith(ConstantsDll.NINEEIGHT))
+                        {
                             strSourcePath = strSourcePath.Substring(ConstantsDll.NINEEIGHT.Length);
+                        }
                     }
                     List<ExchangeMessageInfo> listItems = new List<ExchangeMessageInfo>();
                     try
@@ -420,41 +279,34 @@ namespace MacMBoxExport
                         {
                             listItems.AddRange(exchangeMessagePageInfo.Items);
                             if (exchangeMessagePageInfo.NextPage == null)
+                            {
                                 break;
+                            }
                             exchangeMessagePageInfo = ewsClientSource.ListMessagesByPage(strMailboxUri, exchangeMessagePageInfo.NextPage);
                         }
                     }
-                    catch (Exception ex)
+                    catch (Exception e)
                     {
-                        string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                        LogDll.WriteErrorLog(" " + strErr + " in VC.5.006");
+                        var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                        LogDll.WriteErrorLog(" " + strTemp1 + " in VC.5.006");
                         iFlag1 = 2;
                     }
 
                     foreach (ExchangeMessageInfo emailInfoObj in listItems)
                     {
-                        if (StopFlag)
-                            break;
-                        if (iExportType == 24 || iExportType == 25)
-                        {
-                            if (strProductType == ConstantsDll.TWOFIVE && iTotAttDeletedCount >= 20)
-                                break;
-                        }
-                        else if (strProductType == ConstantsDll.TWOFIVE && iTotConvertedEmailsCount >= 25)
+                        if (StopFlag || TrialLimitReached())
                         {
                             break;
                         }
                         iUIDCount++;
                         // Tasks are passed over; contacts and calendar items have their own step.
                         if (emailInfoObj.MessageInfoType == MessageInfoType.TaskMessage)
+                        {
                             continue;
+                        }
                         if (emailInfoObj.MessageInfoType == MessageInfoType.ContactMessage || emailInfoObj.MessageInfoType == MessageInfoType.AppointmentMessage)
                         {
-                            ExportItemSourceOffice365(ewsClientSource, emailInfoObj, bEWSDest);
-                            BeginInvokeOnMainThread(delegate
-                            {
-                                UpdateExportStatus();
-                            });
+                            ExportEWSItem(ewsClientSource, emailInfoObj, bEWSDest);
                             continue;
                         }
 
@@ -463,128 +315,63 @@ namespace MacMBoxExport
                         {
                             message = ewsClientSource.FetchMessage(emailInfoObj.UniqueUri);
                         }
-                        catch (Exception ex)
+                        catch (Exception e)
                         {
-                            string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                            LogDll.WriteErrorLog(" " + strErr + " in VC.5.007");
+                            var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                            LogDll.WriteErrorLog(" " + strTemp1 + " in VC.5.007");
                             LogDll.WriteErrorLog(ConstantsDll.FOURFIVE + iUIDCount.ToString() + ConstantsDll.FOURSIX + strFNIN);
                         }
                         if (message == null)
                         {
                             FailedList.Add(iUIDCount);
-                            CountMessageSourceOffice365(false);
+                            CountItem(iForIndex, false);
                             continue;
                         }
                         if (T3C1 == true && Constants.class1Obj.CheckMessageSave(message, T3C11, nsDate1, nsDate2, T3C12, strFromCtrl, T3C13, T3C14, T3C15, T3C16, T3C17, T3C18, strSubCtrl, dTab3Check1SizeCheckDouble, iTab3Check1SizeCheckType) == false)
+                        {
                             continue;
+                        }
                         try
                         {
                             if (iExportType == 24)
                             {
-                                DeleteAttSourceOffice365(ewsClientSource, emailInfoObj, message, strMailboxUri, strDestName, ref nCount);
+                                // The stripped message replaces the original in its folder,
+                                // keeping its read state.
+                                int iDeleted = TakeOutAttachments(message, iForIndex);
+                                if (iDeleted > 0)
+                                {
+                                    string strNewUri = ewsClientSource.AppendMessage(strMailboxUri, message);
+                                    ewsClientSource.SetReadFlag(strNewUri, emailInfoObj.IsRead);
+                                    ewsClientSource.DeleteItem(emailInfoObj.UniqueUri, DeletionOptions.DeletePermanently);
+                                    CountDeleted(iForIndex, iDeleted, ref nCount);
+                                }
                             }
                             else if (iExportType == 25)
                             {
-                                if (iExtractAttFlag == 1 && (message.Attachments == null || message.Attachments.Count <= 0))
-                                    continue;
-                                Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex]++;
-                                iTotConvertedEmailsCount++;
-                                ExtractAddrSourceOffice365(message, strTempDFP + ConstantsDll.TEN + strDestName, ref nCount);
+                                ExtractAddresses(message, iForIndex, strTempDFP, ref nCount);
                             }
                             else
                             {
-                                ExportMessageSourceOffice365(emailInfoObj, message, rFolder);
+                                ExportEWSMessage(emailInfoObj, message, rFolder, iUIDCount);
                             }
                         }
-                        catch (Exception ex)
+                        catch (Exception e)
                         {
-                            string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                            LogDll.WriteErrorLog(" " + strErr + " in VC.5.008");
-                            CountMessageSourceOffice365(false);
+                            var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                            LogDll.WriteErrorLog(" " + strTemp1 + " in VC.5.008");
+                            CountItem(iForIndex, false);
                         }
-                        BeginInvokeOnMainThread(delegate
-                        {
-                            UpdateExportStatus();
-                        });
                         if (iExportType != 20 && iExportType != 21)
                         {
-                            IntermediateProgress = iForIndex * ProgressValue + iUIDCount * (ProgressValue / Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex]);
-                            BeginInvokeOnMainThread(delegate
-                            {
-                                UpdateIntermediateProgressBar();
-                            });
+                            ProgressItem(iForIndex, iUIDCount);
                         }
                     }
 
-                    // Last cloud pass for the folder: waits for the batch thread, then uploads the
-                    // rest, as bkThreadTab4Next_DoWorkSO does.
                     if (iExportType == 20 || iExportType == 21)
                     {
-                        int iOF = 0;
-                        while (bIsThreadRunning == true && iOF <= ConstantsDll.ONTHDL)
-                        {
-                            Thread.Sleep(ConstantsDll.FIHUDL);
-                            iOF++;
-                        }
-                        // The folder's files written since the last batch are queued for this pass.
-                        string strUploadDir = DFP + ConstantsDll.TEN + strDestName;
-                        QueueUploadSourceOffice365(strUploadDir);
-                        ConstantsDll.iLastUpload = 1;
-                        if (iExportType == 20)
-                            DropBoxImplDll.StartDropBoxSaving();
-                        else
-                            GoogleDriveAPIV3Dll.upload();
-                        Constants.nSObject = this;
-                        // Uploaded files get their names back; a folder that wrote nothing
-                        // leaves no empty local directory.
-                        int iFileCountTemp = 0;
-                        foreach (string file22 in Directory.EnumerateFiles(strUploadDir, ConstantsDll.SEVENSEVEN))
-                        {
-                            if (File.Exists(file22))
-                            {
-                                File.Move(file22, file22.Remove(file22.Length - 7));
-                                iFileCountTemp++;
-                            }
-                        }
-                        if (iFileCountTemp == 0 && Directory.GetFileSystemEntries(strUploadDir).Length == 0)
-                        {
-                            Directory.Delete(strUploadDir);
-                        }
+                        FinishCloudUpload();
                     }
-
-                    if (StopFlag)
-                        Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENEIGHT;
-                    else if (iFlag1 == 2)
-                        Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENNINE;
-                    else
-                        Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENFIVE;
-                    Progress = ProgressValue * (iForIndex + 1);
-                    BeginInvokeOnMainThread(delegate
-                    {
-                        UpdateProgressBar();
-                    });
-
-                    if (selectedSource == ConstantsDll.FO && bIAmAdminFlagS == true)
-                        LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListAEmail[iForIndex] + ConstantsDll.TEN + strFNIN);
-                    else
-                        LogDll.WriteLog(ConstantsDll.FOUREIGHT + strFNIN);
-                    LogDll.WriteLog(ConstantsDll.EIGHTY + iUIDCount.ToString());
-                    if (iExportType == 24 || iExportType == 25)
-                        LogDll.WriteLog(ConstantsDll.EIGHTONE + Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex].ToString());
-                    else
-                        LogDll.WriteLog(ConstantsDll.EIGHTTWO + Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex].ToString());
-                    LogDll.WriteLog(ConstantsDll.EIGHTTHREE + Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex].ToString());
-                    if (FailedList.Count > 0)
-                        LogDll.WriteLog(ConstantsDll.EIGHTFOUR + string.Join(", ", FailedList));
-                    LogDll.WriteLog(ConstantsDll.EIGHTFIVE + Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex].ToString());
-                    if (iExportType == 24)
-                        LogDll.WriteLog(ConstantsDll.EIGHTSIX + nCount.ToString());
-                    if (iExportType == 25)
-                        LogDll.WriteLog(ConstantsDll.EIGHTSEVEN + nCount.ToString());
-                    LogDll.WriteLog(ConstantsDll.SIX);
-                    LogDll.WriteLog(ConstantsDll.FOUR);
-                    iCurMsgFilesCount++;
-                    iForIndex++;
+                    EndFolder(iUIDCount, FailedList, nCount);
                 }
 
                 try
@@ -595,273 +382,29 @@ namespace MacMBoxExport
                         objMailBeeDest.Dispose();
                     }
                 }
-                catch (Exception ex)
+                catch (Exception e)
                 {
-                    string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                    LogDll.WriteErrorLog(" " + strErr + " in VC.5.009");
+                    var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                    LogDll.WriteErrorLog(" " + strTemp1 + " in VC.5.009");
                 }
-
-                // Set before the completion call is queued, so MainThreadCompleteProc sees the
-                // run as finished.
-                bMainThreadComplete = true;
-                BeginInvokeOnMainThread(delegate
-                {
-                    MainThreadCompleteProc();
-                });
-                BeginInvokeOnMainThread(delegate
-                {
-                    EnableStartBackupButton();
-                });
+                EndRun();
             }
-            catch (Exception ex)
+            catch (Exception e)
             {
-                string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                LogDll.WriteErrorLog(" " + strErr + " in VC.5.010");
-                BeginInvokeOnMainThread(delegate
+                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.5.010");
+                this.BeginInvokeOnMainThread(() =>
                 {
                     MainThreadCompleteProc();
                 });
-                BeginInvokeOnMainThread(delegate
+                this.BeginInvokeOnMainThread(() =>
                 {
                     EnableStartBackupButton();
                 });
-                BeginInvokeOnMainThread(delegate
+                this.BeginInvokeOnMainThread(() =>
                 {
                     ShowXButton();
                 });
-            }
-        }
-
-        /// <summary>
-        /// Counts one message of the current folder as converted or as failed.
-        /// </summary>
-        void CountMessageSourceOffice365(bool bConverted)
-        {
-            if (bConverted)
-            {
-                Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex]++;
-                iTotConvertedEmailsCount++;
-            }
-            else
-            {
-                Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex]++;
-                iTotFailedEmailsCount++;
-            }
-        }
-
-        /// <summary>
-        /// Queues for the cloud upload every file of the folder's directory not uploaded yet (an
-        /// uploaded file carries the ".upload" ending until the folder's last pass).
-        /// </summary>
-        void QueueUploadSourceOffice365(string strDir)
-        {
-            ConstantsDll.lUploadFiles.Clear();
-            foreach (string file in Directory.EnumerateFiles(strDir))
-            {
-                if (!file.EndsWith(ConstantsDll.SEVENSEVEN.Substring(1)))
-                    ConstantsDll.lUploadFiles.Add(file);
-            }
-        }
-
-        /// <summary>
-        /// Each segment of a folder path through ReturnLanguageText; a segment without a
-        /// translation keeps its text.
-        /// </summary>
-        string TranslateFolderPathSourceOffice365(string strPath)
-        {
-            string[] arrParts = strPath.Split(ConstantsDll.TEN);
-            for (int i = 0; i < arrParts.Length; i++)
-            {
-                string strPart = arrParts[i];
-                string strCPr1 = Constants.class1Obj.ReturnLanguageText(ref strPart, selectedLang);
-                if (strCPr1.Length > 0)
-                    arrParts[i] = strCPr1;
-            }
-            return string.Join(ConstantsDll.TEN, arrParts);
-        }
-
-        /// <summary>
-        /// Writes one fetched message to the file format, account or cloud chosen by iExportType,
-        /// with the engine steps the other workers use for it, and counts it.
-        /// </summary>
-        void ExportMessageSourceOffice365(ExchangeMessageInfo emailInfoObj, Aspose.Email.MailMessage message, ExchangeFolderInfo rFolder)
-        {
-            int index = iForIndex;
-            message.BodyEncoding = Encoding.UTF8;
-            // "Headers only": body, attachments and linked resources are removed first.
-            if (T3C2 == true && T3C22 == true)
-            {
-                message.Body = "";
-                message.HtmlBody = "";
-                message.Attachments.Clear();
-                message.LinkedResources.Clear();
-            }
-            MapiMessage mail = MapiMessage.FromMailMessage(message, MapiConversionOptions.UnicodeFormat);
-            if (emailInfoObj.IsRead == false)
-                mail.SetMessageFlags(mail.Flags & ~MapiMessageFlags.MSGFLAG_READ);
-            string strName = string.Empty;
-            try
-            {
-                strName = Constants.class1Obj.GetSavingName(mail, message, Constants.class1Obj.ConvertedEMailsPerFolderCountList[index], SelectedNamingCon);
-            }
-            catch (Exception ex)
-            {
-                string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                LogDll.WriteErrorLog(" " + strErr + " in VC.5.011");
-                strName = Constants.class1Obj.ConvertedEMailsPerFolderCountList[index].ToString();
-            }
-            string strFilePathTemp1 = string.Empty;
-            string strFN = DFP;
-
-            if (iExportType == 0)
-            {
-                Constants.class1Obj.inputListFinPSTFolderInfo[index].AddMessage(mail);
-                CountMessageSourceOffice365(true);
-            }
-            else if (iExportType == 1 || iExportType == 2 || iExportType == 20 || iExportType == 21)
-            {
-                string strTemp1 = "";
-                Constants.class1Obj.Twenty(ref strFilePathTemp1, DFP, curFolderList[index], strName, index, ref strTemp1, iExportType);
-                Constants.class1Obj.TwentyOne(iExportType, ref message, strFilePathTemp1, strTemp1);
-                if (iExportType == 1 || iExportType == 2)
-                {
-                    CountMessageSourceOffice365(true);
-                    return;
-                }
-                // Cloud files go up in batches of 10; the upload callbacks count them.
-                iUploadCount++;
-                if (iUploadCount >= 10 && bIsThreadRunning == false)
-                {
-                    QueueUploadSourceOffice365(DFP + ConstantsDll.TEN + curFolderList[index]);
-                    ConstantsDll.iLastUpload = 0;
-                    bIsThreadRunning = true;
-                    Thread thread1 = new Thread(iExportType == 20 ? new ThreadStart(ThreadDPUpload) : new ThreadStart(ThreadGDUpload));
-                    thread1.Start();
-                    iUploadCount = 0;
-                }
-            }
-            else if (iExportType == 3)
-            {
-                Constants.class1Obj.TwoTwo(ref strFilePathTemp1, DFP, curFolderList[index], strName, iCurConvertedEMailsPerFolder);
-                Constants.class1Obj.TwoThree(ref message, strFilePathTemp1);
-                CountMessageSourceOffice365(true);
-            }
-            else if (iExportType == 4)
-            {
-                Constants.class1Obj.inputListFinMBOXFileInfo[index].WriteMessage(message);
-                CountMessageSourceOffice365(true);
-            }
-            else if (iExportType == 5)
-            {
-                Constants.class1Obj.PrepareAttachmentOutput(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
-                Constants.class1Obj.Eleven(message, strFilePathTemp1);
-                CountMessageSourceOffice365(true);
-                Constants.class1Obj.Twelve(strFilePathTemp1, mail, message, strFN);
-            }
-            else if (iExportType == 6)
-            {
-                Constants.class1Obj.Eight(ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
-                Constants.class1Obj.Nine(message, strFilePathTemp1);
-                CountMessageSourceOffice365(true);
-            }
-            else if (iExportType == 7)
-            {
-                // The header line is written once, when the folder's file does not exist yet.
-                if (File.Exists(Constants.class1Obj.inputListFinCSVFolderInfo[index]) == false)
-                {
-                    File.WriteAllText(Constants.class1Obj.inputListFinCSVFolderInfo[index], Constants.class1Obj.strContentsDll, Encoding.UTF8);
-                }
-                string strTempMessBldr = Constants.class1Obj.GetCSVStringFromEmail(mail, message, Constants.class1Obj.inputListFinCSVAttFolderInfo[index]);
-                File.AppendAllText(Constants.class1Obj.inputListFinCSVFolderInfo[index], ConstantsDll.FOUR);
-                File.AppendAllText(Constants.class1Obj.inputListFinCSVFolderInfo[index], strTempMessBldr);
-                CountMessageSourceOffice365(true);
-            }
-            else if (iExportType == 8)
-            {
-                Constants.class1Obj.inputListFinTBFileInfo[index].WriteMessage(message);
-                CountMessageSourceOffice365(true);
-            }
-            else if (iExportType == 9)
-            {
-                string strTemp = Constants.class1Obj.inputListFinOLMFolderInfo[index] + ConstantsDll.TEN + ConstantsDll.FIVENINE + Constants.class1Obj.ConvertedEMailsPerFolderCountList[index] + ConstantsDll.SIXTY;
-                Constants.class1Obj.CreateXMLFile(message, mail, strTemp, Constants.class1Obj.inputListFinOLMFolderInfo[index], DFP);
-                CountMessageSourceOffice365(true);
-            }
-            else if (iExportType == 10 || iExportType == 11)
-            {
-                // The message goes through a temporary HTML file, which is removed afterwards.
-                Constants.class1Obj.PrepareAttachmentOutput(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
-                Constants.class1Obj.Eleven(message, strFilePathTemp1);
-                string strFN123 = "";
-                int iRetTemp;
-                if (iExportType == 10)
-                {
-                    Constants.class1Obj.TwoSeven(ref strFN123, strFilePathTemp1);
-                    iRetTemp = Constants.class1Obj.TwoEight(mail, strFN, message, strFilePathTemp1, strFN123);
-                }
-                else
-                {
-                    Constants.class1Obj.TwoNine(ref strFN123, strFilePathTemp1);
-                    iRetTemp = Constants.class1Obj.Thirty(mail, strFN, message, strFilePathTemp1, strFN123);
-                }
-                CountMessageSourceOffice365(iRetTemp == 0);
-                if (File.Exists(strFilePathTemp1))
-                    File.Delete(strFilePathTemp1);
-            }
-            else if (iExportType == 12)
-            {
-                ExportPdfSourceOffice365(message, mail, strName, index);
-            }
-            else if (iExportType == 13 || iExportType == 14 || iExportType == 15 || iExportType == 18 || iExportType == 19)
-            {
-                // Appended with \Seen only when read in the source, keeping its own date. After
-                // three failed tries the message is saved as EML under the user's documents.
-                MemoryStream streamMailBee = new MemoryStream();
-                Constants.class1Obj.TwoSix(message, ref streamMailBee);
-                MailBee.Mime.MailMessage msg = new MailBee.Mime.MailMessage();
-                msg.LoadMessage(streamMailBee.ToArray());
-                string strFlags = emailInfoObj.IsRead ? MessageFlagSet.SystemFlagsToString(SystemMessageFlags.Seen) : "";
-                for (int iCur = 0; ; iCur++)
-                {
-                    if (iCur >= 3)
-                    {
-                        string strFailDir = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + ConstantsDll.TEN + ConstantsDll.PRODUCTROOTDIR + ConstantsDll.TEN + ConstantsDll.PRODUCTNAMEDIR + ConstantsDll.TEN + IMAPDestPath;
-                        Directory.CreateDirectory(strFailDir);
-                        string strMessageFilePath = strFailDir + ConstantsDll.TEN + ToFileNamePart(message.Subject) + ConstantsDll.FIVETHREE;
-                        for (int i = 1; File.Exists(strMessageFilePath); i++)
-                        {
-                            strMessageFilePath = strFailDir + ConstantsDll.TEN + ToFileNamePart(message.Subject) + ConstantsDll.NINE + i.ToString() + ConstantsDll.FIVETHREE;
-                        }
-                        message.Save(strMessageFilePath, SaveOptions.DefaultEml);
-                        CountMessageSourceOffice365(false);
-                        break;
-                    }
-                    try
-                    {
-                        objMailBeeDest.UploadMessage(msg, IMAPDestPath, strFlags, msg.Date);
-                        CountMessageSourceOffice365(true);
-                        break;
-                    }
-                    catch (Exception ex)
-                    {
-                        string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                        LogDll.WriteErrorLog(" " + strErr + " in VC.5.012");
-                        // A lost connection is signed in again before the next try.
-                        try
-                        {
-                            objMailBeeDest.Disconnect();
-                        }
-                        catch
-                        {
-                        }
-                        Tab2MailBeeLogin();
-                    }
-                }
-            }
-            else if (iExportType == 16 || iExportType == 22 || iExportType == 26)
-            {
-                Client.AppendMessage(rFolder.Uri, message);
-                CountMessageSourceOffice365(true);
             }
         }
 
@@ -873,12 +416,14 @@ namespace MacMBoxExport
         /// named from the display name or subject. An EWS destination (16, 22, 26) receives the
         /// calendar items; the other destinations pass both over.
         /// </summary>
-        void ExportItemSourceOffice365(IEWSClient ewsClientSource, ExchangeMessageInfo emailInfoObj, bool bEWSDest)
+        private void ExportEWSItem(IEWSClient ewsClientSource, ExchangeMessageInfo emailInfoObj, bool bEWSDest)
         {
             int index = iForIndex;
             bool bContact = emailInfoObj.MessageInfoType == MessageInfoType.ContactMessage;
             if (iExportType > 12 && (bContact || !bEWSDest))
+            {
                 return;
+            }
             try
             {
                 MapiMessageItemBase item;
@@ -888,7 +433,9 @@ namespace MacMBoxExport
                 {
                     MapiContact mapiCon = (MapiContact)ewsClientSource.GetContact(emailInfoObj.UniqueUri);
                     if (iExportType == 7)
+                    {
                         strCsvLine = Constants.class1Obj.GetCSVString(mapiCon);
+                    }
                     item = mapiCon;
                     strCsvHead = Constants.class1Obj.strContentsConDll;
                     strName = mapiCon.NameInfo.DisplayName;
@@ -900,8 +447,8 @@ namespace MacMBoxExport
                     Aspose.Email.Calendar.Appointment app1 = ewsClientSource.FetchAppointment(emailInfoObj.UniqueUri);
                     if (bEWSDest)
                     {
-                        CreateAppointmentEWSTar(app1);
-                        CountMessageSourceOffice365(true);
+                        CreateEWSAppointment(app1);
+                        CountItem(index, true);
                         return;
                     }
                     // The appointment is wrapped in a mail message as an alternate view and
@@ -910,7 +457,9 @@ namespace MacMBoxExport
                     msg.AddAlternateView(app1.RequestApointment());
                     MapiCalendar mapiCal = (MapiCalendar)MapiMessage.FromMailMessage(msg, MapiConversionOptions.UnicodeFormat).ToMapiMessageItem();
                     if (iExportType == 7)
+                    {
                         strCsvLine = Constants.class1Obj.GetCalendarCSVString(mapiCal);
+                    }
                     item = mapiCal;
                     strCsvHead = Constants.class1Obj.strContentsCalDll;
                     strName = mapiCal.Subject;
@@ -944,13 +493,13 @@ namespace MacMBoxExport
                     }
                     save(strFile);
                 }
-                CountMessageSourceOffice365(true);
+                CountItem(index, true);
             }
-            catch (Exception ex)
+            catch (Exception e)
             {
-                string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                LogDll.WriteErrorLog(" " + strErr + " in VC.5.014");
-                CountMessageSourceOffice365(false);
+                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.5.014");
+                CountItem(index, false);
             }
         }
 
@@ -960,7 +509,7 @@ namespace MacMBoxExport
         /// attendees, or is the placeholder address, which also stands in for an empty attendee
         /// list.
         /// </summary>
-        void CreateAppointmentEWSTar(Aspose.Email.Calendar.Appointment ap)
+        private void CreateEWSAppointment(Aspose.Email.Calendar.Appointment ap)
         {
             string email = "organizer@mail.example";
             if (ap.Organizer == null)
@@ -983,10 +532,153 @@ namespace MacMBoxExport
         }
 
         /// <summary>
+        /// Writes one fetched message to the file format, account or cloud chosen by iExportType,
+        /// with the engine steps the other workers use for it, and counts it.
+        /// </summary>
+        private void ExportEWSMessage(ExchangeMessageInfo emailInfoObj, Aspose.Email.MailMessage message, ExchangeFolderInfo rFolder, int iMsgNo)
+        {
+            int index = iForIndex;
+            if (iExportType == 20 || iExportType == 21)
+            {
+                SaveForCloud(message, index);
+                return;
+            }
+            message.BodyEncoding = Encoding.UTF8;
+            // "Headers only": body, attachments and linked resources are removed first.
+            if (T3C2 == true && T3C22 == true)
+            {
+                message.Body = "";
+                message.HtmlBody = "";
+                message.Attachments.Clear();
+                message.LinkedResources.Clear();
+            }
+            MapiMessage mail = MapiMessage.FromMailMessage(message, MapiConversionOptions.UnicodeFormat);
+            if (emailInfoObj.IsRead == false)
+            {
+                mail.SetMessageFlags(mail.Flags & ~MapiMessageFlags.MSGFLAG_READ);
+            }
+            string strName = string.Empty;
+            try
+            {
+                strName = Constants.class1Obj.GetSavingName(mail, message, Constants.class1Obj.ConvertedEMailsPerFolderCountList[index], SelectedNamingCon);
+            }
+            catch (Exception e)
+            {
+                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.5.011");
+                strName = Constants.class1Obj.ConvertedEMailsPerFolderCountList[index].ToString();
+            }
+            string strFilePathTemp1 = string.Empty;
+            string strFN = DFP;
+
+            if (iExportType == 0)
+            {
+                Constants.class1Obj.inputListFinPSTFolderInfo[index].AddMessage(mail);
+                CountItem(index, true);
+            }
+            else if (iExportType == 1 || iExportType == 2)
+            {
+                string strTemp1 = "";
+                Constants.class1Obj.Twenty(ref strFilePathTemp1, DFP, curFolderList[index], strName, index, ref strTemp1, iExportType);
+                Constants.class1Obj.TwentyOne(iExportType, ref message, strFilePathTemp1, strTemp1);
+                CountItem(index, true);
+            }
+            else if (iExportType == 3)
+            {
+                Constants.class1Obj.TwoTwo(ref strFilePathTemp1, DFP, curFolderList[index], strName, iCurConvertedEMailsPerFolder);
+                Constants.class1Obj.TwoThree(ref message, strFilePathTemp1);
+                CountItem(index, true);
+            }
+            else if (iExportType == 4)
+            {
+                Constants.class1Obj.inputListFinMBOXFileInfo[index].WriteMessage(message);
+                CountItem(index, true);
+            }
+            else if (iExportType == 5)
+            {
+                Constants.class1Obj.PrepareAttachmentOutput(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                Constants.class1Obj.Eleven(message, strFilePathTemp1);
+                CountItem(index, true);
+                Constants.class1Obj.Twelve(strFilePathTemp1, mail, message, strFN);
+            }
+            else if (iExportType == 6)
+            {
+                Constants.class1Obj.Eight(ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                Constants.class1Obj.Nine(message, strFilePathTemp1);
+                CountItem(index, true);
+            }
+            else if (iExportType == 7)
+            {
+                // The header line is written once, when the folder's file does not exist yet.
+                if (File.Exists(Constants.class1Obj.inputListFinCSVFolderInfo[index]) == false)
+                {
+                    File.WriteAllText(Constants.class1Obj.inputListFinCSVFolderInfo[index], Constants.class1Obj.strContentsDll, Encoding.UTF8);
+                }
+                string strTempMessBldr = Constants.class1Obj.GetCSVStringFromEmail(mail, message, Constants.class1Obj.inputListFinCSVAttFolderInfo[index]);
+                File.AppendAllText(Constants.class1Obj.inputListFinCSVFolderInfo[index], ConstantsDll.FOUR);
+                File.AppendAllText(Constants.class1Obj.inputListFinCSVFolderInfo[index], strTempMessBldr);
+                CountItem(index, true);
+            }
+            else if (iExportType == 8)
+            {
+                Constants.class1Obj.inputListFinTBFileInfo[index].WriteMessage(message);
+                CountItem(index, true);
+            }
+            else if (iExportType == 9)
+            {
+                string strTemp = Constants.class1Obj.inputListFinOLMFolderInfo[index] + ConstantsDll.TEN + ConstantsDll.FIVENINE + Constants.class1Obj.ConvertedEMailsPerFolderCountList[index] + ConstantsDll.SIXTY;
+                Constants.class1Obj.CreateXMLFile(message, mail, strTemp, Constants.class1Obj.inputListFinOLMFolderInfo[index], DFP);
+                CountItem(index, true);
+            }
+            else if (iExportType == 10 || iExportType == 11)
+            {
+                // The message goes through a temporary HTML file, which is removed afterwards.
+                Constants.class1Obj.PrepareAttachmentOutput(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                Constants.class1Obj.Eleven(message, strFilePathTemp1);
+                string strFN123 = "";
+                int iRetTemp;
+                if (iExportType == 10)
+                {
+                    Constants.class1Obj.TwoSeven(ref strFN123, strFilePathTemp1);
+                    iRetTemp = Constants.class1Obj.TwoEight(mail, strFN, message, strFilePathTemp1, strFN123);
+                }
+                else
+                {
+                    Constants.class1Obj.TwoNine(ref strFN123, strFilePathTemp1);
+                    iRetTemp = Constants.class1Obj.Thirty(mail, strFN, message, strFilePathTemp1, strFN123);
+                }
+                CountItem(index, iRetTemp == 0);
+                if (File.Exists(strFilePathTemp1))
+                {
+                    File.Delete(strFilePathTemp1);
+                }
+            }
+            else if (iExportType == 12)
+            {
+                ExportPdf(message, mail, strName, index);
+            }
+            else if (IsImapDestType())
+            {
+                // Appended with \Seen only when read in the source, keeping its own date.
+                MemoryStream streamMailBee = new MemoryStream();
+                Constants.class1Obj.TwoSix(message, ref streamMailBee);
+                MailBee.Mime.MailMessage msg = new MailBee.Mime.MailMessage();
+                msg.LoadMessage(streamMailBee.ToArray());
+                string strFlags = emailInfoObj.IsRead ? MessageFlagSet.SystemFlagsToString(SystemMessageFlags.Seen) : "";
+                UploadToImapDest(msg, message, strFlags, msg.Date, index, iMsgNo);
+            }
+            else if (iExportType == 16 || iExportType == 22 || iExportType == 26)
+            {
+                Client.AppendMessage(rFolder.Uri, message);
+                CountItem(index, true);
+            }
+        }
+
+        /// <summary>
         /// PDF (type 12): the message is saved as HTML and converted, its attachments embedded
         /// (or converted and merged by Seven when bPDFFlag is set), and the Demo copy watermarked.
         /// </summary>
-        void ExportPdfSourceOffice365(Aspose.Email.MailMessage message, MapiMessage mail, string strName, int index)
+        private void ExportPdf(Aspose.Email.MailMessage message, MapiMessage mail, string strName, int index)
         {
             string strFileAttDir = string.Empty;
             string strFileNameTemp = string.Empty;
@@ -1004,12 +696,14 @@ namespace MacMBoxExport
                     HtmlConverter.ConvertToPdf(fileSourceForPDF, fileDesForPDF, new ConverterProperties());
                 }
             }
-            catch (Exception ex)
+            catch (Exception e)
             {
-                string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                LogDll.WriteErrorLog(" " + strErr + " in VC.5.013");
+                var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
+                LogDll.WriteErrorLog(" " + strTemp1 + " in VC.5.013");
                 if (File.Exists(strPDFFileTemp))
+                {
                     File.Delete(strPDFFileTemp);
+                }
                 var lo = new Aspose.Words.Loading.HtmlLoadOptions();
                 lo.ResourceLoadingCallback = new HTMLCallBack();
                 Aspose.Words.Document doc1 = new Aspose.Words.Document(new MemoryStream(Encoding.UTF8.GetBytes(strMessBlder)), lo);
@@ -1040,123 +734,17 @@ namespace MacMBoxExport
             {
                 Constants.class1Obj.WaterMarkPdf(strPDFFileTemp);
             }
-            CountMessageSourceOffice365(true);
+            CountItem(index, true);
             // The temporary HTML file and saved attachments go, so the next PDF does not embed
             // this message's files.
             if (File.Exists(strFileNameTemp))
+            {
                 File.Delete(strFileNameTemp);
+            }
             foreach (string file in Directory.EnumerateFiles(strFileAttDir, "*.*", SearchOption.TopDirectoryOnly))
             {
                 File.Delete(file);
             }
-        }
-
-        /// <summary>
-        /// Delete attachments (type 24): the non-inline attachments that pass the extension and
-        /// size filters (bFilter5..7) are optionally saved under DFP (bFilter8), and the message in
-        /// the source folder is replaced by the same message without them, keeping its read state.
-        /// </summary>
-        void DeleteAttSourceOffice365(IEWSClient ewsClientSource, ExchangeMessageInfo emailInfoObj, Aspose.Email.MailMessage message, string strMailboxUri, string strFolderName, ref int nCount)
-        {
-            MapiMessage mail = MapiMessage.FromMailMessage(message, MapiConversionOptions.UnicodeFormat);
-            List<Aspose.Email.Attachment> lDeleteAtt = new List<Aspose.Email.Attachment>();
-            for (int i = 0; i < message.Attachments.Count && i < mail.Attachments.Count; i++)
-            {
-                if (strProductType == ConstantsDll.TWOFIVE && iTotAttDeletedCount + lDeleteAtt.Count >= 20)
-                    break;
-                Aspose.Email.Attachment att = message.Attachments[i];
-                MapiAttachment mapiAtt = mail.Attachments[i];
-                if (Constants.class1Obj.IsInlineAttachment(mapiAtt, mail))
-                    continue;
-                bool boolExtFlag = true;
-                bool boolANo = true;
-                if (bFilter5)
-                {
-                    if (bFilter6)
-                    {
-                        // The built-in types are listed with their dot (".pdf") and the
-                        // user-defined ones without it, so both forms are compared.
-                        string strExt = Path.GetExtension(att.Name).ToLowerInvariant();
-                        if (att.ContentType.MediaType == ConstantsDll.SIXONE)
-                            strExt = ConstantsDll.SIXTWO;
-                        boolExtFlag = strExt.Length > 0 && (FilterExt.Contains(strExt) || FilterExt.Contains(strExt.Substring(1)));
-                    }
-                    if (bFilter7)
-                    {
-                        boolANo = Constants.class1Obj.ThreeOne(mapiAtt, dTab3AttSizeCheckDouble1);
-                    }
-                    if (bFilter8 && boolExtFlag && boolANo)
-                    {
-                        Constants.class1Obj.ThreeTwo(DFP, strFolderName, att.Name, mapiAtt);
-                    }
-                }
-                if (boolExtFlag && boolANo)
-                    lDeleteAtt.Add(att);
-            }
-            if (lDeleteAtt.Count == 0)
-                return;
-            foreach (Aspose.Email.Attachment att in lDeleteAtt)
-            {
-                message.Attachments.Remove(att);
-            }
-            string strNewUri = ewsClientSource.AppendMessage(strMailboxUri, message);
-            ewsClientSource.SetReadFlag(strNewUri, emailInfoObj.IsRead);
-            ewsClientSource.DeleteItem(emailInfoObj.UniqueUri, DeletionOptions.DeletePermanently);
-            nCount += lDeleteAtt.Count;
-            iTotAttDeletedCount += lDeleteAtt.Count;
-            Constants.class1Obj.DeletedAttPerFolderCountList[iForIndex] = nCount;
-            CountMessageSourceOffice365(true);
-        }
-
-        /// <summary>
-        /// Extract addresses (type 25): From, To, Cc, Bcc and the addresses in the body, each
-        /// written once, to the single CSV (iSingleCsv) or to the folder's own CSV per field.
-        /// </summary>
-        void ExtractAddrSourceOffice365(Aspose.Email.MailMessage message, string strFolderDir, ref int nCount)
-        {
-            if (message.From != null)
-                WriteAddrSourceOffice365(message.From.Address, message.From, Constants.class1Obj.FromListF, strFolderDir, "From.csv", ref nCount);
-            foreach (MailAddress t in message.To)
-                WriteAddrSourceOffice365(t.ToString(), t, Constants.class1Obj.ToListF, strFolderDir, "To.csv", ref nCount);
-            foreach (MailAddress t in message.CC)
-                WriteAddrSourceOffice365(t.ToString(), t, Constants.class1Obj.CcListF, strFolderDir, "Cc.csv", ref nCount);
-            foreach (MailAddress t in message.Bcc)
-                WriteAddrSourceOffice365(t.ToString(), t, Constants.class1Obj.BccListF, strFolderDir, "Bcc.csv", ref nCount);
-            // GetEmailFromMessageBody fills BodyList with the addresses found in the plain body.
-            Constants.class1Obj.GetEmailFromMessageBody(message.Body);
-            foreach (string strTemp in Constants.class1Obj.BodyList)
-                WriteAddrSourceOffice365(strTemp, null, Constants.class1Obj.BodyListF, strFolderDir, "Body.csv", ref nCount);
-        }
-
-        /// <summary>
-        /// Writes one address unless it was written before: in single-CSV mode checked against all
-        /// five lists, otherwise against its own field's list. Each address counts toward the Demo
-        /// limit of 20, as in bkThreadTab4Next_DoWorkSO.
-        /// </summary>
-        void WriteAddrSourceOffice365(string strAddr, MailAddress addr, List<string> listSeen, string strFolderDir, string strFile, ref int nCount)
-        {
-            if (strProductType == ConstantsDll.TWOFIVE && iTotAttDeletedCount >= 20)
-                return;
-            if (iSingleCsv == 1)
-            {
-                if (Constants.class1Obj.FindFileInFromFList(strAddr) || Constants.class1Obj.FindFileInToFList(strAddr) || Constants.class1Obj.FindFileInCcFList(strAddr) ||
-                    Constants.class1Obj.FindFileInBccFList(strAddr) || Constants.class1Obj.FindFileInBodyFList(strAddr))
-                    return;
-                Constants.class1Obj.writeEmailAddr(filePathExportEmail, fileNameExportEmail, addr ?? (MailAddress)strAddr);
-            }
-            else
-            {
-                if (listSeen.Contains(strAddr))
-                    return;
-                if (addr == null)
-                    Constants.class1Obj.writeEmailAddrFromBody(strFolderDir, strFile, strAddr);
-                else
-                    Constants.class1Obj.writeEmailAddr(strFolderDir, strFile, addr);
-            }
-            listSeen.Add(strAddr);
-            nCount++;
-            iTotAttDeletedCount++;
-            Constants.class1Obj.DeletedAttPerFolderCountList[iForIndex] = nCount;
         }
     }
 }
