@@ -75,7 +75,7 @@ namespace AppKit
 	{
 		public static NSWorkspace SharedWorkspace { get; } = new NSWorkspace();
 		public bool OpenUrl(NSUrl url) { NSApplication.Out.WriteLine("open: " + url.AbsoluteString); return true; }
-		public bool OpenFile(string fullPath) { NSApplication.Out.WriteLine("open: " + fullPath); return true; }
+		public bool OpenFile(string fullPath) { NSApplication.Out.WriteLine("open: " + fullPath); return File.Exists(fullPath) || Directory.Exists(fullPath); }
 	}
 
 	// Images are not shipped: every named image is a blank one.
