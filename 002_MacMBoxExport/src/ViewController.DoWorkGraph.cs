@@ -223,6 +223,7 @@ namespace MacMBoxExport
                                 });
                             }
                             Aspose.Email.MailMessage asposeMessage = null;
+                            string strFlags = "";
                             try
                             {
                                 // The MailBee message is handed on through its MIME text.
@@ -233,6 +234,8 @@ namespace MacMBoxExport
                                     mailMessage.SaveMessage(memStrm);
                                     memStrm.Position = 0;
                                     asposeMessage = Aspose.Email.MailMessage.Load(memStrm);
+                                    DateTime dtDate = DateTime.MinValue;
+                                    GetSourceFlags(imapSrc, i, mailMessage, ref strFlags, ref dtDate);
                                 }
                             }
                             catch (Exception e)
@@ -247,8 +250,7 @@ namespace MacMBoxExport
                                 CountItem(k, false);
                                 continue;
                             }
-                            // IMAP gives no read state here, so the copies arrive unread.
-                            CopyMessageToGraph(asposeMessage, false, strPath, k);
+                            CopyMessageToGraph(asposeMessage, strFlags.Contains("\\Seen"), strPath, k);
                             ProgressItem(k, i);
                         }
                         #endregion using MailBeeLib
@@ -296,7 +298,7 @@ namespace MacMBoxExport
                                     CountItem(k, false);
                                     continue;
                                 }
-                                CopyMessageToGraph(asposeMessage, false, strPath, k);
+                                CopyMessageToGraph(asposeMessage, messageInfo.IsRead, strPath, k);
                                 ProgressItem(k, i);
                             }
                             if (StopFlag || TrialLimitReached() || page.LastPage)

@@ -35,6 +35,8 @@ namespace Aspose.Email.Clients.Imap
         public MailAddress From { get; internal set; }
 
         public DateTime Date { get; internal set; }
+
+        public bool IsRead { get; internal set; }
     }
 
     public class ImapMessageInfoCollection : List<ImapMessageInfo>
@@ -228,7 +230,7 @@ namespace Aspose.Email.Clients.Imap
                 bool ascending = settings == null || settings.AscendingSorting;
                 int min = ascending ? first : total - 1 - last;
                 int max = ascending ? last : total - 1 - first;
-                IEnumerable<IMessageSummary> summaries = folder.Fetch(min, max, new FetchRequest(MessageSummaryItems.UniqueId | MessageSummaryItems.Envelope)).OrderBy(s => s.Index);
+                IEnumerable<IMessageSummary> summaries = folder.Fetch(min, max, new FetchRequest(MessageSummaryItems.UniqueId | MessageSummaryItems.Envelope | MessageSummaryItems.Flags)).OrderBy(s => s.Index);
                 if (!ascending)
                     summaries = summaries.Reverse();
                 foreach (IMessageSummary s in summaries)
@@ -239,7 +241,8 @@ namespace Aspose.Email.Clients.Imap
                         UniqueId = s.UniqueId.Id.ToString(),
                         Subject = s.Envelope.Subject ?? string.Empty,
                         From = from == null ? null : new MailAddress(from),
-                        Date = s.Envelope.Date?.UtcDateTime ?? DateTime.MinValue
+                        Date = s.Envelope.Date?.UtcDateTime ?? DateTime.MinValue,
+                        IsRead = s.Flags.HasValue && s.Flags.Value.HasFlag(MessageFlags.Seen)
                     });
                 }
             }
