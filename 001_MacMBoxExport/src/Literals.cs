@@ -1,7 +1,7 @@
 namespace A
 {
     // The obfuscator's table of the code's own strings and numbers is not part of the source and is
-    // not rebuilt (DESIGN.md, hidden literals): without it, a key stands for itself.
+    // not rebuilt: without it, a key stands for itself.
     public static class Literals
     {
         public static string Get(int key)

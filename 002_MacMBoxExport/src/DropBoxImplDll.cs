@@ -4,7 +4,7 @@ using System.IO;
 namespace MacMBoxExport
 {
     /// <summary>
-    /// Uploads the backup files to Dropbox. The Dropbox service is a plain stand-in (DESIGN.md): the
+    /// Uploads the backup files to Dropbox. The Dropbox service is a plain stand-in: the
     /// account is a local folder, Dropbox/ under the directory named by the environment variable
     /// MBOXEXPORT_CLOUD_DIR (default ~/CloudDrives), and signing in always succeeds.
     /// </summary>

@@ -4,9 +4,9 @@ using System.IO;
 namespace MacMBoxExport
 {
     /// <summary>
-    /// Uploads the backup files to Google Drive. The Google Drive service is a plain stand-in
-    /// (DESIGN.md): each profile's drive is a local folder under GoogleDrive/ beside the Dropbox
-    /// stand-in's, and signing in always succeeds, leaving a token in the program's token folder.
+    /// Uploads the backup files to Google Drive. The Google Drive service is a plain stand-in:
+    /// each profile's drive is a local folder under GoogleDrive/ beside the Dropbox stand-in's, and
+    /// signing in always succeeds, leaving a token in the program's token folder.
     /// </summary>
     public class GoogleDriveAPIV3Dll
     {

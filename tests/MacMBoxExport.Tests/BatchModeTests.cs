@@ -10,7 +10,7 @@ using Xunit;
 
 namespace MacMBoxExport.Tests
 {
-    // Batch mode (Demo edition): the source batch (BatchModeDlg, BatchMode_Thread VC.7:642, the worker
+    // Batch mode (Demo edition): the source batch (BatchModeDlg, BatchMode_Thread, the worker
     // bkThreadTab4Next_DoWork_BatchMode) and the destination batch (DestBatchModeDlg, the worker
     // bkThreadTab4Next_DoWork_BatchModeDest, accounts paired by position), on fresh local IMAP accounts.
     public class BatchModeTests : IClassFixture<Dovecot>

@@ -8,8 +8,8 @@ using Xunit;
 
 namespace MacMBoxExport.Tests
 {
-    // The CSV backup (type 7, VC.13:2911 for mail, 1640 for contacts, 1920 for calendars) and the admin's
-    // user list (J3).
+    // The CSV backup (type 7: mail, contacts and calendars in bkThreadTab4Next_DoWorkSO) and the admin's
+    // user list.
     public class CsvTests
     {
         readonly AttachmentExporter ae = new AttachmentExporter();
@@ -77,7 +77,7 @@ namespace MacMBoxExport.Tests
             return "\"" + t + "\"";
         }
 
-        // The admin's CSV of users (AdminCsvClick, AE.26:276): the first column of each row.
+        // The admin's CSV of users (AdminCsvClick, readCSV): the first column of each row.
         [Fact]
         public void UsersCsvFillsTheAdminList()
         {

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace MacMBoxExport.Tests
 {
-    // The PDF (type 12, VC.13:2990-3195) and DOCX (type 11, VC.13:3938-3990) backups.
+    // The PDF (type 12) and DOCX (type 11) backups, as bkThreadTab4Next_DoWorkSO makes them.
     public class DocumentTests
     {
         readonly AttachmentExporter ae = new AttachmentExporter();
@@ -57,7 +57,7 @@ namespace MacMBoxExport.Tests
             Assert.Equal(SampleMail.AttachmentText, File.ReadAllText(Path.Combine(attDir, SampleMail.Attachment)).Trim());
         }
 
-        // Seven (AE.24) converts the saved attachments and appends their pages to the message's PDF.
+        // Seven converts the saved attachments and appends their pages to the message's PDF.
         [Fact]
         public void AttachmentPagesAreMergedAfterTheMessage()
         {

@@ -10,8 +10,8 @@ using Xunit;
 
 namespace MacMBoxExport.Tests
 {
-    // The backup to files (J9), one message through the engine calls the worker makes for each format
-    // (VC.13 2441-4060), then read back.
+    // The backup to files, one message through the engine calls the worker (bkThreadTab4Next_DoWorkSO)
+    // makes for each format, then read back.
     public class FileFormatTests
     {
         readonly AttachmentExporter ae = new AttachmentExporter();
@@ -23,7 +23,7 @@ namespace MacMBoxExport.Tests
             Assert.Equal(SampleMail.Attachment, Assert.Single(m.Attachments).Name);
         }
 
-        // The file name of each naming layout of GetSavingName (AE.12), as the workers call it with the
+        // The file name of each naming layout of GetSavingName, as the workers call it with the
         // folder's converted count.
         [Theory]
         [InlineData(0, "Quarterly report@Alice Example  alice@example com @05-03-2024")]
@@ -167,7 +167,7 @@ namespace MacMBoxExport.Tests
         }
 
         // Type 9 (OLM): CreateXMLFile writes the message record into the folder's directory, and at the end
-        // CreateOLMFile packs the destination into the archive (VC.15:37-47).
+        // CreateOLMFile packs the destination into the archive (MainThreadCompleteProc).
         [Fact]
         public void OlmArchiveCarriesTheMessageRecord()
         {

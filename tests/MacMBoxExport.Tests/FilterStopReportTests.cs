@@ -10,7 +10,7 @@ namespace MacMBoxExport.Tests
 {
     // The filter tab (GetTab3Filters, CheckMessageSave through retry), Stop during a backup, the report
     // tab and saving log with what the window opens, the licence dialog, help links, reset and the
-    // step buttons (J13).
+    // step buttons.
     public class FilterStopReportTests : IClassFixture<Dovecot>
     {
         const string SignIn = "row SourceList 29\nset Tab1Email {0}\nset Tab1Pass " + Dovecot.Password + "\nset Tab1Host " + Dovecot.Host +

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace MacMBoxExport.Tests
 {
-    // The Outlook.com / Hotmail source (J2 sign-in Tab1ELogin1 VC.7, worker bkThreadTab4Next_DoWorkSO VC.13):
+    // The Outlook.com / Hotmail source (sign-in Tab1ELogin1, worker bkThreadTab4Next_DoWorkSO):
     // a fresh stand-in mailbox read through Microsoft Graph, and each of the worker's destinations.
     public class GraphSourceTests : IClassFixture<Dovecot>
     {

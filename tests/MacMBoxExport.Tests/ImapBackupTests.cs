@@ -10,8 +10,8 @@ using Xunit;
 
 namespace MacMBoxExport.Tests
 {
-    // Backing up an IMAP source to files (J7): sign in on the generic IMAP entry, tick folders,
-    // back them up (bkThreadTab4Next_DoWork, VC.DoWork), then the report tab and the saving log.
+    // Backing up an IMAP source to files: sign in on the generic IMAP entry, tick folders,
+    // back them up (bkThreadTab4Next_DoWork), then the report tab and the saving log.
     public class ImapBackupTests : IClassFixture<Dovecot>
     {
         const string SignIn = "row SourceList 29\nset Tab1Email {0}\nset Tab1Pass {1}\nset Tab1Host " + Dovecot.Host +

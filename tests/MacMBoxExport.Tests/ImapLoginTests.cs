@@ -18,9 +18,9 @@ namespace MacMBoxExport.Tests
         }
     }
 
-    // Signing in to a source account (J2, Tab1NextThread_LoginForLib2 AE.15 as VC.12:168 calls it) and to
-    // a destination account (J10, Tab2MailBeeLoginReDLL AE.20 through VC.9:488), and the copy of a
-    // message into a new folder of the destination (VC.13:3291-3420).
+    // Signing in to a source account (Tab1NextThread_LoginForLib2, as bkThreadTab4Next_DoWorkOffice365 calls
+    // it) and to a destination account (Tab2MailBeeLoginReDLL through Tab2MailBeeLoginRe), and the copy of
+    // a message into a new folder of the destination.
     public class ImapLoginTests : IClassFixture<Dovecot>
     {
         const string Source = ConstantsDll.SMI, Account = "test3@localhost";

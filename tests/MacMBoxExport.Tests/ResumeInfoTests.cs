@@ -5,7 +5,7 @@ namespace MacMBoxExport.Tests
 {
     public class ResumeInfoTests
     {
-        // The resume point of the copy to Exchange (VC.12:264-273, 534, 1706-1713), kept per source,
+        // The resume point of the copy to Exchange (bkThreadTab4Next_DoWorkOffice365), kept per source,
         // account and target folder in the info file until the folder is done.
         [Fact]
         public void ResumePointIsKeptPerFolderUntilTheFolderIsDone()
