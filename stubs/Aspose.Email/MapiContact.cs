@@ -1,11 +1,14 @@
-// Stand-in for Aspose.Email's MapiContact and its property sets (not served here): vCard text
-// written and read here, .msg written with MsgKit.
+// Stand-in for Aspose.Email's MapiContact and its property sets (not served here): vCard 3.0 read and
+// written with FolkerKinzel.VCards, .msg written with MsgKit.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
+using FolkerKinzel.VCards;
+using FolkerKinzel.VCards.Enums;
+using FolkerKinzel.VCards.Extensions;
+using FolkerKinzel.VCards.Models;
+using FolkerKinzel.VCards.Models.Properties;
 
 namespace Aspose.Email.Mapi
 {
@@ -137,15 +140,12 @@ namespace Aspose.Email.Mapi
         public void Save(string path, ContactSaveFormat format)
         {
             using (FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write))
-                Save(fs, format);
-        }
-
-        public void Save(Stream stream, ContactSaveFormat format)
-        {
-            if (format == ContactSaveFormat.Msg)
-                WriteMsg(stream);
-            else
-                ToVCard(stream);
+            {
+                if (format == ContactSaveFormat.Msg)
+                    WriteMsg(fs);
+                else
+                    ToVCard(fs);
+            }
         }
 
         private string Display()
@@ -196,209 +196,122 @@ namespace Aspose.Email.Mapi
         // vCard 3.0 text of the contact.
         internal void ToVCard(Stream stream)
         {
-            StringBuilder sb = new StringBuilder();
-            void Line(string name, params string[] parts)
-            {
-                if (parts.All(string.IsNullOrEmpty))
-                    return;
-                sb.Append(name).Append(':').Append(string.Join(";", parts.Select(Escape))).Append("\r\n");
-            }
-            void Adr(string type, MapiContactPhysicalAddress a)
+            VCardBuilder b = VCardBuilder.Create(false, false)
+                .NameViews.Add(NameBuilder.Create().AddSurname(NameInfo.Surname).AddGiven(NameInfo.GivenName).AddGiven2(NameInfo.MiddleName)
+                    .AddPrefix(NameInfo.DisplayNamePrefix).AddSuffix(NameInfo.Generation).Build())
+                .DisplayNames.Add(Display())
+                .NickNames.Add(NameInfo.Nickname)
+                .Organizations.Add(ProfessionalInfo.CompanyName, new[] { ProfessionalInfo.DepartmentName })
+                .Titles.Add(ProfessionalInfo.Title)
+                .Roles.Add(ProfessionalInfo.Profession)
+                .Urls.Add(PersonalInfo.BusinessHomePage)
+                .Messengers.Add(PersonalInfo.InstantMessagingAddress)
+                .Notes.Add(PersonalInfo.Notes)
+                .Categories.Add(Categories);
+            foreach (MapiContactElectronicAddress e in new[] { ElectronicAddresses.Email1, ElectronicAddresses.Email2, ElectronicAddresses.Email3 })
+                b.EMails.Add(e?.EmailAddress);
+            void Phone(string number, Tel? type, PCl? cls) => b.Phones.Add(number, p => { p.PhoneType = type; p.PropertyClass = cls; });
+            Phone(ElectronicAddresses.BusinessFax?.FaxNumber, Tel.Fax, PCl.Work);
+            Phone(Telephones.BusinessTelephoneNumber, Tel.Voice, PCl.Work);
+            Phone(Telephones.Business2TelephoneNumber, null, PCl.Work);
+            Phone(Telephones.HomeTelephoneNumber, Tel.Voice, PCl.Home);
+            Phone(Telephones.Home2TelephoneNumber, null, PCl.Home);
+            Phone(Telephones.MobileTelephoneNumber, Tel.Cell, null);
+            Phone(Telephones.OtherTelephoneNumber, Tel.Voice, null);
+            void Place(MapiContactPhysicalAddress a, PCl? cls, Adr? type)
             {
                 if (a != null)
-                    Line("ADR;TYPE=" + type, "", "", a.Street, a.City, a.StateOrProvince, a.PostalCode, a.Country);
+                    b.Addresses.Add(AddressBuilder.Create().AddStreet(a.Street).AddLocality(a.City).AddRegion(a.StateOrProvince)
+                        .AddPostalCode(a.PostalCode).AddCountry(a.Country).Build(), p => { p.PropertyClass = cls; p.AddressType = type; });
             }
-            sb.Append("BEGIN:VCARD\r\nVERSION:3.0\r\n");
-            sb.Append("N:").Append(string.Join(";", new[] { NameInfo.Surname, NameInfo.GivenName, NameInfo.MiddleName, NameInfo.DisplayNamePrefix, NameInfo.Generation }.Select(Escape))).Append("\r\n");
-            sb.Append("FN:").Append(Escape(Display())).Append("\r\n");
-            Line("NICKNAME", NameInfo.Nickname);
-            Line("X-MS-FILE-UNDER", NameInfo.FileUnder);
-            Line("X-MS-INITIALS", NameInfo.Initials);
-            Line("ORG", ProfessionalInfo.CompanyName, ProfessionalInfo.DepartmentName);
-            Line("TITLE", ProfessionalInfo.Title);
-            Line("ROLE", ProfessionalInfo.Profession);
-            Line("X-MS-OFFICE", ProfessionalInfo.OfficeLocation);
-            Line("X-MS-MANAGER", ProfessionalInfo.ManagerName);
-            Line("X-MS-ASSISTANT", ProfessionalInfo.Assistant);
-            foreach (MapiContactElectronicAddress e in new[] { ElectronicAddresses.Email1, ElectronicAddresses.Email2, ElectronicAddresses.Email3 })
-                if (e != null)
-                    Line("EMAIL;TYPE=INTERNET", e.EmailAddress);
-            Line("TEL;TYPE=WORK,FAX", ElectronicAddresses.BusinessFax?.FaxNumber);
-            Line("TEL;TYPE=WORK,VOICE", Telephones.BusinessTelephoneNumber);
-            Line("TEL;TYPE=WORK", Telephones.Business2TelephoneNumber);
-            Line("TEL;TYPE=HOME,VOICE", Telephones.HomeTelephoneNumber);
-            Line("TEL;TYPE=HOME", Telephones.Home2TelephoneNumber);
-            Line("TEL;TYPE=CELL", Telephones.MobileTelephoneNumber);
-            Line("TEL;TYPE=VOICE", Telephones.OtherTelephoneNumber);
-            Adr("WORK", PhysicalAddresses.WorkAddress);
-            Adr("HOME", PhysicalAddresses.HomeAddress);
-            Adr("POSTAL", PhysicalAddresses.OtherAddress);
+            Place(PhysicalAddresses.WorkAddress, PCl.Work, null);
+            Place(PhysicalAddresses.HomeAddress, PCl.Home, null);
+            Place(PhysicalAddresses.OtherAddress, null, Adr.Postal);
             if (Events.Birthday != DateTime.MinValue)
-                Line("BDAY", Events.Birthday.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
+                b.BirthDayViews.Add(DateOnly.FromDateTime(Events.Birthday));
             if (Events.WeddingAnniversary != DateTime.MinValue)
-                Line("X-ANNIVERSARY", Events.WeddingAnniversary.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
-            Line("URL", PersonalInfo.BusinessHomePage);
-            Line("X-MS-IMADDRESS", PersonalInfo.InstantMessagingAddress);
-            Line("X-MS-SPOUSE", PersonalInfo.SpouseName);
-            foreach (string child in PersonalInfo.Children ?? new string[0])
-                Line("X-MS-CHILD", child);
+                b.AnniversaryViews.Add(DateOnly.FromDateTime(Events.WeddingAnniversary));
             if (PersonalInfo.Gender != MapiContactGender.Unspecified)
-                Line("X-GENDER", PersonalInfo.Gender.ToString());
-            Line("NOTE", PersonalInfo.Notes);
-            if (Categories != null && Categories.Length > 0)
-                sb.Append("CATEGORIES:").Append(string.Join(",", Categories.Select(Escape))).Append("\r\n");
-            sb.Append("END:VCARD\r\n");
-            byte[] bytes = Encoding.UTF8.GetBytes(sb.ToString());
-            stream.Write(bytes, 0, bytes.Length);
+                b.GenderViews.Add(PersonalInfo.Gender == MapiContactGender.Female ? Sex.Female : Sex.Male);
+            b.NonStandards.Add("X-MS-FILE-UNDER", NameInfo.FileUnder).NonStandards.Add("X-MS-INITIALS", NameInfo.Initials)
+                .NonStandards.Add("X-MS-OFFICE", ProfessionalInfo.OfficeLocation).NonStandards.Add("X-MS-MANAGER", ProfessionalInfo.ManagerName)
+                .NonStandards.Add("X-MS-ASSISTANT", ProfessionalInfo.Assistant).NonStandards.Add("X-MS-SPOUSE", PersonalInfo.SpouseName);
+            foreach (string child in PersonalInfo.Children ?? new string[0])
+                b.NonStandards.Add("X-MS-CHILD", child);
+            Vcf.Serialize(b.VCard, stream, VCdVersion.V3_0, null, VcfOpts.Default.Unset(VcfOpts.UpdateTimeStamp).Set(VcfOpts.WriteNonStandardProperties), true);
         }
 
         internal static MapiContact FromVCard(Stream stream)
         {
+            VCard card = Vcf.Deserialize(stream).FirstOrDefault() ?? new VCard(false, false);
             MapiContact c = new MapiContact();
-            List<string> children = new List<string>();
-            int email = 0;
-            string text = new StreamReader(stream, Encoding.UTF8).ReadToEnd();
-            text = text.Replace("\r\n ", "").Replace("\r\n\t", "").Replace("\n ", "").Replace("\n\t", "");
-            foreach (string raw in text.Split('\n'))
+            string Text(IEnumerable<TextProperty> props) => props?.FirstOrDefault(p => !p.IsEmpty)?.Value;
+            string Join(IEnumerable<string> parts) => parts != null && parts.Any() ? string.Join(",", parts) : null;
+            IEnumerable<string> X(string key) => card.NonStandards?.Where(p => p.Key == key && !p.IsEmpty).Select(p => p.Value) ?? new string[0];
+            Name n = card.NameViews?.FirstOrDefault()?.Value;
+            c.NameInfo.Surname = Join(n?.Surnames);
+            c.NameInfo.GivenName = Join(n?.Given);
+            c.NameInfo.MiddleName = Join(n?.Given2);
+            c.NameInfo.DisplayNamePrefix = Join(n?.Prefixes);
+            c.NameInfo.Generation = Join(n?.Suffixes);
+            c.NameInfo.DisplayName = Text(card.DisplayNames);
+            c.NameInfo.Nickname = Join(card.NickNames?.FirstOrDefault()?.Value);
+            c.NameInfo.FileUnder = X("X-MS-FILE-UNDER").FirstOrDefault();
+            c.NameInfo.Initials = X("X-MS-INITIALS").FirstOrDefault();
+            Organization org = card.Organizations?.FirstOrDefault()?.Value;
+            c.ProfessionalInfo.CompanyName = org?.Name;
+            c.ProfessionalInfo.DepartmentName = org?.Units?.FirstOrDefault();
+            c.ProfessionalInfo.Title = Text(card.Titles);
+            c.ProfessionalInfo.Profession = Text(card.Roles);
+            c.ProfessionalInfo.OfficeLocation = X("X-MS-OFFICE").FirstOrDefault();
+            c.ProfessionalInfo.ManagerName = X("X-MS-MANAGER").FirstOrDefault();
+            c.ProfessionalInfo.Assistant = X("X-MS-ASSISTANT").FirstOrDefault();
+            MapiContactElectronicAddress[] emails = (card.EMails ?? new TextProperty[0]).Where(p => !p.IsEmpty)
+                .Select(p => new MapiContactElectronicAddress(c.NameInfo.DisplayName, "SMTP", p.Value)).ToArray();
+            if (emails.Length > 0) c.ElectronicAddresses.Email1 = emails[0];
+            if (emails.Length > 1) c.ElectronicAddresses.Email2 = emails[1];
+            if (emails.Length > 2) c.ElectronicAddresses.Email3 = emails[2];
+            foreach (TextProperty p in card.Phones ?? new TextProperty[0])
             {
-                string line = raw.TrimEnd('\r');
-                int colon = line.IndexOf(':');
-                if (colon <= 0)
-                    continue;
-                string[] head = line.Substring(0, colon).Split(';');
-                string name = head[0].ToUpperInvariant();
-                int dot = name.IndexOf('.');
-                if (dot >= 0)
-                    name = name.Substring(dot + 1);
-                string param = string.Join(";", head.Skip(1)).ToUpperInvariant();
-                string value = line.Substring(colon + 1);
-                string[] parts = SplitParts(value, ';');
-                string one = Unescape(value);
-                switch (name)
-                {
-                    case "N":
-                        c.NameInfo.Surname = Part(parts, 0);
-                        c.NameInfo.GivenName = Part(parts, 1);
-                        c.NameInfo.MiddleName = Part(parts, 2);
-                        c.NameInfo.DisplayNamePrefix = Part(parts, 3);
-                        c.NameInfo.Generation = Part(parts, 4);
-                        break;
-                    case "FN": c.NameInfo.DisplayName = one; break;
-                    case "NICKNAME": c.NameInfo.Nickname = one; break;
-                    case "X-MS-FILE-UNDER": c.NameInfo.FileUnder = one; break;
-                    case "X-MS-INITIALS": c.NameInfo.Initials = one; break;
-                    case "ORG":
-                        c.ProfessionalInfo.CompanyName = Part(parts, 0);
-                        c.ProfessionalInfo.DepartmentName = Part(parts, 1);
-                        break;
-                    case "TITLE": c.ProfessionalInfo.Title = one; break;
-                    case "ROLE": c.ProfessionalInfo.Profession = one; break;
-                    case "X-MS-OFFICE": c.ProfessionalInfo.OfficeLocation = one; break;
-                    case "X-MS-MANAGER": c.ProfessionalInfo.ManagerName = one; break;
-                    case "X-MS-ASSISTANT": c.ProfessionalInfo.Assistant = one; break;
-                    case "EMAIL":
-                        MapiContactElectronicAddress e = new MapiContactElectronicAddress(c.NameInfo.DisplayName, "SMTP", one);
-                        email++;
-                        if (email == 1) c.ElectronicAddresses.Email1 = e;
-                        else if (email == 2) c.ElectronicAddresses.Email2 = e;
-                        else if (email == 3) c.ElectronicAddresses.Email3 = e;
-                        break;
-                    case "TEL":
-                        if (param.Contains("FAX")) c.ElectronicAddresses.BusinessFax.FaxNumber = one;
-                        else if (param.Contains("CELL")) c.Telephones.MobileTelephoneNumber = one;
-                        else if (param.Contains("WORK") && param.Contains("VOICE")) c.Telephones.BusinessTelephoneNumber = one;
-                        else if (param.Contains("WORK")) c.Telephones.Business2TelephoneNumber = one;
-                        else if (param.Contains("HOME") && param.Contains("VOICE")) c.Telephones.HomeTelephoneNumber = one;
-                        else if (param.Contains("HOME")) c.Telephones.Home2TelephoneNumber = one;
-                        else c.Telephones.OtherTelephoneNumber = one;
-                        break;
-                    case "ADR":
-                        MapiContactPhysicalAddress a = new MapiContactPhysicalAddress
-                        {
-                            Street = Part(parts, 2), City = Part(parts, 3), StateOrProvince = Part(parts, 4),
-                            PostalCode = Part(parts, 5), Country = Part(parts, 6)
-                        };
-                        if (param.Contains("WORK")) c.PhysicalAddresses.WorkAddress = a;
-                        else if (param.Contains("HOME")) c.PhysicalAddresses.HomeAddress = a;
-                        else c.PhysicalAddresses.OtherAddress = a;
-                        break;
-                    case "BDAY": c.Events.Birthday = ParseDate(one); break;
-                    case "X-ANNIVERSARY": c.Events.WeddingAnniversary = ParseDate(one); break;
-                    case "URL": c.PersonalInfo.BusinessHomePage = one; break;
-                    case "X-MS-IMADDRESS": c.PersonalInfo.InstantMessagingAddress = one; break;
-                    case "X-MS-SPOUSE": c.PersonalInfo.SpouseName = one; break;
-                    case "X-MS-CHILD": children.Add(one); break;
-                    case "X-GENDER":
-                        if (Enum.TryParse(one, true, out MapiContactGender g)) c.PersonalInfo.Gender = g;
-                        break;
-                    case "NOTE": c.PersonalInfo.Notes = one; break;
-                    case "CATEGORIES": c.Categories = SplitParts(value, ','); break;
-                }
+                Tel? type = p.Parameters.PhoneType;
+                PCl? cls = p.Parameters.PropertyClass;
+                if (type.IsSet(Tel.Fax)) c.ElectronicAddresses.BusinessFax.FaxNumber = p.Value;
+                else if (type.IsSet(Tel.Cell)) c.Telephones.MobileTelephoneNumber = p.Value;
+                else if (cls.IsSet(PCl.Work) && type.IsSet(Tel.Voice)) c.Telephones.BusinessTelephoneNumber = p.Value;
+                else if (cls.IsSet(PCl.Work)) c.Telephones.Business2TelephoneNumber = p.Value;
+                else if (cls.IsSet(PCl.Home) && type.IsSet(Tel.Voice)) c.Telephones.HomeTelephoneNumber = p.Value;
+                else if (cls.IsSet(PCl.Home)) c.Telephones.Home2TelephoneNumber = p.Value;
+                else c.Telephones.OtherTelephoneNumber = p.Value;
             }
-            if (children.Count > 0)
-                c.PersonalInfo.Children = children.ToArray();
-            foreach (MapiContactElectronicAddress e in new[] { c.ElectronicAddresses.Email1, c.ElectronicAddresses.Email2, c.ElectronicAddresses.Email3 })
-                if (e.EmailAddress != null && e.DisplayName == null)
-                    e.DisplayName = c.NameInfo.DisplayName;
+            foreach (AddressProperty p in card.Addresses ?? new AddressProperty[0])
+            {
+                MapiContactPhysicalAddress a = new MapiContactPhysicalAddress
+                {
+                    Street = Join(p.Value.Street), City = Join(p.Value.Locality), StateOrProvince = Join(p.Value.Region),
+                    PostalCode = Join(p.Value.PostalCode), Country = Join(p.Value.Country)
+                };
+                PCl? cls = p.Parameters.PropertyClass;
+                if (cls.IsSet(PCl.Work)) c.PhysicalAddresses.WorkAddress = a;
+                else if (cls.IsSet(PCl.Home)) c.PhysicalAddresses.HomeAddress = a;
+                else c.PhysicalAddresses.OtherAddress = a;
+            }
+            DateTime Date(IEnumerable<DateAndOrTimeProperty> props) =>
+                props?.FirstOrDefault()?.Value.TryAsDateOnly(out DateOnly d) == true ? d.ToDateTime(TimeOnly.MinValue) : DateTime.MinValue;
+            c.Events.Birthday = Date(card.BirthDayViews);
+            c.Events.WeddingAnniversary = Date(card.AnniversaryViews);
+            c.PersonalInfo.BusinessHomePage = Text(card.Urls);
+            c.PersonalInfo.InstantMessagingAddress = Text(card.Messengers);
+            c.PersonalInfo.SpouseName = X("X-MS-SPOUSE").FirstOrDefault();
+            string[] children = X("X-MS-CHILD").ToArray();
+            if (children.Length > 0)
+                c.PersonalInfo.Children = children;
+            Sex? sex = card.GenderViews?.FirstOrDefault()?.Value.Sex;
+            if (sex == Sex.Female || sex == Sex.Male)
+                c.PersonalInfo.Gender = sex == Sex.Female ? MapiContactGender.Female : MapiContactGender.Male;
+            c.PersonalInfo.Notes = Text(card.Notes);
+            if (card.Categories != null && card.Categories.Any())
+                c.Categories = card.Categories.SelectMany(p => p.Value).ToArray();
             return c;
-        }
-
-        private static DateTime ParseDate(string s)
-        {
-            string[] forms = { "yyyy-MM-dd", "yyyyMMdd", "yyyy-MM-ddTHH:mm:ssZ", "yyyyMMddTHHmmssZ" };
-            return DateTime.TryParseExact(s, forms, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime d) ? d : DateTime.MinValue;
-        }
-
-        private static string Part(string[] parts, int i)
-        {
-            return i < parts.Length && parts[i].Length > 0 ? parts[i] : null;
-        }
-
-        private static string[] SplitParts(string value, char sep)
-        {
-            List<string> list = new List<string>();
-            StringBuilder cur = new StringBuilder();
-            for (int i = 0; i < value.Length; i++)
-            {
-                if (value[i] == '\\' && i + 1 < value.Length)
-                {
-                    cur.Append(value[i]).Append(value[++i]);
-                }
-                else if (value[i] == sep)
-                {
-                    list.Add(Unescape(cur.ToString()));
-                    cur.Clear();
-                }
-                else
-                {
-                    cur.Append(value[i]);
-                }
-            }
-            list.Add(Unescape(cur.ToString()));
-            return list.ToArray();
-        }
-
-        private static string Escape(string s)
-        {
-            return (s ?? string.Empty).Replace("\\", "\\\\").Replace(";", "\\;").Replace(",", "\\,").Replace("\r\n", "\\n").Replace("\n", "\\n");
-        }
-
-        private static string Unescape(string s)
-        {
-            StringBuilder sb = new StringBuilder();
-            for (int i = 0; i < s.Length; i++)
-            {
-                if (s[i] == '\\' && i + 1 < s.Length)
-                {
-                    char n = s[++i];
-                    sb.Append(n == 'n' || n == 'N' ? '\n' : n);
-                }
-                else
-                {
-                    sb.Append(s[i]);
-                }
-            }
-            return sb.ToString();
         }
     }
 }
