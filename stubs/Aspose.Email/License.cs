@@ -10,10 +10,5 @@ namespace Aspose.Email
         {
             throw new InvalidOperationException("The license is not valid for this product.");
         }
-
-        public void SetLicense(string licenseName)
-        {
-            throw new InvalidOperationException("The license is not valid for this product.");
-        }
     }
 }

@@ -14,10 +14,7 @@ namespace Aspose.Email.Mapi
 {
     public enum MapiRecipientType
     {
-        MAPI_ORIG = 0,
-        MAPI_TO = 1,
-        MAPI_CC = 2,
-        MAPI_BCC = 3
+        MAPI_TO = 1
     }
 
     public enum TaskSaveFormat

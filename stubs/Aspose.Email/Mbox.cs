@@ -1,7 +1,6 @@
-// Stand-in for Aspose.Email's mboxrd writer and reader (not served here): "From " separated MIME with
-// mboxrd quoting (every ">*From " body line gets one more '>'), messages through MimeKit.
+// Stand-in for Aspose.Email's mboxrd writer (not served here): "From " separated MIME with mboxrd
+// quoting (every ">*From " body line gets one more '>'), messages through MimeKit.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -45,64 +44,6 @@ namespace Aspose.Email.Storage.Mbox
         public void Dispose()
         {
             stream.Flush();
-            if (!leaveOpen)
-                stream.Dispose();
-        }
-    }
-
-    public class MboxrdStorageReader : IDisposable
-    {
-        private readonly Stream stream;
-        private readonly bool leaveOpen;
-        private readonly List<byte[]> messages = new List<byte[]>();
-        private int next;
-
-        public MboxrdStorageReader(Stream stream, bool leaveOpen)
-        {
-            this.stream = stream;
-            this.leaveOpen = leaveOpen;
-            Split();
-        }
-
-        public MboxrdStorageReader(string path, bool leaveOpen) : this(File.OpenRead(path), false) { }
-
-        private void Split()
-        {
-            MemoryStream all = new MemoryStream();
-            stream.CopyTo(all);
-            string text = Encoding.Latin1.GetString(all.ToArray());
-            StringBuilder cur = null;
-            foreach (string line in text.Replace("\r\n", "\n").Split('\n'))
-            {
-                if (line.StartsWith("From ", StringComparison.Ordinal))
-                {
-                    if (cur != null)
-                        messages.Add(Encoding.Latin1.GetBytes(cur.ToString()));
-                    cur = new StringBuilder();
-                    continue;
-                }
-                if (cur == null)
-                    continue;
-                cur.Append(line.TrimStart('>').StartsWith("From ", StringComparison.Ordinal) && line.StartsWith(">") ? line.Substring(1) : line).Append("\r\n");
-            }
-            if (cur != null)
-                messages.Add(Encoding.Latin1.GetBytes(cur.ToString()));
-        }
-
-        public int GetTotalItemsCount()
-        {
-            return messages.Count;
-        }
-
-        public MailMessage ReadNextMessage()
-        {
-            if (next >= messages.Count)
-                return null;
-            return MailMessage.Load(new MemoryStream(messages[next++]));
-        }
-
-        public void Dispose()
-        {
             if (!leaveOpen)
                 stream.Dispose();
         }

@@ -11,7 +11,6 @@ namespace Aspose.Email.Storage.Pst
 {
     public enum FileFormatVersion
     {
-        Ansi,
         Unicode
     }
 
@@ -160,13 +159,6 @@ namespace Aspose.Email.Storage.Pst
         public string ContainerClass { get; }
         public int ContentCount { get { return Messages.Count; } }
 
-        public FolderInfoCollection GetSubFolders()
-        {
-            FolderInfoCollection list = new FolderInfoCollection();
-            list.AddRange(Children);
-            return list;
-        }
-
         public FolderInfo GetSubFolder(string name)
         {
             return Children.FirstOrDefault(f => string.Equals(f.DisplayName, name, StringComparison.OrdinalIgnoreCase));
@@ -237,8 +229,6 @@ namespace Aspose.Email.Storage.Pst
             return id;
         }
     }
-
-    public class FolderInfoCollection : List<FolderInfo> { }
 
     public class MessageInfoCollection : List<MessageInfo> { }
 

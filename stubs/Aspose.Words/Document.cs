@@ -124,8 +124,7 @@ namespace Aspose.Words
                 var args = new ResourceLoadingArgs(src);
                 ResourceLoadingAction action = callback?.ResourceLoading(args) ?? ResourceLoadingAction.Default;
                 byte[] data = null;
-                if (action == ResourceLoadingAction.UserProvided) data = args.Data;
-                else if (action == ResourceLoadingAction.Default && src.StartsWith("data:") && src.Contains(";base64,"))
+                if (action == ResourceLoadingAction.Default && src.StartsWith("data:") && src.Contains(";base64,"))
                     data = Convert.FromBase64String(src.Substring(src.IndexOf(',') + 1));
                 else if (action == ResourceLoadingAction.Default)
                 {

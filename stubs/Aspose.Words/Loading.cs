@@ -3,18 +3,14 @@ using System.Text;
 
 namespace Aspose.Words.Loading
 {
-    public enum ResourceLoadingAction { Default, Skip, UserProvided }
+    public enum ResourceLoadingAction { Default, Skip }
 
     public class ResourceLoadingArgs
     {
-        internal byte[] Data;
         internal ResourceLoadingArgs(string originalUri) { OriginalUri = originalUri; }
 
         // The address as the HTML wrote it.
         public string OriginalUri { get; }
-
-        // The resource's bytes, used when the callback returns UserProvided.
-        public void SetData(byte[] data) { Data = data; }
     }
 
     public interface IResourceLoadingCallback

@@ -8,7 +8,6 @@ namespace Microsoft.Identity.Client
 {
     public enum AzureCloudInstance
     {
-        None,
         AzurePublic
     }
 

@@ -65,12 +65,6 @@ namespace AppKit
 		public virtual void ViewDidDisappear() { }
 		public virtual void PrepareForSegue(NSStoryboardSegue segue, NSObject sender) { }
 
-		public void PerformSegue(string identifier, NSObject sender)
-		{
-			var e = Scene?.FindSegue(identifier) ?? throw new InvalidOperationException("no segue with identifier '" + identifier + "'");
-			Storyboard.Perform(this, e, sender);
-		}
-		public void PresentViewControllerAsSheet(NSViewController viewController) => NSApplication.Present(viewController, this);
 		public void DismissViewController(NSViewController viewController) => NSApplication.Dismiss(viewController);
 	}
 }

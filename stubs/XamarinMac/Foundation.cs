@@ -8,7 +8,6 @@ namespace Foundation
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class RegisterAttribute : Attribute
 	{
-		public RegisterAttribute() { }
 		public RegisterAttribute(string name) { Name = name; }
 		public string Name { get; set; }
 	}
@@ -17,13 +16,10 @@ namespace Foundation
 	public sealed class OutletAttribute : Attribute
 	{
 		public OutletAttribute() { }
-		public OutletAttribute(string name) { Name = name; }
-		public string Name { get; set; }
 	}
 
 	public class ExportAttribute : Attribute
 	{
-		public ExportAttribute() { }
 		public ExportAttribute(string selector) { Selector = selector; }
 		public string Selector { get; set; }
 	}
@@ -31,7 +27,6 @@ namespace Foundation
 	[AttributeUsage(AttributeTargets.Method)]
 	public sealed class ActionAttribute : ExportAttribute
 	{
-		public ActionAttribute() { }
 		public ActionAttribute(string selector) : base(selector) { }
 	}
 
@@ -59,7 +54,6 @@ namespace Foundation
 		readonly string value;
 		public NSString() { value = ""; }
 		public NSString(string str) { value = str ?? throw new ArgumentNullException(nameof(str)); }
-		public static implicit operator string(NSString str) => str?.value;
 		public override string ToString() => value;
 	}
 

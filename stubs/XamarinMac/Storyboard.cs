@@ -32,9 +32,6 @@ namespace AppKit
 			internal readonly Dictionary<string, XElement> Elements = new Dictionary<string, XElement>();
 			internal readonly Dictionary<string, NSObject> Objects = new Dictionary<string, NSObject>();
 
-			internal XElement FindSegue(string identifier) =>
-				Element?.Descendants("segue").FirstOrDefault(s => (string)s.Attribute("identifier") == identifier);
-
 			internal NSObject Get(string id, Type type)
 			{
 				if (id != null && Objects.TryGetValue(id, out var o) && type.IsInstanceOfType(o)) return o;

@@ -109,7 +109,6 @@ namespace AppKit
 		public new NSOutlineViewDataSource DataSource { get; set; }
 		public new NSOutlineViewDelegate Delegate { get; set; }
 
-		public void ExpandItem(NSObject item) => ExpandItem(item, false);
 		public void ExpandItem(NSObject item, bool expandChildren)
 		{
 			if (DataSource == null) return;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -21,6 +22,22 @@ namespace MacMBoxExport.Tests
             Assert.Equal(SampleMail.Subject, m.Subject);
             Assert.Contains(SampleMail.Text, m.Body);
             Assert.Equal(SampleMail.Attachment, Assert.Single(m.Attachments).Name);
+        }
+
+        // The messages of an mbox file, read with MimeKit.
+        static List<MailMessage> ReadMbox(string path)
+        {
+            var messages = new List<MailMessage>();
+            using var stream = File.OpenRead(path);
+            var parser = new MimeKit.MimeParser(stream, MimeKit.MimeFormat.Mbox);
+            while (!parser.IsEndOfStream)
+            {
+                var ms = new MemoryStream();
+                parser.ParseMessage().WriteTo(ms);
+                ms.Position = 0;
+                messages.Add(MailMessage.Load(ms));
+            }
+            return messages;
         }
 
         // The file name of each naming layout of GetSavingName, as the workers call it with the
@@ -85,9 +102,9 @@ namespace MacMBoxExport.Tests
             writer.WriteMessage(SampleMail.Load(out _));
             writer.Dispose();
             stream.Dispose();
-            using var reader = new MboxrdStorageReader(path, false);
-            Assert.Equal(2, reader.GetTotalItemsCount());
-            AssertIsSample(reader.ReadNextMessage());
+            List<MailMessage> messages = ReadMbox(path);
+            Assert.Equal(2, messages.Count);
+            AssertIsSample(messages[0]);
         }
 
         // Type 8 (Thunderbird): Seventeen opens the profile folder's mbox file for appending.
@@ -105,9 +122,9 @@ namespace MacMBoxExport.Tests
                 writer.Dispose();
                 stream.Dispose();
             }
-            using var reader = new MboxrdStorageReader(path, false);
-            Assert.Equal(2, reader.GetTotalItemsCount());
-            AssertIsSample(reader.ReadNextMessage());
+            List<MailMessage> messages = ReadMbox(path);
+            Assert.Equal(2, messages.Count);
+            AssertIsSample(messages[0]);
         }
 
         // Type 6 (MHT): Eight names the file, Nine writes the web archive.

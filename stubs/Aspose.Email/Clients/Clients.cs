@@ -26,20 +26,11 @@ namespace Aspose.Email.Clients
             Token = token;
         }
 
-        public OAuthToken(string token, DateTime expirationDate) : this(token)
-        {
-            ExpirationDate = expirationDate;
-        }
-
         public string Token { get; }
-
-        public DateTime ExpirationDate { get; }
     }
 
     public interface ITokenProvider : IDisposable
     {
         OAuthToken GetAccessToken();
-
-        OAuthToken GetAccessToken(bool ignoreExistingToken);
     }
 }

@@ -30,8 +30,6 @@ namespace Aspose.Email.Clients.Exchange.WebService
 
         ExchangeFolderInfo GetFolderInfo(string folderUri);
 
-        ExchangeFolderInfoCollection ListSubFolders(string folderUri);
-
         ExchangeFolderInfoCollection ListSubFolders(ExchangeFolderInfo folder);
 
         bool FolderExists(string parentFolderUri, string folderName);
