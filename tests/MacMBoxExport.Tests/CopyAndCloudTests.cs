@@ -14,7 +14,7 @@ namespace MacMBoxExport.Tests
     // the window: on fresh Dovecot accounts and fresh mailboxes of the local store, read back after.
     public class CopyAndCloudTests : IClassFixture<Dovecot>, IDisposable
     {
-        const string Store = "/tmp/mbx-store", Start = "click Tab2StartBackup\nwait\nshow Tab4Table\nshow Tab2WaitMessage2\nwait\nquit\n";
+        const string Start = "click Tab2StartBackup\nwait\nshow Tab4Table\nshow Tab2WaitMessage2\nwait\nquit\n";
         readonly List<string> mailboxes = new List<string>();
         readonly TempDir temp = new TempDir();
 
@@ -44,7 +44,7 @@ namespace MacMBoxExport.Tests
         // with two messages, a contact in contactDir and an event in the calendar "Calendar".
         string StoreMailbox(string address, string contactDir = null)
         {
-            string box = Path.Combine(Store, address);
+            string box = Path.Combine(Session.MailStore, address);
             mailboxes.Add(box);
             Directory.CreateDirectory(Path.Combine(box, "Inbox"));
             if (contactDir == null)
@@ -155,7 +155,7 @@ namespace MacMBoxExport.Tests
             Assert.Contains("Tab2WaitMessage2 NSTextField value=\"Unable to connect.\"", output);
             Assert.Contains("Tab4Table NSTableView rows=0", output);
             Assert.DoesNotContain("Conversion Complete", output);
-            Assert.False(Directory.Exists(Path.Combine(Store, address)));
+            Assert.False(Directory.Exists(Path.Combine(Session.MailStore, address)));
         }
 
         // IMAP source to Dropbox and to Google Drive: signing in disables the sign-in button, the

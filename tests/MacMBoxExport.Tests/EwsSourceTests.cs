@@ -17,7 +17,7 @@ namespace MacMBoxExport.Tests
     // are read back from the files, the store and the local Dovecot.
     public class EwsSourceTests : IClassFixture<Dovecot>
     {
-        const string Store = "/tmp/mbx-store", Start = "click Tab2StartBackup\nwait 120\nshow Tab4Table\nwait\nquit\n";
+        const string Start = "click Tab2StartBackup\nwait 120\nshow Tab4Table\nwait\nquit\n";
 
         // The administrator reads two users from a CSV file and backs both up; each user's folders
         // go under the user's address, the empty folders before and between them being skipped.
@@ -167,7 +167,7 @@ namespace MacMBoxExport.Tests
             public Mailbox(string role, params (string Folder, string Subject)[] mails)
             {
                 Address = "j10" + role + "-" + Guid.NewGuid().ToString("N").Substring(0, 10) + "@example.com";
-                Dir = Path.Combine(Store, Address);
+                Dir = Path.Combine(Session.MailStore, Address);
                 foreach (string folder in new[] { "Inbox", "Contacts", "Sent Items" })
                     Directory.CreateDirectory(Path.Combine(Dir, folder));
                 string eml = Encoding.UTF8.GetString(SampleMail.Eml);

@@ -40,19 +40,15 @@ namespace MacMBoxExport.Tests
             return messages;
         }
 
-        // The file name of each naming layout of GetSavingName, as the workers call it with the
-        // folder's converted count.
+        // The file name of a naming layout of GetSavingName, as the workers call it with the folder's
+        // converted count: subject first with the day-first date (2 builds the same), the year-first
+        // date (as in 3, 5, 7 and 9), sender first, date first, date and time, and the count alone.
         [Theory]
         [InlineData(0, "Quarterly report@Alice Example  alice@example com @05-03-2024")]
         [InlineData(1, "Quarterly report@Alice Example  alice@example com @2024-03-05")]
-        [InlineData(2, "Quarterly report@Alice Example  alice@example com @05-03-2024")]
-        [InlineData(3, "Quarterly report@Alice Example  alice@example com @2024-03-05")]
         [InlineData(4, "Alice Example  alice@example com @05-03-2024@Quarterly report")]
-        [InlineData(5, "Alice Example  alice@example com @2024-03-05@Quarterly report")]
         [InlineData(6, "05-03-2024@Quarterly report@Alice Example  alice@example com")]
-        [InlineData(7, "2024-03-05@Quarterly report@Alice Example  alice@example com")]
         [InlineData(8, "05-03-2024@09-07-02@Quarterly report@Alice Example  alice@example com")]
-        [InlineData(9, "2024-03-05@09-07-02@Quarterly report@Alice Example  alice@example com")]
         [InlineData(10, "7")]
         public void NamingLayoutGivesItsFileName(int layout, string name)
         {

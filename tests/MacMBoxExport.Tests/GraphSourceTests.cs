@@ -37,7 +37,7 @@ namespace MacMBoxExport.Tests
             public Mailbox()
             {
                 Session.StartServers();
-                Root = Path.Combine("/tmp/mbx-store", Address);
+                Root = Path.Combine(Session.MailStore, Address);
                 Mail("Inbox", "m1", "Hello plain", "Alice <alice@example.com>", "Write to <carol@example.org>.", false);
                 Mail("Inbox", "m2", "Report with files", "Dave <dave@example.com>", "Two files attached.", true);
                 Mail("Sent Items", "m3", "Reply sent", "Bob <bob@example.com>", "Thanks.", false);

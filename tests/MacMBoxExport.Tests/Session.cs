@@ -9,6 +9,9 @@ namespace MacMBoxExport.Tests
     // on standard input, and returns what it printed.
     static class Session
     {
+        // The mailbox folder of the Exchange and Graph stand-ins (MBOXEXPORT_MAILSTORE).
+        public const string MailStore = "/tmp/mbx-store";
+
         public static string Repo
         {
             get
@@ -60,7 +63,7 @@ namespace MacMBoxExport.Tests
             };
             start.Environment["LANG"] = "en_US.UTF-8";
             // The settings stubs/servers.sh exports for the program.
-            start.Environment["MBOXEXPORT_MAILSTORE"] = "/tmp/mbx-store";
+            start.Environment["MBOXEXPORT_MAILSTORE"] = MailStore;
             start.Environment["MBOXEXPORT_CLOUD_DIR"] = home != null ? Path.Combine(home, "cloud") : "/tmp/mbx-cloud";
             start.Environment["MBOXEXPORT_GRAPH_URL"] = "http://127.0.0.1:5099/v1.0";
             start.Environment["http_proxy"] = start.Environment["HTTP_PROXY"] = "http://127.0.0.1:18080";
