@@ -759,6 +759,7 @@ namespace MacMBoxExport
 			}
 		}
 
+		[Export("HelpButtonClick:")]
 		public void HelpButtonClick(NSObject sender)
 		{
 			try
@@ -774,6 +775,7 @@ namespace MacMBoxExport
 			}
 		}
 
+		[Export("SuportBottonClick:")]
 		public void SuportBottonClick(NSObject sender)
 		{
 			try
@@ -786,6 +788,7 @@ namespace MacMBoxExport
 				LogDll.WriteErrorLog(" " + strLogText + " in VC.SuportBottonClick func");
 			}
 		}
+		[Export("BuyButtonClick:")]
 		public void BuyButtonClick(NSObject sender)
 		{
 			try
