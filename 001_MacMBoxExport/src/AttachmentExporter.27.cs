@@ -113,7 +113,7 @@ namespace MacMBoxExport
             {
                 
 
-                //Create it empty (Fourteen deleted its probe file)
+                //Create the file, empty
                 writeStream = new FileStream(strActualName, FileMode.Create, FileAccess.ReadWrite);
                 //Create m-box
                 mboxrdStorageWriter = new MboxrdStorageWriter(writeStream, true);
