@@ -33,27 +33,9 @@ namespace MacMBoxExport
             // the argument: the run's set-up and completion are theirs, and only this account's
             // folders are done here.
             bool bBatchCall = eArgs.Argument != null;
-            WriteRunBanner();
+            BeginRun(!bBatchCall);
             try
             {
-                LogDll.WriteLog(ConstantsDll.THREE + Constants.class1Obj.GetExportTypeString(iExportType));
-                LogDll.WriteLog(ConstantsDll.FOUR);
-
-                // Same per-run reset as bkThreadTab4Next_DoWorkSO, so a second run starts clean.
-                if (!bBatchCall)
-                {
-                    ThreadInitializaion();
-                    ConstantsDll.iFileIndexForProgress = 0;
-                    ConstantsDll.iLastUpload = 0;
-                    ConstantsDll.lUploadFiles.Clear();
-                    iUploadCount = 0;
-                    bIsThreadRunning = false;
-                }
-                folderInfo_Write = null;
-                mboxrdStorageWriter = null;
-                writeStream = null;
-                ConstantsDll.strDestRoot = strDestFilePathTab3;
-
                 // Index 16 of the culture's formats is the run stamp, as in the other workers.
                 string[] arrayDateTime = DateTime.Now.GetDateTimeFormats();
                 string strNow = arrayDateTime[16];
@@ -140,15 +122,6 @@ namespace MacMBoxExport
                     }
                 }
 
-                if (!bBatchCall)
-                {
-                    iForIndex = 0;
-                    IntermediateProgress = 0.0;
-                    iCurMsgFilesCount = 0;
-                    iFileCountForDispaly = 0;
-                }
-                iCurThreadCount = 0;
-
                 // The tree was read on a session that is closed once the tree is built, so the
                 // worker signs in again. Tab1NextThread_LoginForLib2 returns 1 on success.
                 int iLogin = 2;
@@ -191,35 +164,15 @@ namespace MacMBoxExport
                     {
                         break;
                     }
-                    // Address dedup lists are per folder, as in bkThreadTab4Next_DoWorkSO.
-                    Constants.class1Obj.FromListF.Clear();
-                    Constants.class1Obj.ToListF.Clear();
-                    Constants.class1Obj.CcListF.Clear();
-                    Constants.class1Obj.BccListF.Clear();
-                    Constants.class1Obj.BodyList.Clear();
-                    Constants.class1Obj.BodyListF.Clear();
-                    ConstantsDll.iFileIndexForProgress = 0;
-                    FailedList.Clear();
-                    NewFailedList.Clear();
-
                     if (StopFlag || TrialLimitReached())
                     {
                         break;
                     }
-
-                    this.curFolder = curFolder;
-                    curFolderList.Insert(iForIndex, curFolder);
-
-                    if (Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex] == 0)
+                    NewFailedList.Clear();
+                    if (!StartFolder(curFolder, curFolder))
                     {
-                        SkipFolder();
                         continue;
                     }
-
-                    this.BeginInvokeOnMainThread(() =>
-                    {
-                        ChangeColumnName(ConstantsDll.TWOSIXONE, ConstantsDll.TWOSEVENONE);
-                    });
 
                     folderInfo_Write = folderInfo_ReadTemp;
                     if (!PrepareFolderTarget(curFolder))
@@ -337,8 +290,11 @@ namespace MacMBoxExport
             }
         }
 
-        // The banner that opens a run in the saving log, as the sibling workers write it.
-        private void WriteRunBanner()
+        // The start of a run: the banner and the export type in the saving log, as the sibling
+        // workers write them, and, with bReset (a batch run resets once for all its accounts), the
+        // per-run state, the folder index and the upload state in ConstantsDll, which outlives a
+        // run, as bkThreadTab4Next_DoWorkSO resets them.
+        private void BeginRun(bool bReset)
         {
             try
             {
@@ -347,12 +303,32 @@ namespace MacMBoxExport
                 LogDll.WriteLog(ConstantsDll.SEVEN + DateTime.Now.ToString());
                 LogDll.WriteLog(ConstantsDll.SIX);
                 LogDll.WriteLog(ConstantsDll.FOUR);
+                LogDll.WriteLog(ConstantsDll.THREE + Constants.class1Obj.GetExportTypeString(iExportType));
+                LogDll.WriteLog(ConstantsDll.FOUR);
             }
             catch (Exception e)
             {
                 var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
                 LogDll.WriteErrorLog(" " + strTemp1 + " in VC.DW.001");
             }
+            if (bReset)
+            {
+                ThreadInitializaion();
+                ConstantsDll.iFileIndexForProgress = 0;
+                ConstantsDll.iLastUpload = 0;
+                ConstantsDll.lUploadFiles.Clear();
+                iUploadCount = 0;
+                bIsThreadRunning = false;
+                iForIndex = 0;
+                IntermediateProgress = 0;
+                iCurMsgFilesCount = 0;
+                iFileCountForDispaly = 0;
+            }
+            iCurThreadCount = 0;
+            folderInfo_Write = null;
+            mboxrdStorageWriter = null;
+            writeStream = null;
+            ConstantsDll.strDestRoot = strDestFilePathTab3;
         }
 
         // The end of a run: the completion flag first, then the completion procedure and the start
@@ -392,6 +368,33 @@ namespace MacMBoxExport
             {
                 Constants.class1Obj.inputListFinOLMFolderInfo.Add("");
             }
+        }
+
+        // The start of a folder: the per-folder lists (the addresses seen, as in
+        // bkThreadTab4Next_DoWorkSO) and state start again, and strFolder is named strDestName in
+        // the report and the destination. A folder with nothing to export is skipped (false).
+        private bool StartFolder(string strFolder, string strDestName)
+        {
+            Constants.class1Obj.FromListF.Clear();
+            Constants.class1Obj.ToListF.Clear();
+            Constants.class1Obj.CcListF.Clear();
+            Constants.class1Obj.BccListF.Clear();
+            Constants.class1Obj.BodyList.Clear();
+            Constants.class1Obj.BodyListF.Clear();
+            ConstantsDll.iFileIndexForProgress = 0;
+            FailedList.Clear();
+            curFolder = strFolder;
+            curFolderList.Insert(iForIndex, strDestName);
+            if (Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex] == 0)
+            {
+                SkipFolder();
+                return false;
+            }
+            this.BeginInvokeOnMainThread(() =>
+            {
+                ChangeColumnName(ConstantsDll.TWOSIXONE, ConstantsDll.TWOSEVENONE);
+            });
+            return true;
         }
 
         // A folder with nothing to export: its empty entries and its lines in the saving log, then

@@ -138,8 +138,6 @@ namespace MacMBoxExport
                     {
                         break;
                     }
-                    ConstantsDll.iFileIndexForProgress = 0;
-                    FailedList.Clear();
                     // The resume key is built as in bkThreadTab4Next_DoWorkOffice365, so a resumed
                     // run finds the points an earlier run of either worker wrote.
                     string sTarget = strEachFolder;
@@ -163,17 +161,10 @@ namespace MacMBoxExport
                         LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.002");
                         iStartFromThisMessageNo = 1;
                     }
-                    curFolder = strEachFolder;
-                    curFolderList.Insert(iForIndex, strEachFolder);
-                    if (Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex] == 0)
+                    if (!StartFolder(strEachFolder, strEachFolder))
                     {
-                        SkipFolder();
                         continue;
                     }
-                    this.BeginInvokeOnMainThread(() =>
-                    {
-                        ChangeColumnName(ConstantsDll.TWOSIXONE, ConstantsDll.TWOSEVENONE);
-                    });
                     string strDestFolder = bCMSource ? TranslateFolderPath(strEachFolder) : DFP + ConstantsDll.TEN + strEachFolder;
                     // IMAPDestPath names the Desktop folder for messages that could not be sent.
                     IMAPDestPath = strDestFolder;
@@ -386,20 +377,16 @@ namespace MacMBoxExport
                     {
                         break;
                     }
-                    ConstantsDll.iFileIndexForProgress = 0;
-                    FailedList.Clear();
-                    curFolder = strEachFolder;
-                    curFolderList.Insert(iForIndex, strEachFolder);
                     string strFID = Constants.inputListFinFID[iForIndex];
-                    if (Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex] == 0 || strFID.StartsWith("Con"))
+                    if (!StartFolder(strEachFolder, strEachFolder))
+                    {
+                        continue;
+                    }
+                    if (strFID.StartsWith("Con"))
                     {
                         SkipFolder();
                         continue;
                     }
-                    this.BeginInvokeOnMainThread(() =>
-                    {
-                        ChangeColumnName(ConstantsDll.TWOSIXONE, ConstantsDll.TWOSEVENONE);
-                    });
                     if (strFID.StartsWith("Cal"))
                     {
                         // Events go into the destination's calendar through CreateAppointment.
@@ -480,19 +467,10 @@ namespace MacMBoxExport
                     {
                         break;
                     }
-                    ConstantsDll.iFileIndexForProgress = 0;
-                    FailedList.Clear();
-                    curFolder = strEachFolder;
-                    curFolderList.Insert(iForIndex, strEachFolder);
-                    if (Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex] == 0)
+                    if (!StartFolder(strEachFolder, strEachFolder))
                     {
-                        SkipFolder();
                         continue;
                     }
-                    this.BeginInvokeOnMainThread(() =>
-                    {
-                        ChangeColumnName(ConstantsDll.TWOSIXONE, ConstantsDll.TWOSEVENONE);
-                    });
                     IMAPDestPath = strEachFolder;
                     string strFID = Constants.inputListFinFID[iForIndex];
                     if (strFID.StartsWith("Con"))
@@ -573,31 +551,16 @@ namespace MacMBoxExport
 
         #region Graph worker steps
         /// <summary>
-        /// The start of a run, as in the sibling workers: the log banner and export type, the
-        /// per-run state and counters reset, and DFP, the run's root folder name, from entry 16 of
-        /// the current culture's date-time formats.
+        /// The start of a copy run: BeginRun, then DFP, the run's root folder name, from entry 16
+        /// of the current culture's date-time formats.
         /// </summary>
         private void BeginCopyRun()
         {
-            WriteRunBanner();
-            LogDll.WriteLog(ConstantsDll.THREE + Constants.class1Obj.GetExportTypeString(iExportType));
-            LogDll.WriteLog(ConstantsDll.FOUR);
-            ThreadInitializaion();
-            ConstantsDll.iFileIndexForProgress = 0;
-            ConstantsDll.iLastUpload = 0;
-            ConstantsDll.lUploadFiles.Clear();
-            iUploadCount = 0;
-            bIsThreadRunning = false;
-            ConstantsDll.strDestRoot = strDestFilePathTab3;
+            BeginRun(true);
             string strTime = DateTime.Now.GetDateTimeFormats()[16];
             DFP = ConstantsDll.PRODUCTROOTDIR + ConstantsDll.NINE + strTime;
             ConstantsDll.PathForDropBox = DFP;
             ConstantsDll.RootPathForDropBox = strTime;
-            iForIndex = 0;
-            IntermediateProgress = 0;
-            iCurMsgFilesCount = 0;
-            iFileCountForDispaly = 0;
-            iCurThreadCount = 0;
         }
 
         /// <summary>

@@ -32,23 +32,9 @@ namespace MacMBoxExport
         /// </summary>
         private void bkThreadTab4Next_DoWorkSourceOffice365(object sender, DoWorkEventArgs eArgs)
         {
-            WriteRunBanner();
+            BeginRun(true);
             try
             {
-                LogDll.WriteLog(ConstantsDll.THREE + Constants.class1Obj.GetExportTypeString(iExportType));
-                LogDll.WriteLog(ConstantsDll.FOUR);
-
-                ThreadInitializaion();
-                // Upload state in ConstantsDll outlives a run, so it is reset here.
-                ConstantsDll.iFileIndexForProgress = 0;
-                ConstantsDll.iLastUpload = 0;
-                ConstantsDll.lUploadFiles.Clear();
-                iUploadCount = 0;
-                bIsThreadRunning = false;
-                folderInfo_Write = null;
-                mboxrdStorageWriter = null;
-                writeStream = null;
-                ConstantsDll.strDestRoot = strDestFilePathTab3;
                 string[] arrayDateTime = DateTime.Now.GetDateTimeFormats();
                 string strNow = arrayDateTime[16];
 
@@ -171,11 +157,6 @@ namespace MacMBoxExport
                     necessaryPath = bPMailBox ? mailboxInfo.RootUri : ConstantsDll.EIGHT;
                 }
 
-                iForIndex = 0;
-                IntermediateProgress = 0;
-                iCurMsgFilesCount = 0;
-                iFileCountForDispaly = 0;
-                iCurThreadCount = 0;
                 this.BeginInvokeOnMainThread(() =>
                 {
                     DisableStartBackupButton();
@@ -187,14 +168,6 @@ namespace MacMBoxExport
 
                 foreach (string strFNIN in Constants.class1Obj.inputListFin)
                 {
-                    Constants.class1Obj.FromListF.Clear();
-                    Constants.class1Obj.ToListF.Clear();
-                    Constants.class1Obj.CcListF.Clear();
-                    Constants.class1Obj.BccListF.Clear();
-                    Constants.class1Obj.BodyList.Clear();
-                    Constants.class1Obj.BodyListF.Clear();
-                    ConstantsDll.iFileIndexForProgress = 0;
-                    FailedList.Clear();
                     int nCount = 0;
                     int iUIDCount = 0;
 
@@ -213,19 +186,10 @@ namespace MacMBoxExport
                         mailboxInfoSource = ewsClientSource.GetMailboxInfo(Constants.class1Obj.inputListAEmail[iForIndex]);
                         strDestName = Constants.class1Obj.inputListAEmail[iForIndex] + ConstantsDll.TEN + strFNIN;
                     }
-                    curFolder = strFNIN;
-                    curFolderList.Insert(iForIndex, strDestName);
-
-                    if (Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex] == 0)
+                    if (!StartFolder(strFNIN, strDestName))
                     {
-                        SkipFolder();
                         continue;
                     }
-
-                    this.BeginInvokeOnMainThread(() =>
-                    {
-                        ChangeColumnName(ConstantsDll.TWOSIXONE, ConstantsDll.TWOSEVENONE);
-                    });
 
                     // Per-folder set-up of the destination: a folder in the EWS destination, or the
                     // set-up of bkThreadTab4Next_DoWork, for an IMAP destination with the path in
