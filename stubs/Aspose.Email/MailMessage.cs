@@ -228,14 +228,7 @@ namespace Aspose.Email
             related.Root = new TextPart(TextFormat.Html) { Text = ToHtml(false) };
             foreach (LinkedResource res in LinkedResources)
                 related.Add(res.Entity);
-            m.Body = related;
-            if (Attachments.Count == 0)
-                return m;
-            Multipart mixed = new Multipart("mixed");
-            mixed.Add(related);
-            foreach (Attachment att in Attachments)
-                mixed.Add(att.Entity);
-            m.Body = mixed;
+            m.Body = WithAttachments(related);
             return m;
         }
 
@@ -349,7 +342,12 @@ namespace Aspose.Email
             foreach (AlternateView view in AlternateViews)
                 if (view.Entity != null)
                     alt.Add(view.Entity);
-            MimeEntity main = alt.Count == 1 ? alt[0] : alt;
+            return WithAttachments(alt.Count == 1 ? alt[0] : alt);
+        }
+
+        // The body followed by the message's attachments, in multipart/mixed when there are any.
+        private MimeEntity WithAttachments(MimeEntity main)
+        {
             if (Attachments.Count == 0)
                 return main;
             Multipart mixed = new Multipart("mixed");
