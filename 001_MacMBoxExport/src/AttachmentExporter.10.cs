@@ -88,6 +88,7 @@ namespace MacMBoxExport
                                 try
                                 {
                                     mailFolders = ConstantsDll.graphClientTar.Me.MailFolders.WithUrl(mailFolders.OdataNextLink).GetAsync().Result;
+                                    continue;
                                 }
                                 catch (Exception ex3)
                                 {
@@ -176,6 +177,7 @@ namespace MacMBoxExport
                             try
                             {
                                 mailChildFolders = ConstantsDll.graphClientTar.Me.MailFolders[folderID].ChildFolders.WithUrl(mailChildFolders.OdataNextLink).GetAsync().Result;
+                                continue;
                             }
                             catch (Exception ex2)
                             {
