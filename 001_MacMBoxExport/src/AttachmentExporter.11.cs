@@ -73,7 +73,7 @@ namespace MacMBoxExport
                                         // under it. If "A/B" is refused, the result is "A/B2/C",
                                         // and that is what dir receives.
                                         dir2 += "2";
-                                        imapClient.CreateFolder(dir2);
+                                        if (!imapClient.ExistFolder(dir2)) imapClient.CreateFolder(dir2);
                                     }
                                     catch (Exception e1)
                                     {
@@ -117,7 +117,7 @@ namespace MacMBoxExport
                                     try
                                     {
                                         dir2 += "2";
-                                        imapClient.CreateFolder(dir2);
+                                        if (!imapClient.ExistFolder(dir2)) imapClient.CreateFolder(dir2);
                                     }
                                     catch (Exception e1)
                                     {
