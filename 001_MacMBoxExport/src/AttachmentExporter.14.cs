@@ -53,6 +53,13 @@ namespace MacMBoxExport
 						string text = string.Format(Literals.Get(2688), ex);
 						LogDll.WriteErrorLog(string.Concat(Literals.Get(2729), text, Literals.Get(11108)));
 						retry = (byte)IntLiterals.Get(5365) != 0;
+						try
+						{
+							objMailBee.Disconnect();
+						}
+						catch
+						{
+						}
 					}
 					// Each fallback step runs only if the previous step left retry set. A step
 					// resets retry before trying, so the next step depends only on how this one
@@ -451,6 +458,7 @@ namespace MacMBoxExport
 						try
 						{
 							retry = (byte)IntLiterals.Get(5673) != 0;
+							objMailBee = new global::MailBee.ImapMail.Imap();
 							string host = Tab1SourceHost;
 							host = host.Replace(Literals.Get(11687), "");
 							if (objMailBee.Connect(host, port))
@@ -488,6 +496,7 @@ namespace MacMBoxExport
 						try
 						{
 							retry = (byte)IntLiterals.Get(5697) != 0;
+							objMailBee = new global::MailBee.ImapMail.Imap();
 							string host = Tab1SourceHost;
 							int atIndex = Tab1SourceEmail.IndexOf(Literals.Get(9066));
 							if (atIndex != IntLiterals.Get(5701))
