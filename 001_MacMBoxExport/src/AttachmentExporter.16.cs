@@ -358,15 +358,26 @@ namespace MacMBoxExport
                     }
                     try
                     {
-                        // A failure reading CurrentConnection returns 3, the same value as
-                        // success.
+                        // A failure reading CurrentConnection is classified like a login failure.
                         _ = imapClient.CurrentConnection;
                     }
                     catch (Exception connectionError)
                     {
                         string connectionMessage = $"main Catch before error hotmail:- {connectionError}";
                         LogDll.WriteErrorLog("EmailBackupExport Tab1 Main_catch before run Ex:- " + connectionMessage + " URL:  https://outlook.live.com/UnifiedInbox/");
-                        return 3;
+                        if (connectionMessage.IndexOf("BAD", StringComparison.CurrentCultureIgnoreCase) != -1)
+                        {
+                            return 0;
+                        }
+                        if (connectionMessage.IndexOf("no response", StringComparison.CurrentCultureIgnoreCase) != -1)
+                        {
+                            return 3;
+                        }
+                        if (connectionMessage.IndexOf("socket", StringComparison.CurrentCultureIgnoreCase) != -1)
+                        {
+                            return 1;
+                        }
+                        return 2;
                     }
                     if (imapClient == null)
                     {
