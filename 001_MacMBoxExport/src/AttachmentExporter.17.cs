@@ -50,7 +50,7 @@ namespace MacMBoxExport
 
                             // Disposes what the variable still holds, because the failed
                             // construction left it unchanged.
-                            imapClientObj.Dispose();
+                            imapClientObj?.Dispose();
                             // The prefix is added to the original host, e.g. "example.com" becomes
                             // "imap.example.com".
                             imapClientObj = new Aspose.Email.Clients.Imap.ImapClient("imap." + Tab1SourceHost, port, Tab1SourceEmail, Tab1SourcePass);
@@ -66,7 +66,7 @@ namespace MacMBoxExport
                             {
                                 #region secure appended imap. in host URL
 
-                                imapClientObj.Dispose();
+                                imapClientObj?.Dispose();
                                 // Again built from the original host rather than the previous try:
                                 // "example.com" becomes "secure.imap.example.com".
                                 imapClientObj = new Aspose.Email.Clients.Imap.ImapClient("secure.imap." + Tab1SourceHost, port, Tab1SourceEmail, Tab1SourcePass);
@@ -78,7 +78,7 @@ namespace MacMBoxExport
                             {
                                 string strLogErrorNew2 = string.Format("[EmailSettings] Login for email options IdeaSV failed-3 : {0}", ex2);
                                 bool exeData5 = LogDll.WriteErrorLog("[EmailSettings] Falling back to 'secure imap' in IdeaSV" + strLogErrorNew2);
-                                imapClientObj.Dispose();
+                                imapClientObj?.Dispose();
                                 // The status comes only from the first attempt's exception text;
                                 // later attempts only decide whether to keep trying. The first
                                 // matching phrase wins, so the order of these checks matters.
@@ -120,7 +120,7 @@ namespace MacMBoxExport
                         {
                             #region appended imap. in host URL with dispose
 
-                            imapClientObj.Dispose();
+                            imapClientObj?.Dispose();
                             imapClientObj = new Aspose.Email.Clients.Imap.ImapClient("imap." + Tab1SourceHost, port, Tab1SourceEmail, Tab1SourcePass);
                             imapClientObj.Timeout = 500000;
 
@@ -134,7 +134,7 @@ namespace MacMBoxExport
                             {
                                 #region secure appended imap. in host URL
 
-                                imapClientObj.Dispose();
+                                imapClientObj?.Dispose();
                                 imapClientObj = new Aspose.Email.Clients.Imap.ImapClient("secure.imap." + Tab1SourceHost, port, Tab1SourceEmail, Tab1SourcePass);
                                 imapClientObj.Timeout = 500000;
 
@@ -144,7 +144,7 @@ namespace MacMBoxExport
                             {
                                 string strLogErrorNew2 = string.Format("[EmailSettings] Login for email options OtherOption failed-3 : {0}", ex2);
                                 bool exeData6 = LogDll.WriteErrorLog("[EmailSettings] Falling back to 'secure imap' in OtherOption" + strLogErrorNew2);
-                                imapClientObj.Dispose();
+                                imapClientObj?.Dispose();
                                 if (strLogErrorNew.IndexOf("The login credentials are incorrect") != -1)
                                 {
                                     return 2;
@@ -181,7 +181,7 @@ namespace MacMBoxExport
                         {
                             #region truncated .exchangeserver.com in host URL
 
-                            imapClientObj.Dispose();
+                            imapClientObj?.Dispose();
                             string tab1SourceHostNew = Tab1SourceHost;
                             // Replace removes every occurrence, case-sensitively:
                             // "mail.exchangeserver.com" becomes "mail". If the suffix is absent,
@@ -200,7 +200,7 @@ namespace MacMBoxExport
                             {
                                 #region host URL truncated at @
 
-                                imapClientObj.Dispose();
+                                imapClientObj?.Dispose();
                                 string tab1SourceEmailNew = Tab1SourceHost;
                                 int position = Tab1SourceEmail.IndexOf("@");
                                 if (position != -1)
@@ -216,7 +216,7 @@ namespace MacMBoxExport
                             {
                                 string strLogErrorNew2 = string.Format("[EmailSettings] Login for email options ExchangeOption failed-3 : {0}", ex2);
                                 bool exeData6 = LogDll.WriteErrorLog("[EmailSettings] Falling back to host URL truncated at '@' in ExchangeOption" + strLogErrorNew2);
-                                imapClientObj.Dispose();
+                                imapClientObj?.Dispose();
                                 if (strLogErrorNew.IndexOf("The login credentials are incorrect") != -1)
                                 {
                                     return 2;
@@ -255,7 +255,7 @@ namespace MacMBoxExport
                         {
                             #region truncated .exchangeserver.com from host URL
 
-                            imapClientObj.Dispose();
+                            imapClientObj?.Dispose();
                             string tab1SourceHostNew = Tab1SourceHost;
                             tab1SourceHostNew = tab1SourceHostNew.Replace(".exchangeserver.com", "");
                             imapClientObj = new Aspose.Email.Clients.Imap.ImapClient(tab1SourceHostNew, port, Tab1SourceEmail, Tab1SourcePass);
@@ -271,7 +271,7 @@ namespace MacMBoxExport
                             {
                                 #region host URL truncated at @ and login done
 
-                                imapClientObj.Dispose();
+                                imapClientObj?.Dispose();
                                 string tab1SourceHostNew = Tab1SourceHost;
                                 int position = Tab1SourceEmail.IndexOf("@");
                                 if (position != -1)
@@ -287,7 +287,7 @@ namespace MacMBoxExport
                             {
                                 string strLogErrorNew2 = string.Format("[EmailSettings] Login for email options failedDEFAULT-3 : {0}", ex2);
                                 bool exeData4 = LogDll.WriteErrorLog("[EmailSettings] Final login failed in Yahoo" + strLogErrorNew2);
-                                imapClientObj.Dispose();
+                                imapClientObj?.Dispose();
                                 if (strLogErrorNew.IndexOf("The login credentials are incorrect") != -1)
                                 {
                                     return 2;
