@@ -87,9 +87,9 @@ namespace MacMBoxExport
                     {
                         MapiAttachment attch = (MapiAttachment)mapiMessage.Attachments[j];
 
-                        // BodyHtml must not be null here; if it is, the exception goes to the
-                        // outer attachment catch and skips both loops and the list insertion.
-                        if (mapiMessage.BodyHtml.Contains(attch.DisplayName))
+                        // When BodyHtml is null this attachment is skipped here and left to the
+                        // MailMessage loop below.
+                        if (mapiMessage.BodyHtml != null && mapiMessage.BodyHtml.Contains(attch.DisplayName))
                         {
                             try
                             {
