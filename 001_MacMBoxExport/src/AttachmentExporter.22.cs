@@ -164,6 +164,12 @@ namespace MacMBoxExport
             {
                 // The fallback drops the str folder level.
                 strActualName = DFP + TEN + strFileSavingName.ToString() + ".eml";
+                int fallbackIndex = 1;
+                while (File.Exists(strActualName) == true)
+                {
+                    strActualName = DFP + TEN + strFileSavingName.ToString() + NINE + fallbackIndex.ToString() + ".eml";
+                    fallbackIndex += 1;
+                }
             }
 
             strActualPDFName = DFP + TEN + str + TEN + strFileSavingName + ".pdf";
