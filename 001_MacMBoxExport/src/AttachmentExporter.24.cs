@@ -54,7 +54,7 @@ namespace MacMBoxExport
                             DocIORenderer render = new DocIORenderer();
                             FileStream fileStreamPPTX = new FileStream(file,
                                FileMode.Open, FileAccess.Read);
-                            WordDocument document = new WordDocument(fileStreamPPTX, Syncfusion.DocIO.FormatType.Doc);
+                            WordDocument document = new WordDocument(fileStreamPPTX, Syncfusion.DocIO.FormatType.Automatic);
                             PdfDocument pdfDoc = render.ConvertToPDF(document);
                             FileStream pdfFile = new FileStream(file + ".pdf",
                                              FileMode.Create, FileAccess.Write);
@@ -66,9 +66,9 @@ namespace MacMBoxExport
                             pdfFile.Close();
 
                             // The converted pages go through a temporary file beside the
-                            // attachment, so "a.docx" becomes "a.docx.pdf". It is merged from disk
-                            // rather than from memory.
-                            FileStream fileStreamPdf = new FileStream(file + ".pdf", FileMode.Open, FileAccess.Read);
+                            // attachment, so "a.docx" becomes "a.docx.pdf". Its bytes are read
+                            // whole, so no handle stays open on it.
+                            MemoryStream fileStreamPdf = new MemoryStream(File.ReadAllBytes(file + ".pdf"));
                             PdfDocumentBase pdfDoczz = PdfDocument.Merge(macDoc, fileStreamPdf);
 
                             // The attachment is deleted only after its pages are merged. A failure
@@ -96,8 +96,7 @@ namespace MacMBoxExport
 
                                 docxDozz11.Save(file + ".pdf", SaveFormat.Pdf);
 
-                                FileStream pdfFile1 = new FileStream(file + ".pdf",
-                                                 FileMode.Open, FileAccess.Read);
+                                MemoryStream pdfFile1 = new MemoryStream(File.ReadAllBytes(file + ".pdf"));
                                 PdfDocumentBase pdfDoc1 = PdfDocument.Merge(macDoc, pdfFile1);
 
                                 File.Delete(file);
@@ -128,8 +127,7 @@ namespace MacMBoxExport
                             fileStreamPPTX.Close();
                             pdfFile.Close();
 
-                            FileStream pdfFile1 = new FileStream(file + ".pdf",
-                                             FileMode.Open, FileAccess.Read);
+                            MemoryStream pdfFile1 = new MemoryStream(File.ReadAllBytes(file + ".pdf"));
                             PdfDocumentBase pdfDoc1 = PdfDocument.Merge(macDoc, pdfFile1);
 
                             File.Delete(file);
@@ -155,8 +153,7 @@ namespace MacMBoxExport
 
                             pdfFile.Close();
 
-                            FileStream pdfFile1 = new FileStream(file + ".pdf",
-                                             FileMode.Open, FileAccess.Read);
+                            MemoryStream pdfFile1 = new MemoryStream(File.ReadAllBytes(file + ".pdf"));
                             PdfDocumentBase pdfDoc1 = PdfDocument.Merge(macDoc, pdfFile1);
 
                             File.Delete(file);
@@ -179,8 +176,7 @@ namespace MacMBoxExport
 
                             docxDozz11.Save(file + ".pdf", SaveFormat.Pdf);
 
-                            FileStream pdfFile1 = new FileStream(file + ".pdf",
-                                             FileMode.Open, FileAccess.Read);
+                            MemoryStream pdfFile1 = new MemoryStream(File.ReadAllBytes(file + ".pdf"));
                             PdfDocumentBase pdfDoc1 = PdfDocument.Merge(macDoc, pdfFile1);
 
                             File.Delete(file);
@@ -217,8 +213,7 @@ namespace MacMBoxExport
                             // If the conversion above failed, it has already been logged. Opening
                             // the missing ".pdf" then throws, and the outer catch logs a second
                             // entry and keeps the CSV.
-                            FileStream pdfFile1 = new FileStream(file + ".pdf",
-                                             FileMode.Open, FileAccess.Read);
+                            MemoryStream pdfFile1 = new MemoryStream(File.ReadAllBytes(file + ".pdf"));
                             PdfDocumentBase pdfDoc1 = PdfDocument.Merge(macDoc, pdfFile1);
 
                             File.Delete(file);
@@ -243,8 +238,7 @@ namespace MacMBoxExport
 
                             docxDozz11.Save(file + ".pdf", SaveFormat.Pdf);
 
-                            FileStream pdfFile1 = new FileStream(file + ".pdf",
-                                             FileMode.Open, FileAccess.Read);
+                            MemoryStream pdfFile1 = new MemoryStream(File.ReadAllBytes(file + ".pdf"));
                             PdfDocumentBase pdfDoc1 = PdfDocument.Merge(macDoc, pdfFile1);
 
                             File.Delete(file);
@@ -260,18 +254,15 @@ namespace MacMBoxExport
                     {
                         try
                         {
-                            String textLines = file.Replace(".jpeg", ".txt");
-                            File.Move(file, textLines);
+                            String textLines = file;
 
-                            LoadOptions loadOptions = new LoadOptions();
-
-                            Aspose.Words.Document docxDozz11 = new Aspose.Words.Document(new FileStream(textLines,
-                               FileMode.Open, FileAccess.Read), loadOptions);
+                            Aspose.Words.Document docxDozz11 = new Aspose.Words.Document();
+                            DocumentBuilder builder = new Aspose.Words.DocumentBuilder(docxDozz11);
+                            builder.InsertImage(textLines);
 
                             docxDozz11.Save(textLines + ".pdf", SaveFormat.Pdf);
 
-                            FileStream pdfFile1 = new FileStream(textLines + ".pdf",
-                                             FileMode.Open, FileAccess.Read);
+                            MemoryStream pdfFile1 = new MemoryStream(File.ReadAllBytes(textLines + ".pdf"));
                             PdfDocumentBase pdfDoc1 = PdfDocument.Merge(macDoc, pdfFile1);
 
                             File.Delete(textLines);
@@ -300,8 +291,8 @@ namespace MacMBoxExport
                             catch (Exception ex) { string strEX = string.Format(ConstantsDll.TWELVE, ex); bool isError = LogDll.WriteErrorLog("@@@@@" + strEX + " - IMG TO PDF CONVERSION FAILED!"); }
 
                             // As with CSV, a failed image conversion leaves no ".pdf" here. This
-                            // open then throws and the image file is kept.
-                            FileStream pdfFile1 = new FileStream(file + ".pdf", FileMode.Open, FileAccess.Read);
+                            // read then throws and the image file is kept.
+                            MemoryStream pdfFile1 = new MemoryStream(File.ReadAllBytes(file + ".pdf"));
                             PdfDocumentBase pdfDoc1 = PdfDocument.Merge(macDoc, pdfFile1);
 
                             File.Delete(file);
@@ -316,8 +307,7 @@ namespace MacMBoxExport
                         {
                             // PDF attachments are merged as they are, with no temporary copy. Only
                             // the attachment itself is deleted afterwards.
-                            FileStream pdfFile1 = new FileStream(file,
-                                             FileMode.Open, FileAccess.Read);
+                            MemoryStream pdfFile1 = new MemoryStream(File.ReadAllBytes(file));
                             PdfDocumentBase pdfDoc1 = PdfDocument.Merge(macDoc, pdfFile1);
                             File.Delete(file);
                         }
@@ -333,6 +323,7 @@ namespace MacMBoxExport
                 macDoc.Save(pdfFileZZ);
                 macDoc.Close();
                 pdfFileZZ.Close();
+                fileStreamMac.Close();
                 macDoc = null;
                 // File.Move fails when the target exists, so the original mail PDF must be removed
                 // before the merged file takes its name.

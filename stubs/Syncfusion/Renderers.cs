@@ -18,7 +18,7 @@ namespace Syncfusion.Licensing
 
 namespace Syncfusion.DocIO
 {
-    public enum FormatType { Doc }
+    public enum FormatType { Doc, Automatic }
 }
 
 namespace Syncfusion.DocIO.DLS
@@ -27,11 +27,13 @@ namespace Syncfusion.DocIO.DLS
     {
         internal readonly string Name;
 
-        // FormatType.Doc takes a Word 97-2003 file only; anything else (a .docx, say) is refused.
+        // FormatType.Doc takes a Word 97-2003 file only; FormatType.Automatic also takes a .docx (a zip package).
         public WordDocument(Stream stream, FormatType type)
         {
             var magic = new byte[4];
-            if (stream.Read(magic, 0, 4) < 4 || magic[0] != 0xD0 || magic[1] != 0xCF || magic[2] != 0x11 || magic[3] != 0xE0)
+            bool doc = stream.Read(magic, 0, 4) == 4 && magic[0] == 0xD0 && magic[1] == 0xCF && magic[2] == 0x11 && magic[3] == 0xE0;
+            bool docx = magic[0] == (byte)'P' && magic[1] == (byte)'K';
+            if (!doc && !(docx && type == FormatType.Automatic))
                 throw new InvalidDataException("The file is not a Word 97-2003 document.");
             Name = Names.Of(stream);
         }
