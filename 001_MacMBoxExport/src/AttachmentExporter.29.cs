@@ -16,7 +16,7 @@ namespace MacMBoxExport
 
             // A name already on disk gets NINE plus a counter inserted before the extension, and
             // the counter advances until a free name is found.
-            while (System.IO.File.Exists(strActualName))
+            while (System.IO.File.Exists(strActualName) || (iExportType == IntLiterals.Get(10753) && System.IO.File.Exists(strActualName + Literals.Get(20020))))
             {
                 strActualName = String.Empty;
                 strActualName = DFP + ConstantsDll.TEN + str + ConstantsDll.TEN + strFileSavingName + ConstantsDll.NINE + (i1).ToString() + Literals.Get(19965);
@@ -37,7 +37,7 @@ namespace MacMBoxExport
                     strActualName = strActualName + Literals.Get(19965);
                     Int32 i2 = IntLiterals.Get(10745);
 
-                    while (System.IO.File.Exists(strActualName))
+                    while (System.IO.File.Exists(strActualName) || (iExportType == IntLiterals.Get(10753) && System.IO.File.Exists(strActualName + Literals.Get(20020))))
                     {
                         strActualName = s1 + ConstantsDll.NINE + (i2).ToString() + Literals.Get(19965);
                         i2 += IntLiterals.Get(10749);
