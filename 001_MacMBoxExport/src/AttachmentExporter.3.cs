@@ -74,7 +74,7 @@ namespace MacMBoxExport
                                 array[0] = ((byte)((crcCount >> 0) & 0xFF));
                                 array[1] = ((byte)((crcCount >> 8) & 0xFF));
                                 array[2] = ((byte)((crcCount >> 16) & 0xFF));
-                                array[3] = ((byte)(crcCount & 0xFF));
+                                array[3] = ((byte)((crcCount >> 24) & 0xFF));
                                 fileStreamW.Write(array, 0, 4);
                                 length = bytesBinaryBody.Length;
                             }
@@ -201,7 +201,7 @@ namespace MacMBoxExport
                                 array[0] = ((byte)((crcCount >> 0) & 0xFF));
                                 array[1] = ((byte)((crcCount >> 8) & 0xFF));
                                 array[2] = ((byte)((crcCount >> 16) & 0xFF));
-                                array[3] = ((byte)(crcCount & 0xFF));
+                                array[3] = ((byte)((crcCount >> 24) & 0xFF));
                                 fileStreamW.Write(array, 0, 4);
                                 length = bytesBinaryBody.Length;
                             }
