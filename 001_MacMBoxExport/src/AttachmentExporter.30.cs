@@ -306,8 +306,9 @@ namespace MacMBoxExport
                 if (strDOCFileName.Length > 200)
                 {
                     string str3 = "";
-                    // Keeps only the last four characters, so "C:\a\mail.eml" becomes ".eml".
-                    str3 = strActualName.Remove(0, strActualName.Length - 4);
+                    // Keeps the directory and the start of the name, cut so that the name with
+                    // ZEROSIXONE added is 200 characters long.
+                    str3 = strDOCFileName.Substring(0, 200 - ConstantsDll.ZEROSIXONE.Length);
                     strDOCFileName = str3;
                     strDOCFileName = strDOCFileName + ConstantsDll.ZEROSIXONE;
                     int k = 1;
