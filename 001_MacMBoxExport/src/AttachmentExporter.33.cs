@@ -504,7 +504,7 @@ namespace MacMBoxExport
                                     }
 
                                     string attachFileName = linkedResource.ContentDisposition.FileName;
-                                    if (attachFileName.Length <= 0) { attachFileName = linkedResource.ContentType.Name; }
+                                    if (string.IsNullOrEmpty(attachFileName)) { attachFileName = linkedResource.ContentType.Name; }
 
                                     // AdditionalData repeats the type and media type as raw keys
                                     // next to the typed properties. The first entry uses the same
