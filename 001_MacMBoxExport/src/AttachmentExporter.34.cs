@@ -23,8 +23,8 @@ namespace MacMBoxExport
 
         /// <summary>
         /// Returns the Id of the first contact folder whose DisplayName equals name exactly
-        /// (ordinal, case-sensitive), or "" when none matches or a call fails. Only the single page
-        /// returned by GetAsync is searched, so a folder beyond that page is not found.
+        /// (ordinal, case-sensitive), or "" when none matches or a call fails. Every page of the
+        /// listing is searched by following the next-page link.
         /// </summary>
         public string FindContactFolder(string name)
         { 
@@ -71,7 +71,7 @@ namespace MacMBoxExport
             {
                 // cfolders is null when graphClientTar is null, because the ?. skips the call, or
                 // when the first call failed for a reason other than the two phrases above.
-                if (cfolders != null)
+                while (cfolders != null)
                 {
                     foreach (var current in cfolders.Value)
                     {
@@ -86,6 +86,7 @@ namespace MacMBoxExport
                             return current.Id;
                         }
                     }
+                    cfolders = cfolders.OdataNextLink == null ? null : ConstantsDll.graphClientTar?.Me.ContactFolders.WithUrl(cfolders.OdataNextLink).GetAsync().GetAwaiter().GetResult();
                 }
             }
             catch (Exception x)
@@ -136,7 +137,7 @@ namespace MacMBoxExport
 
             try
             {
-                if (cfolders != null)
+                while (cfolders != null)
                 {
                     foreach (var current in cfolders.Value)
                     {
@@ -145,6 +146,7 @@ namespace MacMBoxExport
                             return current.Id;
                         }
                     }
+                    cfolders = cfolders.OdataNextLink == null ? null : ConstantsDll.graphClientTar?.Me.Calendars.WithUrl(cfolders.OdataNextLink).GetAsync().GetAwaiter().GetResult();
                 }
             }
             catch (Exception x)
