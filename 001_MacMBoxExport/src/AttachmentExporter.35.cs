@@ -112,25 +112,24 @@ namespace MacMBoxExport
             givenName = "";
             try
             {
-                // Name parts of three characters or fewer are treated as absent. For example, a
-                // given name "Ann" (length 3) becomes "". The same rule applies to every name,
-                // phone and address field below.
+                // Name parts, states and countries are kept whenever non-empty. Phone numbers and
+                // the other address fields of three characters or fewer are treated as absent.
                 if (mapiContact.NameInfo.GivenName != null)
-                    if (mapiContact.NameInfo.GivenName.Length > 3) givenName = mapiContact.NameInfo.GivenName;
+                    if (mapiContact.NameInfo.GivenName.Length > 0) givenName = mapiContact.NameInfo.GivenName;
             } catch (Exception)
             {
             }
             try
             {
                 if (mapiContact.NameInfo.MiddleName != null)
-                    if (mapiContact.NameInfo.MiddleName.Length > 3) middleName = mapiContact.NameInfo.MiddleName;
+                    if (mapiContact.NameInfo.MiddleName.Length > 0) middleName = mapiContact.NameInfo.MiddleName;
             } catch (Exception)
             {
             }
             try
             {
                 if (mapiContact.NameInfo.Surname != null)
-                    if (mapiContact.NameInfo.Surname.Length > 3) surname = mapiContact.NameInfo.Surname;
+                    if (mapiContact.NameInfo.Surname.Length > 0) surname = mapiContact.NameInfo.Surname;
             } catch (Exception)
             {
             }
@@ -140,7 +139,7 @@ namespace MacMBoxExport
             try
             {
                 if (mapiContact.NameInfo.Generation != null)
-                    if (mapiContact.NameInfo.Generation.Length > 3) generation = mapiContact.NameInfo.Generation;
+                    if (mapiContact.NameInfo.Generation.Length > 0) generation = mapiContact.NameInfo.Generation;
             } catch (Exception)
             {
             }
@@ -150,7 +149,7 @@ namespace MacMBoxExport
             try
             {
                 if (mapiContact.NameInfo.DisplayName != null)
-                    if (mapiContact.NameInfo.DisplayName.Length > 3) displayName = mapiContact.NameInfo.DisplayName;
+                    if (mapiContact.NameInfo.DisplayName.Length > 0) displayName = mapiContact.NameInfo.DisplayName;
             } catch (Exception)
             {
             }
@@ -160,7 +159,7 @@ namespace MacMBoxExport
             try
             {
                 if (mapiContact.NameInfo.FileUnder != null)
-                    if (mapiContact.NameInfo.FileUnder.Length > 3) fileAs = mapiContact.NameInfo.FileUnder;
+                    if (mapiContact.NameInfo.FileUnder.Length > 0) fileAs = mapiContact.NameInfo.FileUnder;
             } catch (Exception)
             {
             }
@@ -169,10 +168,9 @@ namespace MacMBoxExport
             initials = "";
             try
             {
-                // With the same three-character rule, a two- or three-letter value such as "JK" is
-                // dropped and initials stays "".
+                // Any non-empty value, such as "JK", is kept; an empty value leaves initials as "".
                 if (mapiContact.NameInfo.Initials != null)
-                    if (mapiContact.NameInfo.Initials.Length > 3) initials = mapiContact.NameInfo.Initials;
+                    if (mapiContact.NameInfo.Initials.Length > 0) initials = mapiContact.NameInfo.Initials;
             } catch (Exception)
             {
             }
@@ -182,7 +180,7 @@ namespace MacMBoxExport
             try
             {
                 if (mapiContact.NameInfo.Nickname != null)
-                    if (mapiContact.NameInfo.Nickname.Length > 3) nickName = mapiContact.NameInfo.Nickname;
+                    if (mapiContact.NameInfo.Nickname.Length > 0) nickName = mapiContact.NameInfo.Nickname;
             } catch (Exception)
             {
             }
@@ -251,10 +249,10 @@ namespace MacMBoxExport
                         if (mapiContact.PhysicalAddresses.WorkAddress.City.Length > 3)
                             businessAddress.City = mapiContact.PhysicalAddresses.WorkAddress.City;
                     if (mapiContact.PhysicalAddresses.WorkAddress.Country != null)
-                        if (mapiContact.PhysicalAddresses.WorkAddress.Country.Length > 3)
+                        if (mapiContact.PhysicalAddresses.WorkAddress.Country.Length > 0)
                             businessAddress.CountryOrRegion = mapiContact.PhysicalAddresses.WorkAddress.Country;
                     if (mapiContact.PhysicalAddresses.WorkAddress.StateOrProvince != null)
-                        if (mapiContact.PhysicalAddresses.WorkAddress.StateOrProvince.Length > 3)
+                        if (mapiContact.PhysicalAddresses.WorkAddress.StateOrProvince.Length > 0)
                             businessAddress.State = mapiContact.PhysicalAddresses.WorkAddress.StateOrProvince;
                     if (mapiContact.PhysicalAddresses.WorkAddress.PostalCode != null)
                         if (mapiContact.PhysicalAddresses.WorkAddress.PostalCode.Length > 3)
@@ -276,10 +274,10 @@ namespace MacMBoxExport
                         if (mapiContact.PhysicalAddresses.HomeAddress.City.Length > 3)
                             homeAddress.City = mapiContact.PhysicalAddresses.HomeAddress.City;
                     if (mapiContact.PhysicalAddresses.HomeAddress.Country != null)
-                        if (mapiContact.PhysicalAddresses.HomeAddress.Country.Length > 3)
+                        if (mapiContact.PhysicalAddresses.HomeAddress.Country.Length > 0)
                             homeAddress.CountryOrRegion = mapiContact.PhysicalAddresses.HomeAddress.Country;
                     if (mapiContact.PhysicalAddresses.HomeAddress.StateOrProvince != null)
-                        if (mapiContact.PhysicalAddresses.HomeAddress.StateOrProvince.Length > 3)
+                        if (mapiContact.PhysicalAddresses.HomeAddress.StateOrProvince.Length > 0)
                             homeAddress.State = mapiContact.PhysicalAddresses.HomeAddress.StateOrProvince;
                     if (mapiContact.PhysicalAddresses.HomeAddress.PostalCode != null)
                         if (mapiContact.PhysicalAddresses.HomeAddress.PostalCode.Length > 3)
@@ -301,10 +299,10 @@ namespace MacMBoxExport
                         if (mapiContact.PhysicalAddresses.OtherAddress.City.Length > 3)
                             otherAddress.City = mapiContact.PhysicalAddresses.OtherAddress.City;
                     if (mapiContact.PhysicalAddresses.OtherAddress.Country != null)
-                        if (mapiContact.PhysicalAddresses.OtherAddress.Country.Length > 3)
+                        if (mapiContact.PhysicalAddresses.OtherAddress.Country.Length > 0)
                             otherAddress.CountryOrRegion = mapiContact.PhysicalAddresses.OtherAddress.Country;
                     if (mapiContact.PhysicalAddresses.OtherAddress.StateOrProvince != null)
-                        if (mapiContact.PhysicalAddresses.OtherAddress.StateOrProvince.Length > 3)
+                        if (mapiContact.PhysicalAddresses.OtherAddress.StateOrProvince.Length > 0)
                             otherAddress.State = mapiContact.PhysicalAddresses.OtherAddress.StateOrProvince;
                     if (mapiContact.PhysicalAddresses.OtherAddress.PostalCode != null)
                         if (mapiContact.PhysicalAddresses.OtherAddress.PostalCode.Length > 3)
