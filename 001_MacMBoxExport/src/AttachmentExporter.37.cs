@@ -18,8 +18,8 @@ namespace MacMBoxExport
             {
                 EmailAddress = new EmailAddress
                 {
-                    Address = mapiElectronicAddress.EmailAddress,
-                    Name = mapiElectronicAddress.DisplayName
+                    Address = mapiElectronicAddress?.EmailAddress,
+                    Name = mapiElectronicAddress?.DisplayName
                 }
             };
             List<string> cstrList = new List<string>();
@@ -132,7 +132,7 @@ namespace MacMBoxExport
             str1 = mapiCalendar.StartDate.Year.ToString() + "-" + empty2 + "-" + empty3 + "T" + empty4 + ":" + empty5 + ":" + empty6;
             // The key name goes out unchanged, with no zone-name conversion. Start and end may
             // carry different zones.
-            string keyName1 = mapiCalendar.StartDateTimeZone.KeyName;
+            string keyName1 = mapiCalendar.StartDateTimeZone?.KeyName;
             string str3 = "";
             string empty7 = string.Empty;
             try
@@ -206,7 +206,7 @@ namespace MacMBoxExport
             }
             // The end string uses the same layout and the same "01" fallbacks as the start.
             str3 = mapiCalendar.EndDate.Year.ToString() + "-" + empty7 + "-" + empty8 + "T" + empty9 + ":" + empty10 + ":" + empty11;
-            string keyName2 = mapiCalendar.EndDateTimeZone.KeyName;
+            string keyName2 = mapiCalendar.EndDateTimeZone?.KeyName;
             string location = mapiCalendar.Location;
             Microsoft.Graph.Models.Location newLocation = new Microsoft.Graph.Models.Location();
             newLocation.DisplayName = location;
