@@ -726,9 +726,9 @@ namespace MacMBoxExport
                     // each entry keeps its source index. A null or empty child therefore leaves a
                     // null element rather than being removed: "A", "", "B" gives { "A", null, "B"
                     // }. The index here starts at 0, not 1 as in the phone and e-mail loops.
-                    string[] array = new string[contact.Children.Count];
+                    string[] array = new string[contact.Children?.Count ?? 0];
                     count = 0;
-                    foreach (string text in contact.Children)
+                    foreach (string text in contact.Children ?? new System.Collections.Generic.List<string>())
                     {
                         try
                         {
@@ -795,7 +795,7 @@ namespace MacMBoxExport
                         // the entry.
                         string text2 = string.Empty;
                         count = 1;
-                        foreach (string text3 in contact.ImAddresses)
+                        foreach (string text3 in contact.ImAddresses ?? new System.Collections.Generic.List<string>())
                         {
                             try
                             {
@@ -861,9 +861,9 @@ namespace MacMBoxExport
                             // Categories is reached through OutlookItem. The array follows the
                             // same rules as the children array: it is sized to the full count,
                             // with a null element wherever an entry is null or empty.
-                            string[] array2 = new string[((OutlookItem)contact).Categories.Count];
+                            string[] array2 = new string[((OutlookItem)contact).Categories?.Count ?? 0];
                             count = 0;
-                            foreach (string v3 in ((OutlookItem)contact).Categories)
+                            foreach (string v3 in ((OutlookItem)contact).Categories ?? new System.Collections.Generic.List<string>())
                             {
                                 try
                                 {
