@@ -210,7 +210,7 @@ namespace MacMBoxExport
             }
 
             emailMessage.To = toCollection;
-            toCollection.Clear();
+            toCollection = new MailAddressCollection();
 
 
             foreach (var emailTo in message.CcRecipients)
@@ -220,7 +220,7 @@ namespace MacMBoxExport
             }
 
             emailMessage.CC = toCollection;
-            toCollection.Clear();
+            toCollection = new MailAddressCollection();
 
             foreach (var emailTo in message.BccRecipients)
             {
