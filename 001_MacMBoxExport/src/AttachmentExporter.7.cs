@@ -14,10 +14,10 @@ namespace MacMBoxExport
             try
             {
                 char separator = Convert.ToChar(34);
-                // Character 34 is the double quote placed around each value, and character 13, a
-                // carriage return, ends every field, so a given name of Ann is written as "Ann"
-                // followed by a carriage return.
-                char delimiter = Convert.ToChar(13);
+                // Character 34 is the double quote placed around each value, and character 44, a
+                // comma, ends every field, so a given name of Ann is written as "Ann"
+                // followed by a comma.
+                char delimiter = Convert.ToChar(44);
                 try
                 {
                     //Name Prefix
@@ -77,7 +77,7 @@ namespace MacMBoxExport
                     str = str + separator + separator + delimiter;
                 }
 
-                // Each bare carriage return is an empty, unquoted column that this export leaves
+                // Each bare comma is an empty, unquoted column that this export leaves
                 // blank; the count between filled fields fixes every later column position and
                 // must stay as it is.
                 str += delimiter;

@@ -32,7 +32,7 @@ namespace MacMBoxExport.Tests
             Assert.Equal(SampleMail.AttachmentText, File.ReadAllText(Path.Combine(attDir, SampleMail.Attachment)).Trim());
         }
 
-        // A contact record (quoted fields ended by a carriage return), from a Graph contact (the service
+        // A contact record (quoted fields ended by a comma), from a Graph contact (the service
         // gives empty lists, not nulls).
         [Fact]
         public void ContactRecordHasNameCompanyJobEmailAndPhones()
@@ -46,7 +46,7 @@ namespace MacMBoxExport.Tests
             };
             var mapi = new MapiContact();
             ae.CreateMapiContactFromGraph(ref mapi, contact);
-            string[] fields = ae.GetCSVString(mapi).Split('\r');
+            string[] fields = ae.GetCSVString(mapi).Split(',');
             Assert.Equal(new[] { "\"\"", "\"Ann\"", "\"\"", "\"Lee\"", "\"\"", "\"Acme\"", "\"\"", "\"Buyer\"" }, fields.Take(8));
             Assert.Contains("\"ann@example.com\"", fields);
             Assert.Contains("\"+44 20 7946 0000\"", fields);
