@@ -167,7 +167,7 @@ namespace MacMBoxExport
                                         if (!RefreshOTar())
                                         {
                                             LogDll.WriteErrorLog(ConstantsDll.CreateFolderErrre);
-                                            break;
+                                            return string.Empty;
                                         }
                                         try
                                         {
@@ -199,7 +199,11 @@ namespace MacMBoxExport
                                     {
                                         folderID = GetFolderID(name, folderID);
                                     }
-                                    catch { }
+                                    catch { return string.Empty; }
+                                }
+                                else
+                                {
+                                    return string.Empty;
                                 }
                             }
                         }
@@ -212,8 +216,8 @@ namespace MacMBoxExport
                     }
                     else
                     {
-                        // Both final-segment branches end with break on every path, and what
-                        // folderID holds at that point is returned.
+                        // Both final-segment branches end with break or return on every path, and
+                        // after a break what folderID holds at that point is returned.
                         if (name.Length <= ConstantsDll.ZERO)
                         {
                             name = temp;
@@ -329,7 +333,7 @@ namespace MacMBoxExport
                                         if (!RefreshOTar())
                                         {
                                             LogDll.WriteErrorLog(ConstantsDll.CreateFolderErrree);
-                                            break;
+                                            return string.Empty;
                                         }
                                         try
                                         {
@@ -365,7 +369,11 @@ namespace MacMBoxExport
                                     {
                                         folderID = GetFolderID(name, folderID);
                                     }
-                                    catch { }
+                                    catch { return string.Empty; }
+                                }
+                                else
+                                {
+                                    return string.Empty;
                                 }
 
                                 break;
@@ -383,8 +391,8 @@ namespace MacMBoxExport
                 LogDll.WriteErrorLog(ConstantsDll.Tab + outStr + ConstantsDll.TargetMailboxJFShibai);
                 return string.Empty;
             }
-            // Also reached after a break from a failed refresh. In that case this is the last id
-            // that was made, not the full path's id.
+            // Also reached after a break from a failed refresh at the first level. In that case
+            // no level has been made yet, so this is empty.
             return folderID;
         }
     }
