@@ -365,6 +365,10 @@ namespace MacMBoxExport
                         {
                             bkThreadTab4Next.DoWork += new DoWorkEventHandler(Tab2_EWSLoginThread);
                         }
+                        else
+                        {
+                            bkThreadTab4Next.DoWork += new DoWorkEventHandler(bkThreadTab4Next_DoWork_BatchModeDest);
+                        }
                     }
                     else
                     {
