@@ -201,7 +201,7 @@ namespace MacMBoxExport
                     DFP = strBaseDestFolderPath;
                     ConstantsDll.iFileIndexForProgress = ConstantsDll.ZEDL;
                     FailedList.Clear();
-                    int iUIDCount = 1;
+                    int iUIDCount = 0;
                     bool bContactF = false;
                     bool bCalF = false;
                     bool bTaskF = false;
@@ -419,15 +419,15 @@ namespace MacMBoxExport
                             }
                             try
                             {
-                                if (exchangeMessagePageInfo.TotalCount < iPageSize)
+                                if (exchangeMessagePageInfo != null && exchangeMessagePageInfo.TotalCount < iPageSize)
                                 {
                                     iPageSize = exchangeMessagePageInfo.TotalCount;
                                 }
-                                else
+                                else if (exchangeMessagePageInfo != null)
                                 {
                                     iPageSize = 1;
                                 }
-                                exchangeMessagePageInfo = ewsClientSource.ListMessagesByPage(strFNIN, iPageSize);
+                                exchangeMessagePageInfo = ewsClientSource.ListMessagesByPage(strMailboxUri, iPageSize);
                                 exchangeMessageInfoCollection = exchangeMessagePageInfo.Items;
                             }
                             catch (Exception exceptionRef)
@@ -749,6 +749,7 @@ namespace MacMBoxExport
                         num = ConstantsDll.ZEDL;
                         int iTotalMessagesPerFolder = ConstantsDll.ZEDL;
                         iFlag1 = ConstantsDll.ZEDL;
+                        List<string> streamList = new List<string>();
                         // One pass per page of at most iPageSize items. The task, calendar and
                         // contact blocks each end every pass with continue or break. So the mail
                         // block further down runs only when none of the three flags is set. If
@@ -841,6 +842,7 @@ namespace MacMBoxExport
                                                 finalFileName2 = strFile2 + ConstantsDll.TEN + "Tasks_" + num.ToString() + ConstantsDll.SIXTWO;
 
                                                 MT.Save(finalFileName2, TaskSaveFormat.Msg);
+                                                num = num + 1;
                                                 try
                                                 {
                                                     Constants.class1Obj.ConvertedEMailsPerFolderCountList[iNewIndex]++;
@@ -938,9 +940,8 @@ namespace MacMBoxExport
                                 try
                                 {
                                     int fileCount = ConstantsDll.ZEDL;
-                                    // Names of the combined ICS files written during this page.
-                                    // This list and fileCount both start over on every page.
-                                    List<string> streamList = new List<string>();
+                                    // streamList holds the names of the combined ICS files written
+                                    // for this folder. fileCount starts over on every page.
                                     foreach (ExchangeMessageInfo obj1 in exchangeMessageInfoCollection)
                                     {
                                         try
@@ -1051,6 +1052,7 @@ namespace MacMBoxExport
                                                         {
                                                             string strErr = string.Format(ConstantsDll.TWELVE, ex);
                                                             LogDll.WriteErrorLog(" " + strErr + " in VC.3.062");
+                                                            throw;
                                                         }
                                                         try
                                                         {
@@ -1403,7 +1405,7 @@ namespace MacMBoxExport
                                                                 }
                                                             }
                                                             // Each combined file is listed once, so the closing
-                                                            // text is appended to it only once per page.
+                                                            // text is appended to it only once.
                                                             if (!streamList.Contains(finalFileName2))
                                                             {
                                                                 streamList.Add(finalFileName2);
@@ -1557,10 +1559,9 @@ namespace MacMBoxExport
                                         }
                                         bNextPage = true;
                                     }
-                                    // Appends ConstantsDll.TENTHIRTEEN to every combined file used
-                                    // on this page. This runs after the next page has been
-                                    // requested, on every page including the last.
-                                    if (streamList.Count > ConstantsDll.ZEDL)
+                                    // Appends ConstantsDll.TENTHIRTEEN once to every combined file
+                                    // used in this folder, after the last page.
+                                    if (bNextPage == false && streamList.Count > ConstantsDll.ZEDL)
                                     {
                                         for (int iStream = ConstantsDll.ZEDL; iStream < streamList.Count; iStream++)
                                         {
@@ -1717,6 +1718,7 @@ namespace MacMBoxExport
                                                 break;
                                         }
                                         int iNewIndex = iForIndex;
+                                        iUIDCount++;
                                         Aspose.Email.MailMessage message = null;
                                         bool bAllowSave;
                                         try
