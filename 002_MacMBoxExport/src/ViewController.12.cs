@@ -362,7 +362,9 @@ namespace MacMBoxExport
                         } while ((createFolderReturnValue != 0) && (i < 2));
                         if (j == 1)
                         {
-                            Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENNINE;
+                            Constants.class1Obj.ConvertedEMailsPerFolderCountList.Insert(iForIndex, 0);
+                            Constants.class1Obj.FailedEMailsPerFolderCountList.Insert(iForIndex, 0);
+                            Constants.class1Obj.ExportedStatusList.Insert(iForIndex, ConstantsDll.SEVENNINE);
                             LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
                             LogDll.WriteLog(ConstantsDll.FOURNINE);
                             LogDll.WriteLog(ConstantsDll.EIGHTNINE);
@@ -1173,6 +1175,7 @@ namespace MacMBoxExport
                         // CheckMessageSave filter, because only messages that passed the filter
                         // were queued. Nothing adds to lSkipAttachIndexList during this pass, so
                         // each queued message gets one more round here.
+                        int iMainLoopEnd = i;
                         if (lSkipAttachIndexList.Count > 0)
                         {
                             for (int j = 0; j < lSkipAttachIndexList.Count; j++)
@@ -1692,6 +1695,7 @@ namespace MacMBoxExport
                                 }
                             }
                         }
+                        i = iMainLoopEnd;
                         NewFailedList.Clear();
                         iFlag1 = 0;
                         // When i is below messageCount, i is stored as the resume point for this
@@ -1736,6 +1740,11 @@ namespace MacMBoxExport
 
                                 break;
                                 #endregion Sending Two five restriction
+                            }
+                            if (messageInfos == null)
+                            {
+                                iFlag1 = 2;
+                                break;
                             }
                             foreach (Aspose.Email.Clients.Imap.ImapMessageInfo messageInfo in messageInfos)
                             {
