@@ -791,11 +791,11 @@ namespace MacMBoxExport
 			{
 				foreach (string strItem in UsersTableList)
 				{
-					if (strItem.IndexOf(UserEmail) != -1)
+					if (strItem.StartsWith(UserEmail + ConstantsDll.TWOFOUR, StringComparison.Ordinal))
 					{
 						// Entries are built as address, one separator character, then the
 						// UserTable index, so skipping UserEmail.Length + 1 characters leaves the
-						// index. The first entry that contains the address wins.
+						// index. Only the entry that starts with the address and the separator matches.
 						String strSplit = strItem.Substring(UserEmail.Length + 1);
 						bRet = true;
 						TableName = strSplit;
