@@ -66,8 +66,8 @@ namespace MacMBoxExport
                 {
                     T3C11 = true;
                     // nsDate1 and nsDate2 are refreshed only when the date-range box is checked.
-                    // GetTab3Date swallows its own errors, so a failed read leaves the previous
-                    // dates in place while T3C11 stays true.
+                    // GetTab3Date logs its own errors and switches T3C11 off when the dates
+                    // cannot be read.
                     GetTab3Date(ref nsDate1, ref nsDate2);
                 }
                 else
@@ -371,6 +371,7 @@ namespace MacMBoxExport
             {
                 string ss = String.Format(TWELVE, ex);
                 LogDll.WriteErrorLog(" " + ss + " in GT3D01");
+                T3C11 = false;
             }
         }
         /// <summary>
