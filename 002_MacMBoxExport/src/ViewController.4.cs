@@ -182,10 +182,11 @@ namespace MacMBoxExport {
                     for (int i = 0; i < MailboxesAdminS.Count(); i++) {
 
                         try {
-                            // Impersonation errors are ignored. The GetMailboxInfo call after it
-                            // then runs as the admin and may succeed or fail on its own.
+                            // A mailbox that cannot be impersonated is skipped, so no folders are
+                            // listed under it with an earlier user's identity.
                             ClientSource.ImpersonateUser(ItemChoice.SmtpAddress, MailboxesAdminS[i].EmailAddresses[0].Address);
                         } catch (Exception) {
+                            continue;
                         }
 
                         try {
