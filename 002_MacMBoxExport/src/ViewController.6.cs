@@ -114,7 +114,6 @@ namespace MacMBoxExport
                             // PParentId is set to this folder's id, and the next top-level sibling
                             // is created with that value as its parent id.
                             PParentId = Pid;
-                            Pid++;
 
                             FNode = nodeTemp;
 
@@ -125,6 +124,7 @@ namespace MacMBoxExport
                             // Subfolders are read before the next sibling, so the finished tree
                             // keeps the service's depth-first order.
                             GetSourceSubDirO(fls.Value[i].Id, fls.Value[i].DisplayName, "", ref Pid, FNode);
+                            Pid++;
                         }
 
                         catch (Exception excp)
@@ -140,8 +140,7 @@ namespace MacMBoxExport
                     }
                     try
                     {
-                        // If the next-page fetch throws, the error is logged and the loop runs
-                        // again with the page it already has.
+                        // If the next-page fetch throws, the error is logged and the paging ends.
                         if (Constants.class1Obj.GetMailFolsersRootNextPage(ref fls) == false)
                         {
                             break;
@@ -151,6 +150,7 @@ namespace MacMBoxExport
                     {
                         string msg = string.Format(ConstantsDll.TWELVE, excp);
                         LogDll.WriteErrorLog(" " + msg + " in VC.FDFT2TO.007");
+                        break;
                     }
                 }
             }
@@ -962,7 +962,6 @@ namespace MacMBoxExport
                         nodeTemp.Parent = nodeTree;
                         nodeTemp.State = (int)NodeState.CheckState.Checked;
                         long PCurrentParentId = Pid;
-                        Pid++;
                         // iTotMsgFilesCount adds up the top-level counts only. Subfolder counts
                         // come from GetSourceSubDir.
                         iTotMsgFilesCount = iTotMsgFilesCount + allCount;
@@ -970,6 +969,7 @@ namespace MacMBoxExport
                         // Subfolders are attached before the node is added to the tree, so the
                         // view never shows this folder without its children.
                         new getSubDir(GetSourceSubDir).Invoke(folder.Name, "", "", ref Pid, nodeTemp);
+                        Pid++;
                         
                         nodeTree.NodeList.Add(nodeTemp);
                         BeginInvokeOnMainThread(() => { RefreshTab2(); });
