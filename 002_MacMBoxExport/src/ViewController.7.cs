@@ -56,6 +56,7 @@ namespace MacMBoxExport
                         {
                             break;
                         }
+                        result = null;
                         try
                         {
                             // A failed info lookup is ignored, so one unreadable folder does not
@@ -389,6 +390,7 @@ namespace MacMBoxExport
                         credential = new NetworkCredential(Tab1SourceEmail, Tab1SourcePass, "");
                     }
                     Constants.class1Obj.makeL();
+                    ClientSource = null;
                     int i_x;
                     // Candidate service URIs are tried in order. The first one that yields a
                     // client is kept, and its URI is stored for later connections. Failures are
@@ -414,15 +416,15 @@ namespace MacMBoxExport
                             LogDll.WriteErrorLog(" " + specific_err1 + " in VC.T1EWSL01");
                         }
                     }
-                    ClientSource.UseSlashAsFolderSeparator = true;
-                    // Reading mailbox info confirms that the connection and credentials work
-                    // before the method reports success.
-                    mailboxInfoSource = ClientSource.GetMailboxInfo(Tab1SourceEmail);
                     if (ClientSource == null)
                     {
                         iAsyncThreadRet = 1;
                         return 1;
                     }
+                    ClientSource.UseSlashAsFolderSeparator = true;
+                    // Reading mailbox info confirms that the connection and credentials work
+                    // before the method reports success.
+                    mailboxInfoSource = ClientSource.GetMailboxInfo(Tab1SourceEmail);
                 } //0365
                 // On-premises Exchange: the EWS URI is built from the server name, and the email
                 // address is split into user and domain.
@@ -490,11 +492,8 @@ namespace MacMBoxExport
             {
                 string specific_err1 = string.Format(ConstantsDll.TWELVE, e);
                 LogDll.WriteErrorLog(" " + specific_err1 + " in VC.T1EWSL02");
-                if (ClientSource == null)
-                {
-                    iAsyncThreadRet = 1;
-                    return 1;
-                }
+                iAsyncThreadRet = 1;
+                return 1;
             }
             iAsyncThreadRet = 1;
             return ConstantsDll.ZEDL;
@@ -541,8 +540,8 @@ namespace MacMBoxExport
                 }
             });
             int tsk2 = await tsk1;
-            // Always returns 0, whatever the inner task returned.
-            return ConstantsDll.ZEDL;
+            // Returns whatever the inner task returned.
+            return tsk2;
         }
 
         /// <summary>
@@ -873,7 +872,7 @@ namespace MacMBoxExport
                             Node nX;
                             for (int k = iParent; k < dir.Length; k++)
                             {
-                                constructDir1 = constructDir1 + MailBeeDelimeter + dir[k];
+                                constructDir1 = k == ConstantsDll.ZEDL ? dir[k] : constructDir1 + MailBeeDelimeter + dir[k];
                                 try
                                 {
                                     string constructDir1Temp;
@@ -1025,14 +1024,15 @@ namespace MacMBoxExport
                     lPID1 = 101;
                     ImapFolderInfo result = null;
                     int iMessageCountG = ConstantsDll.ZEDL;
-                    // result is declared outside the loop. When a GetFolderInfo call fails, result
-                    // still holds the previous folder's info.
+                    // result is declared outside the loop and cleared before each GetFolderInfo
+                    // call, so a failed call leaves it null.
                     foreach (ImapFolderInfo folder in imapClient.ListFolders())
                     {
                         if (Tab2StopFlag == 1)
                         {
                             break;
                         }
+                        result = null;
                         try
                         {
                             result = imapClient.GetFolderInfo(folder.Name);
@@ -1054,7 +1054,7 @@ namespace MacMBoxExport
                         {
                             UpdateTab2Status();
                         });
-                        // Top-level nodes are attached to nodeTree itself, not to objRoot.
+                        // Top-level nodes are attached to objRoot, the node for this account.
                         Node objSubNode = new Node(fileInfo, folder.Name, "", lID1, lPID1, 1, ConstantsDll.ZEDL, iMessageCountG, ConstantsDll.ZEDL, "", "", user, 0, "");
                         if (objSubNode == null)
                         {
@@ -1062,18 +1062,18 @@ namespace MacMBoxExport
                         }
                         else
                         {
-                            objSubNode.Parent = nodeTree;
+                            objSubNode.Parent = objRoot;
                             objSubNode.State = 2;
                             long luTemp;
                             luTemp = lID1;
-                            lID1 = lID1 + 1;
                             // Only top-level message counts are added to the running total here.
                             iTotMsgFilesCount = iTotMsgFilesCount + iMessageCountG;
                             getSubDir A_ImapGetSub = GetSourceSubDir;
                             A_ImapGetSub(folder.Name, "", "", ref lID1, objSubNode);
+                            lID1 = lID1 + 1;
                             // The node is added to the tree after its subtree is built, so a
                             // refresh inside the recursion does not show it yet.
-                            nodeTree.NodeList.Add(objSubNode);
+                            objRoot.NodeList.Add(objSubNode);
                             BeginInvokeOnMainThread(() =>
                             {
                                 RefreshTab2();
