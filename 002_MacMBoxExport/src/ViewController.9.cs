@@ -612,12 +612,8 @@ namespace MacMBoxExport
 			{
 				string strEMailBytes = string.Format(ConstantsDll.TWELVE, ex);
 				LogDll.WriteErrorLog(" " + strEMailBytes + " in VC.T1NT_L03");
-				if (Client == null)
-				{
-					iAsyncThreadRet = 1;
-					return 1;
-				}
-
+				iAsyncThreadRet = 1;
+				return 1;
 			}
 			iAsyncThreadRet = 1;
 			return ConstantsDll.ZEDL;
