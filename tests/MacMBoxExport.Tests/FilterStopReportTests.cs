@@ -129,7 +129,7 @@ namespace MacMBoxExport.Tests
             string account = NewAccount();
             using (ImapClient client = Connect(account))
             {
-                var data = new byte[1 << 20];
+                var data = new byte[1 << 22];
                 new Random(13).NextBytes(data);
                 for (int n = 0; n < 30; n++)
                     AddMail(client, "Bob <bob@example.com>", "Big " + n, new DateTime(2024, 1, 1), data);
