@@ -196,6 +196,8 @@ namespace MacMBoxExport.Tests
             Assert.True(at > name.Length);
             int length = data[at + 2] << 24 | data[at + 3] << 16 | data[at + 4] << 8 | data[at + 5];
             string xml = Encoding.UTF8.GetString(data, at + 18, length);
+            // The header's third word is the body's CRC-32, low byte first.
+            Assert.Equal(Crc32.CountCrc(data.AsSpan(at + 18, length).ToArray()), BitConverter.ToUInt32(data, at - name.Length - 12));
             Assert.Contains(SampleMail.Subject + "</OPFMessageCopySubject>", xml);
             Assert.Contains(SampleMail.Text, xml);
             Assert.Contains("OPFContactEmailAddressAddress=\"alice@example.com\"", xml);
