@@ -65,7 +65,7 @@ namespace MacMBoxExport
             File.Delete(tempFile);
         }
 
-        public void Eight(ref string strActualName, string DFP, string strFileSavingName, string str, int iCurConvertedEMailsPerFolder)
+        public void NameMhtFile(ref string strActualName, string DFP, string strFileSavingName, string str, int iCurConvertedEMailsPerFolder)
         {
             strActualName = DFP + ConstantsDll.TEN + str + ConstantsDll.TEN + strFileSavingName + ".mht";
             int i = 1;
@@ -124,7 +124,7 @@ namespace MacMBoxExport
         }
 
 
-        public void Nine(MailMessage mailMessage, string strActualName)
+        public void SaveAsMht(MailMessage mailMessage, string strActualName)
         {
             // Body encoding is set to UTF-8 before saving the message as MHTML.
             mailMessage.BodyEncoding = Encoding.UTF8;
@@ -209,7 +209,7 @@ namespace MacMBoxExport
             }
         }
 
-        public void Eleven(MailMessage mailMessage, string strActualName)
+        public void SaveAsHtml(MailMessage mailMessage, string strActualName)
         {
             // Body encoding is set to UTF-8 before saving the message as plain HTML.
             mailMessage.BodyEncoding = Encoding.UTF8;

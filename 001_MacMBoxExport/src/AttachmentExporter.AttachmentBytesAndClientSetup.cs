@@ -19,7 +19,7 @@ namespace MacMBoxExport
         /// file with that name already exists. Returns false after logging any failure, including a
         /// name that escapes the item folder.
         /// </summary>
-        public bool ThreeTwoO(string DFP, string strTempItem,
+        public bool SaveGraphAttachmentToFolder(string DFP, string strTempItem,
                string strAttachmentName, FileAttachment att)
         {
             try

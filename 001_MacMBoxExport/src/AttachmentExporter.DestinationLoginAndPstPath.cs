@@ -152,7 +152,7 @@ namespace MacMBoxExport
         /// format list, so format lists can be shorter than the shared ones. iForIndex must lie
         /// between 0 and each list's Count.
         /// </summary>
-        public int One(int iForIndex, int iExportType)
+        public int InsertFolderListEntries(int iForIndex, int iExportType)
         {
             this.ConvertedEMailsPerFolderCountList.Insert(iForIndex, (int)ConstantsDll.ZERO);
             this.FailedEMailsPerFolderCountList.Insert(iForIndex, (int)ConstantsDll.ZERO);
@@ -191,7 +191,7 @@ namespace MacMBoxExport
         /// folderInfo_Write. For "A", sep, "B", sep, "C", it resolves A, then B under A, then C
         /// under B. On return the ref points at C.
         /// </summary>
-        public int Two(string strTempItem, ref Aspose.Email.Storage.Pst.FolderInfo folderInfo_Write)
+        public int GetOrCreatePstFolderPath(string strTempItem, ref Aspose.Email.Storage.Pst.FolderInfo folderInfo_Write)
         {
             try
             {
@@ -253,7 +253,7 @@ namespace MacMBoxExport
         /// A single level only, with no splitting. The container type is used only when the folder
         /// has to be created. An existing folder is reused whatever its type.
         /// </summary>
-        public int TwoO(string strTempItem, ref Aspose.Email.Storage.Pst.FolderInfo folderInfo_Write, string type)
+        public int GetOrCreatePstSubFolder(string strTempItem, ref Aspose.Email.Storage.Pst.FolderInfo folderInfo_Write, string type)
         {
             try
             {

@@ -19,7 +19,7 @@ namespace MacMBoxExport
         /// attachments or headers are only logged. Only the naming and conversion steps decide the
         /// returned code.
         /// </summary>
-        public int TwoEight(MapiMessage mapiMessage, string strAttDir, MailMessage mailMessage, string str, string strDOCFileName)
+        public int ExportDocWithAttachments(MapiMessage mapiMessage, string strAttDir, MailMessage mailMessage, string str, string strDOCFileName)
         {
             string strNotFileName = string.Empty;
             string strHtml = string.Empty;
@@ -296,7 +296,7 @@ namespace MacMBoxExport
         /// Derives the DOCX name from strActualName and hands it back through the ref argument. It
         /// always returns NINEFIVEONE.
         /// </summary>
-        public int TwoNine(ref string strDOCFileName, string strActualName)
+        public int NameDocxFile(ref string strDOCFileName, string strActualName)
         {
             int iActNameLength = strActualName.Length;
             try
@@ -313,7 +313,7 @@ namespace MacMBoxExport
                     strDOCFileName = strDOCFileName + ConstantsDll.ZEROSIXONE;
                     int k = 1;
                     // Only this long-name branch makes the name unique. The short form may name an
-                    // existing file, and TwoEight then counts past it.
+                    // existing file, and ExportDocWithAttachments then counts past it.
                     while (File.Exists(strDOCFileName))
                     {
                         strDOCFileName = str3 + ConstantsDll.NINE + k.ToString() + ConstantsDll.ZEROSIXONE;

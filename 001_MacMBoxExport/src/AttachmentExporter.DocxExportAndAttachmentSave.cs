@@ -14,7 +14,7 @@ namespace MacMBoxExport
         /// document fails, and Int8 otherwise. A failing attachment or header field is logged and
         /// skipped, and does not change the result.
         /// </summary>
-        public int Thirty(Aspose.Email.Mapi.MapiMessage mapiMessage, string strAttDir, Aspose.Email.MailMessage mailMessage, string str, string strDOCFileName)
+        public int ExportDocxWithAttachments(Aspose.Email.Mapi.MapiMessage mapiMessage, string strAttDir, Aspose.Email.MailMessage mailMessage, string str, string strDOCFileName)
         {
             string strTempAtt = string.Empty;
             try
@@ -262,7 +262,7 @@ namespace MacMBoxExport
         /// Returns TrueFalg when the attachment's saved size is larger than the limit given in
         /// megabytes. Returns FalseFlag when it fits or when any step fails.
         /// </summary>
-        public bool ThreeOne(Aspose.Email.Mapi.MapiAttachment att, double dTab3AttSizeCheckDouble1)
+        public bool SavedAttachmentIsLargerThan(Aspose.Email.Mapi.MapiAttachment att, double dTab3AttSizeCheckDouble1)
         {
             try
             {
@@ -288,7 +288,7 @@ namespace MacMBoxExport
             return ConstantsDll.FalseFlag;
         }
 
-        public bool ThreeOneO(int size, double dTab3AttSizeCheckDouble1)
+        public bool AttachmentIsLargerThan(int size, double dTab3AttSizeCheckDouble1)
         {
             try
             {
@@ -309,11 +309,11 @@ namespace MacMBoxExport
 
         /// <summary>
         /// Saves att into the subfolder strTempItem under DFP and creates that folder when needed.
-        /// Existing files are never overwritten, following the same numbering rule as Thirty.
-        /// Unlike Thirty, the name only goes through AttachmentLeafName and no characters are
+        /// Existing files are never overwritten, following the same numbering rule as ExportDocxWithAttachments.
+        /// Unlike ExportDocxWithAttachments, the name only goes through AttachmentLeafName and no characters are
         /// replaced. Returns TrueFalg after a save, FalseFlag on any failure.
         /// </summary>
-        public bool ThreeTwo(string DFP, string strTempItem, string strAttachmentName, Aspose.Email.Mapi.MapiAttachment att)
+        public bool SaveMapiAttachmentToFolder(string DFP, string strTempItem, string strAttachmentName, Aspose.Email.Mapi.MapiAttachment att)
         {
             try
             {

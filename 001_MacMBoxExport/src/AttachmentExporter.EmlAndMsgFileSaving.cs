@@ -5,8 +5,8 @@ namespace MacMBoxExport
 {
     public partial class AttachmentExporter
     {
-        #region Twenty Tasks
-        public int Twenty(ref String strActualName, String DFP, String str, String strFileSavingName, int index, ref String strTempFileName1, int iExportType)
+        #region NameEmlFile Tasks
+        public int NameEmlFile(ref String strActualName, String DFP, String str, String strFileSavingName, int index, ref String strTempFileName1, int iExportType)
         {
             // The path is folder, separator, subfolder, separator, file name, then the extension
             // from Literals.Get(19965).
@@ -77,7 +77,7 @@ namespace MacMBoxExport
                 strActualName = DFP + ConstantsDll.TEN + ConvertedEMailsPerFolderCountList[index] + Literals.Get(19965);
             }
             // For this export type the final name gets one more suffix, and a separate temporary
-            // MSG path is built for the conversion in TwentyOne.
+            // MSG path is built for the conversion in SaveEmlOrEmlx.
             if (iExportType == IntLiterals.Get(10753))
             {
                 strActualName = strActualName + Literals.Get(20020);
@@ -88,11 +88,11 @@ namespace MacMBoxExport
 
         #endregion
 
-        #region TwentyOne Tasks
+        #region SaveEmlOrEmlx Tasks
         /// <summary>
-        /// strTempFileName1 must be the path that Twenty produced for this export type.
+        /// strTempFileName1 must be the path that NameEmlFile produced for this export type.
         /// </summary>
-        public int TwentyOne(int iExportType, ref Aspose.Email.MailMessage mailMessage, String strActualName, String strTempFileName1)
+        public int SaveEmlOrEmlx(int iExportType, ref Aspose.Email.MailMessage mailMessage, String strActualName, String strTempFileName1)
         {
             if (iExportType == IntLiterals.Get(10789))
             {
@@ -118,10 +118,10 @@ namespace MacMBoxExport
 
         #region TwentyTwo Tasks
         /// <summary>
-        /// This works like Twenty with the MSG extension, except that the fallback name uses
+        /// This works like NameEmlFile with the MSG extension, except that the fallback name uses
         /// iCurConvertedEMailsPerFolder.
         /// </summary>
-        public int TwoTwo(ref String strActualName, String DFP, String str, String strFileSavingName, int iCurConvertedEMailsPerFolder)
+        public int NameMsgFile(ref String strActualName, String DFP, String str, String strFileSavingName, int iCurConvertedEMailsPerFolder)
         {
             strActualName = DFP + ConstantsDll.TEN + str + ConstantsDll.TEN + strFileSavingName + Literals.Get(20023);
 
@@ -183,7 +183,7 @@ namespace MacMBoxExport
         #endregion
 
         #region TwentyThree - Method
-        public int TwoThree(ref Aspose.Email.MailMessage mailMessage, String strActualName)
+        public int SaveAsUnicodeMsg(ref Aspose.Email.MailMessage mailMessage, String strActualName)
         {
             // The message is saved as Unicode MSG and keeps its original dates instead of the save
             // time.
@@ -196,7 +196,7 @@ namespace MacMBoxExport
         #endregion
 
         #region TwentyFour - Method
-        public int TwoFour(ref Aspose.Email.Mapi.MapiContact mapiMessageItem, String strActualName)
+        public int SaveContactAsMsg(ref Aspose.Email.Mapi.MapiContact mapiMessageItem, String strActualName)
         {
             mapiMessageItem.Save(strActualName, Aspose.Email.Mapi.ContactSaveFormat.Msg);
             return IntLiterals.Get(10905);
@@ -252,7 +252,7 @@ namespace MacMBoxExport
         #endregion
 
         #region TwentySeven - Method
-        public int TwoSeven(ref string strDOCFileName, String strActualName)
+        public int NameDocFile(ref string strDOCFileName, String strActualName)
         {
             Int32 i1 = strActualName.Length;
             try

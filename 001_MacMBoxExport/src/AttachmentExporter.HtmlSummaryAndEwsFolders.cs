@@ -21,7 +21,7 @@ namespace MacMBoxExport
         /// <summary>
         /// Update attachments names and message content
         /// </summary>
-        public void Twelve(string str, MapiMessage mapiMessage, MailMessage mailMessage, string strAttDir)
+        public void SaveAttachmentsAndAddHtmlHeader(string str, MapiMessage mapiMessage, MailMessage mailMessage, string strAttDir)
         {
             // The message file is read before any attachment is saved and is overwritten only at
             // the end, so its original text ends up after the summary header. If this read fails,
@@ -400,7 +400,7 @@ namespace MacMBoxExport
             return null;
         }
 
-        public int Thirteen(ref Aspose.Email.Storage.Pst.PersonalStorage PSObject, String strDestFile, ref Aspose.Email.Storage.Pst.FolderInfo folderInfo_Write, string strDateTime)
+        public int CreatePstStore(ref Aspose.Email.Storage.Pst.PersonalStorage PSObject, String strDestFile, ref Aspose.Email.Storage.Pst.FolderInfo folderInfo_Write, string strDateTime)
         {
             try
             {

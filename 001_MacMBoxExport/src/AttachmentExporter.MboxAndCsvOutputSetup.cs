@@ -13,7 +13,7 @@ namespace MacMBoxExport
         /// Builds the mailbox file name and its subfolder under DFP. The name comes back through
         /// strActualName, and the method always returns 0.
         /// </summary>
-        public int Fourteen(ref string strActualName, string strTempItem, string DFP)
+        public int NameMboxFile(ref string strActualName, string strTempItem, string DFP)
         {
 
             #region ---CREATE FOLDERS
@@ -105,7 +105,7 @@ namespace MacMBoxExport
         /// <summary>
         /// Returns 1 when the stream and mbox writer are open, and 0 on failure.
         /// </summary>
-        public int Fifteen(ref FileStream writeStream, string strActualName, ref MboxrdStorageWriter mboxrdStorageWriter)
+        public int OpenMboxWriter(ref FileStream writeStream, string strActualName, ref MboxrdStorageWriter mboxrdStorageWriter)
         {
 
             //Open the m-box file for writing
@@ -144,7 +144,7 @@ namespace MacMBoxExport
         /// <summary>
         /// Always returns 1. On failure the outputs fall back to DFP or keep their earlier values.
         /// </summary>
-        public int Sixteen(ref string strCsvFileName, ref string strCsvAttDir, string strTempItem, string DFP)
+        public int PrepareCsvPaths(ref string strCsvFileName, ref string strCsvAttDir, string strTempItem, string DFP)
         {
 
             try
@@ -192,7 +192,7 @@ namespace MacMBoxExport
 
         #region ---OPEN FILESTREAM FOR TEXTBODIES
 
-        public int Seventeen(ref FileStream writeStreamTB, string fileNameTB, ref MboxrdStorageWriter mboxrdStorageWriterTB)
+        public int OpenMboxWriterForAppend(ref FileStream writeStreamTB, string fileNameTB, ref MboxrdStorageWriter mboxrdStorageWriterTB)
         {
 
             //Open the m-box file for writing
@@ -220,7 +220,7 @@ namespace MacMBoxExport
         }
         #endregion
 
-        public int Eighteen(ref Imap imapClientObjMailBee, ref int iTotMailBeeCount, string item)
+        public int SelectImapFolderAndCount(ref Imap imapClientObjMailBee, ref int iTotMailBeeCount, string item)
         {
           
             bool bret = imapClientObjMailBee.SelectFolder(item);

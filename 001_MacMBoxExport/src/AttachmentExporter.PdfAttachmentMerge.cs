@@ -26,7 +26,7 @@ namespace MacMBoxExport
         /// Returns 3 whether or not the work succeeded. Failures are only written to the error log,
         /// and every attachment is handled on its own, so one bad file never stops the rest.
         /// </summary>
-        public int Seven(string strActualPDFName, string strAttPath)
+        public int MergeAttachmentsIntoPdf(string strActualPDFName, string strAttPath)
         {
             // Drops the last four characters, which assumes a ".pdf"-style extension; "mail.pdf"
             // becomes "mail_BA.pdf". A name shorter than four characters throws here, before the

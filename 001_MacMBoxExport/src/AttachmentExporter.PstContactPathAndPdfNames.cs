@@ -15,7 +15,7 @@ namespace MacMBoxExport
         /// <summary>
         /// This code is used to find out the parent and the sub folder of the particular folder
         /// </summary>
-        public void Four(string str, ref FolderInfo folderInfo_Write, bool blContactEntry)
+        public void GetOrCreatePstContactFolderPath(string str, ref FolderInfo folderInfo_Write, bool blContactEntry)
         {
             // Walks the slash-separated path one segment at a time. On return folderInfo_Write
             // points at the deepest folder, which already existed or was just created.
@@ -84,7 +84,7 @@ namespace MacMBoxExport
         /// <summary>
         /// THis is used to set up the file paths for import/export
         /// </summary>
-        public int Five(ref string strAttPath, ref string strActualName, string strFileSavingName, string DFP, string str, ref string strActualPDFName, int index)
+        public int PreparePdfExportPaths(ref string strAttPath, ref string strActualName, string strFileSavingName, string DFP, string str, ref string strActualPDFName, int index)
         {
             strAttPath = Path.GetTempPath();
             if (strAttPath.Substring(strAttPath.Length - 1, 1) != TEN)

@@ -53,7 +53,7 @@ namespace MacMBoxExport
                     }
                     // The culture's stamp may hold "/", so the PST's own directory is made first.
                     Directory.CreateDirectory(Path.GetDirectoryName(strPSTFilePath));
-                    if (Constants.class1Obj.Thirteen(ref Write, strPSTFilePath, ref folderInfo_Write, strNow) == 1)
+                    if (Constants.class1Obj.CreatePstStore(ref Write, strPSTFilePath, ref folderInfo_Write, strNow) == 1)
                     {
                         this.BeginInvokeOnMainThread(() =>
                         {
@@ -347,13 +347,13 @@ namespace MacMBoxExport
         }
 
         // Empty entries for a folder that is not exported, so the per-folder lists stay aligned.
-        // One also fills some per-type lists that this run does not use, which can throw once
+        // InsertFolderListEntries also fills some per-type lists that this run does not use, which can throw once
         // they are shorter than iForIndex; the count and status entries come first.
         private void SkipFolderEntries()
         {
             try
             {
-                Constants.class1Obj.One(iForIndex, iExportType);
+                Constants.class1Obj.InsertFolderListEntries(iForIndex, iExportType);
             }
             catch (Exception e)
             {
@@ -658,18 +658,18 @@ namespace MacMBoxExport
             {
                 if (iExportType == 0)
                 {
-                    return Constants.class1Obj.Two(curFolder, ref folderInfo_Write) == 0;
+                    return Constants.class1Obj.GetOrCreatePstFolderPath(curFolder, ref folderInfo_Write) == 0;
                 }
                 if (iExportType == 4)
                 {
                     string strFilePathTemp = string.Empty;
-                    Constants.class1Obj.Fourteen(ref strFilePathTemp, curFolder, DFP);
-                    // Fifteen returns 1 once the file and its writer are open.
-                    return Constants.class1Obj.Fifteen(ref writeStream, strFilePathTemp, ref mboxrdStorageWriter) == 1;
+                    Constants.class1Obj.NameMboxFile(ref strFilePathTemp, curFolder, DFP);
+                    // OpenMboxWriter returns 1 once the file and its writer are open.
+                    return Constants.class1Obj.OpenMboxWriter(ref writeStream, strFilePathTemp, ref mboxrdStorageWriter) == 1;
                 }
                 if (iExportType == 7)
                 {
-                    Constants.class1Obj.Sixteen(ref strCsvFileName, ref strCsvAttDir, curFolder, DFP);
+                    Constants.class1Obj.PrepareCsvPaths(ref strCsvFileName, ref strCsvAttDir, curFolder, DFP);
                     Directory.CreateDirectory(Path.GetDirectoryName(strCsvFileName));
                     return true;
                 }
@@ -687,7 +687,7 @@ namespace MacMBoxExport
                         Directory.CreateDirectory(strParent);
                         if (cnt == arrTemp.Length - 1)
                         {
-                            return Constants.class1Obj.Seventeen(ref writeStreamTB, strMboxFile, ref mboxrdStorageWriterTB) == 1;
+                            return Constants.class1Obj.OpenMboxWriterForAppend(ref writeStreamTB, strMboxFile, ref mboxrdStorageWriterTB) == 1;
                         }
                         if (!File.Exists(strMboxFile))
                         {
@@ -1081,7 +1081,7 @@ namespace MacMBoxExport
         }
 
         /// <summary>
-        /// Types 20 and 21: the message is written as EML under DFP by Twenty/TwentyOne, and every
+        /// Types 20 and 21: the message is written as EML under DFP by NameEmlFile/SaveEmlOrEmlx, and every
         /// 10 files a Dropbox or Google Drive upload thread takes the batch. The converted count
         /// comes from the upload callbacks.
         /// </summary>
@@ -1108,8 +1108,8 @@ namespace MacMBoxExport
             }
             string strFilePathTemp1 = string.Empty;
             string strTempFileName1 = string.Empty;
-            Constants.class1Obj.Twenty(ref strFilePathTemp1, DFP, curFolderList[index], strName, index, ref strTempFileName1, iExportType);
-            Constants.class1Obj.TwentyOne(iExportType, ref mailMessage, strFilePathTemp1, strTempFileName1);
+            Constants.class1Obj.NameEmlFile(ref strFilePathTemp1, DFP, curFolderList[index], strName, index, ref strTempFileName1, iExportType);
+            Constants.class1Obj.SaveEmlOrEmlx(iExportType, ref mailMessage, strFilePathTemp1, strTempFileName1);
             iTotSavedForCloudCount++;
             iUploadCount++;
             if (iUploadCount >= 10 && bIsThreadRunning == false)
@@ -1202,7 +1202,7 @@ namespace MacMBoxExport
         /// <summary>
         /// Type 24: takes out of the message the attachments that the filter picks (extension
         /// list, size; inline parts always stay), up to the Demo edition's 20, each saved first
-        /// with ThreeTwoO under the folder's name when bFilter8 is set. Returns how many were taken
+        /// with SaveGraphAttachmentToFolder under the folder's name when bFilter8 is set. Returns how many were taken
         /// out; the caller puts the message back in place of the original.
         /// </summary>
         private int TakeOutAttachments(MailMessage mailMessage, int index)
@@ -1244,7 +1244,7 @@ namespace MacMBoxExport
                         try
                         {
                             boolANo = false;
-                            boolANo = Constants.class1Obj.ThreeOneO((int)attData.Length, dTab3AttSizeCheckDouble1);
+                            boolANo = Constants.class1Obj.AttachmentIsLargerThan((int)attData.Length, dTab3AttSizeCheckDouble1);
                         }
                         catch (Exception e)
                         {
@@ -1255,7 +1255,7 @@ namespace MacMBoxExport
                     if (bFilter8 && boolExtFlag && boolANo)
                     {
                         Microsoft.Graph.Models.FileAttachment fileAtt = new Microsoft.Graph.Models.FileAttachment { Name = att.Name, ContentBytes = attData.ToArray() };
-                        Constants.class1Obj.ThreeTwoO(DFP, curFolderList[index], att.Name, fileAtt);
+                        Constants.class1Obj.SaveGraphAttachmentToFolder(DFP, curFolderList[index], att.Name, fileAtt);
                     }
                 }
                 if (boolANo && boolExtFlag)

@@ -88,7 +88,7 @@ namespace MacMBoxExport
                         strPSTFilePath = DFP + ConstantsDll.TEN + strPSTName + ConstantsDll.NINE + ConstantsDll.PRODUCTROOTDIR + ConstantsDll.NINE + i.ToString() + ConstantsDll.ELEVEN;
                         i++;
                     }
-                    Constants.class1Obj.Thirteen(ref Write, strPSTFilePath, ref folderInfo_Write, strNow);
+                    Constants.class1Obj.CreatePstStore(ref Write, strPSTFilePath, ref folderInfo_Write, strNow);
                     if (folderInfo_Write == null)
                     {
                         this.BeginInvokeOnMainThread(() =>
@@ -543,14 +543,14 @@ namespace MacMBoxExport
             else if (iExportType == 1 || iExportType == 2)
             {
                 string strTemp1 = "";
-                Constants.class1Obj.Twenty(ref strFilePathTemp1, DFP, curFolderList[index], strName, index, ref strTemp1, iExportType);
-                Constants.class1Obj.TwentyOne(iExportType, ref message, strFilePathTemp1, strTemp1);
+                Constants.class1Obj.NameEmlFile(ref strFilePathTemp1, DFP, curFolderList[index], strName, index, ref strTemp1, iExportType);
+                Constants.class1Obj.SaveEmlOrEmlx(iExportType, ref message, strFilePathTemp1, strTemp1);
                 CountItem(index, true);
             }
             else if (iExportType == 3)
             {
-                Constants.class1Obj.TwoTwo(ref strFilePathTemp1, DFP, curFolderList[index], strName, iCurConvertedEMailsPerFolder);
-                Constants.class1Obj.TwoThree(ref message, strFilePathTemp1);
+                Constants.class1Obj.NameMsgFile(ref strFilePathTemp1, DFP, curFolderList[index], strName, iCurConvertedEMailsPerFolder);
+                Constants.class1Obj.SaveAsUnicodeMsg(ref message, strFilePathTemp1);
                 CountItem(index, true);
             }
             else if (iExportType == 4)
@@ -561,14 +561,14 @@ namespace MacMBoxExport
             else if (iExportType == 5)
             {
                 Constants.class1Obj.PrepareAttachmentOutput(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
-                Constants.class1Obj.Eleven(message, strFilePathTemp1);
+                Constants.class1Obj.SaveAsHtml(message, strFilePathTemp1);
                 CountItem(index, true);
-                Constants.class1Obj.Twelve(strFilePathTemp1, mail, message, strFN);
+                Constants.class1Obj.SaveAttachmentsAndAddHtmlHeader(strFilePathTemp1, mail, message, strFN);
             }
             else if (iExportType == 6)
             {
-                Constants.class1Obj.Eight(ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
-                Constants.class1Obj.Nine(message, strFilePathTemp1);
+                Constants.class1Obj.NameMhtFile(ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                Constants.class1Obj.SaveAsMht(message, strFilePathTemp1);
                 CountItem(index, true);
             }
             else if (iExportType == 7)
@@ -598,18 +598,18 @@ namespace MacMBoxExport
             {
                 // The message goes through a temporary HTML file, which is removed afterwards.
                 Constants.class1Obj.PrepareAttachmentOutput(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
-                Constants.class1Obj.Eleven(message, strFilePathTemp1);
+                Constants.class1Obj.SaveAsHtml(message, strFilePathTemp1);
                 string strFN123 = "";
                 int iRetTemp;
                 if (iExportType == 10)
                 {
-                    Constants.class1Obj.TwoSeven(ref strFN123, strFilePathTemp1);
-                    iRetTemp = Constants.class1Obj.TwoEight(mail, strFN, message, strFilePathTemp1, strFN123);
+                    Constants.class1Obj.NameDocFile(ref strFN123, strFilePathTemp1);
+                    iRetTemp = Constants.class1Obj.ExportDocWithAttachments(mail, strFN, message, strFilePathTemp1, strFN123);
                 }
                 else
                 {
-                    Constants.class1Obj.TwoNine(ref strFN123, strFilePathTemp1);
-                    iRetTemp = Constants.class1Obj.Thirty(mail, strFN, message, strFilePathTemp1, strFN123);
+                    Constants.class1Obj.NameDocxFile(ref strFN123, strFilePathTemp1);
+                    iRetTemp = Constants.class1Obj.ExportDocxWithAttachments(mail, strFN, message, strFilePathTemp1, strFN123);
                 }
                 CountItem(index, iRetTemp == 0);
                 if (File.Exists(strFilePathTemp1))
@@ -640,14 +640,14 @@ namespace MacMBoxExport
 
         /// <summary>
         /// PDF (type 12): the message is saved as HTML and converted, its attachments embedded
-        /// (or converted and merged by Seven when bPDFFlag is set), and the Demo copy watermarked.
+        /// (or converted and merged by MergeAttachmentsIntoPdf when bPDFFlag is set), and the Demo copy watermarked.
         /// </summary>
         private void ExportPdf(Aspose.Email.MailMessage message, MapiMessage mail, string strName, int index)
         {
             string strFileAttDir = string.Empty;
             string strFileNameTemp = string.Empty;
             string strPDFFileTemp = string.Empty;
-            Constants.class1Obj.Five(ref strFileAttDir, ref strFileNameTemp, strName, DFP, curFolderList[index], ref strPDFFileTemp, index);
+            Constants.class1Obj.PreparePdfExportPaths(ref strFileAttDir, ref strFileNameTemp, strName, DFP, curFolderList[index], ref strPDFFileTemp, index);
             message.Save(strFileNameTemp, SaveOptions.DefaultHtml);
             string strImageTemp = string.Empty;
             string strMessBlder = string.Empty;
@@ -692,7 +692,7 @@ namespace MacMBoxExport
             }
             else
             {
-                Constants.class1Obj.Seven(strPDFFileTemp, strFileAttDir);
+                Constants.class1Obj.MergeAttachmentsIntoPdf(strPDFFileTemp, strFileAttDir);
             }
             if (strProductType == ConstantsDll.TWOFIVE)
             {

@@ -570,9 +570,9 @@ namespace MacMBoxExport
                            LogDll.WriteErrorLog (" " + str3 + " in VC.TPR18");
                                     strNewEmailSaveFileName = iCurConvertedEMailsPerFolder.ToString();
                                 }
-                                Constants.class1Obj.TwoTwo(ref strMSGFilePath, DFP, curFolderList[index], strNewEmailSaveFileName, iCurConvertedEMailsPerFolder);
+                                Constants.class1Obj.NameMsgFile(ref strMSGFilePath, DFP, curFolderList[index], strNewEmailSaveFileName, iCurConvertedEMailsPerFolder);
                                 try{
-                                    Constants.class1Obj.TwoThree(ref msgClone, strMSGFilePath);
+                                    Constants.class1Obj.SaveAsUnicodeMsg(ref msgClone, strMSGFilePath);
                                 }
                                 catch (Exception e4){
                                     
@@ -658,8 +658,8 @@ namespace MacMBoxExport
                             }
                             // EMLX and EML Thunderbird export
                             else if (iExportType == 5 || iExportType == 6){
-                                // Type 6 uses Eight for the path and Nine for the write. Type 5
-                                // uses Ten, Eleven and then Twelve.
+                                // Type 6 uses NameMhtFile for the path and SaveAsMht for the write. Type 5
+                                // uses PrepareAttachmentOutput, SaveAsHtml and then SaveAttachmentsAndAddHtmlHeader.
                                 if (iExportType == 6){
                                     // EMLX export
                                     string strNewEmailSaveFileName = string.Empty;
@@ -676,9 +676,9 @@ namespace MacMBoxExport
                                         strNewEmailSaveFileName = iCurConvertedEMailsPerFolder.ToString();
                                     }
                                   
-                                    Constants.class1Obj.Eight(ref strConvEmlxFilePath, DFP, strNewEmailSaveFileName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                                    Constants.class1Obj.NameMhtFile(ref strConvEmlxFilePath, DFP, strNewEmailSaveFileName, curFolderList[index], iCurConvertedEMailsPerFolder);
                                     try{
-                                        Constants.class1Obj.Nine(msgClone, strConvEmlxFilePath);
+                                        Constants.class1Obj.SaveAsMht(msgClone, strConvEmlxFilePath);
                                     }
                                     catch (Exception e4){
                                         
@@ -734,11 +734,11 @@ namespace MacMBoxExport
                                         }
                                         string outputFilePath1 = DFP;
                                         // Ten sets both the output directory and the file name by
-                                        // ref, and both are passed on to Twelve.
+                                        // ref, and both are passed on to SaveAttachmentsAndAddHtmlHeader.
                                         Constants.class1Obj.PrepareAttachmentOutput(ref outputFilePath1, ref strTBSaveFileName, DFP, strNewEmailSaveFileName, curFolderList[index], iCurConvertedEMailsPerFolder);
                                         string outputFilePath12 = strTBSaveFileName;
                                         try{
-                                            Constants.class1Obj.Eleven(msgClone, strTBSaveFileName);
+                                            Constants.class1Obj.SaveAsHtml(msgClone, strTBSaveFileName);
                                         }
                                         catch (Exception e4){
                                             
@@ -776,9 +776,9 @@ namespace MacMBoxExport
                                             
                                    LogDll.WriteErrorLog (" " + str4 + " in VC.TP41");
                                         }
-                                        // Twelve runs after the counts are updated. Its errors are
+                                        // SaveAttachmentsAndAddHtmlHeader runs after the counts are updated. Its errors are
                                         // caught only by the handler around this branch.
-                                        Constants.class1Obj.Twelve(outputFilePath12, msg25, msgClone, outputFilePath1);
+                                        Constants.class1Obj.SaveAttachmentsAndAddHtmlHeader(outputFilePath12, msg25, msgClone, outputFilePath1);
                                     }
                                     catch (Exception e5){
                                         
@@ -878,11 +878,11 @@ namespace MacMBoxExport
                                LogDll.WriteErrorLog (" " + str4 + " in VC.TP61");
                                         outputFileName120 = iCurConvertedEMailsPerFolder.ToString();
                                     }
-                                    // Five fills in the paths used below. outputFileName11 is the
+                                    // PreparePdfExportPaths fills in the paths used below. outputFileName11 is the
                                     // directory whose top-level files become PDF attachments,
                                     // outputFileName112 is the intermediate HTML file, and
                                     // outputFileName121 is the PDF.
-                                    Constants.class1Obj.Five(ref outputFileName11, ref outputFileName112, outputFileName120, DFP, curFolderList[index], ref outputFileName121, index);
+                                    Constants.class1Obj.PreparePdfExportPaths(ref outputFileName11, ref outputFileName112, outputFileName120, DFP, curFolderList[index], ref outputFileName121, index);
                                     string outputFileName1123 = outputFileName112;
                                     try{
                                         msgClone.BodyEncoding = UTF8Encoding.UTF8;
@@ -971,7 +971,7 @@ namespace MacMBoxExport
                                     string outputFileName12 = outputFileName121.Remove(outputFileName121.Length - 4);
                                     outputFileName12 += ConstantsDll.FIVETWO;
                                     // With bPDFFlag false, the attachment files are embedded with
-                                    // iText below. With it true, the work goes to Seven.
+                                    // iText below. With it true, the work goes to MergeAttachmentsIntoPdf.
                                     if (bPDFFlag == false){
                                         try{
                                             if (strTemp67.Length > 0){
@@ -1007,7 +1007,7 @@ namespace MacMBoxExport
                                     }
                                     else{
                                         try{
-                                            Constants.class1Obj.Seven(outputFileName121, outputFileName11);
+                                            Constants.class1Obj.MergeAttachmentsIntoPdf(outputFileName121, outputFileName11);
                                         }
                                         catch (Exception e7){
                                             
@@ -1269,12 +1269,12 @@ namespace MacMBoxExport
                                     }
                                     string outputDirectoryPath1 = DFP;
                                     // For type 10, Ten sets the output directory and file name,
-                                    // and Eleven writes the message to that file. TwoSeven then
-                                    // derives folderName from the file name for TwoEight.
+                                    // and SaveAsHtml writes the message to that file. NameDocFile then
+                                    // derives folderName from the file name for ExportDocWithAttachments.
                                     Constants.class1Obj.PrepareAttachmentOutput(ref outputDirectoryPath1, ref strTBSaveFileName, DFP, strNewEmailSaveFileName, curFolderList[index], iCurConvertedEMailsPerFolder);
                                     outputFilePath1 = strTBSaveFileName;
                                     try{
-                                        Constants.class1Obj.Eleven(msgClone, strTBSaveFileName);
+                                        Constants.class1Obj.SaveAsHtml(msgClone, strTBSaveFileName);
                                     }
                                     catch (Exception e6){
                                         
@@ -1297,10 +1297,10 @@ namespace MacMBoxExport
                                         }
                                     }
                                     string folderName = "";
-                                    Constants.class1Obj.TwoSeven(ref folderName, strTBSaveFileName);
-                                    int iResult = Constants.class1Obj.TwoEight(msg25, outputDirectoryPath1, msgClone, outputFilePath1, folderName);
+                                    Constants.class1Obj.NameDocFile(ref folderName, strTBSaveFileName);
+                                    int iResult = Constants.class1Obj.ExportDocWithAttachments(msg25, outputDirectoryPath1, msgClone, outputFilePath1, folderName);
                                     try{
-                                        // A result of 0 from TwoEight means success. Any other
+                                        // A result of 0 from ExportDocWithAttachments means success. Any other
                                         // value counts the message as failed.
                                         if (iResult == 0){
                                             try{
@@ -1347,7 +1347,7 @@ namespace MacMBoxExport
                                    LogDll.WriteErrorLog (" " + str8 + " in VC.1.135");
                                         }
                                     }
-                                    // The file written by Eleven is removed once TwoEight has used
+                                    // The file written by SaveAsHtml is removed once ExportDocWithAttachments has used
                                     // it.
                                     if (File.Exists(outputFilePath1)){
                                         File.Delete(outputFilePath1);
@@ -1376,13 +1376,13 @@ namespace MacMBoxExport
                                         strNewEmailSaveFileName = iCurConvertedEMailsPerFolder.ToString();
                                     }
                                     string outputDirectoryPath1 = DFP;
-                                    // Type 11 follows the same steps as type 10, with TwoNine and
-                                    // Thirty in place of TwoSeven and TwoEight. A result of 0
+                                    // Type 11 follows the same steps as type 10, with NameDocxFile and
+                                    // ExportDocxWithAttachments in place of NameDocFile and ExportDocWithAttachments. A result of 0
                                     // again means success.
                                     Constants.class1Obj.PrepareAttachmentOutput(ref outputDirectoryPath1, ref strTBSaveFileName, DFP, strNewEmailSaveFileName, curFolderList[index], iCurConvertedEMailsPerFolder);
                                     outputFilePath1 = strTBSaveFileName;
                                     try{
-                                        Constants.class1Obj.Eleven(msgClone, strTBSaveFileName);
+                                        Constants.class1Obj.SaveAsHtml(msgClone, strTBSaveFileName);
                                     }
                                     catch (Exception e6){
                                         
@@ -1406,8 +1406,8 @@ namespace MacMBoxExport
                                     }
                                     int i11111 = strTBSaveFileName.Length;
                                     string folderName = "";
-                                    Constants.class1Obj.TwoNine(ref folderName, strTBSaveFileName);
-                                    int iResult = Constants.class1Obj.Thirty(msg25, outputDirectoryPath1, msgClone, outputFilePath1, folderName);
+                                    Constants.class1Obj.NameDocxFile(ref folderName, strTBSaveFileName);
+                                    int iResult = Constants.class1Obj.ExportDocxWithAttachments(msg25, outputDirectoryPath1, msgClone, outputFilePath1, folderName);
                                     try{
                                         if (iResult == 0){
                                             try{

@@ -69,7 +69,7 @@ namespace MacMBoxExport
                 // the state that ThreadInitializaion prepares.
                 ThreadInitializaion();
 
-                // Holds the PST file that Thirteen opens. Per-folder PST folders are reached
+                // Holds the PST file that CreatePstStore opens. Per-folder PST folders are reached
                 // through folderInfo_Write and inputListFinPSTFolderInfo, not through this
                 // variable.
                 PersonalStorage Write = null;
@@ -124,15 +124,15 @@ namespace MacMBoxExport
 
                     try
                     {
-                        // A return value of 1 from Thirteen means the PST could not be set up, and
+                        // A return value of 1 from CreatePstStore means the PST could not be set up, and
                         // the whole run stops here. This path does not go through
                         // OnExportCompleteInCaseOfError.
-                        if (Constants.class1Obj.Thirteen(ref Write, strPSTFilePath, ref folderInfo_Write, strNow) == 1)
+                        if (Constants.class1Obj.CreatePstStore(ref Write, strPSTFilePath, ref folderInfo_Write, strNow) == 1)
                         {
                             return;
                         }
 
-                        // Saves the PST root that Thirteen set up (see the note where
+                        // Saves the PST root that CreatePstStore set up (see the note where
                         // folderInfo_ReadTemp is declared).
                         folderInfo_ReadTemp = folderInfo_Write;
                     }
@@ -362,7 +362,7 @@ namespace MacMBoxExport
                 #endregion
 
                 #endregion
-                // Clears the MBOX writer and stream fields. For type 4, Fifteen sets them again
+                // Clears the MBOX writer and stream fields. For type 4, OpenMboxWriter sets them again
                 // per folder, so a writer from an earlier run is never reused.
                 mboxrdStorageWriter = null;
                 writeStream = null;
@@ -457,12 +457,12 @@ namespace MacMBoxExport
                     // curFolderList[index].
                     curFolderList.Insert(iForIndex, curFolder);
 
-                    // A folder with a known count of zero is skipped. It is recorded through One,
+                    // A folder with a known count of zero is skipped. It is recorded through InsertFolderListEntries,
                     // logged, and iForIndex is still advanced so the per-folder lists stay
                     // aligned.
                     if (Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex] == 0)
                     {
-                        Constants.class1Obj.One(iForIndex, iExportType);
+                        Constants.class1Obj.InsertFolderListEntries(iForIndex, iExportType);
                         LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
                         LogDll.WriteLog(ConstantsDll.FOURNINE);
                         LogDll.WriteLog(ConstantsDll.FIFTY);
@@ -501,15 +501,15 @@ namespace MacMBoxExport
                             // contacts and calendars and not as mail.
                             if (strFolderID == "Con")
                             {
-                                iflag = Constants.class1Obj.TwoO(curFolder, ref folderInfo_Write, "IPF.Contact");
+                                iflag = Constants.class1Obj.GetOrCreatePstSubFolder(curFolder, ref folderInfo_Write, "IPF.Contact");
                             }
                             else if (strFolderID == "Cal")
                             {
-                                iflag = Constants.class1Obj.TwoO(curFolder, ref folderInfo_Write, "IPF.Appointment");
+                                iflag = Constants.class1Obj.GetOrCreatePstSubFolder(curFolder, ref folderInfo_Write, "IPF.Appointment");
                             }
                             else
 
-                                iflag = Constants.class1Obj.Two(curFolder, ref folderInfo_Write);
+                                iflag = Constants.class1Obj.GetOrCreatePstFolderPath(curFolder, ref folderInfo_Write);
                             // A non-zero result means no PST folder could be made. The loop moves
                             // to the next name without reading any items.
                             if (iflag != 0)
@@ -528,15 +528,15 @@ namespace MacMBoxExport
                     if (iExportType == 4) // MBOX MBoxExport
                     {
                         string strFilePathTemp = string.Empty;
-                        // Fourteen builds this folder's mbox file path under DFP into
+                        // NameMboxFile builds this folder's mbox file path under DFP into
                         // strFilePathTemp.
-                        Constants.class1Obj.Fourteen(ref strFilePathTemp, curFolder, DFP);
+                        Constants.class1Obj.NameMboxFile(ref strFilePathTemp, curFolder, DFP);
 
                         try
                         {
-                            // Fifteen opens the stream and writer for this folder's mbox file. A
+                            // OpenMboxWriter opens the stream and writer for this folder's mbox file. A
                             // result of 0 (not opened) skips the folder.
-                            if (Constants.class1Obj.Fifteen(ref writeStream, strFilePathTemp, ref mboxrdStorageWriter) == 0)
+                            if (Constants.class1Obj.OpenMboxWriter(ref writeStream, strFilePathTemp, ref mboxrdStorageWriter) == 0)
                                 continue;
 
                         }
@@ -551,10 +551,10 @@ namespace MacMBoxExport
                     {
                         try
                         {
-                            // Sixteen sets the CSV file name and the attachment directory for this
+                            // PrepareCsvPaths sets the CSV file name and the attachment directory for this
                             // folder. Both are stored in the per-folder lists further down.
-                            Constants.class1Obj.Sixteen(ref strCsvFileName, ref strCsvAttDir, curFolder, DFP);
-                            // Sixteen makes only the attachment directory, not the CSV file's.
+                            Constants.class1Obj.PrepareCsvPaths(ref strCsvFileName, ref strCsvAttDir, curFolder, DFP);
+                            // PrepareCsvPaths makes only the attachment directory, not the CSV file's.
                             Directory.CreateDirectory(Path.GetDirectoryName(strCsvFileName));
                         }
                         catch (Exception e)
@@ -621,11 +621,11 @@ namespace MacMBoxExport
                                                     #region
                                                     try
                                                     {
-                                                        // Seventeen opens the writer into
+                                                        // OpenMboxWriterForAppend opens the writer into
                                                         // mboxrdStorageWriterTB. A result of 0 (not opened)
                                                         // disposes the writer and, together with the catch
                                                         // below, advances iForIndex.
-                                                        if (Constants.class1Obj.Seventeen(ref writeStreamTB, strTemp2, ref mboxrdStorageWriterTB) == 0)
+                                                        if (Constants.class1Obj.OpenMboxWriterForAppend(ref writeStreamTB, strTemp2, ref mboxrdStorageWriterTB) == 0)
                                                         {
                                                             if (mboxrdStorageWriterTB != null)
                                                             {
@@ -2570,15 +2570,15 @@ namespace MacMBoxExport
                                                     }
 
                                                     string strTemp1 = "";
-                                                    Constants.class1Obj.Twenty(ref strFilePathTemp1, DFP, curFolderList[index], strName, index, ref strTemp1, iExportType);
+                                                    Constants.class1Obj.NameEmlFile(ref strFilePathTemp1, DFP, curFolderList[index], strName, index, ref strTemp1, iExportType);
 
 
 
                                                     try
                                                     {
-                                                        // TwentyOne writes the file. On failure the message
+                                                        // SaveEmlOrEmlx writes the file. On failure the message
                                                         // counts as failed and is skipped with continue.
-                                                        Constants.class1Obj.TwentyOne(iExportType, ref mailForTempFlag, strFilePathTemp1, strTemp1);
+                                                        Constants.class1Obj.SaveEmlOrEmlx(iExportType, ref mailForTempFlag, strFilePathTemp1, strTemp1);
                                                     }
                                                     catch (Exception e)
                                                     {
@@ -2689,12 +2689,12 @@ namespace MacMBoxExport
                                                         strName = iCurConvertedEMailsPerFolder.ToString();// only for export2k
                                                     }
 
-                                                    Constants.class1Obj.TwoTwo(ref strFilePathTemp1, DFP, curFolderList[index], strName, iCurConvertedEMailsPerFolder);
+                                                    Constants.class1Obj.NameMsgFile(ref strFilePathTemp1, DFP, curFolderList[index], strName, iCurConvertedEMailsPerFolder);
                                                     try
                                                     {
-                                                        // TwoThree writes type 3 from mailForTempFlag to the
-                                                        // path that TwoTwo built.
-                                                        Constants.class1Obj.TwoThree(ref mailForTempFlag, strFilePathTemp1);
+                                                        // SaveAsUnicodeMsg writes type 3 from mailForTempFlag to the
+                                                        // path that NameMsgFile built.
+                                                        Constants.class1Obj.SaveAsUnicodeMsg(ref mailForTempFlag, strFilePathTemp1);
                                                     }
                                                     catch (Exception e)
                                                     {
@@ -2779,9 +2779,9 @@ namespace MacMBoxExport
                                                 }
                                                 else if (iExportType == 5 || iExportType == 6)
                                                 {
-                                                    // Type 6 writes through Eight and Nine. Type 5
-                                                    // writes a temporary file through Ten and Eleven,
-                                                    // and Twelve then builds the final output from it.
+                                                    // Type 6 writes through NameMhtFile and SaveAsMht. Type 5
+                                                    // writes a temporary file through PrepareAttachmentOutput and SaveAsHtml,
+                                                    // and SaveAttachmentsAndAddHtmlHeader then builds the final output from it.
                                                     if (iExportType == 6)
                                                     {
                                                         string strName = string.Empty;
@@ -2798,10 +2798,10 @@ namespace MacMBoxExport
                                                             strName = iCurConvertedEMailsPerFolder.ToString();// only for export2k
                                                         }
 
-                                                        Constants.class1Obj.Eight(ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                                                        Constants.class1Obj.NameMhtFile(ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
                                                         try
                                                         {
-                                                            Constants.class1Obj.Nine(mailForTempFlag, strFilePathTemp1);
+                                                            Constants.class1Obj.SaveAsMht(mailForTempFlag, strFilePathTemp1);
                                                         }
                                                         catch (Exception e)
                                                         {
@@ -2862,7 +2862,7 @@ namespace MacMBoxExport
                                                             string strFileNameTemp = strFilePathTemp1;
                                                             try
                                                             {
-                                                                Constants.class1Obj.Eleven(mailForTempFlag, strFilePathTemp1);
+                                                                Constants.class1Obj.SaveAsHtml(mailForTempFlag, strFilePathTemp1);
                                                             }
                                                             catch (Exception e)
                                                             {
@@ -2900,9 +2900,9 @@ namespace MacMBoxExport
                                                             }
                                                             byte[] shTemp = File.ReadAllBytes(strFileNameTemp);
 
-                                                            // Twelve is given the temporary file, both message
+                                                            // SaveAttachmentsAndAddHtmlHeader is given the temporary file, both message
                                                             // views and the folder path from Ten.
-                                                            Constants.class1Obj.Twelve(strFileNameTemp, mail, mailForTempFlag, strFN);
+                                                            Constants.class1Obj.SaveAttachmentsAndAddHtmlHeader(strFileNameTemp, mail, mailForTempFlag, strFN);
                                                         }
                                                         catch (Exception e)
                                                         {
@@ -3012,10 +3012,10 @@ namespace MacMBoxExport
                                                             strNameTemp1 = iCurConvertedEMailsPerFolder.ToString();// only for export2k
                                                         }
 
-                                                        // Five sets the attachment directory, the temporary
+                                                        // PreparePdfExportPaths sets the attachment directory, the temporary
                                                         // HTML path and the target PDF path for this
                                                         // message.
-                                                        Constants.class1Obj.Five(ref strFileAttDir, ref strFileNameTemp1, strNameTemp1, DFP, curFolderList[index], ref strPDFFileTemp, index);
+                                                        Constants.class1Obj.PreparePdfExportPaths(ref strFileAttDir, ref strFileNameTemp1, strNameTemp1, DFP, curFolderList[index], ref strPDFFileTemp, index);
 
                                                         string strFileNameTemp = strFileNameTemp1;
 
@@ -3168,9 +3168,9 @@ namespace MacMBoxExport
 
                                                             try
                                                             {
-                                                                // When bPDFFlag is set, Seven handles the
+                                                                // When bPDFFlag is set, MergeAttachmentsIntoPdf handles the
                                                                 // attachments instead.
-                                                                Constants.class1Obj.Seven(strPDFFileTemp, strFileAttDir);
+                                                                Constants.class1Obj.MergeAttachmentsIntoPdf(strPDFFileTemp, strFileAttDir);
                                                             }
                                                             catch (Exception e)
                                                             {
@@ -3838,15 +3838,15 @@ namespace MacMBoxExport
                                                         }
 
                                                         string strFN = DFP;
-                                                        // Types 10 and 11 write a temporary file through Ten
-                                                        // and Eleven, and TwoEight or Thirty then builds the
+                                                        // Types 10 and 11 write a temporary file through PrepareAttachmentOutput
+                                                        // and SaveAsHtml, and ExportDocWithAttachments or ExportDocxWithAttachments then builds the
                                                         // output. A return of 0 means success and anything
                                                         // else counts as failed.
                                                         Constants.class1Obj.PrepareAttachmentOutput(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
                                                         string strFileNameTemp = strFilePathTemp1;
                                                         try
                                                         {
-                                                            Constants.class1Obj.Eleven(mailForTempFlag, strFilePathTemp1);
+                                                            Constants.class1Obj.SaveAsHtml(mailForTempFlag, strFilePathTemp1);
                                                         }
                                                         catch (Exception e)
                                                         {
@@ -3870,8 +3870,8 @@ namespace MacMBoxExport
                                                         }
 
                                                         string strFN123 = "";
-                                                        Constants.class1Obj.TwoSeven(ref strFN123, strFileNameTemp);
-                                                        int iRetTemp = Constants.class1Obj.TwoEight(mail, strFN, mailForTempFlag, strFileNameTemp, strFN123);
+                                                        Constants.class1Obj.NameDocFile(ref strFN123, strFileNameTemp);
+                                                        int iRetTemp = Constants.class1Obj.ExportDocWithAttachments(mail, strFN, mailForTempFlag, strFileNameTemp, strFN123);
 
                                                         try
                                                         {
@@ -3962,7 +3962,7 @@ namespace MacMBoxExport
                                                         string strFileNameTemp = strFilePathTemp1;
                                                         try
                                                         {
-                                                            Constants.class1Obj.Eleven(mailForTempFlag, strFilePathTemp1);
+                                                            Constants.class1Obj.SaveAsHtml(mailForTempFlag, strFilePathTemp1);
                                                         }
                                                         catch (Exception e)
                                                         {
@@ -3988,9 +3988,9 @@ namespace MacMBoxExport
                                                         strFileNameTemp.Length.ToString();
 
                                                         string strFN123 = "";
-                                                        Constants.class1Obj.TwoNine(ref strFN123, strFileNameTemp);
+                                                        Constants.class1Obj.NameDocxFile(ref strFN123, strFileNameTemp);
 
-                                                        int iRetTemp = Constants.class1Obj.Thirty(mail, strFN, mailForTempFlag, strFileNameTemp, strFN123);
+                                                        int iRetTemp = Constants.class1Obj.ExportDocxWithAttachments(mail, strFN, mailForTempFlag, strFileNameTemp, strFN123);
 
                                                         try
                                                         {
@@ -4159,10 +4159,10 @@ namespace MacMBoxExport
                                                                     {
                                                                         try
                                                                         {
-                                                                            // If ThreeOneO throws, boolANo stays false, so the
+                                                                            // If AttachmentIsLargerThan throws, boolANo stays false, so the
                                                                             // attachment is neither saved nor deleted.
                                                                             boolANo = false;
-                                                                            boolANo = Constants.class1Obj.ThreeOneO(att.Size.Value, dTab3AttSizeCheckDouble1);
+                                                                            boolANo = Constants.class1Obj.AttachmentIsLargerThan(att.Size.Value, dTab3AttSizeCheckDouble1);
                                                                         }
                                                                         catch (Exception e)
                                                                         {
@@ -4176,7 +4176,7 @@ namespace MacMBoxExport
                                                                         //Save It
                                                                         Microsoft.Graph.Models.FileAttachment fileAtt = Constants.class1Obj.GetAttFromID(message.Id, att.Id) as Microsoft.Graph.Models.FileAttachment;
 
-                                                                        Constants.class1Obj.ThreeTwoO(DFP, curFolder, att.Name, fileAtt);
+                                                                        Constants.class1Obj.SaveGraphAttachmentToFolder(DFP, curFolder, att.Name, fileAtt);
                                                                     }
 
                                                                 }

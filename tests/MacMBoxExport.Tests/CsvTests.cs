@@ -15,13 +15,13 @@ namespace MacMBoxExport.Tests
         readonly AttachmentExporter ae = new AttachmentExporter();
 
         // A mail record: date, subject, body, sender, To, Cc, attachment names, attachment folder; the
-        // attachment is saved into the folder Sixteen made for the CSV's attachments.
+        // attachment is saved into the folder PrepareCsvPaths made for the CSV's attachments.
         [Fact]
         public void MessageRecordListsItsFieldsAndSavesTheAttachment()
         {
             using var dir = new TempDir();
             string csv = "", attDir = "";
-            ae.Sixteen(ref csv, ref attDir, "Inbox", dir.Path);
+            ae.PrepareCsvPaths(ref csv, ref attDir, "Inbox", dir.Path);
             Aspose.Email.MailMessage mail = SampleMail.Load(out MapiMessage mapi);
 
             string[] fields = ae.GetCSVStringFromEmail(mapi, mail, attDir).Split('\u0015', StringSplitOptions.RemoveEmptyEntries)

@@ -31,7 +31,7 @@ namespace MacMBoxExport.Tests
                 : o is COperator op ? op.Operands.SelectMany(Strings) : Enumerable.Empty<CString>();
         }
 
-        // Five names the files, the message is saved as HTML, ExportMessageToFile puts the header in front
+        // PreparePdfExportPaths names the files, the message is saved as HTML, ExportMessageToFile puts the header in front
         // and saves the attachments, the window converts the page, and a Demo run adds the watermark.
         [Fact]
         public void PdfShowsHeaderAndMessageText()
@@ -41,7 +41,7 @@ namespace MacMBoxExport.Tests
             string attDir = "", html = "", pdf = "", images = "", header = "";
             MailMessage mail = SampleMail.Load(out MapiMessage mapi);
             ae.ConvertedEMailsPerFolderCountList.Add(0);
-            ae.Five(ref attDir, ref html, "m1", dir.Path, "Inbox", ref pdf, 0);
+            ae.PreparePdfExportPaths(ref attDir, ref html, "m1", dir.Path, "Inbox", ref pdf, 0);
             mail.Save(html, SaveOptions.DefaultHtml);
             ae.ExportMessageToFile(attDir, mapi, ref images, mail, html, ref header);
             using (var source = new FileStream(html, FileMode.Open, FileAccess.Read))
@@ -57,7 +57,7 @@ namespace MacMBoxExport.Tests
             Assert.Equal(SampleMail.AttachmentText, File.ReadAllText(Path.Combine(attDir, SampleMail.Attachment)).Trim());
         }
 
-        // Seven converts the saved attachments and appends their pages to the message's PDF.
+        // MergeAttachmentsIntoPdf converts the saved attachments and appends their pages to the message's PDF.
         [Fact]
         public void AttachmentPagesAreMergedAfterTheMessage()
         {
@@ -72,7 +72,7 @@ namespace MacMBoxExport.Tests
                 HtmlConverter.ConvertToPdf(source, File.Create(Path.Combine(attDir, "second.pdf")), new ConverterProperties());
             File.Delete(Path.Combine(attDir, "second.html"));
 
-            ae.Seven(pdf, attDir);
+            ae.MergeAttachmentsIntoPdf(pdf, attDir);
             List<string> pages = PdfPages(pdf);
             Assert.Equal(3, pages.Count);
             Assert.Contains(SampleMail.Text, pages[0]);
@@ -81,7 +81,7 @@ namespace MacMBoxExport.Tests
             Assert.Empty(Directory.EnumerateFiles(attDir));
         }
 
-        // PrepareAttachmentOutput and Eleven write the page, TwoNine names the document, Thirty writes it.
+        // PrepareAttachmentOutput and SaveAsHtml write the page, NameDocxFile names the document, ExportDocxWithAttachments writes it.
         [Fact]
         public void DocxShowsHeaderAndMessageText()
         {
@@ -90,9 +90,9 @@ namespace MacMBoxExport.Tests
             string attDir = dir.Path, page = "", doc = "";
             MailMessage mail = SampleMail.Load(out MapiMessage mapi);
             ae.PrepareAttachmentOutput(ref attDir, ref page, dir.Path, "m1", "Inbox", 0);
-            ae.Eleven(mail, page);
-            ae.TwoNine(ref doc, page);
-            Assert.Equal(0, ae.Thirty(mapi, attDir, mail, page, doc));
+            ae.SaveAsHtml(mail, page);
+            ae.NameDocxFile(ref doc, page);
+            Assert.Equal(0, ae.ExportDocxWithAttachments(mapi, attDir, mail, page, doc));
 
             using WordprocessingDocument word = WordprocessingDocument.Open(doc, false);
             string text = word.MainDocumentPart.Document.Body.InnerText;

@@ -56,7 +56,7 @@ namespace MacMBoxExport.Tests
             Assert.Equal(name, ae.GetSavingName(mapi, mail, 7, layout));
         }
 
-        // Types 1 and 2 (EML, EMLX): Twenty names the file in the folder's directory, TwentyOne writes it.
+        // Types 1 and 2 (EML, EMLX): NameEmlFile names the file in the folder's directory, SaveEmlOrEmlx writes it.
         [Fact]
         public void EmlFileHoldsTheMessage()
         {
@@ -64,27 +64,27 @@ namespace MacMBoxExport.Tests
             string folder = dir.Sub("Inbox"), path = "", temp = "";
             MailMessage mail = SampleMail.Load(out _);
             ae.ConvertedEMailsPerFolderCountList.Add(0);
-            ae.Twenty(ref path, dir.Path, "Inbox", "m1", 0, ref temp, 1);
-            ae.TwentyOne(1, ref mail, path, temp);
+            ae.NameEmlFile(ref path, dir.Path, "Inbox", "m1", 0, ref temp, 1);
+            ae.SaveEmlOrEmlx(1, ref mail, path, temp);
             Assert.Equal(folder, Path.GetDirectoryName(path));
             AssertIsSample(MailMessage.Load(path));
         }
 
-        // Type 3 (MSG): TwoTwo names the file, TwoThree writes an Outlook message.
+        // Type 3 (MSG): NameMsgFile names the file, SaveAsUnicodeMsg writes an Outlook message.
         [Fact]
         public void MsgFileIsAnOutlookMessage()
         {
             using var dir = new TempDir();
             string folder = dir.Sub("Inbox"), path = "";
             MailMessage mail = SampleMail.Load(out _);
-            ae.TwoTwo(ref path, dir.Path, "Inbox", "m1", 0);
-            ae.TwoThree(ref mail, path);
+            ae.NameMsgFile(ref path, dir.Path, "Inbox", "m1", 0);
+            ae.SaveAsUnicodeMsg(ref mail, path);
             Assert.Equal(folder, Path.GetDirectoryName(path));
             Assert.Equal(new byte[] { 0xD0, 0xCF, 0x11, 0xE0 }, File.ReadAllBytes(path).Take(4));
             AssertIsSample(MailMessage.Load(path));
         }
 
-        // Type 4 (MBOX): Fourteen names the folder's mbox file, Fifteen opens its writer.
+        // Type 4 (MBOX): NameMboxFile names the folder's mbox file, OpenMboxWriter opens its writer.
         [Fact]
         public void MboxFileHoldsTheFoldersMessages()
         {
@@ -92,8 +92,8 @@ namespace MacMBoxExport.Tests
             string path = "";
             FileStream stream = null;
             MboxrdStorageWriter writer = null;
-            ae.Fourteen(ref path, "Inbox", dir.Path);
-            Assert.Equal(1, ae.Fifteen(ref stream, path, ref writer));
+            ae.NameMboxFile(ref path, "Inbox", dir.Path);
+            Assert.Equal(1, ae.OpenMboxWriter(ref stream, path, ref writer));
             writer.WriteMessage(SampleMail.Load(out _));
             writer.WriteMessage(SampleMail.Load(out _));
             writer.Dispose();
@@ -103,7 +103,7 @@ namespace MacMBoxExport.Tests
             AssertIsSample(messages[0]);
         }
 
-        // Type 8 (Thunderbird): Seventeen opens the profile folder's mbox file for appending.
+        // Type 8 (Thunderbird): OpenMboxWriterForAppend opens the profile folder's mbox file for appending.
         [Fact]
         public void ThunderbirdMboxKeepsEarlierMessages()
         {
@@ -113,7 +113,7 @@ namespace MacMBoxExport.Tests
             {
                 FileStream stream = null;
                 MboxrdStorageWriter writer = null;
-                Assert.Equal(1, ae.Seventeen(ref stream, path, ref writer));
+                Assert.Equal(1, ae.OpenMboxWriterForAppend(ref stream, path, ref writer));
                 writer.WriteMessage(SampleMail.Load(out _));
                 writer.Dispose();
                 stream.Dispose();
@@ -123,22 +123,22 @@ namespace MacMBoxExport.Tests
             AssertIsSample(messages[0]);
         }
 
-        // Type 6 (MHT): Eight names the file, Nine writes the web archive.
+        // Type 6 (MHT): NameMhtFile names the file, SaveAsMht writes the web archive.
         [Fact]
         public void MhtFileHoldsTheMessage()
         {
             using var dir = new TempDir();
             string folder = dir.Sub("Inbox"), path = "";
-            ae.Eight(ref path, dir.Path, "m1", "Inbox", 0);
-            ae.Nine(SampleMail.Load(out _), path);
+            ae.NameMhtFile(ref path, dir.Path, "m1", "Inbox", 0);
+            ae.SaveAsMht(SampleMail.Load(out _), path);
             Assert.Equal(Path.Combine(folder, "m1.mht"), path);
             var mht = MimeKit.MimeMessage.Load(path);
             Assert.Equal(SampleMail.Subject, mht.Subject);
             Assert.Contains(SampleMail.Text, mht.HtmlBody);
         }
 
-        // Type 5 (HTML): PrepareAttachmentOutput names the page and the attachment folder, Eleven writes
-        // the page, Twelve saves the attachments and puts the message header in front.
+        // Type 5 (HTML): PrepareAttachmentOutput names the page and the attachment folder, SaveAsHtml writes
+        // the page, SaveAttachmentsAndAddHtmlHeader saves the attachments and puts the message header in front.
         [Fact]
         public void HtmlPageShowsHeaderBodyAndSavedAttachment()
         {
@@ -147,8 +147,8 @@ namespace MacMBoxExport.Tests
             string attDir = dir.Path, path = "";
             MailMessage mail = SampleMail.Load(out MapiMessage mapi);
             ae.PrepareAttachmentOutput(ref attDir, ref path, dir.Path, "m1", "Inbox", 0);
-            ae.Eleven(mail, path);
-            ae.Twelve(path, mapi, mail, attDir);
+            ae.SaveAsHtml(mail, path);
+            ae.SaveAttachmentsAndAddHtmlHeader(path, mapi, mail, attDir);
             string html = File.ReadAllText(path);
             Assert.Contains("<b>From:</b> Alice Example &lt;alice@example.com&gt;", html);
             Assert.Contains("<b>Subject:</b> " + SampleMail.Subject, html);
@@ -157,7 +157,7 @@ namespace MacMBoxExport.Tests
             Assert.Equal(SampleMail.AttachmentText, File.ReadAllText(Path.Combine(attDir, SampleMail.Attachment)).Trim());
         }
 
-        // Type 0 (PST): Thirteen creates the store, Two the folder path, and the worker adds the message.
+        // Type 0 (PST): CreatePstStore creates the store, GetOrCreatePstFolderPath the folder path, and the worker adds the message.
         [Fact]
         public void PstHoldsTheMessageInItsFolder()
         {
@@ -165,8 +165,8 @@ namespace MacMBoxExport.Tests
             string path = Path.Combine(dir.Path, "backup.pst");
             PersonalStorage pst = null;
             FolderInfo folder = null;
-            Assert.Equal(0, ae.Thirteen(ref pst, path, ref folder, "05-03-2024"));
-            Assert.Equal(0, ae.Two("Inbox/Projects", ref folder));
+            Assert.Equal(0, ae.CreatePstStore(ref pst, path, ref folder, "05-03-2024"));
+            Assert.Equal(0, ae.GetOrCreatePstFolderPath("Inbox/Projects", ref folder));
             SampleMail.Load(out MapiMessage mapi);
             folder.AddMessage(mapi);
             pst.Dispose();

@@ -83,13 +83,13 @@ namespace MacMBoxExport.Tests
         }
 
         // The attachment filter's "Larger than" size is in megabytes of 1024 x 1024 bytes: the rule
-        // the IMAP and Exchange sources delete by (ThreeOneO) picks an attachment only above it.
+        // the IMAP and Exchange sources delete by (AttachmentIsLargerThan) picks an attachment only above it.
         [Fact]
         public void AttachmentSizeRulePicksOnlyAttachmentsAboveTheSize()
         {
             var ae = new AttachmentExporter();
-            Assert.True(ae.ThreeOneO(1024 * 1024 + 1, 1));
-            Assert.False(ae.ThreeOneO(1024 * 1024, 1));
+            Assert.True(ae.AttachmentIsLargerThan(1024 * 1024 + 1, 1));
+            Assert.False(ae.AttachmentIsLargerThan(1024 * 1024, 1));
         }
 
         // Headers only (Tab3Check2 with Tab3Check22) keeps the header and drops body and attachment.
