@@ -18,7 +18,7 @@ namespace MacMBoxExport
                 // last field.
                 try
                 {
-                    str = str + ch + ((MapiMessageItemBase)mapiMessageItem).Subject + ch + chFieldSeparator;
+                    str = str + ch + mapiMessageItem.Subject + ch + chFieldSeparator;
                 }
                 catch
                 {
@@ -83,7 +83,7 @@ namespace MacMBoxExport
                 str = str + chFieldSeparator;
                 try
                 {
-                    string billing = ((MapiMessageItemBase)mapiMessageItem).Billing;
+                    string billing = mapiMessageItem.Billing;
                     str = str + ch + billing + ch + chFieldSeparator;
                 }
                 catch
@@ -94,7 +94,7 @@ namespace MacMBoxExport
                 {
                     // Only the first category is written. A null or empty array throws and
                     // produces an empty field.
-                    string[] category = ((MapiMessageItemBase)mapiMessageItem).Categories;
+                    string[] category = mapiMessageItem.Categories;
                     str = str + ch + category[0] + ch + chFieldSeparator;
 
                 }
@@ -113,7 +113,7 @@ namespace MacMBoxExport
                 }
                 try
                 {
-                    string mileage = ((MapiMessageItemBase)mapiMessageItem).Mileage;
+                    string mileage = mapiMessageItem.Mileage;
                     str = str + ch + mileage + ch + chFieldSeparator;
 
                 }

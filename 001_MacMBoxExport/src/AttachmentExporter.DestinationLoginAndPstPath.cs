@@ -13,7 +13,7 @@ namespace MacMBoxExport
         {
             // The ref index is set before any connection attempt, so a caller sees this value
             // whenever no later branch overwrites it.
-            ind = (int)ConstantsDll.TWENTY_SIX;
+            ind = ConstantsDll.TWENTY_SIX;
             int IMAPPortNo_Dest = ConstantsDll.TWO;
 
             // The port must be numeric. Parsing happens outside the try, so a bad value throws to
@@ -30,13 +30,13 @@ namespace MacMBoxExport
                     {
                         // The timeout is set only after login succeeds, so it governs the folder
                         // download below but not Connect or Login.
-                        objMailBeeDest.Timeout = (int)ConstantsDll.TWO_THOUSAND;
+                        objMailBeeDest.Timeout = ConstantsDll.TWO_THOUSAND;
                         int MailBee_HomeFolderCount = ConstantsDll.ZERO;
                         int MailBee_TotalFolderCount = ConstantsDll.ZERO;
 
                         foreach (Folder objMailBeeFolder in objMailBeeDest.DownloadFolders())
                         {
-                            if (objMailBeeFolder.Name.IndexOf(ConstantsDll.INBOX, StringComparison.OrdinalIgnoreCase) != (int)ConstantsDll.MINUS_ONE)
+                            if (objMailBeeFolder.Name.IndexOf(ConstantsDll.INBOX, StringComparison.OrdinalIgnoreCase) != ConstantsDll.MINUS_ONE)
                             {
                                 MailBee_HomeFolderCount += ConstantsDll.ONE;
                             }
@@ -51,9 +51,9 @@ namespace MacMBoxExport
                         // matches only when every folder name contains the inbox text.
                         if (MailBee_HomeFolderCount == MailBee_TotalFolderCount)
                         {
-                            ind = (int)ConstantsDll.TWENTY_SEVEN;
+                            ind = ConstantsDll.TWENTY_SEVEN;
                         }
-                        return (int)ConstantsDll.TWENTY_EIGHT;
+                        return ConstantsDll.TWENTY_EIGHT;
                     }
                     else
                     {
@@ -77,7 +77,7 @@ namespace MacMBoxExport
                     // before it.
                     int iUsername = IMAPEmailDest.IndexOf(ConstantsDll.SEVEN_THOUSAND_SEVEN_HUNDRED_EIGHTY_FIVE);
 
-                    if (iUsername != (int)ConstantsDll.ZERO)
+                    if (iUsername != ConstantsDll.ZERO)
                     {
                         TempEmailDest = IMAPEmailDest.Substring(ConstantsDll.ZERO, iUsername);
                         try
@@ -99,7 +99,7 @@ namespace MacMBoxExport
 
                                 foreach (Folder objMailBeeFolder in objMailBeeDest.DownloadFolders())
                                 {
-                                    if (objMailBeeFolder.Name.IndexOf(ConstantsDll.INBOX, StringComparison.OrdinalIgnoreCase) != (int)ConstantsDll.MINUS_ONE)
+                                    if (objMailBeeFolder.Name.IndexOf(ConstantsDll.INBOX, StringComparison.OrdinalIgnoreCase) != ConstantsDll.MINUS_ONE)
                                     {
                                         MailBee_HomeFolderCount += ConstantsDll.ONE;
                                     }
@@ -110,9 +110,9 @@ namespace MacMBoxExport
 
                                 if (MailBee_HomeFolderCount == MailBee_TotalFolderCount)
                                 {
-                                    ind = (int)ConstantsDll.TWENTY_NINE;
+                                    ind = ConstantsDll.TWENTY_NINE;
                                 }
-                                return (int)ConstantsDll.THIRTY;
+                                return ConstantsDll.THIRTY;
                             }
                             else
                             {
@@ -129,7 +129,7 @@ namespace MacMBoxExport
             }
             // This code is returned both when login fails without throwing and when the retry
             // fails.
-            return (int)ConstantsDll.THIRTY_TWO;
+            return ConstantsDll.THIRTY_TWO;
         }
         public int makeL()
         {
@@ -144,7 +144,7 @@ namespace MacMBoxExport
             strMailbox.Add(ConstantsDll.btnmFolders_Tag4);
             strMailbox.Add(ConstantsDll.btnmFolders_Tag7);
 
-            return (int)ConstantsDll.THIRTY_THREE;
+            return ConstantsDll.THIRTY_THREE;
         }
         /// <summary>
         /// The four shared lists always get an entry at the same index, which keeps them aligned
@@ -154,8 +154,8 @@ namespace MacMBoxExport
         /// </summary>
         public int InsertFolderListEntries(int iForIndex, int iExportType)
         {
-            this.ConvertedEMailsPerFolderCountList.Insert(iForIndex, (int)ConstantsDll.ZERO);
-            this.FailedEMailsPerFolderCountList.Insert(iForIndex, (int)ConstantsDll.ZERO);
+            this.ConvertedEMailsPerFolderCountList.Insert(iForIndex, ConstantsDll.ZERO);
+            this.FailedEMailsPerFolderCountList.Insert(iForIndex, ConstantsDll.ZERO);
             this.ExportedStatusList.Insert(iForIndex, ConstantsDll.FIFTEEN);
             this.DeletedAttPerFolderCountList.Insert(iForIndex, ConstantsDll.ZERO);
 
@@ -184,7 +184,7 @@ namespace MacMBoxExport
             {
                 this.inputListFinTBFileInfo.Insert(iForIndex, null);
             }
-            return (int)ConstantsDll.THIRTY_FOUR;
+            return ConstantsDll.THIRTY_FOUR;
         }
         /// <summary>
         /// Walks a separator-delimited path, finding or creating each level beneath
@@ -196,16 +196,16 @@ namespace MacMBoxExport
             try
             {
                 string strTempDest = strTempItem;
-                int iTemp1 = (int)ConstantsDll.ONE;
+                int iTemp1 = ConstantsDll.ONE;
 
                 // Each pass consumes one segment. The last segment, with no separator left, always
                 // ends the loop through a break.
-                while (iTemp1 != (int)ConstantsDll.PLACE_HOLDER)
+                while (iTemp1 != ConstantsDll.PLACE_HOLDER)
                 {
                     iTemp1 = strTempDest.IndexOf((char)ConstantsDll.TWO_FOUR_SEVEN);
-                    if (iTemp1 != (int)ConstantsDll.MINUS_ONE)
+                    if (iTemp1 != ConstantsDll.MINUS_ONE)
                     {
-                        string strTempStore = strTempDest.Substring((int)ConstantsDll.ZERO, iTemp1);
+                        string strTempStore = strTempDest.Substring(ConstantsDll.ZERO, iTemp1);
                         Aspose.Email.Storage.Pst.FolderInfo folderInfo_WriteTemp = folderInfo_Write.GetSubFolder(strTempStore);
 
                         if (folderInfo_WriteTemp == null)
@@ -218,7 +218,7 @@ namespace MacMBoxExport
                         }
                         // The segment and its separator are both removed, so the next IndexOf
                         // starts at the following level.
-                        strTempDest = strTempDest.Remove((int)ConstantsDll.ZERO, iTemp1 + (int)ConstantsDll.ONE);
+                        strTempDest = strTempDest.Remove(ConstantsDll.ZERO, iTemp1 + ConstantsDll.ONE);
                     }
                     else
                     {
@@ -245,9 +245,9 @@ namespace MacMBoxExport
                 // was resolved.
                 string strErr = string.Format(ConstantsDll.TWELVE, ex);
                 LogDll.WriteErrorLog(ConstantsDll.TELEVEN + strErr + ConstantsDll.THIRTEEN);
-                return (int)ConstantsDll.THIRTY_FIVE;
+                return ConstantsDll.THIRTY_FIVE;
             }
-            return (int)ConstantsDll.THIRTY_SIX;
+            return ConstantsDll.THIRTY_SIX;
         }
         /// <summary>
         /// A single level only, with no splitting. The container type is used only when the folder
@@ -272,9 +272,9 @@ namespace MacMBoxExport
             {
                 string strErr = string.Format(ConstantsDll.TWELVE, ex);
                 bool rturn = LogDll.WriteErrorLog(ConstantsDll.TELEVEN + strErr + ConstantsDll.THIRTEEN);
-                return (int)ConstantsDll.THIRTY_SEVEN;
+                return ConstantsDll.THIRTY_SEVEN;
             }
-            return (int)ConstantsDll.THIRTY_EIGHT;
+            return ConstantsDll.THIRTY_EIGHT;
         }
 
     }

@@ -67,7 +67,7 @@ namespace MacMBoxExport
             {
                 // If a part cannot be read, the error is logged and "01" is used, so the string
                 // keeps its shape.
-                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, (object)ex));
+                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, ex));
                 empty2 = "01";
             }
             string empty3 = string.Empty;
@@ -81,7 +81,7 @@ namespace MacMBoxExport
             }
             catch (Exception ex)
             {
-                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, (object)ex));
+                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, ex));
                 empty3 = "01";
             }
             string empty4 = string.Empty;
@@ -95,7 +95,7 @@ namespace MacMBoxExport
             }
             catch (Exception ex)
             {
-                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, (object)ex));
+                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, ex));
                 empty4 = "01";
             }
             string empty5 = string.Empty;
@@ -109,7 +109,7 @@ namespace MacMBoxExport
             }
             catch (Exception ex)
             {
-                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, (object)ex));
+                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, ex));
                 empty5 = "01";
             }
             string empty6 = string.Empty;
@@ -123,7 +123,7 @@ namespace MacMBoxExport
             }
             catch (Exception ex)
             {
-                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, (object)ex));
+                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, ex));
                 empty6 = "01";
             }
             // Builds "yyyy-MM-ddTHH:mm:ss" with no offset or zone suffix. A year of 2024, month 3,
@@ -145,7 +145,7 @@ namespace MacMBoxExport
             }
             catch (Exception ex)
             {
-                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, (object)ex));
+                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, ex));
                 empty7 = "01";
             }
             string empty8 = string.Empty;
@@ -159,7 +159,7 @@ namespace MacMBoxExport
             }
             catch (Exception ex)
             {
-                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, (object)ex));
+                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, ex));
                 empty8 = "01";
             }
             string empty9 = string.Empty;
@@ -173,7 +173,7 @@ namespace MacMBoxExport
             }
             catch (Exception ex)
             {
-                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, (object)ex));
+                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, ex));
                 empty9 = "01";
             }
             string empty10 = string.Empty;
@@ -187,7 +187,7 @@ namespace MacMBoxExport
             }
             catch (Exception ex)
             {
-                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, (object)ex));
+                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, ex));
                 empty10 = "01";
             }
             string empty11 = string.Empty;
@@ -201,7 +201,7 @@ namespace MacMBoxExport
             }
             catch (Exception ex)
             {
-                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, (object)ex));
+                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, ex));
                 empty11 = "01";
             }
             // The end string uses the same layout and the same "01" fallbacks as the start.
@@ -235,7 +235,7 @@ namespace MacMBoxExport
             {
                 // Attendees read before the failure are kept, so the event can go out with only
                 // part of the list.
-                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, (object)ex));
+                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, ex));
             }
             try
             {
@@ -263,7 +263,7 @@ namespace MacMBoxExport
             }
             catch (Exception ex)
             {
-                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, (object)ex));
+                LogDll.WriteErrorLog(string.Format(ConstantsDll.TWELVE, ex));
             }
             // Null is returned only when building the Event throws. Failures before the try blocks
             // are not caught here.

@@ -861,9 +861,9 @@ namespace MacMBoxExport
                             // Categories is reached through OutlookItem. The array follows the
                             // same rules as the children array: it is sized to the full count,
                             // with a null element wherever an entry is null or empty.
-                            string[] array2 = new string[((OutlookItem)contact).Categories?.Count ?? 0];
+                            string[] array2 = new string[contact.Categories?.Count ?? 0];
                             count = 0;
-                            foreach (string v3 in ((OutlookItem)contact).Categories ?? new System.Collections.Generic.List<string>())
+                            foreach (string v3 in contact.Categories ?? new System.Collections.Generic.List<string>())
                             {
                                 try
                                 {
@@ -888,7 +888,7 @@ namespace MacMBoxExport
                                 // source had at least one entry, blank ones included.
                                 if (array2.Length != 0)
                                 {
-                                    ((MapiMessageItemBase)mapiContact).Categories = array2;
+                                    mapiContact.Categories = array2;
                                 }
                             }
                             catch (Exception ex52)

@@ -45,7 +45,7 @@ namespace MacMBoxExport
             catch (System.Exception ex)
             {
                 string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                bool Bretvl = LogDll.WriteErrorLog(ConstantsDll.ERRORMSG + strErr + (string)"  'at strActualName: start return false;");
+                bool Bretvl = LogDll.WriteErrorLog(ConstantsDll.ERRORMSG + strErr + "  'at strActualName: start return false;");
                 // Fallback name that leaves out the subfolder and places the file directly under
                 // DFP.
                 strActualName = DFP + ConstantsDll.TEN + strTempItem + ConstantsDll.TWOEIGHT;
@@ -90,7 +90,7 @@ namespace MacMBoxExport
             catch (System.Exception ex)
             {
                 string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                bool Bretvl = LogDll.WriteErrorLog(ConstantsDll.ERRORMSG + strErr + (string)" '   i had to create a progression of names here");
+                bool Bretvl = LogDll.WriteErrorLog(ConstantsDll.ERRORMSG + strErr + " '   i had to create a progression of names here");
                 
             }
 
@@ -124,7 +124,7 @@ namespace MacMBoxExport
             catch (System.Exception ex)
             {
                 string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                bool Bretvl = LogDll.WriteErrorLog(ConstantsDll.ERRORMSG + strErr + (string)"  'start return false;");
+                bool Bretvl = LogDll.WriteErrorLog(ConstantsDll.ERRORMSG + strErr + "  'start return false;");
                 // The writer is passed by ref, so it may still hold an instance from an earlier
                 // call. That instance is disposed here.
                 if (!object.ReferenceEquals(mboxrdStorageWriter, null))
@@ -171,7 +171,7 @@ namespace MacMBoxExport
                 catch (System.Exception ex)
                 {
                     string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                    bool Bretvl = LogDll.WriteErrorLog(ConstantsDll.ERRORMSG + strErr + (string)"  I had to use DFP as attachment directory");
+                    bool Bretvl = LogDll.WriteErrorLog(ConstantsDll.ERRORMSG + strErr + "  I had to use DFP as attachment directory");
                     // Fallback: attachments go to DFP, and the CSV file is named after
                     // PRODUCTROOTDIR.
                     strCsvAttDir = DFP;
@@ -182,7 +182,7 @@ namespace MacMBoxExport
             catch (System.Exception ex)
             {
                 string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                bool Bretvl = LogDll.WriteErrorLog(ConstantsDll.ERRORMSG + strErr + (string)"  'start return false;   unable to create folders for csv ");
+                bool Bretvl = LogDll.WriteErrorLog(ConstantsDll.ERRORMSG + strErr + "  'start return false;   unable to create folders for csv ");
                 
             }
 
@@ -212,7 +212,7 @@ namespace MacMBoxExport
             catch (System.Exception ex)
             {
                 string strErr = string.Format(ConstantsDll.TWELVE, ex);
-                bool Bretvl = LogDll.WriteErrorLog(ConstantsDll.ERRORMSG + strErr + (string)"  'start return false;");
+                bool Bretvl = LogDll.WriteErrorLog(ConstantsDll.ERRORMSG + strErr + "  'start return false;");
                 return 0;
             }
 

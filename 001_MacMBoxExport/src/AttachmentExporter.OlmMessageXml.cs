@@ -85,7 +85,7 @@ namespace MacMBoxExport
                     // loop below.
                     for (int j = 0; j < mapiMessage.Attachments.Count; j++)
                     {
-                        MapiAttachment attch = (MapiAttachment)mapiMessage.Attachments[j];
+                        MapiAttachment attch = mapiMessage.Attachments[j];
 
                         // When BodyHtml is null this attachment is skipped here and left to the
                         // MailMessage loop below.

@@ -40,7 +40,7 @@ namespace MacMBoxExport
 			}
 			// Only the column titled exactly "Files/ Folders" gets text, so renaming that header
 			// stops rows from filling.
-			if (((NSTableColumn)tableColumn).Title == "Files/ Folders")
+			if (tableColumn.Title == "Files/ Folders")
 			{
 				view.StringValue = DataSource.Tab1TableList[(int)row].Title;
 				view.ToolTip = DataSource.Tab1TableList[(int)row].Title;

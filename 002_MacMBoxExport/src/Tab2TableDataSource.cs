@@ -81,13 +81,13 @@ namespace MacMBoxExport
 			{
 				if (item == null)
 				{
-					return (NSObject)new NSString(tdsNode.Name);
+					return new NSString(tdsNode.Name);
 				}
 
 				Node n = item as Node;
 				if (n != null)
 				{
-					return (NSObject)new NSString(n.Name);
+					return new NSString(n.Name);
 				}
 				// Items that are not a Node display as an empty string.
 				return new NSString();
@@ -96,7 +96,7 @@ namespace MacMBoxExport
 			{
 				string str = string.Format("{0} exception caught", ex);
 				LogDll.WriteErrorLog(" "+str + " in T2TDS.GetObjectValue");
-				return (NSObject)new NSString(tdsNode.Name);
+				return new NSString(tdsNode.Name);
 			}
 		}
 

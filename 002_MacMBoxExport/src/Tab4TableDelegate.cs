@@ -41,7 +41,7 @@ namespace MacMBoxExport
 			// Columns are matched by header title. "Converted Counts" and "Processed Counts" both
 			// read ThirdColumn. "Failed Counts", "Att Removed" and "Email Extracted" all read
 			// ForthColumn, so they show the same value. Only the folder column gets a tooltip.
-			switch (((NSTableColumn)tableColumn).Title)
+			switch (tableColumn.Title)
 			{
 				case "Folders":
 					view.StringValue = DataSource.Tab4TableList[(int)row].FirstColumn;

@@ -127,11 +127,11 @@ namespace MacMBoxExport
 
 				// AppKit numbers buttons from 1000 in the order they were added. 1001 is therefore
 				// "Cancel", and only the first button sets the flag to true.
-				if (val == (nint)ConstantsDll.ONTHDL)
+				if (val == ConstantsDll.ONTHDL)
 				{
 					Connection1AlertFlag = true;
 				}
-				if (val == (nint)1001)
+				if (val == 1001)
 				{
 					Connection1AlertFlag = false;
 				}
@@ -342,8 +342,8 @@ namespace MacMBoxExport
 
 		public void CallTab4()
 		{
-			((NSView)Tab2LeftPane).Hidden = true;
-			((NSView)Tab1LeftPane).Hidden = false;
+			Tab2LeftPane.Hidden = true;
+			Tab1LeftPane.Hidden = false;
 			// The report view is loaded before the fourth tab (zero-based index 3) is selected.
 			EmailBackupReportsClick(this);
 			var tabItem = TabView.Item(3);

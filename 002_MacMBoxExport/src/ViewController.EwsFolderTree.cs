@@ -224,7 +224,7 @@ namespace MacMBoxExport {
                         // User nodes use the fixed position 99. The folder counter below restarts
                         // at 102 for each user, so numbers repeat across users and are only unique
                         // within one user's subtree.
-                        Node child = new Node(strMailbox, strMailbox, strMailbox, 99, (long)ConstantsDll.ZEDL, 1, ConstantsDll.ZEDL, 0, 0, strMailbox, strMailbox,"", 0,"");
+                        Node child = new Node(strMailbox, strMailbox, strMailbox, 99, ConstantsDll.ZEDL, 1, ConstantsDll.ZEDL, 0, 0, strMailbox, strMailbox,"", 0,"");
 
                         if (child == null) {
                             LogDll.WriteErrorLog(" Memory allocation error in VC.FDFT2.003012");

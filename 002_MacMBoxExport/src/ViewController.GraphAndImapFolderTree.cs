@@ -509,7 +509,7 @@ namespace MacMBoxExport
                                 break;
                             }
 
-                            int count = (int)ConstantsDll.ZEDL;
+                            int count = ConstantsDll.ZEDL;
                             string fullname = string.Empty;
 
                             string name = subfolders.Value[i].DisplayName;
@@ -1039,7 +1039,7 @@ namespace MacMBoxExport
                     node = childnode;
                     return 1;
                 }
-                return (int)ConstantsDll.ZEDL;
+                return ConstantsDll.ZEDL;
             }
             catch (Exception excp)
             {

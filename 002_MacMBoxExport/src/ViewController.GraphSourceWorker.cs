@@ -4552,7 +4552,7 @@ namespace MacMBoxExport
                                             string strTemp1 = ConstantsDll.SEVENTHREE + iTotalMessages.ToString();
                                             if (strFHTemp.Length > 0)
                                             {
-                                                string strTemp2 = ConstantsDll.SEVENFOUR + ((object)strFHTempMessNo).ToString() + "(" + strFHTemp + ConstantsDll.TENTWOEIGHT;
+                                                string strTemp2 = ConstantsDll.SEVENFOUR + strFHTempMessNo.ToString() + "(" + strFHTemp + ConstantsDll.TENTWOEIGHT;
                                             }
                                         }
                                         catch (Exception e1)

@@ -16,7 +16,7 @@ namespace MacMBoxExport
 		{
             try
 			{
-				SourceListView EsourceList = (SourceListView)SourceList;
+				SourceListView EsourceList = SourceList;
 				int ei = (int)EsourceList.ClickedRow;
 				selectedSource = EsourceList.Data.ItemForRow(ei).Title;
 				Tab1Box1PassHelp.Title = ""; Tab1Box1PassHelp.SizeToFit(); Tab1Pass.Hidden = false; Tab1PassText.Hidden = false;
