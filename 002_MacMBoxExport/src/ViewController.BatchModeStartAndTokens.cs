@@ -25,13 +25,13 @@ namespace MacMBoxExport
             // The lists are emptied before GetSelectedItemsBatchMode refills them. Otherwise
             // entries from an earlier run would be exported again and would satisfy the
             // empty-selection check.
-            Constants.class1Obj.inputListFin.Clear();
+            Constants.exporter.inputListFin.Clear();
             Constants.inputListFinFID.Clear();
-            Constants.class1Obj.inputListAEmail.Clear();
-            Constants.class1Obj.inputListFinRoot.Clear();
-            Constants.class1Obj.TotEMailsPerFolderCountList.Clear();
-            Constants.class1Obj.inputListFinArchFlag.Clear();
-            Constants.class1Obj.inputListFinUserEmail.Clear();
+            Constants.exporter.inputListAEmail.Clear();
+            Constants.exporter.inputListFinRoot.Clear();
+            Constants.exporter.TotEMailsPerFolderCountList.Clear();
+            Constants.exporter.inputListFinArchFlag.Clear();
+            Constants.exporter.inputListFinUserEmail.Clear();
 
             // A State of 0 means the checkbox is off; any other state counts as on.
             if (Tab2DefaultFolder.State == 0)
@@ -87,7 +87,7 @@ namespace MacMBoxExport
 
             // This returns before any worker starts, which also keeps the progress step below from
             // dividing by an empty count.
-            if (Constants.class1Obj.inputListFin.Count <= ConstantsDll.ZEDL)
+            if (Constants.exporter.inputListFin.Count <= ConstantsDll.ZEDL)
             {
                 NSAlert alert = new NSAlert
                 {
@@ -102,7 +102,7 @@ namespace MacMBoxExport
             }
 
             // The numeric branches below go by this value, not by the combo title.
-            iExportType = Constants.class1Obj.GetSelectedExportType(Tab2Combo.SelectedItem.Title);
+            iExportType = Constants.exporter.GetSelectedExportType(Tab2Combo.SelectedItem.Title);
 
             if (Tab2Combo.SelectedItem.Title == ConstantsDll.TENTWOFOUR)
             {
@@ -348,7 +348,7 @@ namespace MacMBoxExport
                 // Each selected folder gets an equal share of ConstantsDll.ONHUDL; with three
                 // folders selected, each step is a third of it. The count is always above
                 // ConstantsDll.ZEDL here because of the selection check above.
-                ProgressValue = ConstantsDll.ONHUDL / Constants.class1Obj.inputListFin.Count;
+                ProgressValue = ConstantsDll.ONHUDL / Constants.exporter.inputListFin.Count;
 
                 BackgroundWorker bkThreadTab4Next = new BackgroundWorker();
                 // These export types log in through EWS; all others use IMAP, or the
@@ -417,7 +417,7 @@ namespace MacMBoxExport
                 Tab4Table.Delegate = new Tab4TableDelegate(Tab4DataSourceObj);
                 Tab4Table.ReloadData();
                 Tab4ProgressBar.DoubleValue = ConstantsDll.ZEDL;
-                iExportType = Constants.class1Obj.GetSelectedExportType(Tab2Combo.SelectedItem.Title);
+                iExportType = Constants.exporter.GetSelectedExportType(Tab2Combo.SelectedItem.Title);
                 SelectedNamingCon = (int)Tab2Combo2.IndexOfSelectedItem;
 
                 //reports
@@ -549,15 +549,15 @@ namespace MacMBoxExport
             // front of the folder, since folders from several users share the list.
             if (selectedSource == ConstantsDll.FO && bIAmAdminFlagS)
             {
-                LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListAEmail[index] + ConstantsDll.TEN + Constants.class1Obj.inputListFin[index]);
+                LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.exporter.inputListAEmail[index] + ConstantsDll.TEN + Constants.exporter.inputListFin[index]);
             }
             else
             {
-                LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[index]);
+                LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.exporter.inputListFin[index]);
             }
-            LogDll.WriteLog(ConstantsDll.EIGHTTWO + Constants.class1Obj.ConvertedEMailsPerFolderCountList[index].ToString());
-            LogDll.WriteLog(ConstantsDll.EIGHTTHREE + Constants.class1Obj.FailedEMailsPerFolderCountList[index].ToString());
-            LogDll.WriteLog(ConstantsDll.EIGHTFIVE + Constants.class1Obj.TotEMailsPerFolderCountList[index].ToString());
+            LogDll.WriteLog(ConstantsDll.EIGHTTWO + Constants.exporter.ConvertedEMailsPerFolderCountList[index].ToString());
+            LogDll.WriteLog(ConstantsDll.EIGHTTHREE + Constants.exporter.FailedEMailsPerFolderCountList[index].ToString());
+            LogDll.WriteLog(ConstantsDll.EIGHTFIVE + Constants.exporter.TotEMailsPerFolderCountList[index].ToString());
             LogDll.WriteLog(ConstantsDll.FOUR);
         }
 

@@ -48,7 +48,7 @@ namespace MacMBoxExport
 		}
 
 		/// <summary>
-		/// The lists live on the shared Constants.class1Obj and would carry over from the previous
+		/// The lists live on the shared Constants.exporter and would carry over from the previous
 		/// run unless cleared here. An exception stops the reset part-way and is only logged.
 		/// </summary>
 		public void ThreadInitializaion()
@@ -59,18 +59,18 @@ namespace MacMBoxExport
 				MainThreadCompleteFlag = ConstantsDll.ZEDL;
 
 				TotOtherCountList.Clear ();
-				Constants.class1Obj.ExportedStatusList.Clear();
-				Constants.class1Obj.ConvertedEMailsPerFolderCountList.Clear ();
+				Constants.exporter.ExportedStatusList.Clear();
+				Constants.exporter.ConvertedEMailsPerFolderCountList.Clear ();
 
-				Constants.class1Obj.DeletedAttPerFolderCountList.Clear ();
+				Constants.exporter.DeletedAttPerFolderCountList.Clear ();
 
-				Constants.class1Obj.FailedEMailsPerFolderCountList.Clear();
-				Constants.class1Obj.inputListFinPSTFolderInfo.Clear();
-				Constants.class1Obj.inputListFinOLMFolderInfo.Clear();
-				Constants.class1Obj.inputListFinMBOXFileInfo.Clear();
-				Constants.class1Obj.inputListFinCSVFolderInfo.Clear();
-				Constants.class1Obj.inputListFinCSVAttFolderInfo.Clear();
-				Constants.class1Obj.inputListFinTBFileInfo.Clear();
+				Constants.exporter.FailedEMailsPerFolderCountList.Clear();
+				Constants.exporter.inputListFinPSTFolderInfo.Clear();
+				Constants.exporter.inputListFinOLMFolderInfo.Clear();
+				Constants.exporter.inputListFinMBOXFileInfo.Clear();
+				Constants.exporter.inputListFinCSVFolderInfo.Clear();
+				Constants.exporter.inputListFinCSVAttFolderInfo.Clear();
+				Constants.exporter.inputListFinTBFileInfo.Clear();
 				iCurConvertedEMailsPerFolder = ConstantsDll.ZEDL;
 				bMainThreadComplete = false;
 				iTotConvertedEmailsCount = ConstantsDll.ZEDL;
@@ -397,7 +397,7 @@ namespace MacMBoxExport
 							{
 								ind++;
 							}
-							Constants.class1Obj.MailBeeDelimeterDest = imapFolder.Delimiter;
+							Constants.exporter.MailBeeDelimeterDest = imapFolder.Delimiter;
 							iFolIndex++;
 						}
 
@@ -454,7 +454,7 @@ namespace MacMBoxExport
 									{
 										ind++;
 									}
-									Constants.class1Obj.MailBeeDelimeterDest = imapFolder.Delimiter;
+									Constants.exporter.MailBeeDelimeterDest = imapFolder.Delimiter;
 									iFolIndex++;
 								}
 
@@ -486,7 +486,7 @@ namespace MacMBoxExport
 		/// </summary>
 		public int Tab2MailBeeLogin()
 		{
-			return Constants.class1Obj.Tab2MailBeeLoginReDLL(ref this.objMailBeeDest, this.IMAPEmailDest, this.IMAPPassDest, this.IMAPHostDest, this.IMAPPortDest,ref this.ind);
+			return Constants.exporter.Tab2MailBeeLoginReDLL(ref this.objMailBeeDest, this.IMAPEmailDest, this.IMAPPassDest, this.IMAPHostDest, this.IMAPPortDest,ref this.ind);
 		}
 
 		/// <summary>
@@ -539,23 +539,23 @@ namespace MacMBoxExport
 						networkCredential = new NetworkCredential(EWSEmail, EWSPass, "");
 
 					}
-					Constants.class1Obj.makeL();
+					Constants.exporter.makeL();
 					//Exchange Service
-					for (int i = ConstantsDll.ZEDL; i < Constants.class1Obj.strMailbox.Count; i++)
+					for (int i = ConstantsDll.ZEDL; i < Constants.exporter.strMailbox.Count; i++)
 					{
 						try
 						{
 							//Create Exchange Service object using the source Exchange credentials
 							if (iExportType == 16)
 							{
-								Client = EWSClient.GetEWSClient(Constants.class1Obj.strMailbox[i], credentialsTarget);
+								Client = EWSClient.GetEWSClient(Constants.exporter.strMailbox[i], credentialsTarget);
 							}
 							else
 							{
-								Client = EWSClient.GetEWSClient(Constants.class1Obj.strMailbox[i], networkCredential);
+								Client = EWSClient.GetEWSClient(Constants.exporter.strMailbox[i], networkCredential);
 							}
 
-							strOffice365URINameTarget = Constants.class1Obj.strMailbox[i];
+							strOffice365URINameTarget = Constants.exporter.strMailbox[i];
 							break;
 
 						}
@@ -668,7 +668,7 @@ namespace MacMBoxExport
 					//Call login function
 					if (ConstantsDll.resultTar.AccessToken != null)
 					{
-						Constants.class1Obj.CreateMSGraphObjTar();
+						Constants.exporter.CreateMSGraphObjTar();
 						tr = 0;
 					}
 					else
@@ -811,13 +811,13 @@ namespace MacMBoxExport
 							// These seven lists are index-aligned, one entry per selected folder.
 							// Every add here must stay together or later lookups by index pair the
 							// wrong folder, count and user.
-							Constants.class1Obj.inputListFin.Add(node.UpdatedStr);
+							Constants.exporter.inputListFin.Add(node.UpdatedStr);
 							Constants.inputListFinFID.Add(node.FItemID);
-							Constants.class1Obj.inputListFinArchFlag.Add(node.ArchFol);
-							Constants.class1Obj.inputListFinRoot.Add(node.root);
-							Constants.class1Obj.inputListAEmail.Add(node.AdminEmail);
-							Constants.class1Obj.TotEMailsPerFolderCountList.Add(node.fileCount);
-							Constants.class1Obj.inputListFinUserEmail.Add(Tab1SourceEmail);
+							Constants.exporter.inputListFinArchFlag.Add(node.ArchFol);
+							Constants.exporter.inputListFinRoot.Add(node.root);
+							Constants.exporter.inputListAEmail.Add(node.AdminEmail);
+							Constants.exporter.TotEMailsPerFolderCountList.Add(node.fileCount);
+							Constants.exporter.inputListFinUserEmail.Add(Tab1SourceEmail);
 						}
 
 					}
@@ -828,13 +828,13 @@ namespace MacMBoxExport
 					{
 						if ((node.FullName != this.Tab1SourceEmail) && (node.ArchFol != 2) && (node.FullName != node.AdminEmail) && (node.FullName != "Admin (" + this.Tab1SourceEmail + ConstantsDll.TENTWOEIGHT) && (node.FItemID != "Cal"))
 						{
-							Constants.class1Obj.inputListFin.Add(node.UpdatedStr);
+							Constants.exporter.inputListFin.Add(node.UpdatedStr);
 							Constants.inputListFinFID.Add(node.FItemID);
-							Constants.class1Obj.inputListFinArchFlag.Add(node.ArchFol);
-							Constants.class1Obj.inputListFinRoot.Add(node.root);
-							Constants.class1Obj.inputListAEmail.Add(node.AdminEmail);
-							Constants.class1Obj.TotEMailsPerFolderCountList.Add(node.fileCount);
-							Constants.class1Obj.inputListFinUserEmail.Add(Tab1SourceEmail);
+							Constants.exporter.inputListFinArchFlag.Add(node.ArchFol);
+							Constants.exporter.inputListFinRoot.Add(node.root);
+							Constants.exporter.inputListAEmail.Add(node.AdminEmail);
+							Constants.exporter.TotEMailsPerFolderCountList.Add(node.fileCount);
+							Constants.exporter.inputListFinUserEmail.Add(Tab1SourceEmail);
 						}
 
 					}
@@ -877,7 +877,7 @@ namespace MacMBoxExport
 					{
 						if (node.FullName.IndexOf("Admin (") == -1)
 						{
-							Constants.class1Obj.OfficeAdminUserList.Add(node.FullName);
+							Constants.exporter.OfficeAdminUserList.Add(node.FullName);
 						}
 					}
 				}
@@ -887,7 +887,7 @@ namespace MacMBoxExport
 					{
 						if (node.FullName.IndexOf("Admin (") == -1)
 						{
-							Constants.class1Obj.OfficeAdminUserList.Add(node.FullName);
+							Constants.exporter.OfficeAdminUserList.Add(node.FullName);
 						}
 					}
 					return;
@@ -928,24 +928,24 @@ namespace MacMBoxExport
 				{
 					if ((node.State == 2) || (node.State == 3))
 					{
-						Constants.class1Obj.inputListFin.Add(node.UpdatedStr);
-						Constants.class1Obj.inputListFinArchFlag.Add(node.ArchFol);
-						Constants.class1Obj.inputListFinRoot.Add(node.root);
-						Constants.class1Obj.inputListAEmail.Add(node.AdminEmail);
-						Constants.class1Obj.TotEMailsPerFolderCountList.Add(node.fileCount);
-						Constants.class1Obj.inputListFinUserEmail.Add(node.UserEmail);
+						Constants.exporter.inputListFin.Add(node.UpdatedStr);
+						Constants.exporter.inputListFinArchFlag.Add(node.ArchFol);
+						Constants.exporter.inputListFinRoot.Add(node.root);
+						Constants.exporter.inputListAEmail.Add(node.AdminEmail);
+						Constants.exporter.TotEMailsPerFolderCountList.Add(node.fileCount);
+						Constants.exporter.inputListFinUserEmail.Add(node.UserEmail);
 					}
 				}
 				else
 				{
 					if ((node.State == 2) || (node.State == 3))
 					{
-						Constants.class1Obj.inputListFin.Add(node.UpdatedStr);
-						Constants.class1Obj.inputListFinArchFlag.Add(node.ArchFol);
-						Constants.class1Obj.inputListFinRoot.Add(node.root);
-						Constants.class1Obj.inputListAEmail.Add(node.AdminEmail);
-						Constants.class1Obj.TotEMailsPerFolderCountList.Add(node.fileCount);
-						Constants.class1Obj.inputListFinUserEmail.Add(node.UserEmail);
+						Constants.exporter.inputListFin.Add(node.UpdatedStr);
+						Constants.exporter.inputListFinArchFlag.Add(node.ArchFol);
+						Constants.exporter.inputListFinRoot.Add(node.root);
+						Constants.exporter.inputListAEmail.Add(node.AdminEmail);
+						Constants.exporter.TotEMailsPerFolderCountList.Add(node.fileCount);
+						Constants.exporter.inputListFinUserEmail.Add(node.UserEmail);
 					}
 
 					return;

@@ -17,7 +17,7 @@ namespace MacMBoxExport
         /// <summary>
         /// Runs one job on a background worker for an IMAP source (the sidebar providers and the
         /// generic IMAP server). It signs in to the source with MailBee, walks every selected
-        /// folder in Constants.class1Obj.inputListFin, sets up that folder's target as
+        /// folder in Constants.exporter.inputListFin, sets up that folder's target as
         /// bkThreadTab4Next_DoWorkSO does, and hands the messages to the step chosen by
         /// iExportType: the file formats (0-12) go through retry(), which already holds the
         /// per-message export steps for a MailBee source; the IMAP destinations (13-19), the
@@ -53,7 +53,7 @@ namespace MacMBoxExport
                     }
                     // The culture's stamp may hold "/", so the PST's own directory is made first.
                     Directory.CreateDirectory(Path.GetDirectoryName(strPSTFilePath));
-                    if (Constants.class1Obj.CreatePstStore(ref Write, strPSTFilePath, ref folderInfo_Write, strNow) == 1)
+                    if (Constants.exporter.CreatePstStore(ref Write, strPSTFilePath, ref folderInfo_Write, strNow) == 1)
                     {
                         this.BeginInvokeOnMainThread(() =>
                         {
@@ -77,14 +77,14 @@ namespace MacMBoxExport
                         }
                         else
                         {
-                            if (iExportType == 13 && Constants.class1Obj.MailBeeDelimeterDest == ConstantsDll.THIRTEEN)
+                            if (iExportType == 13 && Constants.exporter.MailBeeDelimeterDest == ConstantsDll.THIRTEEN)
                             {
                                 DFP = ConstantsDll.ONE + arrayDateTime[21];
                             }
-                            if (Constants.class1Obj.CreateIMAPFolderMailBee(ref DFP, objMailBeeDest, ind) == 1)
+                            if (Constants.exporter.CreateIMAPFolderMailBee(ref DFP, objMailBeeDest, ind) == 1)
                             {
                                 DFP = ConstantsDll.TWO + DFP;
-                                Constants.class1Obj.CreateIMAPFolderMailBee(ref DFP, objMailBeeDest, ind);
+                                Constants.exporter.CreateIMAPFolderMailBee(ref DFP, objMailBeeDest, ind);
                             }
                         }
                     }
@@ -98,7 +98,7 @@ namespace MacMBoxExport
                 {
                     // Thunderbird keeps a folder's children in "<name>.sbd" beside the folder's own
                     // mbox file. The run root gets both, inside the profile when one is found.
-                    string strThunderBirdPath = Constants.class1Obj.FindThunderbirdPath();
+                    string strThunderBirdPath = Constants.exporter.FindThunderbirdPath();
                     if (strThunderBirdPath == ConstantsDll.TWOTHREE || strThunderBirdPath.Length == 0)
                     {
                         strThunderBirdPath = DFP;
@@ -127,7 +127,7 @@ namespace MacMBoxExport
                 int iLogin = 2;
                 try
                 {
-                    iLogin = Constants.class1Obj.Tab1NextThread_LoginForLib2(ref imapSrc, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource);
+                    iLogin = Constants.exporter.Tab1NextThread_LoginForLib2(ref imapSrc, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource);
                 }
                 catch (Exception e)
                 {
@@ -157,10 +157,10 @@ namespace MacMBoxExport
                 ConstantsDll.PathForDropBox = DFP;
                 ConstantsDll.RootPathForDropBox = strNow;
 
-                while (iForIndex < Constants.class1Obj.inputListFin.Count)
+                while (iForIndex < Constants.exporter.inputListFin.Count)
                 {
-                    string curFolder = Constants.class1Obj.inputListFin[iForIndex];
-                    if (bBatchCall && Constants.class1Obj.inputListFinUserEmail[iForIndex] != Tab1SourceEmail)
+                    string curFolder = Constants.exporter.inputListFin[iForIndex];
+                    if (bBatchCall && Constants.exporter.inputListFinUserEmail[iForIndex] != Tab1SourceEmail)
                     {
                         break;
                     }
@@ -303,7 +303,7 @@ namespace MacMBoxExport
                 LogDll.WriteLog(ConstantsDll.SEVEN + DateTime.Now.ToString());
                 LogDll.WriteLog(ConstantsDll.SIX);
                 LogDll.WriteLog(ConstantsDll.FOUR);
-                LogDll.WriteLog(ConstantsDll.THREE + Constants.class1Obj.GetExportTypeString(iExportType));
+                LogDll.WriteLog(ConstantsDll.THREE + Constants.exporter.GetExportTypeString(iExportType));
                 LogDll.WriteLog(ConstantsDll.FOUR);
             }
             catch (Exception e)
@@ -353,20 +353,20 @@ namespace MacMBoxExport
         {
             try
             {
-                Constants.class1Obj.InsertFolderListEntries(iForIndex, iExportType);
+                Constants.exporter.InsertFolderListEntries(iForIndex, iExportType);
             }
             catch (Exception e)
             {
                 var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
                 LogDll.WriteErrorLog(" " + strTemp1 + " in VC.DW.023");
             }
-            if (iExportType == 8 && Constants.class1Obj.inputListFinTBFileInfo.Count == iForIndex)
+            if (iExportType == 8 && Constants.exporter.inputListFinTBFileInfo.Count == iForIndex)
             {
-                Constants.class1Obj.inputListFinTBFileInfo.Add(null);
+                Constants.exporter.inputListFinTBFileInfo.Add(null);
             }
-            if (iExportType == 9 && Constants.class1Obj.inputListFinOLMFolderInfo.Count == iForIndex)
+            if (iExportType == 9 && Constants.exporter.inputListFinOLMFolderInfo.Count == iForIndex)
             {
-                Constants.class1Obj.inputListFinOLMFolderInfo.Add("");
+                Constants.exporter.inputListFinOLMFolderInfo.Add("");
             }
         }
 
@@ -375,17 +375,17 @@ namespace MacMBoxExport
         // the report and the destination. A folder with nothing to export is skipped (false).
         private bool StartFolder(string strFolder, string strDestName)
         {
-            Constants.class1Obj.FromListF.Clear();
-            Constants.class1Obj.ToListF.Clear();
-            Constants.class1Obj.CcListF.Clear();
-            Constants.class1Obj.BccListF.Clear();
-            Constants.class1Obj.BodyList.Clear();
-            Constants.class1Obj.BodyListF.Clear();
+            Constants.exporter.FromListF.Clear();
+            Constants.exporter.ToListF.Clear();
+            Constants.exporter.CcListF.Clear();
+            Constants.exporter.BccListF.Clear();
+            Constants.exporter.BodyList.Clear();
+            Constants.exporter.BodyListF.Clear();
             ConstantsDll.iFileIndexForProgress = 0;
             FailedList.Clear();
             curFolder = strFolder;
             curFolderList.Insert(iForIndex, strDestName);
-            if (Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex] == 0)
+            if (Constants.exporter.TotEMailsPerFolderCountList[iForIndex] == 0)
             {
                 SkipFolder();
                 return false;
@@ -402,7 +402,7 @@ namespace MacMBoxExport
         private void SkipFolder()
         {
             SkipFolderEntries();
-            LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
+            LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.exporter.inputListFin[iForIndex]);
             LogDll.WriteLog(ConstantsDll.FOURNINE);
             LogDll.WriteLog(ConstantsDll.FIFTY);
             LogDll.WriteLog(ConstantsDll.FIVEONE);
@@ -417,8 +417,8 @@ namespace MacMBoxExport
         private void FailFolder()
         {
             SkipFolderEntries();
-            Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENNINE;
-            LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
+            Constants.exporter.ExportedStatusList[iForIndex] = ConstantsDll.SEVENNINE;
+            LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.exporter.inputListFin[iForIndex]);
             LogDll.WriteLog(ConstantsDll.EIGHTNINE);
             LogDll.WriteLog(ConstantsDll.NINETY);
             LogDll.WriteLog(ConstantsDll.FOUR);
@@ -439,29 +439,29 @@ namespace MacMBoxExport
             iCurConvertedEMailsPerFolder = 0;
             if (iExportType == 0)
             {
-                Constants.class1Obj.inputListFinPSTFolderInfo.Insert(iForIndex, folderInfo_Write);
+                Constants.exporter.inputListFinPSTFolderInfo.Insert(iForIndex, folderInfo_Write);
             }
             if (iExportType == 9)
             {
-                Constants.class1Obj.inputListFinOLMFolderInfo.Insert(iForIndex, OLMDestPath);
+                Constants.exporter.inputListFinOLMFolderInfo.Insert(iForIndex, OLMDestPath);
             }
             if (iExportType == 4)
             {
-                Constants.class1Obj.inputListFinMBOXFileInfo.Insert(iForIndex, mboxrdStorageWriter);
+                Constants.exporter.inputListFinMBOXFileInfo.Insert(iForIndex, mboxrdStorageWriter);
             }
             if (iExportType == 7)
             {
-                Constants.class1Obj.inputListFinCSVFolderInfo.Insert(iForIndex, strCsvFileName);
-                Constants.class1Obj.inputListFinCSVAttFolderInfo.Insert(iForIndex, strCsvAttDir);
+                Constants.exporter.inputListFinCSVFolderInfo.Insert(iForIndex, strCsvFileName);
+                Constants.exporter.inputListFinCSVAttFolderInfo.Insert(iForIndex, strCsvAttDir);
             }
             if (iExportType == 8)
             {
-                Constants.class1Obj.inputListFinTBFileInfo.Insert(iForIndex, mboxrdStorageWriterTB);
+                Constants.exporter.inputListFinTBFileInfo.Insert(iForIndex, mboxrdStorageWriterTB);
             }
-            Constants.class1Obj.ConvertedEMailsPerFolderCountList.Insert(iForIndex, 0);
-            Constants.class1Obj.DeletedAttPerFolderCountList.Insert(iForIndex, 0);
-            Constants.class1Obj.FailedEMailsPerFolderCountList.Insert(iForIndex, 0);
-            Constants.class1Obj.ExportedStatusList.Insert(iForIndex, ConstantsDll.FOURTWO);
+            Constants.exporter.ConvertedEMailsPerFolderCountList.Insert(iForIndex, 0);
+            Constants.exporter.DeletedAttPerFolderCountList.Insert(iForIndex, 0);
+            Constants.exporter.FailedEMailsPerFolderCountList.Insert(iForIndex, 0);
+            Constants.exporter.ExportedStatusList.Insert(iForIndex, ConstantsDll.FOURTWO);
             iTotalMessages = 0;
             num = 0;
             iFlag1 = 0;
@@ -499,15 +499,15 @@ namespace MacMBoxExport
 
             if (StopFlag)
             {
-                Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENEIGHT;
+                Constants.exporter.ExportedStatusList[iForIndex] = ConstantsDll.SEVENEIGHT;
             }
             else if (iFlag1 == 2)
             {
-                Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENNINE;
+                Constants.exporter.ExportedStatusList[iForIndex] = ConstantsDll.SEVENNINE;
             }
             else
             {
-                Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENFIVE;
+                Constants.exporter.ExportedStatusList[iForIndex] = ConstantsDll.SEVENFIVE;
             }
             Progress = ProgressValue * (iForIndex + 1);
             this.BeginInvokeOnMainThread(() =>
@@ -523,18 +523,18 @@ namespace MacMBoxExport
             }
             if (iExportType == 24 || iExportType == 25)
             {
-                LogDll.WriteLog(ConstantsDll.EIGHTONE + Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex].ToString());
+                LogDll.WriteLog(ConstantsDll.EIGHTONE + Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex].ToString());
             }
             else
             {
-                LogDll.WriteLog(ConstantsDll.EIGHTTWO + Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex].ToString());
+                LogDll.WriteLog(ConstantsDll.EIGHTTWO + Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex].ToString());
             }
-            LogDll.WriteLog(ConstantsDll.EIGHTTHREE + Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex].ToString());
+            LogDll.WriteLog(ConstantsDll.EIGHTTHREE + Constants.exporter.FailedEMailsPerFolderCountList[iForIndex].ToString());
             if (lFailed.Count > 0)
             {
                 LogDll.WriteLog(ConstantsDll.EIGHTFOUR + string.Join(", ", lFailed));
             }
-            LogDll.WriteLog(ConstantsDll.EIGHTFIVE + Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex].ToString());
+            LogDll.WriteLog(ConstantsDll.EIGHTFIVE + Constants.exporter.TotEMailsPerFolderCountList[iForIndex].ToString());
             if (iExportType == 24)
             {
                 LogDll.WriteLog(ConstantsDll.EIGHTSIX + nCount.ToString());
@@ -557,12 +557,12 @@ namespace MacMBoxExport
             {
                 if (bConverted)
                 {
-                    Constants.class1Obj.ConvertedEMailsPerFolderCountList[index]++;
+                    Constants.exporter.ConvertedEMailsPerFolderCountList[index]++;
                     iTotConvertedEmailsCount++;
                 }
                 else
                 {
-                    Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                    Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                     iTotFailedEmailsCount++;
                 }
                 this.BeginInvokeOnMainThread(() =>
@@ -583,9 +583,9 @@ namespace MacMBoxExport
         {
             try
             {
-                if (Constants.class1Obj.TotEMailsPerFolderCountList[index] > 0)
+                if (Constants.exporter.TotEMailsPerFolderCountList[index] > 0)
                 {
-                    IntermediateProgress = (index * ProgressValue) + (n * (ProgressValue / Constants.class1Obj.TotEMailsPerFolderCountList[index]));
+                    IntermediateProgress = (index * ProgressValue) + (n * (ProgressValue / Constants.exporter.TotEMailsPerFolderCountList[index]));
                     this.BeginInvokeOnMainThread(() =>
                     {
                         UpdateIntermediateProgressBar();
@@ -637,7 +637,7 @@ namespace MacMBoxExport
             for (int j = 0; j < arrParts.Length; j++)
             {
                 string strPart = arrParts[j];
-                string strCPr1 = Constants.class1Obj.ReturnLanguageText(ref strPart, selectedLang);
+                string strCPr1 = Constants.exporter.ReturnLanguageText(ref strPart, selectedLang);
                 if (strCPr1.Length > 0)
                 {
                     arrParts[j] = strCPr1;
@@ -658,18 +658,18 @@ namespace MacMBoxExport
             {
                 if (iExportType == 0)
                 {
-                    return Constants.class1Obj.GetOrCreatePstFolderPath(curFolder, ref folderInfo_Write) == 0;
+                    return Constants.exporter.GetOrCreatePstFolderPath(curFolder, ref folderInfo_Write) == 0;
                 }
                 if (iExportType == 4)
                 {
                     string strFilePathTemp = string.Empty;
-                    Constants.class1Obj.NameMboxFile(ref strFilePathTemp, curFolder, DFP);
+                    Constants.exporter.NameMboxFile(ref strFilePathTemp, curFolder, DFP);
                     // OpenMboxWriter returns 1 once the file and its writer are open.
-                    return Constants.class1Obj.OpenMboxWriter(ref writeStream, strFilePathTemp, ref mboxrdStorageWriter) == 1;
+                    return Constants.exporter.OpenMboxWriter(ref writeStream, strFilePathTemp, ref mboxrdStorageWriter) == 1;
                 }
                 if (iExportType == 7)
                 {
-                    Constants.class1Obj.PrepareCsvPaths(ref strCsvFileName, ref strCsvAttDir, curFolder, DFP);
+                    Constants.exporter.PrepareCsvPaths(ref strCsvFileName, ref strCsvAttDir, curFolder, DFP);
                     Directory.CreateDirectory(Path.GetDirectoryName(strCsvFileName));
                     return true;
                 }
@@ -678,7 +678,7 @@ namespace MacMBoxExport
                     // Each level of the source path gets a ".sbd" directory for its children and a
                     // sibling mbox file; only the deepest level receives messages.
                     mboxrdStorageWriterTB = null;
-                    string[] arrTemp = Constants.class1Obj.getSubDirInfo(curFolder);
+                    string[] arrTemp = Constants.exporter.getSubDirInfo(curFolder);
                     string strParent = DFP;
                     for (int cnt = 0; arrTemp != null && cnt < arrTemp.Length; cnt++)
                     {
@@ -687,7 +687,7 @@ namespace MacMBoxExport
                         Directory.CreateDirectory(strParent);
                         if (cnt == arrTemp.Length - 1)
                         {
-                            return Constants.class1Obj.OpenMboxWriterForAppend(ref writeStreamTB, strMboxFile, ref mboxrdStorageWriterTB) == 1;
+                            return Constants.exporter.OpenMboxWriterForAppend(ref writeStreamTB, strMboxFile, ref mboxrdStorageWriterTB) == 1;
                         }
                         if (!File.Exists(strMboxFile))
                         {
@@ -747,7 +747,7 @@ namespace MacMBoxExport
         /// </summary>
         private bool MakeImapDestFolder(string curFolder)
         {
-            string strDelim = Constants.class1Obj.MailBeeDelimeterDest;
+            string strDelim = Constants.exporter.MailBeeDelimeterDest;
             string strTemp;
             if (bDF)
             {
@@ -786,27 +786,27 @@ namespace MacMBoxExport
                         strTemp = strTemp.Substring(0, 17) + ConstantsDll.NINE + j.ToString();
                     }
                 }
-                Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
+                Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
             }
             else
             {
                 string strTempZZ = strTemp;
-                int iCreate = Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
+                int iCreate = Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
                 if (bDF && !ImapDestFolderExists(strTemp))
                 {
                     // A name the destination refuses (a reserved top-level name, say) is put
                     // under its prefix instead.
                     strTemp = (iExportType == 14 || iExportType == 15 ? ConstantsDll.THIRTY : ConstantsDll.TWONINE) + strTempZZ;
-                    if (Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind) == 1)
+                    if (Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind) == 1)
                     {
                         strTemp = ConstantsDll.TWO + strTempZZ;
-                        Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
+                        Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
                     }
                 }
                 else if (!bDF && iCreate == 1)
                 {
                     strTemp = ConstantsDll.TWO + strTempZZ;
-                    Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
+                    Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
                 }
             }
             IMAPDestPath = strTemp;
@@ -845,12 +845,12 @@ namespace MacMBoxExport
             {
                 FailedList.Add(i);
             }
-            int iConvertedBefore = Constants.class1Obj.ConvertedEMailsPerFolderCountList[index];
+            int iConvertedBefore = Constants.exporter.ConvertedEMailsPerFolderCountList[index];
             retry(imapSrc, curFolder, 0);
-            int iConverted = Constants.class1Obj.ConvertedEMailsPerFolderCountList[index] - iConvertedBefore;
+            int iConverted = Constants.exporter.ConvertedEMailsPerFolderCountList[index] - iConvertedBefore;
             if (bMovesFailed)
             {
-                Constants.class1Obj.FailedEMailsPerFolderCountList[index] += iConverted;
+                Constants.exporter.FailedEMailsPerFolderCountList[index] += iConverted;
                 iTotFailedEmailsCount += iConverted;
             }
             // retry() reconnects on a copy of the session and leaves this one closed.
@@ -866,12 +866,12 @@ namespace MacMBoxExport
 
             FailedList.Clear();
             FailedList.AddRange(NewFailedList);
-            iConvertedBefore = Constants.class1Obj.ConvertedEMailsPerFolderCountList[index];
+            iConvertedBefore = Constants.exporter.ConvertedEMailsPerFolderCountList[index];
             // The OLM file numbers go on after those of the first pass.
             retry(imapSrc, curFolder, messageCount + 1);
-            iConverted = Constants.class1Obj.ConvertedEMailsPerFolderCountList[index] - iConvertedBefore;
+            iConverted = Constants.exporter.ConvertedEMailsPerFolderCountList[index] - iConvertedBefore;
             int iRecount = NewFailedList.Count + (bMovesFailed ? 0 : iConverted);
-            Constants.class1Obj.FailedEMailsPerFolderCountList[index] -= iRecount;
+            Constants.exporter.FailedEMailsPerFolderCountList[index] -= iRecount;
             iTotFailedEmailsCount -= iRecount;
             if (!imapSrc.IsConnected)
             {
@@ -900,7 +900,7 @@ namespace MacMBoxExport
             imapSrc = null;
             try
             {
-                if (Constants.class1Obj.Tab1NextThread_LoginForLib2(ref imapSrc, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource) != 1)
+                if (Constants.exporter.Tab1NextThread_LoginForLib2(ref imapSrc, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource) != 1)
                 {
                     imapSrc = null;
                     return false;
@@ -949,7 +949,7 @@ namespace MacMBoxExport
                 CountItem(index, false);
                 return true;
             }
-            if (T3C1 && !Constants.class1Obj.CheckMessageSave(mailMessage, T3C11, nsDate1, nsDate2, T3C12, strFromCtrl, T3C13, T3C14, T3C15, T3C16, T3C17, T3C18, strSubCtrl, dTab3Check1SizeCheckDouble, iTab3Check1SizeCheckType))
+            if (T3C1 && !Constants.exporter.CheckMessageSave(mailMessage, T3C11, nsDate1, nsDate2, T3C12, strFromCtrl, T3C13, T3C14, T3C15, T3C16, T3C17, T3C18, strSubCtrl, dTab3Check1SizeCheckDouble, iTab3Check1SizeCheckType))
             {
                 return true;
             }
@@ -958,7 +958,7 @@ namespace MacMBoxExport
             {
                 if (IsImapDestType())
                 {
-                    if (!Constants.class1Obj.TwoFive(mailMessage))
+                    if (!Constants.exporter.TwoFive(mailMessage))
                     {
                         FailedList.Add(i);
                         CountItem(index, false);
@@ -1098,7 +1098,7 @@ namespace MacMBoxExport
             try
             {
                 MapiMessage mapi = MapiMessage.FromMailMessage(mailMessage, MapiConversionOptions.UnicodeFormat);
-                strName = Constants.class1Obj.GetSavingName(mapi, mailMessage, Constants.class1Obj.ConvertedEMailsPerFolderCountList[index], SelectedNamingCon);
+                strName = Constants.exporter.GetSavingName(mapi, mailMessage, Constants.exporter.ConvertedEMailsPerFolderCountList[index], SelectedNamingCon);
             }
             catch (Exception e)
             {
@@ -1108,8 +1108,8 @@ namespace MacMBoxExport
             }
             string strFilePathTemp1 = string.Empty;
             string strTempFileName1 = string.Empty;
-            Constants.class1Obj.NameEmlFile(ref strFilePathTemp1, DFP, curFolderList[index], strName, index, ref strTempFileName1, iExportType);
-            Constants.class1Obj.SaveEmlOrEmlx(iExportType, ref mailMessage, strFilePathTemp1, strTempFileName1);
+            Constants.exporter.NameEmlFile(ref strFilePathTemp1, DFP, curFolderList[index], strName, index, ref strTempFileName1, iExportType);
+            Constants.exporter.SaveEmlOrEmlx(iExportType, ref mailMessage, strFilePathTemp1, strTempFileName1);
             iTotSavedForCloudCount++;
             iUploadCount++;
             if (iUploadCount >= 10 && bIsThreadRunning == false)
@@ -1244,7 +1244,7 @@ namespace MacMBoxExport
                         try
                         {
                             boolANo = false;
-                            boolANo = Constants.class1Obj.AttachmentIsLargerThan((int)attData.Length, dTab3AttSizeCheckDouble1);
+                            boolANo = Constants.exporter.AttachmentIsLargerThan((int)attData.Length, dTab3AttSizeCheckDouble1);
                         }
                         catch (Exception e)
                         {
@@ -1255,7 +1255,7 @@ namespace MacMBoxExport
                     if (bFilter8 && boolExtFlag && boolANo)
                     {
                         Microsoft.Graph.Models.FileAttachment fileAtt = new Microsoft.Graph.Models.FileAttachment { Name = att.Name, ContentBytes = attData.ToArray() };
-                        Constants.class1Obj.SaveGraphAttachmentToFolder(DFP, curFolderList[index], att.Name, fileAtt);
+                        Constants.exporter.SaveGraphAttachmentToFolder(DFP, curFolderList[index], att.Name, fileAtt);
                     }
                 }
                 if (boolANo && boolExtFlag)
@@ -1275,7 +1275,7 @@ namespace MacMBoxExport
         {
             nCount += iDeleted;
             iTotAttDeletedCount += iDeleted;
-            Constants.class1Obj.DeletedAttPerFolderCountList[index] = nCount;
+            Constants.exporter.DeletedAttPerFolderCountList[index] = nCount;
             CountItem(index, true);
         }
 
@@ -1297,14 +1297,14 @@ namespace MacMBoxExport
             {
                 lFrom.Add(mailMessage.From);
             }
-            nCount += WriteAddresses(lFrom, "From.csv", Constants.class1Obj.FromListF, Constants.class1Obj.FindFileInFromFList, index, strTempDFP);
-            nCount += WriteAddresses(mailMessage.To, "To.csv", Constants.class1Obj.ToListF, Constants.class1Obj.FindFileInToFList, index, strTempDFP);
-            nCount += WriteAddresses(mailMessage.CC, "Cc.csv", Constants.class1Obj.CcListF, Constants.class1Obj.FindFileInCcFList, index, strTempDFP);
-            nCount += WriteAddresses(mailMessage.Bcc, "Bcc.csv", Constants.class1Obj.BccListF, Constants.class1Obj.FindFileInBccFList, index, strTempDFP);
+            nCount += WriteAddresses(lFrom, "From.csv", Constants.exporter.FromListF, Constants.exporter.FindFileInFromFList, index, strTempDFP);
+            nCount += WriteAddresses(mailMessage.To, "To.csv", Constants.exporter.ToListF, Constants.exporter.FindFileInToFList, index, strTempDFP);
+            nCount += WriteAddresses(mailMessage.CC, "Cc.csv", Constants.exporter.CcListF, Constants.exporter.FindFileInCcFList, index, strTempDFP);
+            nCount += WriteAddresses(mailMessage.Bcc, "Bcc.csv", Constants.exporter.BccListF, Constants.exporter.FindFileInBccFList, index, strTempDFP);
 
-            Constants.class1Obj.BodyList.Clear();
-            Constants.class1Obj.GetEmailFromMessageBody(mailMessage.Body);
-            foreach (string strTemp in new List<string>(Constants.class1Obj.BodyList))
+            Constants.exporter.BodyList.Clear();
+            Constants.exporter.GetEmailFromMessageBody(mailMessage.Body);
+            foreach (string strTemp in new List<string>(Constants.exporter.BodyList))
             {
                 if (strProductType == ConstantsDll.TWOFIVE && iTotAttDeletedCount >= 20)
                 {
@@ -1316,18 +1316,18 @@ namespace MacMBoxExport
                     {
                         if (IsAddressNew(strTemp))
                         {
-                            Constants.class1Obj.writeEmailAddr(filePathExportEmail, fileNameExportEmail, (MailAddress)strTemp);
+                            Constants.exporter.writeEmailAddr(filePathExportEmail, fileNameExportEmail, (MailAddress)strTemp);
                             nCount++;
                             iTotAttDeletedCount++;
-                            Constants.class1Obj.BodyListF.Add(strTemp);
+                            Constants.exporter.BodyListF.Add(strTemp);
                         }
                     }
-                    else if (Constants.class1Obj.FindFileInBodyFList(strTemp) == false)
+                    else if (Constants.exporter.FindFileInBodyFList(strTemp) == false)
                     {
-                        Constants.class1Obj.writeEmailAddrFromBody(strTempDFP + ConstantsDll.TEN + curFolderList[index], "Body.csv", strTemp);
+                        Constants.exporter.writeEmailAddrFromBody(strTempDFP + ConstantsDll.TEN + curFolderList[index], "Body.csv", strTemp);
                         nCount++;
                         iTotAttDeletedCount++;
-                        Constants.class1Obj.BodyListF.Add(strTemp);
+                        Constants.exporter.BodyListF.Add(strTemp);
                     }
                 }
                 catch (Exception e)
@@ -1336,7 +1336,7 @@ namespace MacMBoxExport
                     LogDll.WriteErrorLog(" " + strTemp1 + " in VC.DW.021");
                 }
             }
-            Constants.class1Obj.DeletedAttPerFolderCountList[index] = nCount;
+            Constants.exporter.DeletedAttPerFolderCountList[index] = nCount;
             this.BeginInvokeOnMainThread(() =>
             {
                 UpdateExportStatus();
@@ -1346,9 +1346,9 @@ namespace MacMBoxExport
         // In the single CSV an address is new only when none of the five seen-lists holds it.
         private bool IsAddressNew(string strAddress)
         {
-            return Constants.class1Obj.FindFileInFromFList(strAddress) == false && Constants.class1Obj.FindFileInToFList(strAddress) == false &&
-                Constants.class1Obj.FindFileInCcFList(strAddress) == false && Constants.class1Obj.FindFileInBccFList(strAddress) == false &&
-                Constants.class1Obj.FindFileInBodyFList(strAddress) == false;
+            return Constants.exporter.FindFileInFromFList(strAddress) == false && Constants.exporter.FindFileInToFList(strAddress) == false &&
+                Constants.exporter.FindFileInCcFList(strAddress) == false && Constants.exporter.FindFileInBccFList(strAddress) == false &&
+                Constants.exporter.FindFileInBodyFList(strAddress) == false;
         }
 
         // Writes the addresses of one header field that are not yet written; returns how many.
@@ -1375,11 +1375,11 @@ namespace MacMBoxExport
                     }
                     if (iSingleCsv == 1)
                     {
-                        Constants.class1Obj.writeEmailAddr(filePathExportEmail, fileNameExportEmail, t);
+                        Constants.exporter.writeEmailAddr(filePathExportEmail, fileNameExportEmail, t);
                     }
                     else
                     {
-                        Constants.class1Obj.writeEmailAddr(strTempDFP + ConstantsDll.TEN + curFolderList[index], strFieldFile, t);
+                        Constants.exporter.writeEmailAddr(strTempDFP + ConstantsDll.TEN + curFolderList[index], strFieldFile, t);
                     }
                     iWritten++;
                     iTotAttDeletedCount++;

@@ -51,13 +51,13 @@ namespace MacMBoxExport
                 // account's folders form one run tagged in inputListFinUserEmail, and the user
                 // nodes themselves are left out.
                 List<Node> users = nodeTree.NodeList.FindAll(n => n.BatchModeUser == 1);
-                Constants.class1Obj.inputListFin.Clear();
+                Constants.exporter.inputListFin.Clear();
                 Constants.inputListFinFID.Clear();
-                Constants.class1Obj.inputListAEmail.Clear();
-                Constants.class1Obj.inputListFinRoot.Clear();
-                Constants.class1Obj.TotEMailsPerFolderCountList.Clear();
-                Constants.class1Obj.inputListFinArchFlag.Clear();
-                Constants.class1Obj.inputListFinUserEmail.Clear();
+                Constants.exporter.inputListAEmail.Clear();
+                Constants.exporter.inputListFinRoot.Clear();
+                Constants.exporter.TotEMailsPerFolderCountList.Clear();
+                Constants.exporter.inputListFinArchFlag.Clear();
+                Constants.exporter.inputListFinUserEmail.Clear();
                 foreach (Node user in users)
                 {
                     Tab1SourceEmail = user.UserEmail;
@@ -66,7 +66,7 @@ namespace MacMBoxExport
 
                 // Counters and progress cover the whole batch, so the Demo limit and the report
                 // count every account together.
-                ProgressValue = ConstantsDll.ONHUDL / Math.Max(Constants.class1Obj.inputListFin.Count, 1);
+                ProgressValue = ConstantsDll.ONHUDL / Math.Max(Constants.exporter.inputListFin.Count, 1);
                 ThreadInitializaion();
                 ConstantsDll.iFileIndexForProgress = ConstantsDll.ZEDL;
                 ConstantsDll.iLastUpload = ConstantsDll.ZEDL;
@@ -85,7 +85,7 @@ namespace MacMBoxExport
                     }
                     string strEmail = user.UserEmail;
                     int iEnd = iForIndex;
-                    while (iEnd < Constants.class1Obj.inputListFin.Count && Constants.class1Obj.inputListFinUserEmail[iEnd] == strEmail)
+                    while (iEnd < Constants.exporter.inputListFin.Count && Constants.exporter.inputListFinUserEmail[iEnd] == strEmail)
                     {
                         iEnd++;
                     }
@@ -241,13 +241,13 @@ namespace MacMBoxExport
         private void DropBatchModeFolders(int iEnd)
         {
             int iCount = iEnd - iForIndex;
-            Constants.class1Obj.inputListFin.RemoveRange(iForIndex, iCount);
+            Constants.exporter.inputListFin.RemoveRange(iForIndex, iCount);
             Constants.inputListFinFID.RemoveRange(iForIndex, iCount);
-            Constants.class1Obj.inputListAEmail.RemoveRange(iForIndex, iCount);
-            Constants.class1Obj.inputListFinRoot.RemoveRange(iForIndex, iCount);
-            Constants.class1Obj.TotEMailsPerFolderCountList.RemoveRange(iForIndex, iCount);
-            Constants.class1Obj.inputListFinArchFlag.RemoveRange(iForIndex, iCount);
-            Constants.class1Obj.inputListFinUserEmail.RemoveRange(iForIndex, iCount);
+            Constants.exporter.inputListAEmail.RemoveRange(iForIndex, iCount);
+            Constants.exporter.inputListFinRoot.RemoveRange(iForIndex, iCount);
+            Constants.exporter.TotEMailsPerFolderCountList.RemoveRange(iForIndex, iCount);
+            Constants.exporter.inputListFinArchFlag.RemoveRange(iForIndex, iCount);
+            Constants.exporter.inputListFinUserEmail.RemoveRange(iForIndex, iCount);
         }
     }
 }

@@ -49,7 +49,7 @@ namespace MacMBoxExport
                     return 1;
                 }
                 await T1EL1_Tar().ConfigureAwait(false);
-                Constants.class1Obj.CreateMSGraphObjTar();
+                Constants.exporter.CreateMSGraphObjTar();
                 // The first call on the new client. A wrong account or a mailbox without mail
                 // access surfaces here as an exception.
                 await ConstantsDll.graphClientTar.Me.MailFolders.GetAsync(config => config.QueryParameters.Top = 1).ConfigureAwait(false);
@@ -97,7 +97,7 @@ namespace MacMBoxExport
                 {
                     try
                     {
-                        if (Constants.class1Obj.Tab1NextThread_LoginForLib2(ref imapSrc, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource) != 1)
+                        if (Constants.exporter.Tab1NextThread_LoginForLib2(ref imapSrc, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource) != 1)
                         {
                             imapSrc = null;
                         }
@@ -132,7 +132,7 @@ namespace MacMBoxExport
                 });
 
                 #region convert
-                foreach (string strEachFolder in Constants.class1Obj.inputListFin)
+                foreach (string strEachFolder in Constants.exporter.inputListFin)
                 {
                     if (StopFlag || TrialLimitReached())
                     {
@@ -168,7 +168,7 @@ namespace MacMBoxExport
                     string strDestFolder = bCMSource ? TranslateFolderPath(strEachFolder) : DFP + ConstantsDll.TEN + strEachFolder;
                     // IMAPDestPath names the Desktop folder for messages that could not be sent.
                     IMAPDestPath = strDestFolder;
-                    string strPath = Constants.class1Obj.CreateFolderOut(strDestFolder);
+                    string strPath = Constants.exporter.CreateFolderOut(strDestFolder);
                     if (strPath.Length == 0)
                     {
                         FailFolder();
@@ -371,7 +371,7 @@ namespace MacMBoxExport
                 {
                     DisableStartBackupButton();
                 });
-                foreach (string strEachFolder in Constants.class1Obj.inputListFin)
+                foreach (string strEachFolder in Constants.exporter.inputListFin)
                 {
                     if (StopFlag || TrialLimitReached())
                     {
@@ -461,7 +461,7 @@ namespace MacMBoxExport
                 {
                     DisableStartBackupButton();
                 });
-                foreach (string strEachFolder in Constants.class1Obj.inputListFin)
+                foreach (string strEachFolder in Constants.exporter.inputListFin)
                 {
                     if (StopFlag || TrialLimitReached())
                     {
@@ -482,10 +482,10 @@ namespace MacMBoxExport
                         string strTemp = string.Empty;
                         if (!bFF)
                         {
-                            strTemp = Constants.class1Obj.FindContactFolder(strEachFolder);
+                            strTemp = Constants.exporter.FindContactFolder(strEachFolder);
                             if (strTemp.Length <= 0)
                             {
-                                strTemp = Constants.class1Obj.CreateContactFolder(strEachFolder);
+                                strTemp = Constants.exporter.CreateContactFolder(strEachFolder);
                             }
                             if (strTemp.Length <= 0)
                             {
@@ -494,16 +494,16 @@ namespace MacMBoxExport
                             }
                         }
                         BeginFolder();
-                        CopyGraphContactsOrEvents(strFID.Remove(0, 3), true, item => Constants.class1Obj.CreateSingleContact((MapiContact)item, strTemp, bFF) != null);
+                        CopyGraphContactsOrEvents(strFID.Remove(0, 3), true, item => Constants.exporter.CreateSingleContact((MapiContact)item, strTemp, bFF) != null);
                         #endregion contacts
                     }
                     else if (strFID.StartsWith("Cal"))
                     {
                         #region calendars
-                        string strTemp = Constants.class1Obj.FindCalendarFolder(strEachFolder);
+                        string strTemp = Constants.exporter.FindCalendarFolder(strEachFolder);
                         if (strTemp.Length <= 0)
                         {
-                            strTemp = Constants.class1Obj.CreateCandendarFolder(strEachFolder);
+                            strTemp = Constants.exporter.CreateCandendarFolder(strEachFolder);
                         }
                         if (strTemp.Length <= 0)
                         {
@@ -513,8 +513,8 @@ namespace MacMBoxExport
                         BeginFolder();
                         CopyGraphContactsOrEvents(strFID.Remove(0, 3), false, item =>
                         {
-                            Microsoft.Graph.Models.Event event1 = Constants.class1Obj.CreateSingleCalendar((MapiCalendar)item);
-                            return event1 != null && Constants.class1Obj.CreateEventInTarget(event1, strTemp) != null;
+                            Microsoft.Graph.Models.Event event1 = Constants.exporter.CreateSingleCalendar((MapiCalendar)item);
+                            return event1 != null && Constants.exporter.CreateEventInTarget(event1, strTemp) != null;
                         });
                         #endregion calendars
                     }
@@ -523,7 +523,7 @@ namespace MacMBoxExport
                         #region mail
                         string strDestFolder = bCMSource ? TranslateFolderPath(strEachFolder) : DFP + ConstantsDll.TEN + strEachFolder;
                         IMAPDestPath = strDestFolder;
-                        string strPath = Constants.class1Obj.CreateFolderOut(strDestFolder);
+                        string strPath = Constants.exporter.CreateFolderOut(strDestFolder);
                         if (strPath.Length == 0)
                         {
                             FailFolder();
@@ -569,7 +569,7 @@ namespace MacMBoxExport
         /// </summary>
         private bool CreateGraphRootFolder()
         {
-            if (Constants.class1Obj.CreateFolderOut(DFP).Length > 0)
+            if (Constants.exporter.CreateFolderOut(DFP).Length > 0)
             {
                 return true;
             }
@@ -618,7 +618,7 @@ namespace MacMBoxExport
             int createFolderReturnValue = 0;
             do
             {
-                createFolderReturnValue = Constants.class1Obj.CreateEWSFolder(ref ews, strDestFolder, necessaryPath, ref rFolder);
+                createFolderReturnValue = Constants.exporter.CreateEWSFolder(ref ews, strDestFolder, necessaryPath, ref rFolder);
                 if (createFolderReturnValue == 2 && iExportType == 16)
                 {
                     try
@@ -645,7 +645,7 @@ namespace MacMBoxExport
         /// </summary>
         private bool PrepareMessageCopy(Aspose.Email.MailMessage message)
         {
-            if (T3C1 && !Constants.class1Obj.CheckMessageSave(message, T3C11, nsDate1, nsDate2, T3C12, strFromCtrl, T3C13, T3C14, T3C15, T3C16, T3C17, T3C18, strSubCtrl, dTab3Check1SizeCheckDouble, iTab3Check1SizeCheckType))
+            if (T3C1 && !Constants.exporter.CheckMessageSave(message, T3C11, nsDate1, nsDate2, T3C12, strFromCtrl, T3C13, T3C14, T3C15, T3C16, T3C17, T3C18, strSubCtrl, dTab3Check1SizeCheckDouble, iTab3Check1SizeCheckType))
             {
                 return false;
             }
@@ -682,7 +682,7 @@ namespace MacMBoxExport
         {
             try
             {
-                if (Constants.class1Obj.TwoFive(message))
+                if (Constants.exporter.TwoFive(message))
                 {
                     return true;
                 }
@@ -716,7 +716,7 @@ namespace MacMBoxExport
             {
                 try
                 {
-                    if (Constants.class1Obj.CreateMessageMSGraph(message, isRead, strPath) != null)
+                    if (Constants.exporter.CreateMessageMSGraph(message, isRead, strPath) != null)
                     {
                         CountItem(k, true);
                         return;
@@ -822,7 +822,7 @@ namespace MacMBoxExport
             Microsoft.Graph.Models.MessageCollectionResponse mailsList = null;
             try
             {
-                Constants.class1Obj.GetMailFromFolders(ref mailsList, strFID);
+                Constants.exporter.GetMailFromFolders(ref mailsList, strFID);
             }
             catch (Exception e)
             {
@@ -858,7 +858,7 @@ namespace MacMBoxExport
                         {
                             var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
                             LogDll.WriteErrorLog(" " + strTemp1 + " in VC.G.042");
-                            if (iTry > 0 || Constants.class1Obj.RefreshO() == false)
+                            if (iTry > 0 || Constants.exporter.RefreshO() == false)
                             {
                                 break;
                             }
@@ -888,7 +888,7 @@ namespace MacMBoxExport
                 }
                 try
                 {
-                    if (Constants.class1Obj.GetMailFromFoldersNextPage(ref mailsList, strFID) == false)
+                    if (Constants.exporter.GetMailFromFoldersNextPage(ref mailsList, strFID) == false)
                     {
                         iFlag1 = 2;
                         break;
@@ -921,15 +921,15 @@ namespace MacMBoxExport
             {
                 if (!bContacts)
                 {
-                    Constants.class1Obj.GetCalendarsFromFolders(ref events, strSourceID);
+                    Constants.exporter.GetCalendarsFromFolders(ref events, strSourceID);
                 }
                 else if (strSourceID == "0")
                 {
-                    Constants.class1Obj.GetContactsFromRoot(ref conts);
+                    Constants.exporter.GetContactsFromRoot(ref conts);
                 }
                 else
                 {
-                    Constants.class1Obj.GetContactsFromFolders(ref conts, strSourceID);
+                    Constants.exporter.GetContactsFromFolders(ref conts, strSourceID);
                 }
             }
             catch (Exception e)
@@ -957,13 +957,13 @@ namespace MacMBoxExport
                         if (bContacts)
                         {
                             MapiContact cont = new MapiContact();
-                            Constants.class1Obj.CreateMapiContactFromGraph(ref cont, (Microsoft.Graph.Models.Contact)graphItem);
+                            Constants.exporter.CreateMapiContactFromGraph(ref cont, (Microsoft.Graph.Models.Contact)graphItem);
                             bConverted = copyItem(cont);
                         }
                         else
                         {
                             MapiCalendar cal = new MapiCalendar();
-                            Constants.class1Obj.CreateMapiCalendarFromGraph(ref cal, (Microsoft.Graph.Models.Event)graphItem);
+                            Constants.exporter.CreateMapiCalendarFromGraph(ref cal, (Microsoft.Graph.Models.Event)graphItem);
                             bConverted = copyItem(cal);
                         }
                     }
@@ -988,15 +988,15 @@ namespace MacMBoxExport
                     bool bNext;
                     if (!bContacts)
                     {
-                        bNext = Constants.class1Obj.GetCalendarsFromFoldersNextPage(ref events, strSourceID);
+                        bNext = Constants.exporter.GetCalendarsFromFoldersNextPage(ref events, strSourceID);
                     }
                     else if (strSourceID == "0")
                     {
-                        bNext = Constants.class1Obj.GetContactsFromRootNextPage(ref conts);
+                        bNext = Constants.exporter.GetContactsFromRootNextPage(ref conts);
                     }
                     else
                     {
-                        bNext = Constants.class1Obj.GetContactsFromFoldersNextPage(ref conts, strSourceID);
+                        bNext = Constants.exporter.GetContactsFromFoldersNextPage(ref conts, strSourceID);
                     }
                     if (!bNext)
                     {

@@ -88,7 +88,7 @@ namespace MacMBoxExport
                         strPSTFilePath = DFP + ConstantsDll.TEN + strPSTName + ConstantsDll.NINE + ConstantsDll.PRODUCTROOTDIR + ConstantsDll.NINE + i.ToString() + ConstantsDll.ELEVEN;
                         i++;
                     }
-                    Constants.class1Obj.CreatePstStore(ref Write, strPSTFilePath, ref folderInfo_Write, strNow);
+                    Constants.exporter.CreatePstStore(ref Write, strPSTFilePath, ref folderInfo_Write, strNow);
                     if (folderInfo_Write == null)
                     {
                         this.BeginInvokeOnMainThread(() =>
@@ -104,7 +104,7 @@ namespace MacMBoxExport
                 // into DFP.
                 if (iExportType == 8)
                 {
-                    string strThunderBirdPath = Constants.class1Obj.FindThunderbirdPath();
+                    string strThunderBirdPath = Constants.exporter.FindThunderbirdPath();
                     if (strThunderBirdPath == ConstantsDll.TWOTHREE || strThunderBirdPath.Length <= 0)
                     {
                         strThunderBirdPath = DFP;
@@ -134,10 +134,10 @@ namespace MacMBoxExport
                     DFP = ConstantsDll.PRODUCTROOTDIR + ConstantsDll.NINE + strNow;
                     try
                     {
-                        if (Constants.class1Obj.CreateIMAPFolderMailBee(ref DFP, objMailBeeDest, ind) == 1)
+                        if (Constants.exporter.CreateIMAPFolderMailBee(ref DFP, objMailBeeDest, ind) == 1)
                         {
                             DFP = ConstantsDll.TWO + DFP;
-                            Constants.class1Obj.CreateIMAPFolderMailBee(ref DFP, objMailBeeDest, ind);
+                            Constants.exporter.CreateIMAPFolderMailBee(ref DFP, objMailBeeDest, ind);
                         }
                     }
                     catch (Exception e)
@@ -166,7 +166,7 @@ namespace MacMBoxExport
                 ConstantsDll.PathForDropBox = DFP;
                 ConstantsDll.RootPathForDropBox = strNow;
 
-                foreach (string strFNIN in Constants.class1Obj.inputListFin)
+                foreach (string strFNIN in Constants.exporter.inputListFin)
                 {
                     int nCount = 0;
                     int iUIDCount = 0;
@@ -182,9 +182,9 @@ namespace MacMBoxExport
                     string strDestName = strFNIN;
                     if (selectedSource == ConstantsDll.FO && bIAmAdminFlagS == true)
                     {
-                        ewsClientSource.ImpersonateUser(ItemChoice.SmtpAddress, Constants.class1Obj.inputListAEmail[iForIndex]);
-                        mailboxInfoSource = ewsClientSource.GetMailboxInfo(Constants.class1Obj.inputListAEmail[iForIndex]);
-                        strDestName = Constants.class1Obj.inputListAEmail[iForIndex] + ConstantsDll.TEN + strFNIN;
+                        ewsClientSource.ImpersonateUser(ItemChoice.SmtpAddress, Constants.exporter.inputListAEmail[iForIndex]);
+                        mailboxInfoSource = ewsClientSource.GetMailboxInfo(Constants.exporter.inputListAEmail[iForIndex]);
+                        strDestName = Constants.exporter.inputListAEmail[iForIndex] + ConstantsDll.TEN + strFNIN;
                     }
                     if (!StartFolder(strFNIN, strDestName))
                     {
@@ -203,7 +203,7 @@ namespace MacMBoxExport
                     }
                     else
                     {
-                        bReady = PrepareFolderTarget(bIMAPDest ? strDestName.Replace(ConstantsDll.TEN, Constants.class1Obj.MailBeeDelimeterDest) : strDestName);
+                        bReady = PrepareFolderTarget(bIMAPDest ? strDestName.Replace(ConstantsDll.TEN, Constants.exporter.MailBeeDelimeterDest) : strDestName);
                     }
                     if (!bReady)
                     {
@@ -218,7 +218,7 @@ namespace MacMBoxExport
                     // Archive folders are listed as ConstantsDll.NINEEIGHT + path.
                     string strMailboxUri = mailboxInfoSource.RootUri;
                     string strSourcePath = strFNIN;
-                    if (Constants.class1Obj.inputListFinArchFlag[iForIndex] == 1)
+                    if (Constants.exporter.inputListFinArchFlag[iForIndex] == 1)
                     {
                         strMailboxUri = ConstantsDll.EIGHT;
                         if (strSourcePath.StartsWith(ConstantsDll.NINEEIGHT))
@@ -291,7 +291,7 @@ namespace MacMBoxExport
                             CountItem(iForIndex, false);
                             continue;
                         }
-                        if (T3C1 == true && Constants.class1Obj.CheckMessageSave(message, T3C11, nsDate1, nsDate2, T3C12, strFromCtrl, T3C13, T3C14, T3C15, T3C16, T3C17, T3C18, strSubCtrl, dTab3Check1SizeCheckDouble, iTab3Check1SizeCheckType) == false)
+                        if (T3C1 == true && Constants.exporter.CheckMessageSave(message, T3C11, nsDate1, nsDate2, T3C12, strFromCtrl, T3C13, T3C14, T3C15, T3C16, T3C17, T3C18, strSubCtrl, dTab3Check1SizeCheckDouble, iTab3Check1SizeCheckType) == false)
                         {
                             continue;
                         }
@@ -398,10 +398,10 @@ namespace MacMBoxExport
                     MapiContact mapiCon = (MapiContact)ewsClientSource.GetContact(emailInfoObj.UniqueUri);
                     if (iExportType == 7)
                     {
-                        strCsvLine = Constants.class1Obj.GetCSVString(mapiCon);
+                        strCsvLine = Constants.exporter.GetCSVString(mapiCon);
                     }
                     item = mapiCon;
-                    strCsvHead = Constants.class1Obj.strContentsConDll;
+                    strCsvHead = Constants.exporter.strContentsConDll;
                     strName = mapiCon.NameInfo.DisplayName;
                     strExt = ".vcf";
                     save = mapiCon.Save;
@@ -422,26 +422,26 @@ namespace MacMBoxExport
                     MapiCalendar mapiCal = (MapiCalendar)MapiMessage.FromMailMessage(msg, MapiConversionOptions.UnicodeFormat).ToMapiMessageItem();
                     if (iExportType == 7)
                     {
-                        strCsvLine = Constants.class1Obj.GetCalendarCSVString(mapiCal);
+                        strCsvLine = Constants.exporter.GetCalendarCSVString(mapiCal);
                     }
                     item = mapiCal;
-                    strCsvHead = Constants.class1Obj.strContentsCalDll;
+                    strCsvHead = Constants.exporter.strContentsCalDll;
                     strName = mapiCal.Subject;
                     strExt = ".ics";
                     save = mapiCal.Save;
                 }
                 if (iExportType == 0)
                 {
-                    Constants.class1Obj.inputListFinPSTFolderInfo[index].AddMapiMessageItem(item);
+                    Constants.exporter.inputListFinPSTFolderInfo[index].AddMapiMessageItem(item);
                 }
                 else if (iExportType == 7)
                 {
-                    if (File.Exists(Constants.class1Obj.inputListFinCSVFolderInfo[index]) == false)
+                    if (File.Exists(Constants.exporter.inputListFinCSVFolderInfo[index]) == false)
                     {
-                        File.WriteAllText(Constants.class1Obj.inputListFinCSVFolderInfo[index], strCsvHead, Encoding.UTF8);
+                        File.WriteAllText(Constants.exporter.inputListFinCSVFolderInfo[index], strCsvHead, Encoding.UTF8);
                     }
-                    File.AppendAllText(Constants.class1Obj.inputListFinCSVFolderInfo[index], ConstantsDll.FOUR);
-                    File.AppendAllText(Constants.class1Obj.inputListFinCSVFolderInfo[index], strCsvLine);
+                    File.AppendAllText(Constants.exporter.inputListFinCSVFolderInfo[index], ConstantsDll.FOUR);
+                    File.AppendAllText(Constants.exporter.inputListFinCSVFolderInfo[index], strCsvLine);
                 }
                 else
                 {
@@ -524,92 +524,92 @@ namespace MacMBoxExport
             string strName = string.Empty;
             try
             {
-                strName = Constants.class1Obj.GetSavingName(mail, message, Constants.class1Obj.ConvertedEMailsPerFolderCountList[index], SelectedNamingCon);
+                strName = Constants.exporter.GetSavingName(mail, message, Constants.exporter.ConvertedEMailsPerFolderCountList[index], SelectedNamingCon);
             }
             catch (Exception e)
             {
                 var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
                 LogDll.WriteErrorLog(" " + strTemp1 + " in VC.5.011");
-                strName = Constants.class1Obj.ConvertedEMailsPerFolderCountList[index].ToString();
+                strName = Constants.exporter.ConvertedEMailsPerFolderCountList[index].ToString();
             }
             string strFilePathTemp1 = string.Empty;
             string strFN = DFP;
 
             if (iExportType == 0)
             {
-                Constants.class1Obj.inputListFinPSTFolderInfo[index].AddMessage(mail);
+                Constants.exporter.inputListFinPSTFolderInfo[index].AddMessage(mail);
                 CountItem(index, true);
             }
             else if (iExportType == 1 || iExportType == 2)
             {
                 string strTemp1 = "";
-                Constants.class1Obj.NameEmlFile(ref strFilePathTemp1, DFP, curFolderList[index], strName, index, ref strTemp1, iExportType);
-                Constants.class1Obj.SaveEmlOrEmlx(iExportType, ref message, strFilePathTemp1, strTemp1);
+                Constants.exporter.NameEmlFile(ref strFilePathTemp1, DFP, curFolderList[index], strName, index, ref strTemp1, iExportType);
+                Constants.exporter.SaveEmlOrEmlx(iExportType, ref message, strFilePathTemp1, strTemp1);
                 CountItem(index, true);
             }
             else if (iExportType == 3)
             {
-                Constants.class1Obj.NameMsgFile(ref strFilePathTemp1, DFP, curFolderList[index], strName, iCurConvertedEMailsPerFolder);
-                Constants.class1Obj.SaveAsUnicodeMsg(ref message, strFilePathTemp1);
+                Constants.exporter.NameMsgFile(ref strFilePathTemp1, DFP, curFolderList[index], strName, iCurConvertedEMailsPerFolder);
+                Constants.exporter.SaveAsUnicodeMsg(ref message, strFilePathTemp1);
                 CountItem(index, true);
             }
             else if (iExportType == 4)
             {
-                Constants.class1Obj.inputListFinMBOXFileInfo[index].WriteMessage(message);
+                Constants.exporter.inputListFinMBOXFileInfo[index].WriteMessage(message);
                 CountItem(index, true);
             }
             else if (iExportType == 5)
             {
-                Constants.class1Obj.PrepareAttachmentOutput(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
-                Constants.class1Obj.SaveAsHtml(message, strFilePathTemp1);
+                Constants.exporter.PrepareAttachmentOutput(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                Constants.exporter.SaveAsHtml(message, strFilePathTemp1);
                 CountItem(index, true);
-                Constants.class1Obj.SaveAttachmentsAndAddHtmlHeader(strFilePathTemp1, mail, message, strFN);
+                Constants.exporter.SaveAttachmentsAndAddHtmlHeader(strFilePathTemp1, mail, message, strFN);
             }
             else if (iExportType == 6)
             {
-                Constants.class1Obj.NameMhtFile(ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
-                Constants.class1Obj.SaveAsMht(message, strFilePathTemp1);
+                Constants.exporter.NameMhtFile(ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                Constants.exporter.SaveAsMht(message, strFilePathTemp1);
                 CountItem(index, true);
             }
             else if (iExportType == 7)
             {
                 // The header line is written once, when the folder's file does not exist yet.
-                if (File.Exists(Constants.class1Obj.inputListFinCSVFolderInfo[index]) == false)
+                if (File.Exists(Constants.exporter.inputListFinCSVFolderInfo[index]) == false)
                 {
-                    File.WriteAllText(Constants.class1Obj.inputListFinCSVFolderInfo[index], Constants.class1Obj.strContentsDll, Encoding.UTF8);
+                    File.WriteAllText(Constants.exporter.inputListFinCSVFolderInfo[index], Constants.exporter.strContentsDll, Encoding.UTF8);
                 }
-                string strTempMessBldr = Constants.class1Obj.GetCSVStringFromEmail(mail, message, Constants.class1Obj.inputListFinCSVAttFolderInfo[index]);
-                File.AppendAllText(Constants.class1Obj.inputListFinCSVFolderInfo[index], ConstantsDll.FOUR);
-                File.AppendAllText(Constants.class1Obj.inputListFinCSVFolderInfo[index], strTempMessBldr);
+                string strTempMessBldr = Constants.exporter.GetCSVStringFromEmail(mail, message, Constants.exporter.inputListFinCSVAttFolderInfo[index]);
+                File.AppendAllText(Constants.exporter.inputListFinCSVFolderInfo[index], ConstantsDll.FOUR);
+                File.AppendAllText(Constants.exporter.inputListFinCSVFolderInfo[index], strTempMessBldr);
                 CountItem(index, true);
             }
             else if (iExportType == 8)
             {
-                Constants.class1Obj.inputListFinTBFileInfo[index].WriteMessage(message);
+                Constants.exporter.inputListFinTBFileInfo[index].WriteMessage(message);
                 CountItem(index, true);
             }
             else if (iExportType == 9)
             {
-                string strTemp = Constants.class1Obj.inputListFinOLMFolderInfo[index] + ConstantsDll.TEN + ConstantsDll.FIVENINE + Constants.class1Obj.ConvertedEMailsPerFolderCountList[index] + ConstantsDll.SIXTY;
-                Constants.class1Obj.CreateXMLFile(message, mail, strTemp, Constants.class1Obj.inputListFinOLMFolderInfo[index], DFP);
+                string strTemp = Constants.exporter.inputListFinOLMFolderInfo[index] + ConstantsDll.TEN + ConstantsDll.FIVENINE + Constants.exporter.ConvertedEMailsPerFolderCountList[index] + ConstantsDll.SIXTY;
+                Constants.exporter.CreateXMLFile(message, mail, strTemp, Constants.exporter.inputListFinOLMFolderInfo[index], DFP);
                 CountItem(index, true);
             }
             else if (iExportType == 10 || iExportType == 11)
             {
                 // The message goes through a temporary HTML file, which is removed afterwards.
-                Constants.class1Obj.PrepareAttachmentOutput(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
-                Constants.class1Obj.SaveAsHtml(message, strFilePathTemp1);
+                Constants.exporter.PrepareAttachmentOutput(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                Constants.exporter.SaveAsHtml(message, strFilePathTemp1);
                 string strFN123 = "";
                 int iRetTemp;
                 if (iExportType == 10)
                 {
-                    Constants.class1Obj.NameDocFile(ref strFN123, strFilePathTemp1);
-                    iRetTemp = Constants.class1Obj.ExportDocWithAttachments(mail, strFN, message, strFilePathTemp1, strFN123);
+                    Constants.exporter.NameDocFile(ref strFN123, strFilePathTemp1);
+                    iRetTemp = Constants.exporter.ExportDocWithAttachments(mail, strFN, message, strFilePathTemp1, strFN123);
                 }
                 else
                 {
-                    Constants.class1Obj.NameDocxFile(ref strFN123, strFilePathTemp1);
-                    iRetTemp = Constants.class1Obj.ExportDocxWithAttachments(mail, strFN, message, strFilePathTemp1, strFN123);
+                    Constants.exporter.NameDocxFile(ref strFN123, strFilePathTemp1);
+                    iRetTemp = Constants.exporter.ExportDocxWithAttachments(mail, strFN, message, strFilePathTemp1, strFN123);
                 }
                 CountItem(index, iRetTemp == 0);
                 if (File.Exists(strFilePathTemp1))
@@ -625,7 +625,7 @@ namespace MacMBoxExport
             {
                 // Appended with \Seen only when read in the source, keeping its own date.
                 MemoryStream streamMailBee = new MemoryStream();
-                Constants.class1Obj.TwoSix(message, ref streamMailBee);
+                Constants.exporter.TwoSix(message, ref streamMailBee);
                 MailBee.Mime.MailMessage msg = new MailBee.Mime.MailMessage();
                 msg.LoadMessage(streamMailBee.ToArray());
                 string strFlags = emailInfoObj.IsRead ? MessageFlagSet.SystemFlagsToString(SystemMessageFlags.Seen) : "";
@@ -647,11 +647,11 @@ namespace MacMBoxExport
             string strFileAttDir = string.Empty;
             string strFileNameTemp = string.Empty;
             string strPDFFileTemp = string.Empty;
-            Constants.class1Obj.PreparePdfExportPaths(ref strFileAttDir, ref strFileNameTemp, strName, DFP, curFolderList[index], ref strPDFFileTemp, index);
+            Constants.exporter.PreparePdfExportPaths(ref strFileAttDir, ref strFileNameTemp, strName, DFP, curFolderList[index], ref strPDFFileTemp, index);
             message.Save(strFileNameTemp, SaveOptions.DefaultHtml);
             string strImageTemp = string.Empty;
             string strMessBlder = string.Empty;
-            Constants.class1Obj.ExportMessageToFile(strFileAttDir, mail, ref strImageTemp, message, strFileNameTemp, ref strMessBlder);
+            Constants.exporter.ExportMessageToFile(strFileAttDir, mail, ref strImageTemp, message, strFileNameTemp, ref strMessBlder);
             try
             {
                 using (FileStream fileSourceForPDF = new FileStream(strFileNameTemp, FileMode.Open, FileAccess.Read))
@@ -692,11 +692,11 @@ namespace MacMBoxExport
             }
             else
             {
-                Constants.class1Obj.MergeAttachmentsIntoPdf(strPDFFileTemp, strFileAttDir);
+                Constants.exporter.MergeAttachmentsIntoPdf(strPDFFileTemp, strFileAttDir);
             }
             if (strProductType == ConstantsDll.TWOFIVE)
             {
-                Constants.class1Obj.WaterMarkPdf(strPDFFileTemp);
+                Constants.exporter.WaterMarkPdf(strPDFFileTemp);
             }
             CountItem(index, true);
             // The temporary HTML file and saved attachments go, so the next PDF does not embed

@@ -161,11 +161,11 @@ namespace MacMBoxExport
                     });
                     var mailboxInfoSource1 = (ExchangeMailboxInfo)null;
                     string mruserName = "";
-                    for (int i = ConstantsDll.ZEDL; i < Constants.class1Obj.OfficeAdminUserList.Count(); i++)
+                    for (int i = ConstantsDll.ZEDL; i < Constants.exporter.OfficeAdminUserList.Count(); i++)
                     {
                         try
                         {
-                            ClientSource.ImpersonateUser(ItemChoice.SmtpAddress, Constants.class1Obj.OfficeAdminUserList[i]);
+                            ClientSource.ImpersonateUser(ItemChoice.SmtpAddress, Constants.exporter.OfficeAdminUserList[i]);
                         }
 #pragma warning disable CS0168 // The variable 'e1' is declared but never used
                         catch (Exception e1)
@@ -174,8 +174,8 @@ namespace MacMBoxExport
                         }
                         try
                         {
-                            mailboxInfoSource1 = ClientSource.GetMailboxInfo(Constants.class1Obj.OfficeAdminUserList[i]);
-                            mruserName = Constants.class1Obj.OfficeAdminUserList[i];
+                            mailboxInfoSource1 = ClientSource.GetMailboxInfo(Constants.exporter.OfficeAdminUserList[i]);
+                            mruserName = Constants.exporter.OfficeAdminUserList[i];
                         }
 #pragma warning disable CS0168 // The variable 'e1' is declared but never used
                         catch (Exception e1)

@@ -201,7 +201,7 @@ namespace MacMBoxExport {
                             // walked.
                             if (iOfficeAdminCount != 1)
                             {
-                                foreach (string strEmail in Constants.class1Obj.OfficeAdminUserList)
+                                foreach (string strEmail in Constants.exporter.OfficeAdminUserList)
                                 {
                                     if (strEmail == strMailbox)
                                     {

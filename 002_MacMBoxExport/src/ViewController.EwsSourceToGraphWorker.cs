@@ -55,11 +55,11 @@ namespace MacMBoxExport
             ret = 1;
 
             // Separator used to join the destination path parts built below.
-            Constants.class1Obj.MailBeeDelimeterDest = "/";
+            Constants.exporter.MailBeeDelimeterDest = "/";
 
             try
             {
-                string strExportType = Constants.class1Obj.GetExportTypeString(iExportType);
+                string strExportType = Constants.exporter.GetExportTypeString(iExportType);
                 LogDll.WriteLog(ConstantsDll.THREE + strExportType);
                 LogDll.WriteLog(ConstantsDll.FOUR);
                 IEWSClient ewsClientSource = null;
@@ -93,7 +93,7 @@ namespace MacMBoxExport
                     if (iExportType == 17 || iExportType == 23)
                     {
                         DFP = ConstantsDll.PRODUCTROOTDIR + ConstantsDll.NINE + strTime;
-                        strPath = Constants.class1Obj.CreateFolderOut(DFP);
+                        strPath = Constants.exporter.CreateFolderOut(DFP);
                     }
                 }
                 iForIndex = ConstantsDll.ZEDL;
@@ -177,24 +177,24 @@ namespace MacMBoxExport
                 strBaseDestFolderPath = DFP;
                 ConstantsDll.PathForDropBox = DFP;
                 ConstantsDll.RootPathForDropBox = strTime;
-                Constants.class1Obj.FromListF.Clear();
-                Constants.class1Obj.ToListF.Clear();
-                Constants.class1Obj.CcListF.Clear();
-                Constants.class1Obj.BccListF.Clear();
-                Constants.class1Obj.BodyList.Clear();
-                Constants.class1Obj.BodyListF.Clear();
+                Constants.exporter.FromListF.Clear();
+                Constants.exporter.ToListF.Clear();
+                Constants.exporter.CcListF.Clear();
+                Constants.exporter.BccListF.Clear();
+                Constants.exporter.BodyList.Clear();
+                Constants.exporter.BodyListF.Clear();
                 // One pass per selected folder. iForIndex is the position of strFNIN in
                 // inputListFin and in the parallel lists: inputListAEmail, inputListFinArchFlag
                 // and the per-folder counts. The skip paths and the normal end of a pass each
                 // advance it by one.
-                foreach (string strFNIN in Constants.class1Obj.inputListFin)
+                foreach (string strFNIN in Constants.exporter.inputListFin)
                 {
-                    Constants.class1Obj.FromListF.Clear();
-                    Constants.class1Obj.ToListF.Clear();
-                    Constants.class1Obj.CcListF.Clear();
-                    Constants.class1Obj.BccListF.Clear();
-                    Constants.class1Obj.BodyList.Clear();
-                    Constants.class1Obj.BodyListF.Clear();
+                    Constants.exporter.FromListF.Clear();
+                    Constants.exporter.ToListF.Clear();
+                    Constants.exporter.CcListF.Clear();
+                    Constants.exporter.BccListF.Clear();
+                    Constants.exporter.BodyList.Clear();
+                    Constants.exporter.BodyListF.Clear();
                     int iTotNonConvertedEmails = ConstantsDll.ZEDL;
                     // DFP goes back to the run root on every folder, because the admin branch
                     // below appends the user's address to it.
@@ -230,7 +230,7 @@ namespace MacMBoxExport
                         // folder go on.
                         try
                         {
-                            if (strProductType == ConstantsDll.TWOFIVE && Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] >= 25)
+                            if (strProductType == ConstantsDll.TWOFIVE && Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] >= 25)
                                 continue;
 
                         }
@@ -243,8 +243,8 @@ namespace MacMBoxExport
                     // mailboxInfoSource is read for that user before its RootUri is used below.
                     if (selectedSource == ConstantsDll.FO && bIAmAdminFlagS == true)
                     {
-                        ewsClientSource.ImpersonateUser(ItemChoice.SmtpAddress, Constants.class1Obj.inputListAEmail[iForIndex]);
-                        mailboxInfoSource = ewsClientSource.GetMailboxInfo(Constants.class1Obj.inputListAEmail[iForIndex]);
+                        ewsClientSource.ImpersonateUser(ItemChoice.SmtpAddress, Constants.exporter.inputListAEmail[iForIndex]);
+                        mailboxInfoSource = ewsClientSource.GetMailboxInfo(Constants.exporter.inputListAEmail[iForIndex]);
                     }
                     curFolder = strFNIN;
                     // Recorded even for folders that are skipped below.
@@ -257,16 +257,16 @@ namespace MacMBoxExport
                     // A folder whose total is zero is logged and counted as skipped without being
                     // listed. It still advances iForIndex, since every per-folder list is read
                     // through that index.
-                    if (Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex] == ConstantsDll.ZEDL)
+                    if (Constants.exporter.TotEMailsPerFolderCountList[iForIndex] == ConstantsDll.ZEDL)
                     {
-                        Constants.class1Obj.InsertFolderListEntries(iForIndex, iExportType);
+                        Constants.exporter.InsertFolderListEntries(iForIndex, iExportType);
                         if (selectedSource == ConstantsDll.FO && bIAmAdminFlagS == true)
                         {
-                            LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListAEmail[iForIndex] + ConstantsDll.TEN + Constants.class1Obj.inputListFin[iForIndex]);
+                            LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.exporter.inputListAEmail[iForIndex] + ConstantsDll.TEN + Constants.exporter.inputListFin[iForIndex]);
                         }
                         else
                         {
-                            LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
+                            LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.exporter.inputListFin[iForIndex]);
                         }
                         LogDll.WriteLog(ConstantsDll.FOURNINE);
 
@@ -293,7 +293,7 @@ namespace MacMBoxExport
                         string k1 = strFNIN;
                         // Archive folders are resolved from the root held in ConstantsDll.EIGHT;
                         // all other folders start from the mailbox's RootUri.
-                        if (Constants.class1Obj.inputListFinArchFlag[iForIndex] == 1)
+                        if (Constants.exporter.inputListFinArchFlag[iForIndex] == 1)
                         {
                             strMailboxUri = ConstantsDll.EIGHT;
                         }
@@ -561,7 +561,7 @@ namespace MacMBoxExport
                             }
                             else if (bDF == true)
                             {
-                                if (Constants.class1Obj.inputListFinArchFlag[iForIndex] == 1)
+                                if (Constants.exporter.inputListFinArchFlag[iForIndex] == 1)
                                 {
                                     tempFolderName = ConstantsDll.NINEEIGHT + strFNIN;
                                 }
@@ -581,45 +581,45 @@ namespace MacMBoxExport
                                 {
                                     if (ret == 1)
                                     {
-                                        if (Constants.class1Obj.inputListFinArchFlag[iForIndex] == 1)
+                                        if (Constants.exporter.inputListFinArchFlag[iForIndex] == 1)
                                         {
-                                            tempFolderName = tempFolderName + Constants.class1Obj.MailBeeDelimeterDest + Constants.class1Obj.inputListAEmail[iForIndex] + Constants.class1Obj.MailBeeDelimeterDest + ConstantsDll.TENTWOSIX + Constants.class1Obj.MailBeeDelimeterDest + strFNIN;
+                                            tempFolderName = tempFolderName + Constants.exporter.MailBeeDelimeterDest + Constants.exporter.inputListAEmail[iForIndex] + Constants.exporter.MailBeeDelimeterDest + ConstantsDll.TENTWOSIX + Constants.exporter.MailBeeDelimeterDest + strFNIN;
                                         }
                                         else
                                         {
-                                            tempFolderName = tempFolderName + Constants.class1Obj.MailBeeDelimeterDest + Constants.class1Obj.inputListAEmail[iForIndex] + Constants.class1Obj.MailBeeDelimeterDest + strFNIN;
+                                            tempFolderName = tempFolderName + Constants.exporter.MailBeeDelimeterDest + Constants.exporter.inputListAEmail[iForIndex] + Constants.exporter.MailBeeDelimeterDest + strFNIN;
                                         }
-                                        DFP = DFP + Constants.class1Obj.MailBeeDelimeterDest + Constants.class1Obj.inputListAEmail[iForIndex];
+                                        DFP = DFP + Constants.exporter.MailBeeDelimeterDest + Constants.exporter.inputListAEmail[iForIndex];
                                     }
                                     else
                                     {
-                                        if (Constants.class1Obj.inputListFinArchFlag[iForIndex] == 1)
+                                        if (Constants.exporter.inputListFinArchFlag[iForIndex] == 1)
                                         {
-                                            tempFolderName = tempFolderName + ConstantsDll.TEN + Constants.class1Obj.inputListAEmail[iForIndex] + "/" + ConstantsDll.NINEEIGHT + strFNIN;
+                                            tempFolderName = tempFolderName + ConstantsDll.TEN + Constants.exporter.inputListAEmail[iForIndex] + "/" + ConstantsDll.NINEEIGHT + strFNIN;
                                         }
                                         else
                                         {
-                                            tempFolderName = tempFolderName + ConstantsDll.TEN + Constants.class1Obj.inputListAEmail[iForIndex] + ConstantsDll.TEN + strFNIN;
+                                            tempFolderName = tempFolderName + ConstantsDll.TEN + Constants.exporter.inputListAEmail[iForIndex] + ConstantsDll.TEN + strFNIN;
                                         }
-                                        DFP = DFP + ConstantsDll.TEN + Constants.class1Obj.inputListAEmail[iForIndex];
+                                        DFP = DFP + ConstantsDll.TEN + Constants.exporter.inputListAEmail[iForIndex];
                                     }
                                 }
                                 else
                                 {
                                     if (ret == 1)
                                     {
-                                        if (Constants.class1Obj.inputListFinArchFlag[iForIndex] == 1)
+                                        if (Constants.exporter.inputListFinArchFlag[iForIndex] == 1)
                                         {
-                                            tempFolderName = tempFolderName + Constants.class1Obj.MailBeeDelimeterDest + ConstantsDll.TENTWOSIX + Constants.class1Obj.MailBeeDelimeterDest + strFNIN;
+                                            tempFolderName = tempFolderName + Constants.exporter.MailBeeDelimeterDest + ConstantsDll.TENTWOSIX + Constants.exporter.MailBeeDelimeterDest + strFNIN;
                                         }
                                         else
                                         {
-                                            tempFolderName = tempFolderName + Constants.class1Obj.MailBeeDelimeterDest + strFNIN;
+                                            tempFolderName = tempFolderName + Constants.exporter.MailBeeDelimeterDest + strFNIN;
                                         }
                                     }
                                     else
                                     {
-                                        if (Constants.class1Obj.inputListFinArchFlag[iForIndex] == 1)
+                                        if (Constants.exporter.inputListFinArchFlag[iForIndex] == 1)
                                         {
                                             tempFolderName = tempFolderName + "/" + ConstantsDll.NINEEIGHT + strFNIN;
                                         }
@@ -655,20 +655,20 @@ namespace MacMBoxExport
                                                 // that name, so it is created. strTemp then holds
                                                 // the result, which is used for every item of this
                                                 // folder.
-                                                strTemp = Constants.class1Obj.FindContactFolder(tempFolderName);
+                                                strTemp = Constants.exporter.FindContactFolder(tempFolderName);
                                                 if (strTemp.Length <= 0)
                                                 {
-                                                    strTemp = Constants.class1Obj.CreateContactFolder(tempFolderName);
+                                                    strTemp = Constants.exporter.CreateContactFolder(tempFolderName);
                                                 }
                                             }
                                         }
                                         else if (bCalF == true)
                                         {
                                             strTemp = "";
-                                            strTemp = Constants.class1Obj.FindCalendarFolderAspose(tempFolderName);
+                                            strTemp = Constants.exporter.FindCalendarFolderAspose(tempFolderName);
                                             if (strTemp.Length <= 0)
                                             {
-                                                strTemp = Constants.class1Obj.CreateCandendarFolderAspose(tempFolderName);
+                                                strTemp = Constants.exporter.CreateCandendarFolderAspose(tempFolderName);
                                             }
                                         }
                                         else
@@ -677,7 +677,7 @@ namespace MacMBoxExport
                                             // folder that CreateMessageMSGraph uses for mail.
                                             if (bTaskF == false)
                                             {
-                                                strPath = Constants.class1Obj.CreateFolderOut(tempFolderName);
+                                                strPath = Constants.exporter.CreateFolderOut(tempFolderName);
                                                 IMAPDestPath = DFP + ConstantsDll.TEN + tempFolderName;
                                             }
 
@@ -707,32 +707,32 @@ namespace MacMBoxExport
                         // iForIndex. Insert shifts any later entries rather than replacing them.
                         if (iExportType == ConstantsDll.ZEDL)
                         {
-                            Constants.class1Obj.inputListFinPSTFolderInfo.Insert(iForIndex, folderInfo_Write);
+                            Constants.exporter.inputListFinPSTFolderInfo.Insert(iForIndex, folderInfo_Write);
                         }
                         if (iExportType == 9)
                         {
-                            Constants.class1Obj.inputListFinOLMFolderInfo.Insert(iForIndex, OLMDestPath);
+                            Constants.exporter.inputListFinOLMFolderInfo.Insert(iForIndex, OLMDestPath);
                         }
                         if (iExportType == 4)
                         {
-                            Constants.class1Obj.inputListFinMBOXFileInfo.Insert(iForIndex, mboxrdStorageWriter);
+                            Constants.exporter.inputListFinMBOXFileInfo.Insert(iForIndex, mboxrdStorageWriter);
                         }
                         if (iExportType == 7)
                         {
-                            Constants.class1Obj.inputListFinCSVFolderInfo.Insert(iForIndex, strCsvFileName);
-                            Constants.class1Obj.inputListFinCSVAttFolderInfo.Insert(iForIndex, strCsvAttDir);
+                            Constants.exporter.inputListFinCSVFolderInfo.Insert(iForIndex, strCsvFileName);
+                            Constants.exporter.inputListFinCSVAttFolderInfo.Insert(iForIndex, strCsvAttDir);
                         }
                         if (iExportType == 8)
                         {
-                            Constants.class1Obj.inputListFinTBFileInfo.Insert(iForIndex, mboxrdStorageWriterTB);
+                            Constants.exporter.inputListFinTBFileInfo.Insert(iForIndex, mboxrdStorageWriterTB);
                         }
                         // This folder's counters start at zero, and its status starts at
                         // ConstantsDll.FOURTWO. These entries must exist before any item is
                         // counted, because every increment below indexes them with iNewIndex.
-                        Constants.class1Obj.DeletedAttPerFolderCountList.Insert(iForIndex, ConstantsDll.ZEDL);
-                        Constants.class1Obj.ConvertedEMailsPerFolderCountList.Insert(iForIndex, ConstantsDll.ZEDL);
-                        Constants.class1Obj.FailedEMailsPerFolderCountList.Insert(iForIndex, ConstantsDll.ZEDL);
-                        Constants.class1Obj.ExportedStatusList.Insert(iForIndex, ConstantsDll.FOURTWO);
+                        Constants.exporter.DeletedAttPerFolderCountList.Insert(iForIndex, ConstantsDll.ZEDL);
+                        Constants.exporter.ConvertedEMailsPerFolderCountList.Insert(iForIndex, ConstantsDll.ZEDL);
+                        Constants.exporter.FailedEMailsPerFolderCountList.Insert(iForIndex, ConstantsDll.ZEDL);
+                        Constants.exporter.ExportedStatusList.Insert(iForIndex, ConstantsDll.FOURTWO);
                         try
                         {
                             BeginInvokeOnMainThread(delegate
@@ -791,7 +791,7 @@ namespace MacMBoxExport
                                         }
                                         else
                                         {
-                                            if (strProductType == ConstantsDll.TWOFIVE && Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] >= 25)
+                                            if (strProductType == ConstantsDll.TWOFIVE && Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] >= 25)
                                                 break;
                                         }
                                         int iNewIndex = iForIndex;
@@ -803,7 +803,7 @@ namespace MacMBoxExport
                                                 {
                                                     try
                                                     {
-                                                        Constants.class1Obj.ConvertedEMailsPerFolderCountList[iNewIndex]++;
+                                                        Constants.exporter.ConvertedEMailsPerFolderCountList[iNewIndex]++;
                                                         iTotConvertedEmailsCount++;
                                                         BeginInvokeOnMainThread(delegate
                                                         {
@@ -845,7 +845,7 @@ namespace MacMBoxExport
                                                 num = num + 1;
                                                 try
                                                 {
-                                                    Constants.class1Obj.ConvertedEMailsPerFolderCountList[iNewIndex]++;
+                                                    Constants.exporter.ConvertedEMailsPerFolderCountList[iNewIndex]++;
                                                     iTotConvertedEmailsCount++;
                                                     BeginInvokeOnMainThread(delegate
                                                     {
@@ -875,7 +875,7 @@ namespace MacMBoxExport
                                 }
                                 else
                                 {
-                                    if (strProductType == ConstantsDll.TWOFIVE && Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] >= 25)
+                                    if (strProductType == ConstantsDll.TWOFIVE && Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] >= 25)
                                         break;
                                 }
 
@@ -969,7 +969,7 @@ namespace MacMBoxExport
                                             }
                                             else
                                             {
-                                                if (strProductType == ConstantsDll.TWOFIVE && Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] >= 25)
+                                                if (strProductType == ConstantsDll.TWOFIVE && Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] >= 25)
                                                     break;
                                             }
                                             int iNewIndex = iForIndex;
@@ -1056,7 +1056,7 @@ namespace MacMBoxExport
                                                         }
                                                         try
                                                         {
-                                                            Constants.class1Obj.ConvertedEMailsPerFolderCountList[iNewIndex]++;
+                                                            Constants.exporter.ConvertedEMailsPerFolderCountList[iNewIndex]++;
                                                             iTotConvertedEmailsCount++;
                                                             BeginInvokeOnMainThread(delegate
                                                             {
@@ -1126,7 +1126,7 @@ namespace MacMBoxExport
                                                             Client.CreateAppointment(ap);
                                                             try
                                                             {
-                                                                Constants.class1Obj.ConvertedEMailsPerFolderCountList[iNewIndex]++;
+                                                                Constants.exporter.ConvertedEMailsPerFolderCountList[iNewIndex]++;
                                                                 iTotConvertedEmailsCount++;
                                                                 BeginInvokeOnMainThread(delegate
                                                                 {
@@ -1252,7 +1252,7 @@ namespace MacMBoxExport
 
                                                                 try
                                                                 {
-                                                                    Constants.class1Obj.ConvertedEMailsPerFolderCountList[iNewIndex]++;
+                                                                    Constants.exporter.ConvertedEMailsPerFolderCountList[iNewIndex]++;
                                                                     iTotConvertedEmailsCount++;
                                                                     BeginInvokeOnMainThread(delegate
                                                                     {
@@ -1288,20 +1288,20 @@ namespace MacMBoxExport
                                                         // uses this folder's copy inserted at folder start.
                                                         if (!File.Exists(strCsvFileName))
                                                         {
-                                                            string str11 = Constants.class1Obj.strContentsCalDll;
+                                                            string str11 = Constants.exporter.strContentsCalDll;
                                                             File.WriteAllText(strCsvFileName, str11);
                                                         }
                                                         if (mapiCal != null)
                                                         {
                                                             string str11 = string.Empty;
-                                                            str11 = Constants.class1Obj.GetCalendarCSVString(mapiCal);
+                                                            str11 = Constants.exporter.GetCalendarCSVString(mapiCal);
                                                             try
                                                             {
-                                                                File.AppendAllText(Constants.class1Obj.inputListFinCSVFolderInfo[iNewIndex], ConstantsDll.FOUR);
-                                                                File.AppendAllText(Constants.class1Obj.inputListFinCSVFolderInfo[iNewIndex], str11);
+                                                                File.AppendAllText(Constants.exporter.inputListFinCSVFolderInfo[iNewIndex], ConstantsDll.FOUR);
+                                                                File.AppendAllText(Constants.exporter.inputListFinCSVFolderInfo[iNewIndex], str11);
                                                                 try
                                                                 {
-                                                                    Constants.class1Obj.ConvertedEMailsPerFolderCountList[iNewIndex]++;
+                                                                    Constants.exporter.ConvertedEMailsPerFolderCountList[iNewIndex]++;
                                                                     iTotConvertedEmailsCount++;
                                                                     BeginInvokeOnMainThread(delegate
                                                                     {
@@ -1320,7 +1320,7 @@ namespace MacMBoxExport
                                                                 LogDll.WriteErrorLog(" " + strErr + " in VC.3.070");
                                                                 try
                                                                 {
-                                                                    Constants.class1Obj.FailedEMailsPerFolderCountList[iNewIndex]++;
+                                                                    Constants.exporter.FailedEMailsPerFolderCountList[iNewIndex]++;
                                                                     iTotFailedEmailsCount++;
                                                                     BeginInvokeOnMainThread(delegate
                                                                     {
@@ -1444,7 +1444,7 @@ namespace MacMBoxExport
                                                                     }
                                                                     try
                                                                     {
-                                                                        Constants.class1Obj.ConvertedEMailsPerFolderCountList[iNewIndex]++;
+                                                                        Constants.exporter.ConvertedEMailsPerFolderCountList[iNewIndex]++;
                                                                         iTotConvertedEmailsCount++;
                                                                         BeginInvokeOnMainThread(delegate
                                                                         {
@@ -1504,7 +1504,7 @@ namespace MacMBoxExport
                                     }
                                     else
                                     {
-                                        if (strProductType == ConstantsDll.TWOFIVE && Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] >= 25)
+                                        if (strProductType == ConstantsDll.TWOFIVE && Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] >= 25)
                                             break;
                                     }
 
@@ -1607,15 +1607,15 @@ namespace MacMBoxExport
                                     }
                                     // Contacts check only the per-folder limit, even for types 24
                                     // and 25.
-                                    if (StopFlag == true || (strProductType == ConstantsDll.TWOFIVE && Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] >= 25))
+                                    if (StopFlag == true || (strProductType == ConstantsDll.TWOFIVE && Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] >= 25))
                                         break;
                                     // Counted as converted only when CreateSingleContact returns
                                     // non-null. Otherwise the contact is counted neither way.
-                                    if (Constants.class1Obj.CreateSingleContact(mapiCon, strTemp, bFF) != null)
+                                    if (Constants.exporter.CreateSingleContact(mapiCon, strTemp, bFF) != null)
                                     {
                                         try
                                         {
-                                            Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex]++;
+                                            Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex]++;
                                             iTotConvertedEmailsCount++;
                                             BeginInvokeOnMainThread(delegate
                                             {
@@ -1640,7 +1640,7 @@ namespace MacMBoxExport
                                 }
                                 else
                                 {
-                                    if (strProductType == ConstantsDll.TWOFIVE && Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] >= 25)
+                                    if (strProductType == ConstantsDll.TWOFIVE && Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] >= 25)
                                         break;
                                 }
 
@@ -1714,7 +1714,7 @@ namespace MacMBoxExport
                                         }
                                         else
                                         {
-                                            if (strProductType == ConstantsDll.TWOFIVE && Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] >= 25)
+                                            if (strProductType == ConstantsDll.TWOFIVE && Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] >= 25)
                                                 break;
                                         }
                                         int iNewIndex = iForIndex;
@@ -1753,7 +1753,7 @@ namespace MacMBoxExport
                                             iTotFailedEmailsCount++;
                                             try
                                             {
-                                                Constants.class1Obj.FailedEMailsPerFolderCountList[iNewIndex]++;
+                                                Constants.exporter.FailedEMailsPerFolderCountList[iNewIndex]++;
                                                 FailedList.Add(iUIDCount);
                                                 BeginInvokeOnMainThread(delegate
                                                 {
@@ -1791,7 +1791,7 @@ namespace MacMBoxExport
                                         // added to iTotalMessagesPerFolder.
                                         if (T3C1 == true)
                                         {
-                                            bAllowSave = Constants.class1Obj.CheckMessageSave(message, T3C11, nsDate1, nsDate2, T3C12, strFromCtrl, T3C13, T3C14, T3C15, T3C16, T3C17, T3C18, strSubCtrl, dTab3Check1SizeCheckDouble, iTab3Check1SizeCheckType);
+                                            bAllowSave = Constants.exporter.CheckMessageSave(message, T3C11, nsDate1, nsDate2, T3C12, strFromCtrl, T3C13, T3C14, T3C15, T3C16, T3C17, T3C18, strSubCtrl, dTab3Check1SizeCheckDouble, iTab3Check1SizeCheckType);
                                         }
 
                                         if (bAllowSave == true)
@@ -1873,7 +1873,7 @@ namespace MacMBoxExport
                                                         iTotFailedEmailsCount++;
                                                         try
                                                         {
-                                                            Constants.class1Obj.FailedEMailsPerFolderCountList[iNewIndex]++;
+                                                            Constants.exporter.FailedEMailsPerFolderCountList[iNewIndex]++;
                                                             BeginInvokeOnMainThread(delegate
                                                             {
                                                                 UpdateExportStatus();
@@ -1904,7 +1904,7 @@ namespace MacMBoxExport
                                                     iTotFailedEmailsCount++;
                                                     try
                                                     {
-                                                        Constants.class1Obj.FailedEMailsPerFolderCountList[iNewIndex]++;
+                                                        Constants.exporter.FailedEMailsPerFolderCountList[iNewIndex]++;
                                                         BeginInvokeOnMainThread(delegate
                                                         {
                                                             UpdateExportStatus();
@@ -1930,10 +1930,10 @@ namespace MacMBoxExport
                                                                 // If TwoFive returns false or throws, the message is
                                                                 // counted as failed. bFreeSpace then stays false,
                                                                 // and the upload below is not tried.
-                                                                bFreeSpace = Constants.class1Obj.TwoFive(message);
+                                                                bFreeSpace = Constants.exporter.TwoFive(message);
                                                                 if (bFreeSpace == false)
                                                                 {
-                                                                    Constants.class1Obj.FailedEMailsPerFolderCountList[iNewIndex]++;
+                                                                    Constants.exporter.FailedEMailsPerFolderCountList[iNewIndex]++;
                                                                     iTotFailedEmailsCount++;
                                                                     BeginInvokeOnMainThread(delegate
                                                                     {
@@ -1947,7 +1947,7 @@ namespace MacMBoxExport
                                                                 LogDll.WriteErrorLog(" " + strErr + " in VC.3.180");
                                                                 try
                                                                 {
-                                                                    Constants.class1Obj.FailedEMailsPerFolderCountList[iNewIndex]++;
+                                                                    Constants.exporter.FailedEMailsPerFolderCountList[iNewIndex]++;
                                                                     iTotFailedEmailsCount++;
                                                                     BeginInvokeOnMainThread(delegate
                                                                     {
@@ -1982,10 +1982,10 @@ namespace MacMBoxExport
                                                                     }
                                                                     if (bFreeSpace == true)
                                                                     {
-                                                                        Constants.class1Obj.CreateMessageMSGraph(message, isRead, strPath);
+                                                                        Constants.exporter.CreateMessageMSGraph(message, isRead, strPath);
                                                                         try
                                                                         {
-                                                                            Constants.class1Obj.ConvertedEMailsPerFolderCountList[iNewIndex]++;
+                                                                            Constants.exporter.ConvertedEMailsPerFolderCountList[iNewIndex]++;
                                                                             iTotConvertedEmailsCount++;
                                                                             BeginInvokeOnMainThread(delegate
                                                                             {
@@ -2041,7 +2041,7 @@ namespace MacMBoxExport
                                                                         message.Save(emlWritePath, SaveOptions.DefaultEml);
                                                                         try
                                                                         {
-                                                                            Constants.class1Obj.FailedEMailsPerFolderCountList[iNewIndex]++;
+                                                                            Constants.exporter.FailedEMailsPerFolderCountList[iNewIndex]++;
                                                                             iTotFailedEmailsCount++;
                                                                             BeginInvokeOnMainThread(delegate
                                                                             {
@@ -2085,7 +2085,7 @@ namespace MacMBoxExport
                                                         // is never zero here, because folders with a zero
                                                         // total are skipped before the page loop. Export
                                                         // types 20 and 21 leave this bar alone.
-                                                        IntermediateProgress = iNewIndex * ProgressValue + iUIDCount * (ProgressValue / Constants.class1Obj.TotEMailsPerFolderCountList[iNewIndex]);
+                                                        IntermediateProgress = iNewIndex * ProgressValue + iUIDCount * (ProgressValue / Constants.exporter.TotEMailsPerFolderCountList[iNewIndex]);
                                                         BeginInvokeOnMainThread(delegate
                                                         {
                                                             UpdateIntermediateProgressBar();
@@ -2119,7 +2119,7 @@ namespace MacMBoxExport
                                     {
                                         if (iExportType != 20 && iExportType != 21)
                                         {
-                                            IntermediateProgress = iForIndex * ProgressValue + iUIDCount * (ProgressValue / Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex]);
+                                            IntermediateProgress = iForIndex * ProgressValue + iUIDCount * (ProgressValue / Constants.exporter.TotEMailsPerFolderCountList[iForIndex]);
                                             BeginInvokeOnMainThread(delegate
                                             {
                                                 UpdateIntermediateProgressBar();
@@ -2144,7 +2144,7 @@ namespace MacMBoxExport
                                 }
                                 else
                                 {
-                                    if (strProductType == ConstantsDll.TWOFIVE && Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] >= 25)
+                                    if (strProductType == ConstantsDll.TWOFIVE && Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] >= 25)
                                         break;
                                 }
 
@@ -2290,16 +2290,16 @@ namespace MacMBoxExport
                         // A stop takes priority, then iFlag1 of 2, then the normal result.
                         if (StopFlag == true)
                         {
-                            Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENEIGHT;
+                            Constants.exporter.ExportedStatusList[iForIndex] = ConstantsDll.SEVENEIGHT;
                         }
                         else if (iFlag1 == 2)
                         {
-                            Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENNINE;
+                            Constants.exporter.ExportedStatusList[iForIndex] = ConstantsDll.SEVENNINE;
                         }
                         else
                         {
 
-                            Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENFIVE;
+                            Constants.exporter.ExportedStatusList[iForIndex] = ConstantsDll.SEVENFIVE;
                         }
                         // Folders finished so far times the per-folder share. Example:
                         // ProgressValue 10 and iForIndex 2, the third folder, give 30.
@@ -2312,11 +2312,11 @@ namespace MacMBoxExport
                         // item numbers and the folder total.
                         if (selectedSource == ConstantsDll.FO && bIAmAdminFlagS == true)
                         {
-                            LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListAEmail[iForIndex] + ConstantsDll.TEN + Constants.class1Obj.inputListFin[iForIndex]);
+                            LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.exporter.inputListAEmail[iForIndex] + ConstantsDll.TEN + Constants.exporter.inputListFin[iForIndex]);
                         }
                         else
                         {
-                            LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
+                            LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.exporter.inputListFin[iForIndex]);
                         }
 
                         LogDll.WriteLog(ConstantsDll.EIGHTY + iUIDCount.ToString());
@@ -2324,13 +2324,13 @@ namespace MacMBoxExport
                         // the rest under EIGHTTWO.
                         if (iExportType == 24 || iExportType == 25)
                         {
-                            LogDll.WriteLog(ConstantsDll.EIGHTONE + Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex].ToString());
+                            LogDll.WriteLog(ConstantsDll.EIGHTONE + Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex].ToString());
                         }
                         else
                         {
-                            LogDll.WriteLog(ConstantsDll.EIGHTTWO + Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex].ToString());
+                            LogDll.WriteLog(ConstantsDll.EIGHTTWO + Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex].ToString());
                         }
-                        LogDll.WriteLog(ConstantsDll.EIGHTTHREE + Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex].ToString());
+                        LogDll.WriteLog(ConstantsDll.EIGHTTHREE + Constants.exporter.FailedEMailsPerFolderCountList[iForIndex].ToString());
                         if (NewFailedList.Count > 0)
                         {
                             string str1 = "";
@@ -2363,7 +2363,7 @@ namespace MacMBoxExport
                             }
                             LogDll.WriteLog(ConstantsDll.EIGHTFOUR + str1);
                         }
-                        LogDll.WriteLog(ConstantsDll.EIGHTFIVE + Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex].ToString());
+                        LogDll.WriteLog(ConstantsDll.EIGHTFIVE + Constants.exporter.TotEMailsPerFolderCountList[iForIndex].ToString());
                         if (iExportType == 24)
                         {
                             LogDll.WriteLog(ConstantsDll.EIGHTSIX + iTotNonConvertedEmails.ToString());

@@ -342,7 +342,7 @@ namespace MacMBoxExport
                 {
                     try
                     {
-                        string destFilePath = Constants.class1Obj.FindThunderbirdPath();
+                        string destFilePath = Constants.exporter.FindThunderbirdPath();
                        
                         // ConstantsDll.TWOTHREE is the lookup's not-found result; any other value
                         // is used as the path.

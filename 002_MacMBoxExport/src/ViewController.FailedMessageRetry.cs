@@ -67,7 +67,7 @@ namespace MacMBoxExport
                             try{
                                 // Counting and queuing sit in a try, so an index outside the
                                 // per-folder lists is only logged and the loop still moves on.
-                                Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                                Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                 NewFailedList.Add(i);
                                 BeginInvokeOnMainThread(() =>
                                 {
@@ -129,7 +129,7 @@ namespace MacMBoxExport
                         // attempted again in this pass.
                         iTotFailedEmailsCount++;
                         try{
-                            Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                            Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                             NewFailedList.Add(i);
                             BeginInvokeOnMainThread(() =>
                             {
@@ -153,7 +153,7 @@ namespace MacMBoxExport
                         // pointing at the disconnected client.
                         imapClientObjMailBee = null;
                         try{
-                            Constants.class1Obj.Tab1NextThread_LoginForLib2(ref imapClientObjMailBee, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource);
+                            Constants.exporter.Tab1NextThread_LoginForLib2(ref imapClientObjMailBee, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource);
                         }
                         catch (Exception e1){
                             
@@ -185,7 +185,7 @@ namespace MacMBoxExport
                     if (msgClone == null){
                         iTotFailedEmailsCount++;
                         try{
-                            Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                            Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                             NewFailedList.Add(i);
                             BeginInvokeOnMainThread(() =>
                             {
@@ -223,7 +223,7 @@ namespace MacMBoxExport
                     // the earlier pass. It is not queued again and does not advance tempIndex.
                     bool bCheckFlag = true;
                     if (T3C1 == true){
-                        bCheckFlag = Constants.class1Obj.CheckMessageSave(msgClone, T3C11, nsDate1, nsDate2, T3C12, strFromCtrl, T3C13, T3C14, T3C15, T3C16, T3C17, T3C18, strSubCtrl, dTab3Check1SizeCheckDouble, iTab3Check1SizeCheckType);
+                        bCheckFlag = Constants.exporter.CheckMessageSave(msgClone, T3C11, nsDate1, nsDate2, T3C12, strFromCtrl, T3C13, T3C14, T3C15, T3C16, T3C17, T3C18, strSubCtrl, dTab3Check1SizeCheckDouble, iTab3Check1SizeCheckType);
                     }
                     if (bCheckFlag == true){
                         try{
@@ -290,7 +290,7 @@ namespace MacMBoxExport
                                     LogDll.WriteErrorLog(" mapiMessage is null in VC.TPR0701");
                                     iTotFailedEmailsCount++;
                                     try{
-                                        Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                                        Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                         BeginInvokeOnMainThread(() =>
                                         {
                                             UpdateExportStatus();
@@ -312,7 +312,7 @@ namespace MacMBoxExport
                        LogDll.WriteErrorLog (" " + str1 + " in VC.TPR07");
                                 iTotFailedEmailsCount++;
                                 try{
-                                    Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                                    Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                     BeginInvokeOnMainThread(() =>
                                     {
                                         UpdateExportStatus();
@@ -329,7 +329,7 @@ namespace MacMBoxExport
                             // position index.
                             if (iExportType == 0){
                                 try{
-                                    Constants.class1Obj.inputListFinPSTFolderInfo[index].AddMessage(msg25);
+                                    Constants.exporter.inputListFinPSTFolderInfo[index].AddMessage(msg25);
                                 }
                                 catch (Exception e2){
                                     
@@ -337,7 +337,7 @@ namespace MacMBoxExport
                                     
                            LogDll.WriteErrorLog (" " + str2 + " in VC.TPR09");
                                     try{
-                                        Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                                        Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                         iTotFailedEmailsCount++;
                                         BeginInvokeOnMainThread(() =>
                                         {
@@ -356,9 +356,9 @@ namespace MacMBoxExport
                                     // index, and the bar jumps to the end of this folder's share.
                                     // Each folder owns ProgressValue of the bar, so with
                                     // ProgressValue 20 and index 2 the bar moves to 60.
-                                    if (Constants.class1Obj.ConvertedEMailsPerFolderCountList[index] + Constants.class1Obj.FailedEMailsPerFolderCountList[index] >= Constants.class1Obj.TotEMailsPerFolderCountList[index]){
-                                        LogDll.WriteErrorLog("1=Constants.class1Obj.ConvertedEMailsPerFolderCountList[index] :" + Constants.class1Obj.ConvertedEMailsPerFolderCountList[index] + "Constants.class1Obj.FailedEMailsPerFolderCountList[index]" + Constants.class1Obj.FailedEMailsPerFolderCountList[index] + "TotEMailsPerFolderCountList[index]" + Constants.class1Obj.TotEMailsPerFolderCountList[index]);
-                                        Constants.class1Obj.ExportedStatusList[index] = ConstantsDll.SEVENFIVE;
+                                    if (Constants.exporter.ConvertedEMailsPerFolderCountList[index] + Constants.exporter.FailedEMailsPerFolderCountList[index] >= Constants.exporter.TotEMailsPerFolderCountList[index]){
+                                        LogDll.WriteErrorLog("1=Constants.exporter.ConvertedEMailsPerFolderCountList[index] :" + Constants.exporter.ConvertedEMailsPerFolderCountList[index] + "Constants.exporter.FailedEMailsPerFolderCountList[index]" + Constants.exporter.FailedEMailsPerFolderCountList[index] + "TotEMailsPerFolderCountList[index]" + Constants.exporter.TotEMailsPerFolderCountList[index]);
+                                        Constants.exporter.ExportedStatusList[index] = ConstantsDll.SEVENFIVE;
                                         ThreadParam p12 = new ThreadParam("", index, 0);
                                         BackgroundWorker backgroundWorker110 = new BackgroundWorker();
                                         backgroundWorker110.DoWork += UpdateLog;
@@ -374,7 +374,7 @@ namespace MacMBoxExport
                                             // This is the position inside this folder's share of
                                             // the bar. With ProgressValue 20, index 1 and 5 of 10
                                             // messages converted, it is 20 + 5 * (20 / 10) = 30.
-                                            IntermediateProgress = (index) * ProgressValue + Constants.class1Obj.ConvertedEMailsPerFolderCountList[index] * (ProgressValue / Constants.class1Obj.TotEMailsPerFolderCountList[index]);
+                                            IntermediateProgress = (index) * ProgressValue + Constants.exporter.ConvertedEMailsPerFolderCountList[index] * (ProgressValue / Constants.exporter.TotEMailsPerFolderCountList[index]);
                                             BeginInvokeOnMainThread(() =>
                                             {
                                                 UpdateIntermediateProgressBar();
@@ -387,11 +387,11 @@ namespace MacMBoxExport
                                             LogDll.WriteErrorLog(" " + str3 + " in VC.TPR10-01");
                                         }
                                         // Trial Version 25
-                                        if (strProductType == ConstantsDll.TWOFIVE && Constants.class1Obj.ConvertedEMailsPerFolderCountList[index] + Constants.class1Obj.FailedEMailsPerFolderCountList[index] >= 25)
+                                        if (strProductType == ConstantsDll.TWOFIVE && Constants.exporter.ConvertedEMailsPerFolderCountList[index] + Constants.exporter.FailedEMailsPerFolderCountList[index] >= 25)
                                         {
                                             // At 25 processed messages in this folder, the folder
                                             // is closed the same way as a finished one.
-                                            Constants.class1Obj.ExportedStatusList[index] = ConstantsDll.SEVENFIVE;
+                                            Constants.exporter.ExportedStatusList[index] = ConstantsDll.SEVENFIVE;
                                             ThreadParam p12 = new ThreadParam("", index, 0);
                                             BackgroundWorker backgroundWorker110 = new BackgroundWorker();
                                             backgroundWorker110.DoWork += UpdateLog;
@@ -409,9 +409,9 @@ namespace MacMBoxExport
                                 // the failed totals to the converted totals, both per folder and
                                 // overall.
                                 try{
-                                    Constants.class1Obj.FailedEMailsPerFolderCountList[index]--;
+                                    Constants.exporter.FailedEMailsPerFolderCountList[index]--;
                                     iTotFailedEmailsCount--;
-                                    Constants.class1Obj.ConvertedEMailsPerFolderCountList[index]++;
+                                    Constants.exporter.ConvertedEMailsPerFolderCountList[index]++;
                                     iTotConvertedEmailsCount++;
                                     BeginInvokeOnMainThread(() =>
                                     {
@@ -431,7 +431,7 @@ namespace MacMBoxExport
                                     // Here the saving name is numbered from this folder's
                                     // converted count. The other branches pass
                                     // iCurConvertedEMailsPerFolder instead.
-                                    strNewEmailSaveFileName = Constants.class1Obj.GetSavingName(msg25, msgClone, Constants.class1Obj.ConvertedEMailsPerFolderCountList[index], SelectedNamingCon);
+                                    strNewEmailSaveFileName = Constants.exporter.GetSavingName(msg25, msgClone, Constants.exporter.ConvertedEMailsPerFolderCountList[index], SelectedNamingCon);
                                 }
                                 catch (Exception e2){
                                     
@@ -450,7 +450,7 @@ namespace MacMBoxExport
                                 // ConstantsDll.NINE to tell the files apart.
                                 if (File.Exists(outputFileName12)){
                                     outputFileName12 = string.Empty;
-                                    outputFileName12 = DFP + ConstantsDll.TEN + curFolderList[index] + ConstantsDll.TEN + strNewEmailSaveFileName + ConstantsDll.NINE + Constants.class1Obj.ConvertedEMailsPerFolderCountList[index] + ConstantsDll.FIVETHREE;
+                                    outputFileName12 = DFP + ConstantsDll.TEN + curFolderList[index] + ConstantsDll.TEN + strNewEmailSaveFileName + ConstantsDll.NINE + Constants.exporter.ConvertedEMailsPerFolderCountList[index] + ConstantsDll.FIVETHREE;
                                 }
                                 try{
                                     // Paths over 250 characters are cut to 250, and then
@@ -491,11 +491,11 @@ namespace MacMBoxExport
                                         string str4 = String.Format(ConstantsDll.TWELVE, e4);
                                         
                                LogDll.WriteErrorLog (" " + str4 + " in VC.TPR14");
-                                        outputFileName12 = DFP + ConstantsDll.TEN + Constants.class1Obj.ConvertedEMailsPerFolderCountList[index] + ConstantsDll.FIVETHREE;
+                                        outputFileName12 = DFP + ConstantsDll.TEN + Constants.exporter.ConvertedEMailsPerFolderCountList[index] + ConstantsDll.FIVETHREE;
                                     }
                                 }
                                 else{
-                                    outputFileName12 = DFP + ConstantsDll.TEN + Constants.class1Obj.ConvertedEMailsPerFolderCountList[index] + ConstantsDll.FIVETHREE;
+                                    outputFileName12 = DFP + ConstantsDll.TEN + Constants.exporter.ConvertedEMailsPerFolderCountList[index] + ConstantsDll.FIVETHREE;
                                 }
                                 string TempMsgName1 = "";
                                 // Type 2 appends "x" to the ending. It also needs a temporary file
@@ -526,7 +526,7 @@ namespace MacMBoxExport
                                     
                            LogDll.WriteErrorLog (" " + str3 + " in VC.TPR15");
                                     try{
-                                        Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                                        Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                         iTotFailedEmailsCount++;
                                         BeginInvokeOnMainThread(() =>
                                         {
@@ -541,9 +541,9 @@ namespace MacMBoxExport
                                     }
                                 }
                                 try{
-                                    Constants.class1Obj.FailedEMailsPerFolderCountList[index]--;
+                                    Constants.exporter.FailedEMailsPerFolderCountList[index]--;
                                     iTotFailedEmailsCount--;
-                                    Constants.class1Obj.ConvertedEMailsPerFolderCountList[index]++;
+                                    Constants.exporter.ConvertedEMailsPerFolderCountList[index]++;
                                     iTotConvertedEmailsCount++;
                                     BeginInvokeOnMainThread(() =>
                                     {
@@ -561,7 +561,7 @@ namespace MacMBoxExport
                                 string strNewEmailSaveFileName = string.Empty;
                                 string strMSGFilePath = string.Empty;
                                 try{
-                                    strNewEmailSaveFileName = Constants.class1Obj.GetSavingName(msg25, msgClone, iCurConvertedEMailsPerFolder, SelectedNamingCon);
+                                    strNewEmailSaveFileName = Constants.exporter.GetSavingName(msg25, msgClone, iCurConvertedEMailsPerFolder, SelectedNamingCon);
                                 }
                                 catch (Exception e3){
                                     
@@ -570,9 +570,9 @@ namespace MacMBoxExport
                            LogDll.WriteErrorLog (" " + str3 + " in VC.TPR18");
                                     strNewEmailSaveFileName = iCurConvertedEMailsPerFolder.ToString();
                                 }
-                                Constants.class1Obj.NameMsgFile(ref strMSGFilePath, DFP, curFolderList[index], strNewEmailSaveFileName, iCurConvertedEMailsPerFolder);
+                                Constants.exporter.NameMsgFile(ref strMSGFilePath, DFP, curFolderList[index], strNewEmailSaveFileName, iCurConvertedEMailsPerFolder);
                                 try{
-                                    Constants.class1Obj.SaveAsUnicodeMsg(ref msgClone, strMSGFilePath);
+                                    Constants.exporter.SaveAsUnicodeMsg(ref msgClone, strMSGFilePath);
                                 }
                                 catch (Exception e4){
                                     
@@ -580,7 +580,7 @@ namespace MacMBoxExport
                                     
                            LogDll.WriteErrorLog (" " + str4 + " in VC.TPR21");
                                     try{
-                                        Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                                        Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                         iTotFailedEmailsCount++;
                                         BeginInvokeOnMainThread(() =>
                                         {
@@ -595,9 +595,9 @@ namespace MacMBoxExport
                                     }
                                 }
                                 try{
-                                    Constants.class1Obj.FailedEMailsPerFolderCountList[index]--;
+                                    Constants.exporter.FailedEMailsPerFolderCountList[index]--;
                                     iTotFailedEmailsCount--;
-                                    Constants.class1Obj.ConvertedEMailsPerFolderCountList[index]++;
+                                    Constants.exporter.ConvertedEMailsPerFolderCountList[index]++;
                                     iTotConvertedEmailsCount++;
                                     BeginInvokeOnMainThread(() =>
                                     {
@@ -617,7 +617,7 @@ namespace MacMBoxExport
                                 {
                                     // Type 4 appends the message to this folder's mbox writer at
                                     // position index.
-                                    Constants.class1Obj.inputListFinMBOXFileInfo[index].WriteMessage(msgClone);
+                                    Constants.exporter.inputListFinMBOXFileInfo[index].WriteMessage(msgClone);
                                 }
                                 catch (Exception e2){
                                     
@@ -625,7 +625,7 @@ namespace MacMBoxExport
                                     
                         LogDll.WriteErrorLog(" " + str2 + " in VC.TPR24");
                                     try{
-                                        Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                                        Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                         iTotFailedEmailsCount++;
                                         BeginInvokeOnMainThread(() =>
                                         {
@@ -640,9 +640,9 @@ namespace MacMBoxExport
                                     }
                                 }
                                 try{
-                                    Constants.class1Obj.FailedEMailsPerFolderCountList[index]--;
+                                    Constants.exporter.FailedEMailsPerFolderCountList[index]--;
                                     iTotFailedEmailsCount--;
-                                    Constants.class1Obj.ConvertedEMailsPerFolderCountList[index]++;
+                                    Constants.exporter.ConvertedEMailsPerFolderCountList[index]++;
                                     iTotConvertedEmailsCount++;
                                     BeginInvokeOnMainThread(() =>
                                     {
@@ -666,7 +666,7 @@ namespace MacMBoxExport
                                     string strConvEmlxFilePath = string.Empty;
                                   
                                     try{
-                                        strNewEmailSaveFileName = Constants.class1Obj.GetSavingName(msg25, msgClone, iCurConvertedEMailsPerFolder, SelectedNamingCon);
+                                        strNewEmailSaveFileName = Constants.exporter.GetSavingName(msg25, msgClone, iCurConvertedEMailsPerFolder, SelectedNamingCon);
                                     }
                                     catch (Exception e3){
                                         
@@ -676,9 +676,9 @@ namespace MacMBoxExport
                                         strNewEmailSaveFileName = iCurConvertedEMailsPerFolder.ToString();
                                     }
                                   
-                                    Constants.class1Obj.NameMhtFile(ref strConvEmlxFilePath, DFP, strNewEmailSaveFileName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                                    Constants.exporter.NameMhtFile(ref strConvEmlxFilePath, DFP, strNewEmailSaveFileName, curFolderList[index], iCurConvertedEMailsPerFolder);
                                     try{
-                                        Constants.class1Obj.SaveAsMht(msgClone, strConvEmlxFilePath);
+                                        Constants.exporter.SaveAsMht(msgClone, strConvEmlxFilePath);
                                     }
                                     catch (Exception e4){
                                         
@@ -686,7 +686,7 @@ namespace MacMBoxExport
                                         
                                LogDll.WriteErrorLog (" " + str4 + " in VC.TP31");
                                         try{
-                                            Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                                            Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                             iTotFailedEmailsCount++;
                                             BeginInvokeOnMainThread(() =>
                                             {
@@ -701,9 +701,9 @@ namespace MacMBoxExport
                                         }
                                     }
                                     try{
-                                        Constants.class1Obj.FailedEMailsPerFolderCountList[index]--;
+                                        Constants.exporter.FailedEMailsPerFolderCountList[index]--;
                                         iTotFailedEmailsCount--;
-                                        Constants.class1Obj.ConvertedEMailsPerFolderCountList[index]++;
+                                        Constants.exporter.ConvertedEMailsPerFolderCountList[index]++;
                                         iTotConvertedEmailsCount++;
                                         BeginInvokeOnMainThread(() =>
                                         {
@@ -723,7 +723,7 @@ namespace MacMBoxExport
                                         string strNewEmailSaveFileName = string.Empty;
                                         string strTBSaveFileName = string.Empty;
                                         try{
-                                            strNewEmailSaveFileName = Constants.class1Obj.GetSavingName(msg25, msgClone, iCurConvertedEMailsPerFolder, SelectedNamingCon);
+                                            strNewEmailSaveFileName = Constants.exporter.GetSavingName(msg25, msgClone, iCurConvertedEMailsPerFolder, SelectedNamingCon);
                                         }
                                         catch (Exception e3){
                                             
@@ -735,10 +735,10 @@ namespace MacMBoxExport
                                         string outputFilePath1 = DFP;
                                         // Ten sets both the output directory and the file name by
                                         // ref, and both are passed on to SaveAttachmentsAndAddHtmlHeader.
-                                        Constants.class1Obj.PrepareAttachmentOutput(ref outputFilePath1, ref strTBSaveFileName, DFP, strNewEmailSaveFileName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                                        Constants.exporter.PrepareAttachmentOutput(ref outputFilePath1, ref strTBSaveFileName, DFP, strNewEmailSaveFileName, curFolderList[index], iCurConvertedEMailsPerFolder);
                                         string outputFilePath12 = strTBSaveFileName;
                                         try{
-                                            Constants.class1Obj.SaveAsHtml(msgClone, strTBSaveFileName);
+                                            Constants.exporter.SaveAsHtml(msgClone, strTBSaveFileName);
                                         }
                                         catch (Exception e4){
                                             
@@ -746,7 +746,7 @@ namespace MacMBoxExport
                                             
                                    LogDll.WriteErrorLog (" " + str4 + " in VC.TP39");
                                             try{
-                                                Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                                                Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                                 iTotFailedEmailsCount++;
                                                 BeginInvokeOnMainThread(() =>
                                                 {
@@ -761,9 +761,9 @@ namespace MacMBoxExport
                                             }
                                         }
                                         try{
-                                            Constants.class1Obj.FailedEMailsPerFolderCountList[index]--;
+                                            Constants.exporter.FailedEMailsPerFolderCountList[index]--;
                                             iTotFailedEmailsCount--;
-                                            Constants.class1Obj.ConvertedEMailsPerFolderCountList[index]++;
+                                            Constants.exporter.ConvertedEMailsPerFolderCountList[index]++;
                                             iTotConvertedEmailsCount++;
                                             BeginInvokeOnMainThread(() =>
                                             {
@@ -778,7 +778,7 @@ namespace MacMBoxExport
                                         }
                                         // SaveAttachmentsAndAddHtmlHeader runs after the counts are updated. Its errors are
                                         // caught only by the handler around this branch.
-                                        Constants.class1Obj.SaveAttachmentsAndAddHtmlHeader(outputFilePath12, msg25, msgClone, outputFilePath1);
+                                        Constants.exporter.SaveAttachmentsAndAddHtmlHeader(outputFilePath12, msg25, msgClone, outputFilePath1);
                                     }
                                     catch (Exception e5){
                                         
@@ -796,8 +796,8 @@ namespace MacMBoxExport
                                 if (!File.Exists(strCsvFileName)){
                                     try
                                     {
-                                        string strTemp = Constants.class1Obj.strContentsDll;
-                                        File.WriteAllText(Constants.class1Obj.inputListFinCSVFolderInfo[index], strTemp, System.Text.Encoding.UTF8);
+                                        string strTemp = Constants.exporter.strContentsDll;
+                                        File.WriteAllText(Constants.exporter.inputListFinCSVFolderInfo[index], strTemp, System.Text.Encoding.UTF8);
                                     }
                                     catch (Exception e3){
                                         
@@ -808,7 +808,7 @@ namespace MacMBoxExport
                                 }
                                 string temp11 = string.Empty;
                                 try{
-                                    temp11 = (Constants.class1Obj.GetCSVStringFromEmail(msg25, msgClone, Constants.class1Obj.inputListFinCSVAttFolderInfo[index]));
+                                    temp11 = (Constants.exporter.GetCSVStringFromEmail(msg25, msgClone, Constants.exporter.inputListFinCSVAttFolderInfo[index]));
                                 }
                                 catch (Exception e3){
                                     
@@ -820,8 +820,8 @@ namespace MacMBoxExport
                                     // ConstantsDll.FOUR is written before each row. If building
                                     // the row failed above, temp11 is empty and only that
                                     // separator is added for this message.
-                                    File.AppendAllText(Constants.class1Obj.inputListFinCSVFolderInfo[index], ConstantsDll.FOUR);
-                                    File.AppendAllText(Constants.class1Obj.inputListFinCSVFolderInfo[index], temp11);
+                                    File.AppendAllText(Constants.exporter.inputListFinCSVFolderInfo[index], ConstantsDll.FOUR);
+                                    File.AppendAllText(Constants.exporter.inputListFinCSVFolderInfo[index], temp11);
                                 }
                                 catch (Exception e3){
                                     
@@ -829,7 +829,7 @@ namespace MacMBoxExport
                                     
                            LogDll.WriteErrorLog (" " + str3 + " in VC.TPR57");
                                     try{
-                                        Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                                        Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                         iTotFailedEmailsCount++;
                                         BeginInvokeOnMainThread(() =>
                                         {
@@ -844,9 +844,9 @@ namespace MacMBoxExport
                                     }
                                 }
                                 try{
-                                    Constants.class1Obj.FailedEMailsPerFolderCountList[index]--;
+                                    Constants.exporter.FailedEMailsPerFolderCountList[index]--;
                                     iTotFailedEmailsCount--;
-                                    Constants.class1Obj.ConvertedEMailsPerFolderCountList[index]++;
+                                    Constants.exporter.ConvertedEMailsPerFolderCountList[index]++;
                                     iTotConvertedEmailsCount++;
                                     BeginInvokeOnMainThread(() =>
                                     {
@@ -869,7 +869,7 @@ namespace MacMBoxExport
                                 string outputFileName121 = "";
                                 try{
                                     try{
-                                        outputFileName120 = Constants.class1Obj.GetSavingName(msg25, msgClone, iCurConvertedEMailsPerFolder, SelectedNamingCon);
+                                        outputFileName120 = Constants.exporter.GetSavingName(msg25, msgClone, iCurConvertedEMailsPerFolder, SelectedNamingCon);
                                     }
                                     catch(Exception e4){
                                         
@@ -882,7 +882,7 @@ namespace MacMBoxExport
                                     // directory whose top-level files become PDF attachments,
                                     // outputFileName112 is the intermediate HTML file, and
                                     // outputFileName121 is the PDF.
-                                    Constants.class1Obj.PreparePdfExportPaths(ref outputFileName11, ref outputFileName112, outputFileName120, DFP, curFolderList[index], ref outputFileName121, index);
+                                    Constants.exporter.PreparePdfExportPaths(ref outputFileName11, ref outputFileName112, outputFileName120, DFP, curFolderList[index], ref outputFileName121, index);
                                     string outputFileName1123 = outputFileName112;
                                     try{
                                         msgClone.BodyEncoding = UTF8Encoding.UTF8;
@@ -894,7 +894,7 @@ namespace MacMBoxExport
                                         
                                LogDll.WriteErrorLog (" " + str5 + " in VC.TP63");
                                         try{
-                                            Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                                            Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                             iTotFailedEmailsCount++;
                                             BeginInvokeOnMainThread(() =>
                                             {
@@ -924,7 +924,7 @@ namespace MacMBoxExport
                                     // Six fills in two values. strTemp67 decides by its length
                                     // whether attachments are embedded, and strHTMLContent67 feeds
                                     // the Aspose.Words fallback.
-                                    Constants.class1Obj.ExportMessageToFile(outputFileName11, msg25, ref strTemp67, msgClone, outputFileName1123, ref strHTMLContent67);
+                                    Constants.exporter.ExportMessageToFile(outputFileName11, msg25, ref strTemp67, msgClone, outputFileName1123, ref strHTMLContent67);
                                     MemoryStream sourceByteArray572 = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(strHTMLContent67));
                                     try{
                                         StreamWriter htmlStreamWriter = new StreamWriter(sourceByteArray572);
@@ -1007,7 +1007,7 @@ namespace MacMBoxExport
                                     }
                                     else{
                                         try{
-                                            Constants.class1Obj.MergeAttachmentsIntoPdf(outputFileName121, outputFileName11);
+                                            Constants.exporter.MergeAttachmentsIntoPdf(outputFileName121, outputFileName11);
                                         }
                                         catch (Exception e7){
                                             
@@ -1020,7 +1020,7 @@ namespace MacMBoxExport
                                     // it lands on the final file.
                                     if (strProductType == ConstantsDll.TWOFIVE){
                                         try{
-                                            Constants.class1Obj.WaterMarkPdf(outputFileName121);
+                                            Constants.exporter.WaterMarkPdf(outputFileName121);
                                         }
                                         catch (Exception e7){
                                             
@@ -1030,9 +1030,9 @@ namespace MacMBoxExport
                                         }
                                     }
                                     try{
-                                        Constants.class1Obj.FailedEMailsPerFolderCountList[index]--;
+                                        Constants.exporter.FailedEMailsPerFolderCountList[index]--;
                                         iTotFailedEmailsCount--;
-                                        Constants.class1Obj.ConvertedEMailsPerFolderCountList[index]++;
+                                        Constants.exporter.ConvertedEMailsPerFolderCountList[index]++;
                                         iTotConvertedEmailsCount++;
                                         BeginInvokeOnMainThread(() =>
                                         {
@@ -1072,11 +1072,11 @@ namespace MacMBoxExport
                                             // For type 8, the count move sits in the same try as
                                             // WriteMessage, so here it happens only when the write
                                             // succeeds.
-                                            Constants.class1Obj.inputListFinTBFileInfo[index].WriteMessage(msgClone);
+                                            Constants.exporter.inputListFinTBFileInfo[index].WriteMessage(msgClone);
                                             try{
-                                                Constants.class1Obj.FailedEMailsPerFolderCountList[index]--;
+                                                Constants.exporter.FailedEMailsPerFolderCountList[index]--;
                                                 iTotFailedEmailsCount--;
-                                                Constants.class1Obj.ConvertedEMailsPerFolderCountList[index]++;
+                                                Constants.exporter.ConvertedEMailsPerFolderCountList[index]++;
                                                 iTotConvertedEmailsCount++;
                                                 BeginInvokeOnMainThread(() =>
                                                 {
@@ -1098,7 +1098,7 @@ namespace MacMBoxExport
                                             
                                    LogDll.WriteErrorLog (" " + str5 + " in VC.TPR85");
                                             try{
-                                                Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                                                Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                                 iTotFailedEmailsCount++;
                                                 BeginInvokeOnMainThread(() =>
                                                 {
@@ -1142,9 +1142,9 @@ namespace MacMBoxExport
                                             // When it returns false or throws, the message is
                                             // counted as failed and the loop below ends without
                                             // appending.
-                                            bFlagUseImapOrNot = Constants.class1Obj.TwoFive(msgClone);
+                                            bFlagUseImapOrNot = Constants.exporter.TwoFive(msgClone);
                                             if(bFlagUseImapOrNot == false){
-                                                Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                                                Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                                 iTotFailedEmailsCount++;
                                                 BeginInvokeOnMainThread(() =>
                                                 {
@@ -1158,7 +1158,7 @@ namespace MacMBoxExport
                                             
                                    LogDll.WriteErrorLog (" " + str4 + " in VC.TPR89");
                                             try{
-                                                Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                                                Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                                 iTotFailedEmailsCount++;
                                                 BeginInvokeOnMainThread(() =>
                                                 {
@@ -1192,9 +1192,9 @@ namespace MacMBoxExport
                                                     imapClientDest.AppendMessages(IMAPDestPath, new List<MailMessage>(new MailMessage[] { msgClone }));
                                                     
                                                     try{
-                                                        Constants.class1Obj.FailedEMailsPerFolderCountList[index]--;
+                                                        Constants.exporter.FailedEMailsPerFolderCountList[index]--;
                                                         iTotFailedEmailsCount--;
-                                                        Constants.class1Obj.ConvertedEMailsPerFolderCountList[index]++;
+                                                        Constants.exporter.ConvertedEMailsPerFolderCountList[index]++;
                                                         iTotConvertedEmailsCount++;
                                                         BeginInvokeOnMainThread(() =>
                                                         {
@@ -1232,7 +1232,7 @@ namespace MacMBoxExport
                                                 // status refresh is posted.
                                                 if (IMAPAppendAlertReturnFlag == 1){
                                                     iTotFailedEmailsCount++;
-                                                    Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                                                    Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                                     break;
                                                 }
                                             }
@@ -1258,7 +1258,7 @@ namespace MacMBoxExport
                                     string outputFilePath1 = string.Empty;
                                     string strTBSaveFileName = string.Empty;
                                     try{
-                                        strNewEmailSaveFileName = Constants.class1Obj.GetSavingName(msg25, msgClone, iCurConvertedEMailsPerFolder, SelectedNamingCon);
+                                        strNewEmailSaveFileName = Constants.exporter.GetSavingName(msg25, msgClone, iCurConvertedEMailsPerFolder, SelectedNamingCon);
                                     }
                                     catch (Exception e6){
                                         
@@ -1271,10 +1271,10 @@ namespace MacMBoxExport
                                     // For type 10, Ten sets the output directory and file name,
                                     // and SaveAsHtml writes the message to that file. NameDocFile then
                                     // derives folderName from the file name for ExportDocWithAttachments.
-                                    Constants.class1Obj.PrepareAttachmentOutput(ref outputDirectoryPath1, ref strTBSaveFileName, DFP, strNewEmailSaveFileName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                                    Constants.exporter.PrepareAttachmentOutput(ref outputDirectoryPath1, ref strTBSaveFileName, DFP, strNewEmailSaveFileName, curFolderList[index], iCurConvertedEMailsPerFolder);
                                     outputFilePath1 = strTBSaveFileName;
                                     try{
-                                        Constants.class1Obj.SaveAsHtml(msgClone, strTBSaveFileName);
+                                        Constants.exporter.SaveAsHtml(msgClone, strTBSaveFileName);
                                     }
                                     catch (Exception e6){
                                         
@@ -1282,7 +1282,7 @@ namespace MacMBoxExport
                                         
                                LogDll.WriteErrorLog (" " + str6 + " in VC.1.131");
                                         try{
-                                            Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                                            Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                             iTotFailedEmailsCount++;
                                             BeginInvokeOnMainThread(() =>
                                             {
@@ -1297,14 +1297,14 @@ namespace MacMBoxExport
                                         }
                                     }
                                     string folderName = "";
-                                    Constants.class1Obj.NameDocFile(ref folderName, strTBSaveFileName);
-                                    int iResult = Constants.class1Obj.ExportDocWithAttachments(msg25, outputDirectoryPath1, msgClone, outputFilePath1, folderName);
+                                    Constants.exporter.NameDocFile(ref folderName, strTBSaveFileName);
+                                    int iResult = Constants.exporter.ExportDocWithAttachments(msg25, outputDirectoryPath1, msgClone, outputFilePath1, folderName);
                                     try{
                                         // A result of 0 from ExportDocWithAttachments means success. Any other
                                         // value counts the message as failed.
                                         if (iResult == 0){
                                             try{
-                                                Constants.class1Obj.ConvertedEMailsPerFolderCountList[index]++;
+                                                Constants.exporter.ConvertedEMailsPerFolderCountList[index]++;
                                                 iTotConvertedEmailsCount++;
                                                 BeginInvokeOnMainThread(() =>
                                                 {
@@ -1319,7 +1319,7 @@ namespace MacMBoxExport
                                             }
                                         }
                                         else{
-                                            Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                                            Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                             iTotFailedEmailsCount++;
                                             BeginInvokeOnMainThread(() =>
                                             {
@@ -1333,7 +1333,7 @@ namespace MacMBoxExport
                                         
                                LogDll.WriteErrorLog (" " + str7 + " in VC.1.134");
                                         try{
-                                            Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                                            Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                             iTotFailedEmailsCount++;
                                             BeginInvokeOnMainThread(() =>
                                             {
@@ -1366,7 +1366,7 @@ namespace MacMBoxExport
                                     string outputFilePath1 = string.Empty;
                                     string strTBSaveFileName = string.Empty;
                                     try{
-                                        strNewEmailSaveFileName = Constants.class1Obj.GetSavingName(msg25, msgClone, iCurConvertedEMailsPerFolder, SelectedNamingCon);
+                                        strNewEmailSaveFileName = Constants.exporter.GetSavingName(msg25, msgClone, iCurConvertedEMailsPerFolder, SelectedNamingCon);
                                     }
                                     catch (Exception e6){
                                         
@@ -1379,10 +1379,10 @@ namespace MacMBoxExport
                                     // Type 11 follows the same steps as type 10, with NameDocxFile and
                                     // ExportDocxWithAttachments in place of NameDocFile and ExportDocWithAttachments. A result of 0
                                     // again means success.
-                                    Constants.class1Obj.PrepareAttachmentOutput(ref outputDirectoryPath1, ref strTBSaveFileName, DFP, strNewEmailSaveFileName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                                    Constants.exporter.PrepareAttachmentOutput(ref outputDirectoryPath1, ref strTBSaveFileName, DFP, strNewEmailSaveFileName, curFolderList[index], iCurConvertedEMailsPerFolder);
                                     outputFilePath1 = strTBSaveFileName;
                                     try{
-                                        Constants.class1Obj.SaveAsHtml(msgClone, strTBSaveFileName);
+                                        Constants.exporter.SaveAsHtml(msgClone, strTBSaveFileName);
                                     }
                                     catch (Exception e6){
                                         
@@ -1390,7 +1390,7 @@ namespace MacMBoxExport
                                         
                                LogDll.WriteErrorLog (" " + str6 + " in VC.1.141");
                                         try{
-                                            Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                                            Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                             iTotFailedEmailsCount++;
                                             BeginInvokeOnMainThread(() =>
                                             {
@@ -1406,12 +1406,12 @@ namespace MacMBoxExport
                                     }
                                     int i11111 = strTBSaveFileName.Length;
                                     string folderName = "";
-                                    Constants.class1Obj.NameDocxFile(ref folderName, strTBSaveFileName);
-                                    int iResult = Constants.class1Obj.ExportDocxWithAttachments(msg25, outputDirectoryPath1, msgClone, outputFilePath1, folderName);
+                                    Constants.exporter.NameDocxFile(ref folderName, strTBSaveFileName);
+                                    int iResult = Constants.exporter.ExportDocxWithAttachments(msg25, outputDirectoryPath1, msgClone, outputFilePath1, folderName);
                                     try{
                                         if (iResult == 0){
                                             try{
-                                                Constants.class1Obj.ConvertedEMailsPerFolderCountList[index]++;
+                                                Constants.exporter.ConvertedEMailsPerFolderCountList[index]++;
                                                 iTotConvertedEmailsCount++;
                                                 BeginInvokeOnMainThread(() =>
                                                 {
@@ -1426,7 +1426,7 @@ namespace MacMBoxExport
                                             }
                                         }
                                         else{
-                                            Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                                            Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                             iTotFailedEmailsCount++;
                                             BeginInvokeOnMainThread(() =>
                                             {
@@ -1440,7 +1440,7 @@ namespace MacMBoxExport
                                         
                                LogDll.WriteErrorLog (" " + str7 + " in VC.1.144");
                                         try{
-                                            Constants.class1Obj.FailedEMailsPerFolderCountList[index]++;
+                                            Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                             iTotFailedEmailsCount++;
                                             BeginInvokeOnMainThread(() =>
                                             {
@@ -1467,14 +1467,14 @@ namespace MacMBoxExport
                                     // Type 9 writes one XML file per message into this folder's
                                     // inputListFinOLMFolderInfo directory. The name is built from
                                     // ConstantsDll.FIVENINE, k and ConstantsDll.SIXTY.
-                                    string strEmailxmlPath12 = Constants.class1Obj.inputListFinOLMFolderInfo[index] + ConstantsDll.TEN + ConstantsDll.FIVENINE + k + ConstantsDll.SIXTY;
+                                    string strEmailxmlPath12 = Constants.exporter.inputListFinOLMFolderInfo[index] + ConstantsDll.TEN + ConstantsDll.FIVENINE + k + ConstantsDll.SIXTY;
                                     // CreateXMLFile gets both forms of the message, plus the
                                     // folder directory and DFP.
-                                    Constants.class1Obj.CreateXMLFile(msgClone, msg25, strEmailxmlPath12, Constants.class1Obj.inputListFinOLMFolderInfo[index], DFP);
+                                    Constants.exporter.CreateXMLFile(msgClone, msg25, strEmailxmlPath12, Constants.exporter.inputListFinOLMFolderInfo[index], DFP);
                                     try{
-                                        Constants.class1Obj.FailedEMailsPerFolderCountList[index]--;
+                                        Constants.exporter.FailedEMailsPerFolderCountList[index]--;
                                         iTotFailedEmailsCount--;
-                                        Constants.class1Obj.ConvertedEMailsPerFolderCountList[index]++;
+                                        Constants.exporter.ConvertedEMailsPerFolderCountList[index]++;
                                         iTotConvertedEmailsCount++;
                                         BeginInvokeOnMainThread(() =>
                                         {
@@ -1498,7 +1498,7 @@ namespace MacMBoxExport
                             // Runs for every export type once the message has been handled,
                             // whatever the outcome.
                             try{
-                                IntermediateProgress = (index) * ProgressValue + Constants.class1Obj.ConvertedEMailsPerFolderCountList[index] * (ProgressValue / Constants.class1Obj.TotEMailsPerFolderCountList[index]);
+                                IntermediateProgress = (index) * ProgressValue + Constants.exporter.ConvertedEMailsPerFolderCountList[index] * (ProgressValue / Constants.exporter.TotEMailsPerFolderCountList[index]);
                                 BeginInvokeOnMainThread(() =>
                                 {
                                     UpdateIntermediateProgressBar();

@@ -99,9 +99,9 @@ namespace MacMBoxExport
                     }
                     else
                     {
-                        // The address text goes to class1Obj only when the box is checked and the
+                        // The address text goes to exporter only when the box is checked and the
                         // text is non-empty.
-                        Constants.class1Obj.ToEmailAddress(strToCtrl);
+                        Constants.exporter.ToEmailAddress(strToCtrl);
                     }
                 }
                 else
@@ -131,7 +131,7 @@ namespace MacMBoxExport
                     }
                     else
                     {
-                        Constants.class1Obj.CcEmailAddress(strCcCtrl);
+                        Constants.exporter.CcEmailAddress(strCcCtrl);
                     }
                 }
                 else
@@ -148,7 +148,7 @@ namespace MacMBoxExport
                     }
                     else
                     {
-                        Constants.class1Obj.BccEmailAddress(strBccCtrl);
+                        Constants.exporter.BccEmailAddress(strBccCtrl);
                     }
                 }
                 else
@@ -165,7 +165,7 @@ namespace MacMBoxExport
                     }
                     else
                     {
-                        Constants.class1Obj.BodyEmailAddress(strBodyCtrl);
+                        Constants.exporter.BodyEmailAddress(strBodyCtrl);
                     }
                 }
                 else
@@ -452,7 +452,7 @@ namespace MacMBoxExport
             {
                 // New AttachmentExporter and cloud helper objects are created on every full appearance, and
                 // the progress callbacks are attached to them.
-                Constants.class1Obj = new AttachmentExporter();
+                Constants.exporter = new AttachmentExporter();
                 Constants.dropBoxImpl = new DropBoxImplDll();
                 Constants.dropBoxImpl.UpdateStatusMessageToMainApp += new DropBoxImplDll.MessageToService(UpdateProgressBarFromThread1);
                 Constants.googleDriveAPIV3 = new GoogleDriveAPIV3Dll();
@@ -467,7 +467,7 @@ namespace MacMBoxExport
             {
                 // The license is read before the auth state is reset and before the product type
                 // decides the window title.
-                Constants.class1Obj.ReadEncodedLic();
+                Constants.exporter.ReadEncodedLic();
                 bDropBoxAuth = false;
                 bGoogleDriveAuth = false;
                 bOneNoteAuth = false;
@@ -544,7 +544,7 @@ namespace MacMBoxExport
                 sourceLoginFlag = false;
                 // The edition string returned here decides the window title and whether batch mode
                 // is offered.
-                strProductType = Constants.class1Obj.ReadEntryFromConfigFile();
+                strProductType = Constants.exporter.ReadEntryFromConfigFile();
                 ConstantsDll.strProdTypeG = strProductType;
                 Tab2Combo.SelectItem(0);
                 // "2" is the Standard edition, which hides the batch-mode controls. "3" is Pro,

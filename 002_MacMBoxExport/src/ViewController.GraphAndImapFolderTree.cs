@@ -39,7 +39,7 @@ namespace MacMBoxExport
 
                 // A false result or a null response ends the build with 1 and leaves the tree
                 // empty, since NodeList was already cleared.
-                if (Constants.class1Obj.GetMailFoldersRoot(ref fls) == false)
+                if (Constants.exporter.GetMailFoldersRoot(ref fls) == false)
                 {
                     return 1;
                 }
@@ -141,7 +141,7 @@ namespace MacMBoxExport
                     try
                     {
                         // If the next-page fetch throws, the error is logged and the paging ends.
-                        if (Constants.class1Obj.GetMailFolsersRootNextPage(ref fls) == false)
+                        if (Constants.exporter.GetMailFolsersRootNextPage(ref fls) == false)
                         {
                             break;
                         }
@@ -178,7 +178,7 @@ namespace MacMBoxExport
                 // Contacts are only counted here: every page's size is added up so the single
                 // Contacts node shows the total. If the first fetch fails, no Contacts node is
                 // made and contact folders attach to the root.
-                if (Constants.class1Obj.GetContactsFromRoot(ref Cons) == true)
+                if (Constants.exporter.GetContactsFromRoot(ref Cons) == true)
                 {
                     while (Cons.Value != null)
                     {
@@ -191,7 +191,7 @@ namespace MacMBoxExport
 
                         }
 
-                        if (Constants.class1Obj.GetContactsFromRootNextPage(ref Cons) == false)
+                        if (Constants.exporter.GetContactsFromRootNextPage(ref Cons) == false)
                         {
                             break;
                         }
@@ -247,7 +247,7 @@ namespace MacMBoxExport
 
                 // Each contact folder's contacts are counted across all pages before its node is
                 // built, so the label holds the full count.
-                if (Constants.class1Obj.GetContactsFoldersRoot(ref Conf) == true)
+                if (Constants.exporter.GetContactsFoldersRoot(ref Conf) == true)
                 {
                     while (Conf.Value != null)
                     {
@@ -260,7 +260,7 @@ namespace MacMBoxExport
                             int ContactCount = 0;
                             ContactCollectionResponse Confolders = null;
 
-                            if (Constants.class1Obj.GetContactsFromFolders(ref Confolders, Confolder.Id) == true)
+                            if (Constants.exporter.GetContactsFromFolders(ref Confolders, Confolder.Id) == true)
                             {
                                 while (Confolders.Value != null)
                                 {
@@ -273,7 +273,7 @@ namespace MacMBoxExport
 
                                     }
 
-                                    if (Constants.class1Obj.GetContactsFromFoldersNextPage(ref Confolders, Confolder.Id) == false)
+                                    if (Constants.exporter.GetContactsFromFoldersNextPage(ref Confolders, Confolder.Id) == false)
                                     {
                                         break;
                                     }
@@ -318,7 +318,7 @@ namespace MacMBoxExport
 
                         // The short-circuit means the next page is only fetched when a next link
                         // exists; a failed fetch ends the paging as well.
-                        if ((string.IsNullOrEmpty(Conf.OdataNextLink) == true) || (Constants.class1Obj.GetContactsFoldersRootNextPage(ref Conf) == false))
+                        if ((string.IsNullOrEmpty(Conf.OdataNextLink) == true) || (Constants.exporter.GetContactsFoldersRootNextPage(ref Conf) == false))
                         {
                             break;
 
@@ -378,7 +378,7 @@ namespace MacMBoxExport
                 int CalendarCount = 0;
                 CalendarCollectionResponse caldars = null;
 
-                if (Constants.class1Obj.GetCalendarFoldersRoot(ref caldars) == true)
+                if (Constants.exporter.GetCalendarFoldersRoot(ref caldars) == true)
                 {
                     while (caldars.Value != null)
                     {
@@ -422,7 +422,7 @@ namespace MacMBoxExport
                             }
                             EventCollectionResponse Calendrs = null;
 
-                            if (Constants.class1Obj.GetCalendarsFromFolders(ref Calendrs, curca.Id) == true)
+                            if (Constants.exporter.GetCalendarsFromFolders(ref Calendrs, curca.Id) == true)
                             {
                                 while (Calendrs.Value != null)
                                 {
@@ -441,7 +441,7 @@ namespace MacMBoxExport
 
                                     }
 
-                                    if (Constants.class1Obj.GetCalendarsFromFoldersNextPage(ref Calendrs, curca.Id) == false)
+                                    if (Constants.exporter.GetCalendarsFromFoldersNextPage(ref Calendrs, curca.Id) == false)
                                     {
                                         break;
                                     }
@@ -457,7 +457,7 @@ namespace MacMBoxExport
 
                         }
 
-                        if (Constants.class1Obj.GetCalendarFoldersRootNextPage(ref caldars) == false)
+                        if (Constants.exporter.GetCalendarFoldersRootNextPage(ref caldars) == false)
                         {
                             break;
                         }
@@ -489,7 +489,7 @@ namespace MacMBoxExport
                 // nn's id only if the caller has not moved Pid on since creating nn.
                 long PParentId = Pid;
                 MailFolderCollectionResponse subfolders = null;
-                if (Constants.class1Obj.GetMailFoldersChild(ref subfolders, dir) == false)
+                if (Constants.exporter.GetMailFoldersChild(ref subfolders, dir) == false)
                 {
                     return;
                 }
@@ -573,7 +573,7 @@ namespace MacMBoxExport
 
                     try
                     {
-                        if (Constants.class1Obj.GetMailFoldersChildNextPage(ref subfolders, dir) == false)
+                        if (Constants.exporter.GetMailFoldersChildNextPage(ref subfolders, dir) == false)
                         {
                             break;
                         }
@@ -692,7 +692,7 @@ namespace MacMBoxExport
                             // nodes, so a shared parent is never added twice.
                             int FNodeFlag = FindNodeTree(ref currentNode2, nodeTree.Name, parseStr, ref foundLevel);
                             Node FNode = currentNodeLevel2;
-                            string[] subdirfiles = Constants.class1Obj.getSubDirInfoTree(nodeTree.Name, parseStr, MailBeeDelimeter);
+                            string[] subdirfiles = Constants.exporter.getSubDirInfoTree(nodeTree.Name, parseStr, MailBeeDelimeter);
                             if (subdirfiles == null)
                             {
                                 LogDll.WriteErrorLog("VC.FDFT2.002");

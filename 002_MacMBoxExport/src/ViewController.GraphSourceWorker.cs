@@ -29,7 +29,7 @@ namespace MacMBoxExport
 
         /// <summary>
         /// Runs one export pass on a background worker. It walks every selected folder in
-        /// Constants.class1Obj.inputListFin, reads its items through Microsoft Graph and writes
+        /// Constants.exporter.inputListFin, reads its items through Microsoft Graph and writes
         /// each item to the target chosen by iExportType. Per-folder results go into lists indexed
         /// by iForIndex, and progress goes to the UI through BeginInvokeOnMainThread. Nearly every
         /// step catches and logs its own exception with a short location tag, so one bad item or
@@ -61,7 +61,7 @@ namespace MacMBoxExport
             }
             try
             {
-                string strTemp123 = Constants.class1Obj.GetExportTypeString(iExportType);
+                string strTemp123 = Constants.exporter.GetExportTypeString(iExportType);
                 LogDll.WriteLog(ConstantsDll.THREE + strTemp123);
                 LogDll.WriteLog(ConstantsDll.FOUR);
 
@@ -127,7 +127,7 @@ namespace MacMBoxExport
                         // A return value of 1 from CreatePstStore means the PST could not be set up, and
                         // the whole run stops here. This path does not go through
                         // OnExportCompleteInCaseOfError.
-                        if (Constants.class1Obj.CreatePstStore(ref Write, strPSTFilePath, ref folderInfo_Write, strNow) == 1)
+                        if (Constants.exporter.CreatePstStore(ref Write, strPSTFilePath, ref folderInfo_Write, strNow) == 1)
                         {
                             return;
                         }
@@ -178,18 +178,18 @@ namespace MacMBoxExport
                                     // A return of 1 means the first create attempt failed. The
                                     // name is then prefixed with ConstantsDll.TWO and created once
                                     // more. The second result is not checked.
-                                    if (Constants.class1Obj.CreateIMAPFolderMailBee(ref DFP, objMailBeeDest, ind) == 1)
+                                    if (Constants.exporter.CreateIMAPFolderMailBee(ref DFP, objMailBeeDest, ind) == 1)
                                     {
                                         DFP = ConstantsDll.TWO + DFP;
-                                        Constants.class1Obj.CreateIMAPFolderMailBee(ref DFP, objMailBeeDest, ind);
+                                        Constants.exporter.CreateIMAPFolderMailBee(ref DFP, objMailBeeDest, ind);
                                     }
                                 }
                                 else
                                 {
-                                    if (Constants.class1Obj.CreateIMAPFolder(ref DFP, imapClientDest) == 1)
+                                    if (Constants.exporter.CreateIMAPFolder(ref DFP, imapClientDest) == 1)
                                     {
                                         DFP = ConstantsDll.TWO + DFP;
-                                        Constants.class1Obj.CreateIMAPFolder(ref DFP, imapClientDest);
+                                        Constants.exporter.CreateIMAPFolder(ref DFP, imapClientDest);
                                     }
                                 }
                             }
@@ -219,14 +219,14 @@ namespace MacMBoxExport
                                 // ConstantsDll.THIRTEEN, the parent name is switched to ONE plus
                                 // the culture format at index 21. The name built just above is
                                 // dropped in that case.
-                                if (Constants.class1Obj.MailBeeDelimeterDest == ConstantsDll.THIRTEEN)
+                                if (Constants.exporter.MailBeeDelimeterDest == ConstantsDll.THIRTEEN)
                                 {
                                     DFP = ConstantsDll.ONE + arrayDateTime[21];
                                 }
-                                if (Constants.class1Obj.CreateIMAPFolderMailBee(ref DFP, objMailBeeDest, ind) == 1)
+                                if (Constants.exporter.CreateIMAPFolderMailBee(ref DFP, objMailBeeDest, ind) == 1)
                                 {
                                     DFP = ConstantsDll.TWO + DFP;
-                                    Constants.class1Obj.CreateIMAPFolderMailBee(ref DFP, objMailBeeDest, ind);
+                                    Constants.exporter.CreateIMAPFolderMailBee(ref DFP, objMailBeeDest, ind);
                                 }
                             }
                             else
@@ -238,10 +238,10 @@ namespace MacMBoxExport
                                 {
                                     DFP = ConstantsDll.ONE + arrayDateTime[21];
                                 }
-                                if (Constants.class1Obj.CreateIMAPFolder(ref DFP, imapClientDest) == 1)
+                                if (Constants.exporter.CreateIMAPFolder(ref DFP, imapClientDest) == 1)
                                 {
                                     DFP = ConstantsDll.TWO + DFP;
-                                    Constants.class1Obj.CreateIMAPFolder(ref DFP, imapClientDest);
+                                    Constants.exporter.CreateIMAPFolder(ref DFP, imapClientDest);
                                 }
                             }
 
@@ -268,7 +268,7 @@ namespace MacMBoxExport
                 // one is found, or into DFP otherwise.
                 if (iExportType == 8)
                 {
-                    string strThunderBirdPath = Constants.class1Obj.FindThunderbirdPath();
+                    string strThunderBirdPath = Constants.exporter.FindThunderbirdPath();
                     // A result equal to ConstantsDll.TWOTHREE means no profile path was found, so
                     // the chosen destination folder is used instead.
                     if (strThunderBirdPath == ConstantsDll.TWOTHREE)
@@ -397,26 +397,26 @@ namespace MacMBoxExport
 
                 // Clears the address-dedup lists once before the loop. They are cleared again at
                 // the start of every folder.
-                Constants.class1Obj.FromListF.Clear();
-                Constants.class1Obj.ToListF.Clear();
-                Constants.class1Obj.CcListF.Clear();
-                Constants.class1Obj.BccListF.Clear();
-                Constants.class1Obj.BodyList.Clear();
-                Constants.class1Obj.BodyListF.Clear();
+                Constants.exporter.FromListF.Clear();
+                Constants.exporter.ToListF.Clear();
+                Constants.exporter.CcListF.Clear();
+                Constants.exporter.BccListF.Clear();
+                Constants.exporter.BodyList.Clear();
+                Constants.exporter.BodyListF.Clear();
 
                 // The main loop runs once per selected folder name. All "Failed" and "Converted"
                 // counters below are indexed by iForIndex for this folder.
-                foreach (string curFolder in Constants.class1Obj.inputListFin)
+                foreach (string curFolder in Constants.exporter.inputListFin)
                 {
 
                     // The dedup lists are cleared per folder. For type 25, an address found in two
                     // folders is written once for each folder, even in single-CSV mode.
-                    Constants.class1Obj.FromListF.Clear();
-                    Constants.class1Obj.ToListF.Clear();
-                    Constants.class1Obj.CcListF.Clear();
-                    Constants.class1Obj.BccListF.Clear();
-                    Constants.class1Obj.BodyList.Clear();
-                    Constants.class1Obj.BodyListF.Clear();
+                    Constants.exporter.FromListF.Clear();
+                    Constants.exporter.ToListF.Clear();
+                    Constants.exporter.CcListF.Clear();
+                    Constants.exporter.BccListF.Clear();
+                    Constants.exporter.BodyList.Clear();
+                    Constants.exporter.BodyListF.Clear();
 
                     string strNewFolderTemp = curFolder;
                     int nCount = 0;
@@ -460,10 +460,10 @@ namespace MacMBoxExport
                     // A folder with a known count of zero is skipped. It is recorded through InsertFolderListEntries,
                     // logged, and iForIndex is still advanced so the per-folder lists stay
                     // aligned.
-                    if (Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex] == 0)
+                    if (Constants.exporter.TotEMailsPerFolderCountList[iForIndex] == 0)
                     {
-                        Constants.class1Obj.InsertFolderListEntries(iForIndex, iExportType);
-                        LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
+                        Constants.exporter.InsertFolderListEntries(iForIndex, iExportType);
+                        LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.exporter.inputListFin[iForIndex]);
                         LogDll.WriteLog(ConstantsDll.FOURNINE);
                         LogDll.WriteLog(ConstantsDll.FIFTY);
                         LogDll.WriteLog(ConstantsDll.FIVEONE);
@@ -501,15 +501,15 @@ namespace MacMBoxExport
                             // contacts and calendars and not as mail.
                             if (strFolderID == "Con")
                             {
-                                iflag = Constants.class1Obj.GetOrCreatePstSubFolder(curFolder, ref folderInfo_Write, "IPF.Contact");
+                                iflag = Constants.exporter.GetOrCreatePstSubFolder(curFolder, ref folderInfo_Write, "IPF.Contact");
                             }
                             else if (strFolderID == "Cal")
                             {
-                                iflag = Constants.class1Obj.GetOrCreatePstSubFolder(curFolder, ref folderInfo_Write, "IPF.Appointment");
+                                iflag = Constants.exporter.GetOrCreatePstSubFolder(curFolder, ref folderInfo_Write, "IPF.Appointment");
                             }
                             else
 
-                                iflag = Constants.class1Obj.GetOrCreatePstFolderPath(curFolder, ref folderInfo_Write);
+                                iflag = Constants.exporter.GetOrCreatePstFolderPath(curFolder, ref folderInfo_Write);
                             // A non-zero result means no PST folder could be made. The loop moves
                             // to the next name without reading any items.
                             if (iflag != 0)
@@ -530,13 +530,13 @@ namespace MacMBoxExport
                         string strFilePathTemp = string.Empty;
                         // NameMboxFile builds this folder's mbox file path under DFP into
                         // strFilePathTemp.
-                        Constants.class1Obj.NameMboxFile(ref strFilePathTemp, curFolder, DFP);
+                        Constants.exporter.NameMboxFile(ref strFilePathTemp, curFolder, DFP);
 
                         try
                         {
                             // OpenMboxWriter opens the stream and writer for this folder's mbox file. A
                             // result of 0 (not opened) skips the folder.
-                            if (Constants.class1Obj.OpenMboxWriter(ref writeStream, strFilePathTemp, ref mboxrdStorageWriter) == 0)
+                            if (Constants.exporter.OpenMboxWriter(ref writeStream, strFilePathTemp, ref mboxrdStorageWriter) == 0)
                                 continue;
 
                         }
@@ -553,7 +553,7 @@ namespace MacMBoxExport
                         {
                             // PrepareCsvPaths sets the CSV file name and the attachment directory for this
                             // folder. Both are stored in the per-folder lists further down.
-                            Constants.class1Obj.PrepareCsvPaths(ref strCsvFileName, ref strCsvAttDir, curFolder, DFP);
+                            Constants.exporter.PrepareCsvPaths(ref strCsvFileName, ref strCsvAttDir, curFolder, DFP);
                             // PrepareCsvPaths makes only the attachment directory, not the CSV file's.
                             Directory.CreateDirectory(Path.GetDirectoryName(strCsvFileName));
                         }
@@ -584,7 +584,7 @@ namespace MacMBoxExport
                             // getSubDirInfo splits the source folder path into its levels. Null
                             // means nothing is created, and the folder gets no Thunderbird writer
                             // in this step.
-                            string[] arrTemp = Constants.class1Obj.getSubDirInfo(curFolder);
+                            string[] arrTemp = Constants.exporter.getSubDirInfo(curFolder);
                             if (arrTemp != null)
                             {
                                 // Walks down the levels. Each level gets a FOURTEEN-suffixed
@@ -625,7 +625,7 @@ namespace MacMBoxExport
                                                         // mboxrdStorageWriterTB. A result of 0 (not opened)
                                                         // disposes the writer and, together with the catch
                                                         // below, advances iForIndex.
-                                                        if (Constants.class1Obj.OpenMboxWriterForAppend(ref writeStreamTB, strTemp2, ref mboxrdStorageWriterTB) == 0)
+                                                        if (Constants.exporter.OpenMboxWriterForAppend(ref writeStreamTB, strTemp2, ref mboxrdStorageWriterTB) == 0)
                                                         {
                                                             if (mboxrdStorageWriterTB != null)
                                                             {
@@ -714,7 +714,7 @@ namespace MacMBoxExport
                                     {
                                         string strTemp3 = strTempName.Substring(0, iTT);
                                         string strCPr1 = string.Empty;
-                                        strCPr1 = Constants.class1Obj.ReturnLanguageText(ref strTemp3, selectedLang);
+                                        strCPr1 = Constants.exporter.ReturnLanguageText(ref strTemp3, selectedLang);
                                         if (strCPr1.Length > 0)
                                             strTemp3 = strCPr1;
                                         if (strCPrZz.Length == 0)
@@ -733,7 +733,7 @@ namespace MacMBoxExport
                                     {
                                         string strTemp3 = strTempName;
                                         string strCPr1 = string.Empty;
-                                        strCPr1 = Constants.class1Obj.ReturnLanguageText(ref strTemp3, selectedLang);
+                                        strCPr1 = Constants.exporter.ReturnLanguageText(ref strTemp3, selectedLang);
                                         if (strCPr1.Length > 0)
                                             strTemp3 = strCPr1;
                                         if (strCPrZz.Length == 0)
@@ -775,7 +775,7 @@ namespace MacMBoxExport
                             }
 
                             if (iTest == 1)
-                                strTemp = strTemp + Constants.class1Obj.MailBeeDelimeterDest + strFolderTemp;
+                                strTemp = strTemp + Constants.exporter.MailBeeDelimeterDest + strFolderTemp;
                             else
                                 strTemp = strTemp + imapClientDest.Delimiter + strFolderTemp;
                         }
@@ -837,11 +837,11 @@ namespace MacMBoxExport
                                             {
                                                 if (iTest == 1)
                                                 {
-                                                    Constants.class1Obj.CreateIMAPFolderMailBee(ref strTempAdd, objMailBeeDest, ind);
+                                                    Constants.exporter.CreateIMAPFolderMailBee(ref strTempAdd, objMailBeeDest, ind);
                                                 }
                                                 else
                                                 {
-                                                    Constants.class1Obj.CreateIMAPFolder(ref strTempAdd, imapClientDest);
+                                                    Constants.exporter.CreateIMAPFolder(ref strTempAdd, imapClientDest);
                                                 }
                                                 // The first free name is created and used. If every
                                                 // suffix is taken, strTemp keeps the cut name that
@@ -857,11 +857,11 @@ namespace MacMBoxExport
                                     {
                                         if (iTest == 1)
                                         {
-                                            Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
+                                            Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
                                         }
                                         else
                                         {
-                                            Constants.class1Obj.CreateIMAPFolder(ref strTemp, imapClientDest);
+                                            Constants.exporter.CreateIMAPFolder(ref strTemp, imapClientDest);
                                         }
                                     }
                                 }
@@ -875,7 +875,7 @@ namespace MacMBoxExport
                                     strTemp = curFolder;
                                     if (iTest == 1)
                                     {
-                                        strTemp = strTemp.Replace(ConstantsDll.TEN, Constants.class1Obj.MailBeeDelimeterDest);
+                                        strTemp = strTemp.Replace(ConstantsDll.TEN, Constants.exporter.MailBeeDelimeterDest);
                                     }
                                     else
                                     {
@@ -888,11 +888,11 @@ namespace MacMBoxExport
                                     string strTempZZ = strTemp;
                                     if (iTest == 1)
                                     {
-                                        Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
+                                        Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
                                     }
                                     else
                                     {
-                                        Constants.class1Obj.CreateIMAPFolder(ref strTemp, imapClientDest);
+                                        Constants.exporter.CreateIMAPFolder(ref strTemp, imapClientDest);
                                     }
 
                                     // Checks that the create worked. When the folder still does
@@ -921,19 +921,19 @@ namespace MacMBoxExport
                                         strTemp = ConstantsDll.TWONINE + strTemp;
                                         if (iTest == 1)
                                         {
-                                            if (Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind) == 1)
+                                            if (Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind) == 1)
                                             {
                                                 strTemp = ConstantsDll.TWO + strTempZZ;
-                                                Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
+                                                Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
                                             }
 
                                         }
                                         else
                                         {
-                                            if (Constants.class1Obj.CreateIMAPFolder(ref strTemp, imapClientDest) == 1)
+                                            if (Constants.exporter.CreateIMAPFolder(ref strTemp, imapClientDest) == 1)
                                             {
                                                 strTemp = ConstantsDll.TWO + strTempZZ;
-                                                Constants.class1Obj.CreateIMAPFolder(ref strTemp, imapClientDest);
+                                                Constants.exporter.CreateIMAPFolder(ref strTemp, imapClientDest);
                                             }
 
                                         }
@@ -943,18 +943,18 @@ namespace MacMBoxExport
                                 {
                                     if (iTest == 1)
                                     {
-                                        if (Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind) == 1)
+                                        if (Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind) == 1)
                                         {
                                             strTemp = ConstantsDll.TWO + strTemp;
-                                            Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
+                                            Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
                                         }
                                     }
                                     else
                                     {
-                                        if (Constants.class1Obj.CreateIMAPFolder(ref strTemp, imapClientDest) == 1)
+                                        if (Constants.exporter.CreateIMAPFolder(ref strTemp, imapClientDest) == 1)
                                         {
                                             strTemp = ConstantsDll.TWO + strTemp;
-                                            Constants.class1Obj.CreateIMAPFolder(ref strTemp, imapClientDest);
+                                            Constants.exporter.CreateIMAPFolder(ref strTemp, imapClientDest);
                                         }
                                     }
 
@@ -968,11 +968,11 @@ namespace MacMBoxExport
                                 {
                                     if (iTest == 1)
                                     {
-                                        Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
+                                        Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
                                     }
                                     else
                                     {
-                                        Constants.class1Obj.CreateIMAPFolder(ref strTemp, imapClientDest);
+                                        Constants.exporter.CreateIMAPFolder(ref strTemp, imapClientDest);
                                     }
 
 
@@ -1001,11 +1001,11 @@ namespace MacMBoxExport
 
                                         if (iTest == 1)
                                         {
-                                            Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
+                                            Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
                                         }
                                         else
                                         {
-                                            Constants.class1Obj.CreateIMAPFolder(ref strTemp, imapClientDest);
+                                            Constants.exporter.CreateIMAPFolder(ref strTemp, imapClientDest);
                                         }
 
 
@@ -1015,11 +1015,11 @@ namespace MacMBoxExport
                                 {
                                     if (iTest == 1)
                                     {
-                                        Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
+                                        Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
                                     }
                                     else
                                     {
-                                        Constants.class1Obj.CreateIMAPFolder(ref strTemp, imapClientDest);
+                                        Constants.exporter.CreateIMAPFolder(ref strTemp, imapClientDest);
                                     }
 
 
@@ -1032,11 +1032,11 @@ namespace MacMBoxExport
                                 {
                                     if (iTest == 1)
                                     {
-                                        Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
+                                        Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
                                     }
                                     else
                                     {
-                                        Constants.class1Obj.CreateIMAPFolder(ref strTemp, imapClientDest);
+                                        Constants.exporter.CreateIMAPFolder(ref strTemp, imapClientDest);
                                     }
 
 
@@ -1063,11 +1063,11 @@ namespace MacMBoxExport
 
                                         if (iTest == 1)
                                         {
-                                            Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
+                                            Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
                                         }
                                         else
                                         {
-                                            Constants.class1Obj.CreateIMAPFolder(ref strTemp, imapClientDest);
+                                            Constants.exporter.CreateIMAPFolder(ref strTemp, imapClientDest);
                                         }
 
 
@@ -1077,11 +1077,11 @@ namespace MacMBoxExport
                                 {
                                     if (iTest == 1)
                                     {
-                                        Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
+                                        Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
                                     }
                                     else
                                     {
-                                        Constants.class1Obj.CreateIMAPFolder(ref strTemp, imapClientDest);
+                                        Constants.exporter.CreateIMAPFolder(ref strTemp, imapClientDest);
                                     }
 
 
@@ -1093,11 +1093,11 @@ namespace MacMBoxExport
 
                                 if (iTest == 1)
                                 {
-                                    Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
+                                    Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
                                 }
                                 else
                                 {
-                                    Constants.class1Obj.CreateIMAPFolder(ref strTemp, imapClientDest);
+                                    Constants.exporter.CreateIMAPFolder(ref strTemp, imapClientDest);
                                 }
 
 
@@ -1124,11 +1124,11 @@ namespace MacMBoxExport
 
                                     if (iTest == 1)
                                     {
-                                        Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
+                                        Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
                                     }
                                     else
                                     {
-                                        Constants.class1Obj.CreateIMAPFolder(ref strTemp, imapClientDest);
+                                        Constants.exporter.CreateIMAPFolder(ref strTemp, imapClientDest);
                                     }
 
                                 }
@@ -1139,12 +1139,12 @@ namespace MacMBoxExport
 
                                 if (iTest == 1)
                                 {
-                                    Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
+                                    Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
                                 }
                                 else
                                 {
 
-                                    Constants.class1Obj.CreateIMAPFolder(ref strTemp, imapClientDest);
+                                    Constants.exporter.CreateIMAPFolder(ref strTemp, imapClientDest);
 
 
                                 }
@@ -1180,7 +1180,7 @@ namespace MacMBoxExport
                                     {
                                         string strTemp3 = strTempName.Substring(0, iTT);
                                         string strCPr1 = string.Empty;
-                                        strCPr1 = Constants.class1Obj.ReturnLanguageText(ref strTemp3, selectedLang);
+                                        strCPr1 = Constants.exporter.ReturnLanguageText(ref strTemp3, selectedLang);
                                         if (strCPr1.Length > 0)
                                             strTemp3 = strCPr1;
                                         if (strCPrZz.Length == 0)
@@ -1197,7 +1197,7 @@ namespace MacMBoxExport
                                     {
                                         string strTemp3 = strTempName;
                                         string strCPr1 = string.Empty;
-                                        strCPr1 = Constants.class1Obj.ReturnLanguageText(ref strTemp3, selectedLang);
+                                        strCPr1 = Constants.exporter.ReturnLanguageText(ref strTemp3, selectedLang);
                                         if (strCPr1.Length > 0)
                                             strTemp3 = strCPr1;
                                         if (strCPrZz.Length == 0)
@@ -1219,7 +1219,7 @@ namespace MacMBoxExport
                             }
                             if (iTest == 1)
                             {
-                                strTemp = strTemp.Replace(ConstantsDll.TEN, Constants.class1Obj.MailBeeDelimeterDest);
+                                strTemp = strTemp.Replace(ConstantsDll.TEN, Constants.exporter.MailBeeDelimeterDest);
                             }
                             else
                             {
@@ -1244,7 +1244,7 @@ namespace MacMBoxExport
                             }
 
                             if (iTest == 1)
-                                strTemp = strTemp + Constants.class1Obj.MailBeeDelimeterDest + strTemp2;
+                                strTemp = strTemp + Constants.exporter.MailBeeDelimeterDest + strTemp2;
                             else
                                 strTemp = strTemp + imapClientDest.Delimiter + strTemp2;
                         }
@@ -1268,7 +1268,7 @@ namespace MacMBoxExport
                                             {
                                                 string strTemp3 = strTempName.Substring(0, iTT);
                                                 string strCPr1 = string.Empty;
-                                                strCPr1 = Constants.class1Obj.ReturnLanguageText(ref strTemp3, selectedLang);
+                                                strCPr1 = Constants.exporter.ReturnLanguageText(ref strTemp3, selectedLang);
                                                 if (strCPr1.Length > 0)
                                                     strTemp3 = strCPr1;
                                                 if (strCPrZz.Length == 0)
@@ -1285,7 +1285,7 @@ namespace MacMBoxExport
                                             {
                                                 string strTemp3 = strTempName;
                                                 string strCPr1 = string.Empty;
-                                                strCPr1 = Constants.class1Obj.ReturnLanguageText(ref strTemp3, selectedLang);
+                                                strCPr1 = Constants.exporter.ReturnLanguageText(ref strTemp3, selectedLang);
                                                 if (strCPr1.Length > 0)
                                                     strTemp3 = strCPr1;
                                                 if (strCPrZz.Length == 0)
@@ -1308,7 +1308,7 @@ namespace MacMBoxExport
 
                                     if (iTest == 1)
                                     {
-                                        strTemp = strTemp.Replace(ConstantsDll.TEN, Constants.class1Obj.MailBeeDelimeterDest);
+                                        strTemp = strTemp.Replace(ConstantsDll.TEN, Constants.exporter.MailBeeDelimeterDest);
                                     }
                                     else
                                     {
@@ -1318,11 +1318,11 @@ namespace MacMBoxExport
                                     string strTempZZ = strTemp;
                                     if (iTest == 1)
                                     {
-                                        Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
+                                        Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
                                     }
                                     else
                                     {
-                                        Constants.class1Obj.CreateIMAPFolder(ref strTemp, imapClientDest);
+                                        Constants.exporter.CreateIMAPFolder(ref strTemp, imapClientDest);
                                     }
 
                                     bool boolFlag = false;
@@ -1349,20 +1349,20 @@ namespace MacMBoxExport
                                         strTemp = ConstantsDll.TWONINE + strTemp;
                                         if (iTest == 1)
                                         {
-                                            if (Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind) == 1)
+                                            if (Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind) == 1)
                                             {
                                                 strTemp = ConstantsDll.TWO + strTempZZ;
-                                                Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
+                                                Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
 
                                             }
 
                                         }
                                         else
                                         {
-                                            if (Constants.class1Obj.CreateIMAPFolder(ref strTemp, imapClientDest) == 1)
+                                            if (Constants.exporter.CreateIMAPFolder(ref strTemp, imapClientDest) == 1)
                                             {
                                                 strTemp = ConstantsDll.TWO + strTempZZ;
-                                                Constants.class1Obj.CreateIMAPFolder(ref strTemp, imapClientDest);
+                                                Constants.exporter.CreateIMAPFolder(ref strTemp, imapClientDest);
 
                                             }
 
@@ -1373,18 +1373,18 @@ namespace MacMBoxExport
                                 {
                                     if (iTest == 1)
                                     {
-                                        if (Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind) == 1)
+                                        if (Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind) == 1)
                                         {
                                             strTemp = ConstantsDll.TWO + strTemp;
-                                            Constants.class1Obj.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
+                                            Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
                                         }
                                     }
                                     else
                                     {
-                                        if (Constants.class1Obj.CreateIMAPFolder(ref strTemp, imapClientDest) == 1)
+                                        if (Constants.exporter.CreateIMAPFolder(ref strTemp, imapClientDest) == 1)
                                         {
                                             strTemp = ConstantsDll.TWO + strTemp;
-                                            Constants.class1Obj.CreateIMAPFolder(ref strTemp, imapClientDest);
+                                            Constants.exporter.CreateIMAPFolder(ref strTemp, imapClientDest);
                                         }
                                     }
 
@@ -1489,43 +1489,43 @@ namespace MacMBoxExport
                             // Each per-type list gets this folder's target at index iForIndex.
                             // Item writers below find their output only through these lists, so a
                             // folder missing its insert would write into another folder's target.
-                            Constants.class1Obj.inputListFinPSTFolderInfo.Insert(iForIndex, folderInfo_Write);
+                            Constants.exporter.inputListFinPSTFolderInfo.Insert(iForIndex, folderInfo_Write);
                     }
                     #endregion
                     #region "lists for each Outlook OLM File"
 
                     if (iExportType == 9)
                     {
-                        Constants.class1Obj.inputListFinOLMFolderInfo.Insert(iForIndex, OLMDestPath);
+                        Constants.exporter.inputListFinOLMFolderInfo.Insert(iForIndex, OLMDestPath);
                     }
                     #endregion
 
                     #region "lists for each MBOX File"
                     if (iExportType == 4)// MBOX MBoxExport
                     {
-                        Constants.class1Obj.inputListFinMBOXFileInfo.Insert(iForIndex, mboxrdStorageWriter);
+                        Constants.exporter.inputListFinMBOXFileInfo.Insert(iForIndex, mboxrdStorageWriter);
                     }
                     #endregion
                     #region CSV
                     if (iExportType == 7)// CSV Convert
                     {
-                        Constants.class1Obj.inputListFinCSVFolderInfo.Insert(iForIndex, strCsvFileName);
-                        Constants.class1Obj.inputListFinCSVAttFolderInfo.Insert(iForIndex, strCsvAttDir);
+                        Constants.exporter.inputListFinCSVFolderInfo.Insert(iForIndex, strCsvFileName);
+                        Constants.exporter.inputListFinCSVAttFolderInfo.Insert(iForIndex, strCsvAttDir);
                     }
                     #endregion
                     #region "lists for each MBOX File For ThunderBird"
                     if (iExportType == 8)
                     {
-                        Constants.class1Obj.inputListFinTBFileInfo.Insert(iForIndex, mboxrdStorageWriterTB);
+                        Constants.exporter.inputListFinTBFileInfo.Insert(iForIndex, mboxrdStorageWriterTB);
                     }
                     #endregion
 
                     // Per-folder counters start at 0, and the status starts as FOURTWO until the
                     // folder finishes.
-                    Constants.class1Obj.ConvertedEMailsPerFolderCountList.Insert(iForIndex, 0);
-                    Constants.class1Obj.DeletedAttPerFolderCountList.Insert(iForIndex, 0);
-                    Constants.class1Obj.FailedEMailsPerFolderCountList.Insert(iForIndex, 0);
-                    Constants.class1Obj.ExportedStatusList.Insert(iForIndex, ConstantsDll.FOURTWO);
+                    Constants.exporter.ConvertedEMailsPerFolderCountList.Insert(iForIndex, 0);
+                    Constants.exporter.DeletedAttPerFolderCountList.Insert(iForIndex, 0);
+                    Constants.exporter.FailedEMailsPerFolderCountList.Insert(iForIndex, 0);
+                    Constants.exporter.ExportedStatusList.Insert(iForIndex, ConstantsDll.FOURTWO);
 
                     try
                     {
@@ -1564,7 +1564,7 @@ namespace MacMBoxExport
                             {
                                 try
                                 {
-                                    Constants.class1Obj.GetContactsFromRoot(ref conts);
+                                    Constants.exporter.GetContactsFromRoot(ref conts);
                                 }
                                 catch (Exception e)
                                 {
@@ -1576,7 +1576,7 @@ namespace MacMBoxExport
                             {
                                 try
                                 {
-                                    Constants.class1Obj.GetContactsFromFolders(ref conts, Constants.inputListFinFID[iForIndex]);
+                                    Constants.exporter.GetContactsFromFolders(ref conts, Constants.inputListFinFID[iForIndex]);
                                 }
                                 catch (Exception e)
                                 {
@@ -1627,7 +1627,7 @@ namespace MacMBoxExport
                                     // same PST, CSV and vCard writers can be used for every
                                     // source.
                                     Aspose.Email.Mapi.MapiContact cont = new Aspose.Email.Mapi.MapiContact();
-                                    Constants.class1Obj.CreateMapiContactFromGraph(ref cont, contact);
+                                    Constants.exporter.CreateMapiContactFromGraph(ref cont, contact);
 
                                     if (iExportType == 0)
                                     {
@@ -1635,10 +1635,10 @@ namespace MacMBoxExport
                                         {
                                             // For PST, the contact is added to this folder's PST
                                             // folder from inputListFinPSTFolderInfo.
-                                            Constants.class1Obj.inputListFinPSTFolderInfo[iForIndex].AddMapiMessageItem(cont);
+                                            Constants.exporter.inputListFinPSTFolderInfo[iForIndex].AddMapiMessageItem(cont);
                                             try
                                             {
-                                                Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
+                                                Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
                                                 iTotConvertedEmailsCount++;
                                                 this.BeginInvokeOnMainThread(() =>
                                                 {
@@ -1655,7 +1655,7 @@ namespace MacMBoxExport
                                         {
                                             var strTemp = string.Format(ConstantsDll.TWELVE, e);
                                             LogDll.WriteErrorLog(" " + strTemp + " in VC.1.040002");
-                                            Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                            Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                             iTotFailedEmailsCount++;
                                         }
 
@@ -1669,8 +1669,8 @@ namespace MacMBoxExport
                                             // under a single header.
                                             if (File.Exists(strCsvFileName) == false)// initial write
                                             {
-                                                string strFirstRecord = Constants.class1Obj.strContentsConDll;
-                                                File.WriteAllText(Constants.class1Obj.inputListFinCSVFolderInfo[iForIndex], strFirstRecord, Encoding.UTF8);
+                                                string strFirstRecord = Constants.exporter.strContentsConDll;
+                                                File.WriteAllText(Constants.exporter.inputListFinCSVFolderInfo[iForIndex], strFirstRecord, Encoding.UTF8);
                                             }
 
                                         }
@@ -1684,7 +1684,7 @@ namespace MacMBoxExport
                                         {
                                             if (cont != null)
                                             {
-                                                strTempMessBldr = Constants.class1Obj.GetCSVString(cont);
+                                                strTempMessBldr = Constants.exporter.GetCSVString(cont);
                                             }
 
                                         }
@@ -1699,8 +1699,8 @@ namespace MacMBoxExport
                                             // Each record starts with the ConstantsDll.FOUR
                                             // separator, so records follow the header without a
                                             // trailing separator.
-                                            File.AppendAllText(Constants.class1Obj.inputListFinCSVFolderInfo[iForIndex], ConstantsDll.FOUR);
-                                            File.AppendAllText(Constants.class1Obj.inputListFinCSVFolderInfo[iForIndex], strTempMessBldr);
+                                            File.AppendAllText(Constants.exporter.inputListFinCSVFolderInfo[iForIndex], ConstantsDll.FOUR);
+                                            File.AppendAllText(Constants.exporter.inputListFinCSVFolderInfo[iForIndex], strTempMessBldr);
 
                                         }
                                         catch (Exception e)
@@ -1709,7 +1709,7 @@ namespace MacMBoxExport
                                             LogDll.WriteErrorLog(" " + strTemp1 + " in VC.3.105");
                                             try
                                             {
-                                                Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                 iTotFailedEmailsCount++;
                                                 this.BeginInvokeOnMainThread(() =>
                                                 {
@@ -1728,7 +1728,7 @@ namespace MacMBoxExport
                                             // Runs even when the append above failed. An item
                                             // whose write fails is then counted as both failed and
                                             // converted.
-                                            Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
+                                            Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
                                             iTotConvertedEmailsCount++;
                                             this.BeginInvokeOnMainThread(() =>
                                             {
@@ -1786,7 +1786,7 @@ namespace MacMBoxExport
 
                                                 try
                                                 {
-                                                    Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
+                                                    Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
                                                     iTotConvertedEmailsCount++;
                                                     this.BeginInvokeOnMainThread(() =>
                                                     {
@@ -1807,7 +1807,7 @@ namespace MacMBoxExport
                                                 var strTemp = string.Format(ConstantsDll.TWELVE, e);
                                                 LogDll.WriteErrorLog(" " + strTemp + " in VC.3.107091");
                                                 iTotFailedEmailsCount++;
-                                                Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                 this.BeginInvokeOnMainThread(() =>
                                                 {
                                                     UpdateExportStatus();
@@ -1849,12 +1849,12 @@ namespace MacMBoxExport
                                     {
                                         // A false result from the next-page call ends paging for
                                         // this folder.
-                                        if (Constants.class1Obj.GetContactsFromRootNextPage(ref conts) == false)
+                                        if (Constants.exporter.GetContactsFromRootNextPage(ref conts) == false)
                                             break;
                                     }
                                     else
                                     {
-                                        if (Constants.class1Obj.GetContactsFromFoldersNextPage(ref conts, Constants.inputListFinFID[iForIndex]) == false)
+                                        if (Constants.exporter.GetContactsFromFoldersNextPage(ref conts, Constants.inputListFinFID[iForIndex]) == false)
                                             break;
                                     }
                                 }
@@ -1873,7 +1873,7 @@ namespace MacMBoxExport
                             Microsoft.Graph.Models.EventCollectionResponse conts = null;
                             try
                             {
-                                Constants.class1Obj.GetCalendarsFromFolders(ref conts, Constants.inputListFinFID[iForIndex]);
+                                Constants.exporter.GetCalendarsFromFolders(ref conts, Constants.inputListFinFID[iForIndex]);
                             }
                             catch (Exception e)
                             {
@@ -1915,17 +1915,17 @@ namespace MacMBoxExport
                                     }
 
                                     Aspose.Email.Mapi.MapiCalendar cont = new Aspose.Email.Mapi.MapiCalendar();
-                                    Constants.class1Obj.CreateMapiCalendarFromGraph(ref cont, contact);
+                                    Constants.exporter.CreateMapiCalendarFromGraph(ref cont, contact);
 
                                     if (iExportType == 0)
                                     {
                                         try
                                         {
-                                            Constants.class1Obj.inputListFinPSTFolderInfo[iForIndex].AddMapiMessageItem(cont);
+                                            Constants.exporter.inputListFinPSTFolderInfo[iForIndex].AddMapiMessageItem(cont);
 
                                             try
                                             {
-                                                Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
+                                                Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
                                                 iTotConvertedEmailsCount++;
                                                 this.BeginInvokeOnMainThread(() =>
                                                 {
@@ -1942,7 +1942,7 @@ namespace MacMBoxExport
                                         {
                                             var strTemp = string.Format(ConstantsDll.TWELVE, e);
                                             LogDll.WriteErrorLog(" " + strTemp + " in VC.1.040002");
-                                            Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                            Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                             iTotFailedEmailsCount++;
                                         }
 
@@ -1953,8 +1953,8 @@ namespace MacMBoxExport
                                         {
                                             if (File.Exists(strCsvFileName) == false)// initial write
                                             {
-                                                string strFirstRecord = Constants.class1Obj.strContentsCalDll;
-                                                File.WriteAllText(Constants.class1Obj.inputListFinCSVFolderInfo[iForIndex], strFirstRecord, Encoding.UTF8);
+                                                string strFirstRecord = Constants.exporter.strContentsCalDll;
+                                                File.WriteAllText(Constants.exporter.inputListFinCSVFolderInfo[iForIndex], strFirstRecord, Encoding.UTF8);
                                             }
 
                                         }
@@ -1968,7 +1968,7 @@ namespace MacMBoxExport
                                         {
                                             if (cont != null)
                                             {
-                                                strTempMessBldr = Constants.class1Obj.GetCalendarCSVString(cont);
+                                                strTempMessBldr = Constants.exporter.GetCalendarCSVString(cont);
                                             }
 
                                         }
@@ -1980,8 +1980,8 @@ namespace MacMBoxExport
 
                                         try
                                         {
-                                            File.AppendAllText(Constants.class1Obj.inputListFinCSVFolderInfo[iForIndex], ConstantsDll.FOUR);
-                                            File.AppendAllText(Constants.class1Obj.inputListFinCSVFolderInfo[iForIndex], strTempMessBldr);
+                                            File.AppendAllText(Constants.exporter.inputListFinCSVFolderInfo[iForIndex], ConstantsDll.FOUR);
+                                            File.AppendAllText(Constants.exporter.inputListFinCSVFolderInfo[iForIndex], strTempMessBldr);
 
                                         }
                                         catch (Exception e)
@@ -1990,7 +1990,7 @@ namespace MacMBoxExport
                                             LogDll.WriteErrorLog(" " + strTemp1 + " in VC.3.105");
                                             try
                                             {
-                                                Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                 iTotFailedEmailsCount++;
                                                 this.BeginInvokeOnMainThread(() =>
                                                 {
@@ -2006,7 +2006,7 @@ namespace MacMBoxExport
 
                                         try
                                         {
-                                            Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
+                                            Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
                                             iTotConvertedEmailsCount++;
                                             this.BeginInvokeOnMainThread(() =>
                                             {
@@ -2058,7 +2058,7 @@ namespace MacMBoxExport
                                             {
                                                 cont.Save(strFileNameVcard);
 
-                                                Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
+                                                Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
                                                 iTotConvertedEmailsCount++;
                                                 this.BeginInvokeOnMainThread(() =>
                                                 {
@@ -2071,7 +2071,7 @@ namespace MacMBoxExport
                                                 var strTemp = string.Format(ConstantsDll.TWELVE, e);
                                                 LogDll.WriteErrorLog(" " + strTemp + " in VC.3.107081");
                                                 iTotFailedEmailsCount++;
-                                                Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                 this.BeginInvokeOnMainThread(() =>
                                                 {
                                                     UpdateExportStatus();
@@ -2107,7 +2107,7 @@ namespace MacMBoxExport
 
                                 try
                                 {
-                                    if (Constants.class1Obj.GetCalendarsFromFoldersNextPage(ref conts, Constants.inputListFinFID[iForIndex]) == false)
+                                    if (Constants.exporter.GetCalendarsFromFoldersNextPage(ref conts, Constants.inputListFinFID[iForIndex]) == false)
                                         break;
                                 }
                                 catch (Exception e)
@@ -2128,7 +2128,7 @@ namespace MacMBoxExport
                         {
                             // Reads the first page of messages. On failure mailsList stays null
                             // and the loop below does nothing for this folder.
-                            Constants.class1Obj.GetMailFromFolders(ref mailsList, Constants.inputListFinFID[iForIndex]);
+                            Constants.exporter.GetMailFromFolders(ref mailsList, Constants.inputListFinFID[iForIndex]);
                         }
                         catch (Exception e)
                         {
@@ -2187,7 +2187,7 @@ namespace MacMBoxExport
                                 {
                                     // .Result blocks this worker thread until the raw MIME content
                                     // arrives. A failure skips the message without counting it.
-                                    strea = Constants.class1Obj.GetMessageContent(message.Id).Result;
+                                    strea = Constants.exporter.GetMessageContent(message.Id).Result;
 
                                 }
                                 catch (Exception e)
@@ -2220,7 +2220,7 @@ namespace MacMBoxExport
                                     iTotFailedEmailsCount++;
                                     try
                                     {
-                                        Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                        Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                         FailedList.Add(mNo);
                                         this.BeginInvokeOnMainThread(() =>
                                         {
@@ -2316,7 +2316,7 @@ namespace MacMBoxExport
                                                 iTotFailedEmailsCount++;
                                                 try
                                                 {
-                                                    Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                    Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                     FailedList.Add(mNo);
                                                     this.BeginInvokeOnMainThread(() =>
                                                     {
@@ -2374,7 +2374,7 @@ namespace MacMBoxExport
                                         // being counted as failed.
                                         if (T3C1)
                                         {
-                                            bBoolFlag = Constants.class1Obj.CheckMessageSave(mailForTempFlag, T3C11, nsDate1, nsDate2, T3C12, strFromCtrl, T3C13, T3C14, T3C15, T3C16, T3C17, T3C18, strSubCtrl, dTab3Check1SizeCheckDouble, iTab3Check1SizeCheckType);
+                                            bBoolFlag = Constants.exporter.CheckMessageSave(mailForTempFlag, T3C11, nsDate1, nsDate2, T3C12, strFromCtrl, T3C13, T3C14, T3C15, T3C16, T3C17, T3C18, strSubCtrl, dTab3Check1SizeCheckDouble, iTab3Check1SizeCheckType);
 
                                         }
 
@@ -2449,7 +2449,7 @@ namespace MacMBoxExport
                                                         // PST stores the MAPI view, so header and body
                                                         // stripping done on mailForTempFlag does not reach
                                                         // PST output.
-                                                        Constants.class1Obj.inputListFinPSTFolderInfo[index].AddMessage(mail);
+                                                        Constants.exporter.inputListFinPSTFolderInfo[index].AddMessage(mail);
                                                     }
                                                     catch (Exception e)
                                                     {
@@ -2457,7 +2457,7 @@ namespace MacMBoxExport
                                                         LogDll.WriteErrorLog(" " + strTemp + " in VC.1.065");
                                                         try
                                                         {
-                                                            Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                            Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                             iTotFailedEmailsCount++;
                                                             this.BeginInvokeOnMainThread(() =>
                                                             {
@@ -2473,13 +2473,13 @@ namespace MacMBoxExport
                                                         // total, the folder is marked finished (SEVENFIVE),
                                                         // its log is written on a separate worker and the
                                                         // bar moves to the end of this folder's share.
-                                                        if ((Constants.class1Obj.ConvertedEMailsPerFolderCountList[index] + Constants.class1Obj.FailedEMailsPerFolderCountList[index]) >= Constants.class1Obj.TotEMailsPerFolderCountList[index])
+                                                        if ((Constants.exporter.ConvertedEMailsPerFolderCountList[index] + Constants.exporter.FailedEMailsPerFolderCountList[index]) >= Constants.exporter.TotEMailsPerFolderCountList[index])
                                                         {
-                                                            LogDll.WriteErrorLog("1=Constants.class1Obj.ConvertedEMailsPerFolderCountList[index] :" + Constants.class1Obj.ConvertedEMailsPerFolderCountList[index].ToString() + "Constants.class1Obj.FailedEMailsPerFolderCountList[index]" +
-                                                                Constants.class1Obj.FailedEMailsPerFolderCountList[index].ToString() + "TotEMailsPerFolderCountList[index]" + Constants.class1Obj.TotEMailsPerFolderCountList[index].ToString()
+                                                            LogDll.WriteErrorLog("1=Constants.exporter.ConvertedEMailsPerFolderCountList[index] :" + Constants.exporter.ConvertedEMailsPerFolderCountList[index].ToString() + "Constants.exporter.FailedEMailsPerFolderCountList[index]" +
+                                                                Constants.exporter.FailedEMailsPerFolderCountList[index].ToString() + "TotEMailsPerFolderCountList[index]" + Constants.exporter.TotEMailsPerFolderCountList[index].ToString()
                                                                 );
 
-                                                            Constants.class1Obj.ExportedStatusList[index] = ConstantsDll.SEVENFIVE;
+                                                            Constants.exporter.ExportedStatusList[index] = ConstantsDll.SEVENFIVE;
                                                             ThreadParam threadParamX = new ThreadParam("", index, 0);
 
                                                             BackgroundWorker bkThread = new BackgroundWorker();
@@ -2500,7 +2500,7 @@ namespace MacMBoxExport
                                                                 // mNo × (ProgressValue / total). Example: index 2,
                                                                 // ProgressValue 10, mNo 5, total 50 gives 20 + 5 ×
                                                                 // 0.2 = 21.
-                                                                IntermediateProgress = index * ProgressValue + (mNo) * (ProgressValue / Constants.class1Obj.TotEMailsPerFolderCountList[index]);
+                                                                IntermediateProgress = index * ProgressValue + (mNo) * (ProgressValue / Constants.exporter.TotEMailsPerFolderCountList[index]);
                                                                 this.BeginInvokeOnMainThread(() =>
                                                                 {
                                                                     UpdateIntermediateProgressBar();
@@ -2513,9 +2513,9 @@ namespace MacMBoxExport
                                                             }
                                                             // In the trial, a folder counts as finished after 25
                                                             // handled items.
-                                                            if (strProductType == ConstantsDll.TWOFIVE && (Constants.class1Obj.ConvertedEMailsPerFolderCountList[index] + Constants.class1Obj.FailedEMailsPerFolderCountList[index]) >= 25)
+                                                            if (strProductType == ConstantsDll.TWOFIVE && (Constants.exporter.ConvertedEMailsPerFolderCountList[index] + Constants.exporter.FailedEMailsPerFolderCountList[index]) >= 25)
                                                             {
-                                                                Constants.class1Obj.ExportedStatusList[index] = ConstantsDll.SEVENFIVE;
+                                                                Constants.exporter.ExportedStatusList[index] = ConstantsDll.SEVENFIVE;
                                                                 ThreadParam threadParamX = new ThreadParam("", index, 0);
                                                                 BackgroundWorker bkThread = new BackgroundWorker();
                                                                 bkThread.DoWork += UpdateLog;
@@ -2534,7 +2534,7 @@ namespace MacMBoxExport
                                                     {
                                                         // Runs even after a failed add, so a failed PST item
                                                         // is counted in both lists.
-                                                        Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
+                                                        Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
                                                         iTotConvertedEmailsCount++;
                                                         this.BeginInvokeOnMainThread(() =>
                                                         {
@@ -2560,7 +2560,7 @@ namespace MacMBoxExport
                                                         // EML/MSG and the two cloud targets (20, 21) name
                                                         // files through GetSavingName. The current converted
                                                         // count is passed so the names can be numbered.
-                                                        strName = Constants.class1Obj.GetSavingName(mail, mailForTempFlag, Constants.class1Obj.ConvertedEMailsPerFolderCountList[index], SelectedNamingCon);
+                                                        strName = Constants.exporter.GetSavingName(mail, mailForTempFlag, Constants.exporter.ConvertedEMailsPerFolderCountList[index], SelectedNamingCon);
                                                     }
                                                     catch (Exception e)
                                                     {
@@ -2570,7 +2570,7 @@ namespace MacMBoxExport
                                                     }
 
                                                     string strTemp1 = "";
-                                                    Constants.class1Obj.NameEmlFile(ref strFilePathTemp1, DFP, curFolderList[index], strName, index, ref strTemp1, iExportType);
+                                                    Constants.exporter.NameEmlFile(ref strFilePathTemp1, DFP, curFolderList[index], strName, index, ref strTemp1, iExportType);
 
 
 
@@ -2578,7 +2578,7 @@ namespace MacMBoxExport
                                                     {
                                                         // SaveEmlOrEmlx writes the file. On failure the message
                                                         // counts as failed and is skipped with continue.
-                                                        Constants.class1Obj.SaveEmlOrEmlx(iExportType, ref mailForTempFlag, strFilePathTemp1, strTemp1);
+                                                        Constants.exporter.SaveEmlOrEmlx(iExportType, ref mailForTempFlag, strFilePathTemp1, strTemp1);
                                                     }
                                                     catch (Exception e)
                                                     {
@@ -2586,7 +2586,7 @@ namespace MacMBoxExport
                                                         LogDll.WriteErrorLog(" " + strTemp + " in VC.1.072");
                                                         try
                                                         {
-                                                            Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                            Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                             iTotFailedEmailsCount++;
                                                             this.BeginInvokeOnMainThread(() =>
                                                             {
@@ -2613,7 +2613,7 @@ namespace MacMBoxExport
                                                         // instead.
                                                         if (iExportType == 1 || iExportType == 2)
                                                         {
-                                                            Constants.class1Obj.ConvertedEMailsPerFolderCountList[index] = Constants.class1Obj.ConvertedEMailsPerFolderCountList[index] + 1;
+                                                            Constants.exporter.ConvertedEMailsPerFolderCountList[index] = Constants.exporter.ConvertedEMailsPerFolderCountList[index] + 1;
                                                             iTotConvertedEmailsCount++;
                                                         }
                                                         else
@@ -2680,7 +2680,7 @@ namespace MacMBoxExport
 
                                                     try
                                                     {
-                                                        strName = Constants.class1Obj.GetSavingName(mail, mailForTempFlag, iCurConvertedEMailsPerFolder, SelectedNamingCon);
+                                                        strName = Constants.exporter.GetSavingName(mail, mailForTempFlag, iCurConvertedEMailsPerFolder, SelectedNamingCon);
                                                     }
                                                     catch (Exception e)
                                                     {
@@ -2689,12 +2689,12 @@ namespace MacMBoxExport
                                                         strName = iCurConvertedEMailsPerFolder.ToString();// only for export2k
                                                     }
 
-                                                    Constants.class1Obj.NameMsgFile(ref strFilePathTemp1, DFP, curFolderList[index], strName, iCurConvertedEMailsPerFolder);
+                                                    Constants.exporter.NameMsgFile(ref strFilePathTemp1, DFP, curFolderList[index], strName, iCurConvertedEMailsPerFolder);
                                                     try
                                                     {
                                                         // SaveAsUnicodeMsg writes type 3 from mailForTempFlag to the
                                                         // path that NameMsgFile built.
-                                                        Constants.class1Obj.SaveAsUnicodeMsg(ref mailForTempFlag, strFilePathTemp1);
+                                                        Constants.exporter.SaveAsUnicodeMsg(ref mailForTempFlag, strFilePathTemp1);
                                                     }
                                                     catch (Exception e)
                                                     {
@@ -2702,7 +2702,7 @@ namespace MacMBoxExport
                                                         LogDll.WriteErrorLog(" " + strTemp + " in VC.1.076");
                                                         try
                                                         {
-                                                            Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                            Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                             iTotFailedEmailsCount++;
                                                             this.BeginInvokeOnMainThread(() =>
                                                             {
@@ -2718,7 +2718,7 @@ namespace MacMBoxExport
                                                     }
                                                     try
                                                     {
-                                                        Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
+                                                        Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
                                                         iTotConvertedEmailsCount++;
                                                         this.BeginInvokeOnMainThread(() =>
                                                         {
@@ -2738,7 +2738,7 @@ namespace MacMBoxExport
                                                     {
                                                         // Appends to this folder's mbox writer from
                                                         // inputListFinMBOXFileInfo.
-                                                        Constants.class1Obj.inputListFinMBOXFileInfo[index].WriteMessage(mailForTempFlag);
+                                                        Constants.exporter.inputListFinMBOXFileInfo[index].WriteMessage(mailForTempFlag);
                                                     }
                                                     catch (Exception e)
                                                     {
@@ -2747,7 +2747,7 @@ namespace MacMBoxExport
 
                                                         try
                                                         {
-                                                            Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                            Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                             iTotFailedEmailsCount++;
                                                             this.BeginInvokeOnMainThread(() =>
                                                             {
@@ -2764,7 +2764,7 @@ namespace MacMBoxExport
                                                     }
                                                     try
                                                     {
-                                                        Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
+                                                        Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
                                                         iTotConvertedEmailsCount++;
                                                         this.BeginInvokeOnMainThread(() =>
                                                         {
@@ -2789,7 +2789,7 @@ namespace MacMBoxExport
 
                                                         try
                                                         {
-                                                            strName = Constants.class1Obj.GetSavingName(mail, mailForTempFlag, iCurConvertedEMailsPerFolder, SelectedNamingCon);
+                                                            strName = Constants.exporter.GetSavingName(mail, mailForTempFlag, iCurConvertedEMailsPerFolder, SelectedNamingCon);
                                                         }
                                                         catch (Exception e)
                                                         {
@@ -2798,10 +2798,10 @@ namespace MacMBoxExport
                                                             strName = iCurConvertedEMailsPerFolder.ToString();// only for export2k
                                                         }
 
-                                                        Constants.class1Obj.NameMhtFile(ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                                                        Constants.exporter.NameMhtFile(ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
                                                         try
                                                         {
-                                                            Constants.class1Obj.SaveAsMht(mailForTempFlag, strFilePathTemp1);
+                                                            Constants.exporter.SaveAsMht(mailForTempFlag, strFilePathTemp1);
                                                         }
                                                         catch (Exception e)
                                                         {
@@ -2809,7 +2809,7 @@ namespace MacMBoxExport
                                                             LogDll.WriteErrorLog(" " + strTemp + " in VC.1.084");
                                                             try
                                                             {
-                                                                Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                                 iTotFailedEmailsCount++;
                                                                 this.BeginInvokeOnMainThread(() =>
                                                                 {
@@ -2826,7 +2826,7 @@ namespace MacMBoxExport
 
                                                         try
                                                         {
-                                                            Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
+                                                            Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
                                                             iTotConvertedEmailsCount++;
                                                             this.BeginInvokeOnMainThread(() =>
                                                             {
@@ -2848,7 +2848,7 @@ namespace MacMBoxExport
                                                             string strFN = string.Empty;
                                                             try
                                                             {
-                                                                strName = Constants.class1Obj.GetSavingName(mail, mailForTempFlag, iCurConvertedEMailsPerFolder, SelectedNamingCon);
+                                                                strName = Constants.exporter.GetSavingName(mail, mailForTempFlag, iCurConvertedEMailsPerFolder, SelectedNamingCon);
                                                             }
                                                             catch (Exception e)
                                                             {
@@ -2858,11 +2858,11 @@ namespace MacMBoxExport
                                                             }
 
                                                             strFN = DFP;
-                                                            Constants.class1Obj.PrepareAttachmentOutput(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                                                            Constants.exporter.PrepareAttachmentOutput(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
                                                             string strFileNameTemp = strFilePathTemp1;
                                                             try
                                                             {
-                                                                Constants.class1Obj.SaveAsHtml(mailForTempFlag, strFilePathTemp1);
+                                                                Constants.exporter.SaveAsHtml(mailForTempFlag, strFilePathTemp1);
                                                             }
                                                             catch (Exception e)
                                                             {
@@ -2870,7 +2870,7 @@ namespace MacMBoxExport
                                                                 LogDll.WriteErrorLog(" " + strTemp + " in VC.1.088");
                                                                 try
                                                                 {
-                                                                    Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                    Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                                     iTotFailedEmailsCount++;
                                                                     this.BeginInvokeOnMainThread(() =>
                                                                     {
@@ -2886,7 +2886,7 @@ namespace MacMBoxExport
 
                                                             try
                                                             {
-                                                                Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
                                                                 iTotConvertedEmailsCount++;
                                                                 this.BeginInvokeOnMainThread(() =>
                                                                 {
@@ -2902,7 +2902,7 @@ namespace MacMBoxExport
 
                                                             // SaveAttachmentsAndAddHtmlHeader is given the temporary file, both message
                                                             // views and the folder path from Ten.
-                                                            Constants.class1Obj.SaveAttachmentsAndAddHtmlHeader(strFileNameTemp, mail, mailForTempFlag, strFN);
+                                                            Constants.exporter.SaveAttachmentsAndAddHtmlHeader(strFileNameTemp, mail, mailForTempFlag, strFN);
                                                         }
                                                         catch (Exception e)
                                                         {
@@ -2922,8 +2922,8 @@ namespace MacMBoxExport
                                                         // once, when the file does not exist.
                                                         if (File.Exists(strCsvFileName) == false)// initial write
                                                         {
-                                                            string strFirstRecord = Constants.class1Obj.strContentsDll;
-                                                            File.WriteAllText(Constants.class1Obj.inputListFinCSVFolderInfo[index], strFirstRecord, Encoding.UTF8);
+                                                            string strFirstRecord = Constants.exporter.strContentsDll;
+                                                            File.WriteAllText(Constants.exporter.inputListFinCSVFolderInfo[index], strFirstRecord, Encoding.UTF8);
                                                         }
 
                                                     }
@@ -2937,7 +2937,7 @@ namespace MacMBoxExport
                                                     {
                                                         // Attachments for CSV go to this folder's attachment
                                                         // directory.
-                                                        strTempMessBldr = Constants.class1Obj.GetCSVStringFromEmail(mail, mailForTempFlag, Constants.class1Obj.inputListFinCSVAttFolderInfo[index]);
+                                                        strTempMessBldr = Constants.exporter.GetCSVStringFromEmail(mail, mailForTempFlag, Constants.exporter.inputListFinCSVAttFolderInfo[index]);
                                                     }
                                                     catch (Exception e)
                                                     {
@@ -2947,8 +2947,8 @@ namespace MacMBoxExport
 
                                                     try
                                                     {
-                                                        File.AppendAllText(Constants.class1Obj.inputListFinCSVFolderInfo[index], ConstantsDll.FOUR);
-                                                        File.AppendAllText(Constants.class1Obj.inputListFinCSVFolderInfo[index], strTempMessBldr);
+                                                        File.AppendAllText(Constants.exporter.inputListFinCSVFolderInfo[index], ConstantsDll.FOUR);
+                                                        File.AppendAllText(Constants.exporter.inputListFinCSVFolderInfo[index], strTempMessBldr);
 
                                                     }
                                                     catch (Exception e)
@@ -2957,7 +2957,7 @@ namespace MacMBoxExport
                                                         LogDll.WriteErrorLog(" " + strTemp1 + " in VC.1.094");
                                                         try
                                                         {
-                                                            Constants.class1Obj.FailedEMailsPerFolderCountList[index] = Constants.class1Obj.FailedEMailsPerFolderCountList[index] + 1;
+                                                            Constants.exporter.FailedEMailsPerFolderCountList[index] = Constants.exporter.FailedEMailsPerFolderCountList[index] + 1;
                                                             iTotFailedEmailsCount++;
                                                             this.BeginInvokeOnMainThread(() =>
                                                             {
@@ -2975,7 +2975,7 @@ namespace MacMBoxExport
 
                                                     try
                                                     {
-                                                        Constants.class1Obj.ConvertedEMailsPerFolderCountList[index] = Constants.class1Obj.ConvertedEMailsPerFolderCountList[index] + 1;
+                                                        Constants.exporter.ConvertedEMailsPerFolderCountList[index] = Constants.exporter.ConvertedEMailsPerFolderCountList[index] + 1;
                                                         iTotConvertedEmailsCount++;
                                                         this.BeginInvokeOnMainThread(() =>
                                                         {
@@ -3003,7 +3003,7 @@ namespace MacMBoxExport
                                                     {
                                                         try
                                                         {
-                                                            strNameTemp1 = Constants.class1Obj.GetSavingName(mail, mailForTempFlag, iCurConvertedEMailsPerFolder, SelectedNamingCon);
+                                                            strNameTemp1 = Constants.exporter.GetSavingName(mail, mailForTempFlag, iCurConvertedEMailsPerFolder, SelectedNamingCon);
                                                         }
                                                         catch (Exception e)
                                                         {
@@ -3015,7 +3015,7 @@ namespace MacMBoxExport
                                                         // PreparePdfExportPaths sets the attachment directory, the temporary
                                                         // HTML path and the target PDF path for this
                                                         // message.
-                                                        Constants.class1Obj.PreparePdfExportPaths(ref strFileAttDir, ref strFileNameTemp1, strNameTemp1, DFP, curFolderList[index], ref strPDFFileTemp, index);
+                                                        Constants.exporter.PreparePdfExportPaths(ref strFileAttDir, ref strFileNameTemp1, strNameTemp1, DFP, curFolderList[index], ref strPDFFileTemp, index);
 
                                                         string strFileNameTemp = strFileNameTemp1;
 
@@ -3032,7 +3032,7 @@ namespace MacMBoxExport
                                                             LogDll.WriteErrorLog(" " + strTemp1 + " in VC.1.099");
                                                             try
                                                             {
-                                                                Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                                 iTotFailedEmailsCount++;
                                                                 this.BeginInvokeOnMainThread(() =>
                                                                 {
@@ -3069,7 +3069,7 @@ namespace MacMBoxExport
                                                         // Six saves the attachments into strFileAttDir,
                                                         // reports image content in strImageTemp and builds
                                                         // the HTML text used for the fallback conversion.
-                                                        Constants.class1Obj.ExportMessageToFile(strFileAttDir, mail, ref strImageTemp, mailForTempFlag, strFileNameTemp, ref strMessBlder);
+                                                        Constants.exporter.ExportMessageToFile(strFileAttDir, mail, ref strImageTemp, mailForTempFlag, strFileNameTemp, ref strMessBlder);
 
                                                         var byteArray1 = Encoding.UTF8.GetBytes(strMessBlder);
                                                         var stream = new MemoryStream(byteArray1);
@@ -3170,7 +3170,7 @@ namespace MacMBoxExport
                                                             {
                                                                 // When bPDFFlag is set, MergeAttachmentsIntoPdf handles the
                                                                 // attachments instead.
-                                                                Constants.class1Obj.MergeAttachmentsIntoPdf(strPDFFileTemp, strFileAttDir);
+                                                                Constants.exporter.MergeAttachmentsIntoPdf(strPDFFileTemp, strFileAttDir);
                                                             }
                                                             catch (Exception e)
                                                             {
@@ -3185,7 +3185,7 @@ namespace MacMBoxExport
                                                             try
                                                             {
                                                                 // Trial output gets a watermark.
-                                                                Constants.class1Obj.WaterMarkPdf(strPDFFileTemp);
+                                                                Constants.exporter.WaterMarkPdf(strPDFFileTemp);
                                                             }
                                                             catch (Exception e)
                                                             {
@@ -3196,7 +3196,7 @@ namespace MacMBoxExport
 
                                                         try
                                                         {
-                                                            Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
+                                                            Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
                                                             iTotConvertedEmailsCount++;
                                                             this.BeginInvokeOnMainThread(() =>
                                                             {
@@ -3245,14 +3245,14 @@ namespace MacMBoxExport
                                                             // Appends to this folder's Thunderbird mbox writer.
                                                             // It is null when the writer could not be opened,
                                                             // and the message then counts as failed.
-                                                            Constants.class1Obj.inputListFinTBFileInfo[index].WriteMessage(mailForTempFlag);
+                                                            Constants.exporter.inputListFinTBFileInfo[index].WriteMessage(mailForTempFlag);
 
 
 
 
                                                             try
                                                             {
-                                                                Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
                                                                 iTotConvertedEmailsCount++;
                                                                 this.BeginInvokeOnMainThread(() =>
                                                                 {
@@ -3271,7 +3271,7 @@ namespace MacMBoxExport
                                                             LogDll.WriteErrorLog(" " + strTemp + " in VC.1.110");
                                                             try
                                                             {
-                                                                Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                                 iTotFailedEmailsCount++;
                                                                 this.BeginInvokeOnMainThread(() =>
                                                                 {
@@ -3304,10 +3304,10 @@ namespace MacMBoxExport
                                                                 // TwoFive returning false counts the message as
                                                                 // failed. No upload is made, but the retry loop
                                                                 // still runs and ends at once.
-                                                                boolRFlag = Constants.class1Obj.TwoFive(mailForTempFlag);
+                                                                boolRFlag = Constants.exporter.TwoFive(mailForTempFlag);
                                                                 if (boolRFlag == false)
                                                                 {
-                                                                    Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                    Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                                     iTotFailedEmailsCount++;
                                                                     this.BeginInvokeOnMainThread(() =>
                                                                     {
@@ -3321,7 +3321,7 @@ namespace MacMBoxExport
                                                                 LogDll.WriteErrorLog(" " + strTemp + " in VC.1.113");
                                                                 try
                                                                 {
-                                                                    Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                    Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                                     iTotFailedEmailsCount++;
                                                                     this.BeginInvokeOnMainThread(() =>
                                                                     {
@@ -3372,7 +3372,7 @@ namespace MacMBoxExport
                                                                         mailForTempFlag.Save(strMessageFilePath, Aspose.Email.SaveOptions.DefaultEml);
                                                                         try
                                                                         {
-                                                                            Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                            Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                                             iTotFailedEmailsCount++;
                                                                             this.BeginInvokeOnMainThread(() =>
                                                                             {
@@ -3414,7 +3414,7 @@ namespace MacMBoxExport
                                                                         {
                                                                             objMailBeeDest.UploadMessage(msg, IMAPDestPath, mailFSTemp111, msg.Date);
 
-                                                                            Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                            Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
                                                                             iTotConvertedEmailsCount++;
                                                                             this.BeginInvokeOnMainThread(() =>
                                                                             {
@@ -3425,7 +3425,7 @@ namespace MacMBoxExport
                                                                         {
                                                                             var strTemp = string.Format(ConstantsDll.TWELVE, e);
                                                                             LogDll.WriteErrorLog(" " + strTemp + " in VC.1.117");
-                                                                            Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                            Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                                             iTotFailedEmailsCount++;
                                                                             this.BeginInvokeOnMainThread(() =>
                                                                             {
@@ -3532,7 +3532,7 @@ namespace MacMBoxExport
                                                                         // try.
                                                                         if (strTemp.IndexOf(ConstantsDll.FIVEEIGHTONE) != -1)// No slot error
                                                                         {
-                                                                            Constants.class1Obj.CreateIMAPFolderMailBee(ref IMAPDestPath, objMailBeeDest, ind);
+                                                                            Constants.exporter.CreateIMAPFolderMailBee(ref IMAPDestPath, objMailBeeDest, ind);
                                                                         }
                                                                         iTestFailedC++;
                                                                         if (iCur > 2)
@@ -3567,10 +3567,10 @@ namespace MacMBoxExport
                                                             bool boolRFlag = false;
                                                             try
                                                             {
-                                                                boolRFlag = Constants.class1Obj.TwoFive(mailForTempFlag);
+                                                                boolRFlag = Constants.exporter.TwoFive(mailForTempFlag);
                                                                 if (boolRFlag == false)
                                                                 {
-                                                                    Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                    Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                                     iTotFailedEmailsCount++;
                                                                     this.BeginInvokeOnMainThread(() =>
                                                                     {
@@ -3584,7 +3584,7 @@ namespace MacMBoxExport
                                                                 LogDll.WriteErrorLog(" " + strTemp + " in VC.1.121");
                                                                 try
                                                                 {
-                                                                    Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                    Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                                     iTotFailedEmailsCount++;
                                                                     this.BeginInvokeOnMainThread(() =>
                                                                     {
@@ -3632,7 +3632,7 @@ namespace MacMBoxExport
 
                                                                         try
                                                                         {
-                                                                            Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                            Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                                             iTotFailedEmailsCount++;
                                                                             this.BeginInvokeOnMainThread(() =>
                                                                             {
@@ -3680,7 +3680,7 @@ namespace MacMBoxExport
 
                                                                         try
                                                                         {
-                                                                            Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                            Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
                                                                             iTotConvertedEmailsCount++;
                                                                             this.BeginInvokeOnMainThread(() =>
                                                                             {
@@ -3730,7 +3730,7 @@ namespace MacMBoxExport
 
                                                                         try
                                                                         {
-                                                                            Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                            Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                                             iTotFailedEmailsCount++;
                                                                             this.BeginInvokeOnMainThread(() =>
                                                                             {
@@ -3791,7 +3791,7 @@ namespace MacMBoxExport
                                                                         if (IMAPAppendAlertReturnFlag == 1)
                                                                         {
                                                                             iTotFailedEmailsCount++;
-                                                                            Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                            Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                                             break;
                                                                         }
 
@@ -3828,7 +3828,7 @@ namespace MacMBoxExport
 
                                                         try
                                                         {
-                                                            strName = Constants.class1Obj.GetSavingName(mail, mailForTempFlag, iCurConvertedEMailsPerFolder, SelectedNamingCon);
+                                                            strName = Constants.exporter.GetSavingName(mail, mailForTempFlag, iCurConvertedEMailsPerFolder, SelectedNamingCon);
                                                         }
                                                         catch (Exception e)
                                                         {
@@ -3842,11 +3842,11 @@ namespace MacMBoxExport
                                                         // and SaveAsHtml, and ExportDocWithAttachments or ExportDocxWithAttachments then builds the
                                                         // output. A return of 0 means success and anything
                                                         // else counts as failed.
-                                                        Constants.class1Obj.PrepareAttachmentOutput(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                                                        Constants.exporter.PrepareAttachmentOutput(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
                                                         string strFileNameTemp = strFilePathTemp1;
                                                         try
                                                         {
-                                                            Constants.class1Obj.SaveAsHtml(mailForTempFlag, strFilePathTemp1);
+                                                            Constants.exporter.SaveAsHtml(mailForTempFlag, strFilePathTemp1);
                                                         }
                                                         catch (Exception e)
                                                         {
@@ -3854,7 +3854,7 @@ namespace MacMBoxExport
                                                             LogDll.WriteErrorLog(" " + strTemp + " in VC.1.131");
                                                             try
                                                             {
-                                                                Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                                 iTotFailedEmailsCount++;
                                                                 this.BeginInvokeOnMainThread(() =>
                                                                 {
@@ -3870,8 +3870,8 @@ namespace MacMBoxExport
                                                         }
 
                                                         string strFN123 = "";
-                                                        Constants.class1Obj.NameDocFile(ref strFN123, strFileNameTemp);
-                                                        int iRetTemp = Constants.class1Obj.ExportDocWithAttachments(mail, strFN, mailForTempFlag, strFileNameTemp, strFN123);
+                                                        Constants.exporter.NameDocFile(ref strFN123, strFileNameTemp);
+                                                        int iRetTemp = Constants.exporter.ExportDocWithAttachments(mail, strFN, mailForTempFlag, strFileNameTemp, strFN123);
 
                                                         try
                                                         {
@@ -3879,7 +3879,7 @@ namespace MacMBoxExport
                                                             {
                                                                 try
                                                                 {
-                                                                    Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                    Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
                                                                     iTotConvertedEmailsCount++;
                                                                     this.BeginInvokeOnMainThread(() =>
                                                                     {
@@ -3895,7 +3895,7 @@ namespace MacMBoxExport
                                                             }
                                                             else
                                                             {
-                                                                Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                                 iTotFailedEmailsCount++;
                                                                 this.BeginInvokeOnMainThread(() =>
                                                                 {
@@ -3910,7 +3910,7 @@ namespace MacMBoxExport
                                                             LogDll.WriteErrorLog(" " + strTemp + " in VC.1.134");
                                                             try
                                                             {
-                                                                Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                                 iTotFailedEmailsCount++;
                                                                 this.BeginInvokeOnMainThread(() =>
                                                                 {
@@ -3948,7 +3948,7 @@ namespace MacMBoxExport
 
                                                         try
                                                         {
-                                                            strName = Constants.class1Obj.GetSavingName(mail, mailForTempFlag, iCurConvertedEMailsPerFolder, SelectedNamingCon);
+                                                            strName = Constants.exporter.GetSavingName(mail, mailForTempFlag, iCurConvertedEMailsPerFolder, SelectedNamingCon);
                                                         }
                                                         catch (Exception e)
                                                         {
@@ -3958,11 +3958,11 @@ namespace MacMBoxExport
                                                         }
 
                                                         string strFN = DFP;
-                                                        Constants.class1Obj.PrepareAttachmentOutput(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
+                                                        Constants.exporter.PrepareAttachmentOutput(ref strFN, ref strFilePathTemp1, DFP, strName, curFolderList[index], iCurConvertedEMailsPerFolder);
                                                         string strFileNameTemp = strFilePathTemp1;
                                                         try
                                                         {
-                                                            Constants.class1Obj.SaveAsHtml(mailForTempFlag, strFilePathTemp1);
+                                                            Constants.exporter.SaveAsHtml(mailForTempFlag, strFilePathTemp1);
                                                         }
                                                         catch (Exception e)
                                                         {
@@ -3970,7 +3970,7 @@ namespace MacMBoxExport
                                                             LogDll.WriteErrorLog(" " + strTemp + " in VC.1.141");
                                                             try
                                                             {
-                                                                Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                                 iTotFailedEmailsCount++;
                                                                 this.BeginInvokeOnMainThread(() =>
                                                                 {
@@ -3988,9 +3988,9 @@ namespace MacMBoxExport
                                                         strFileNameTemp.Length.ToString();
 
                                                         string strFN123 = "";
-                                                        Constants.class1Obj.NameDocxFile(ref strFN123, strFileNameTemp);
+                                                        Constants.exporter.NameDocxFile(ref strFN123, strFileNameTemp);
 
-                                                        int iRetTemp = Constants.class1Obj.ExportDocxWithAttachments(mail, strFN, mailForTempFlag, strFileNameTemp, strFN123);
+                                                        int iRetTemp = Constants.exporter.ExportDocxWithAttachments(mail, strFN, mailForTempFlag, strFileNameTemp, strFN123);
 
                                                         try
                                                         {
@@ -3998,7 +3998,7 @@ namespace MacMBoxExport
                                                             {
                                                                 try
                                                                 {
-                                                                    Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                    Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
                                                                     iTotConvertedEmailsCount++;
                                                                     this.BeginInvokeOnMainThread(() =>
                                                                     {
@@ -4013,7 +4013,7 @@ namespace MacMBoxExport
                                                             }
                                                             else
                                                             {
-                                                                Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                                 iTotFailedEmailsCount++;
                                                                 this.BeginInvokeOnMainThread(() =>
                                                                 {
@@ -4027,7 +4027,7 @@ namespace MacMBoxExport
                                                             LogDll.WriteErrorLog(" " + strTemp + " in VC.1.144");
                                                             try
                                                             {
-                                                                Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex] + 1;
+                                                                Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] = Constants.exporter.FailedEMailsPerFolderCountList[iForIndex] + 1;
                                                                 iTotFailedEmailsCount++;
                                                                 this.BeginInvokeOnMainThread(() =>
                                                                 {
@@ -4058,11 +4058,11 @@ namespace MacMBoxExport
                                                         // The OLM entry file name is built from FIVENINE,
                                                         // the item counter (tempCountx) and SIXTY, inside
                                                         // this folder's OLM directory.
-                                                        string strTemp = Constants.class1Obj.inputListFinOLMFolderInfo[index] + ConstantsDll.TEN + ConstantsDll.FIVENINE + tempCountx + ConstantsDll.SIXTY;
-                                                        Constants.class1Obj.CreateXMLFile(mailForTempFlag, mail, strTemp, Constants.class1Obj.inputListFinOLMFolderInfo[index], DFP);
+                                                        string strTemp = Constants.exporter.inputListFinOLMFolderInfo[index] + ConstantsDll.TEN + ConstantsDll.FIVENINE + tempCountx + ConstantsDll.SIXTY;
+                                                        Constants.exporter.CreateXMLFile(mailForTempFlag, mail, strTemp, Constants.exporter.inputListFinOLMFolderInfo[index], DFP);
                                                         try
                                                         {
-                                                            Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
+                                                            Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
                                                             iTotConvertedEmailsCount++;
                                                             this.BeginInvokeOnMainThread(() =>
                                                             {
@@ -4101,7 +4101,7 @@ namespace MacMBoxExport
 
                                                     // Reads the message's attachment list from Graph,
                                                     // one page at a time, following OdataNextLink.
-                                                    Constants.class1Obj.GetAtt(ref attCont, message.Id);
+                                                    Constants.exporter.GetAtt(ref attCont, message.Id);
 
 
                                                     while (attCont.Value != null)
@@ -4162,7 +4162,7 @@ namespace MacMBoxExport
                                                                             // If AttachmentIsLargerThan throws, boolANo stays false, so the
                                                                             // attachment is neither saved nor deleted.
                                                                             boolANo = false;
-                                                                            boolANo = Constants.class1Obj.AttachmentIsLargerThan(att.Size.Value, dTab3AttSizeCheckDouble1);
+                                                                            boolANo = Constants.exporter.AttachmentIsLargerThan(att.Size.Value, dTab3AttSizeCheckDouble1);
                                                                         }
                                                                         catch (Exception e)
                                                                         {
@@ -4174,9 +4174,9 @@ namespace MacMBoxExport
                                                                     if (bFilter8 && boolExtFlag && boolANo)
                                                                     {
                                                                         //Save It
-                                                                        Microsoft.Graph.Models.FileAttachment fileAtt = Constants.class1Obj.GetAttFromID(message.Id, att.Id) as Microsoft.Graph.Models.FileAttachment;
+                                                                        Microsoft.Graph.Models.FileAttachment fileAtt = Constants.exporter.GetAttFromID(message.Id, att.Id) as Microsoft.Graph.Models.FileAttachment;
 
-                                                                        Constants.class1Obj.SaveGraphAttachmentToFolder(DFP, curFolder, att.Name, fileAtt);
+                                                                        Constants.exporter.SaveGraphAttachmentToFolder(DFP, curFolder, att.Name, fileAtt);
                                                                     }
 
                                                                 }
@@ -4194,7 +4194,7 @@ namespace MacMBoxExport
                                                         if (string.IsNullOrEmpty(attCont.OdataNextLink))
                                                             break;
 
-                                                        if (Constants.class1Obj.GetAttNext(ref attCont, message.Id) == false)
+                                                        if (Constants.exporter.GetAttNext(ref attCont, message.Id) == false)
                                                             break;
 
                                                     }
@@ -4207,11 +4207,11 @@ namespace MacMBoxExport
                                                     {
                                                         try
                                                         {
-                                                            if (Constants.class1Obj.DeleteAtt(message.Id, lDeleteAtt[i]) == true)
+                                                            if (Constants.exporter.DeleteAtt(message.Id, lDeleteAtt[i]) == true)
                                                             {
                                                                 nCount++;
                                                                 iTotAttDeletedCount++;
-                                                                Constants.class1Obj.DeletedAttPerFolderCountList[index] = nCount;
+                                                                Constants.exporter.DeletedAttPerFolderCountList[index] = nCount;
                                                             }
 
                                                             this.BeginInvokeOnMainThread(() =>
@@ -4238,7 +4238,7 @@ namespace MacMBoxExport
                                                     // one attachment was queued for deletion.
                                                     if (lDeleteAtt.Count != 0)
                                                     {
-                                                        Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
+                                                        Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
                                                         iTotConvertedEmailsCount++;
                                                     }
 
@@ -4260,7 +4260,7 @@ namespace MacMBoxExport
                                                         }
                                                     }
 
-                                                    Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
+                                                    Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
                                                     iTotConvertedEmailsCount++;
 
 
@@ -4276,32 +4276,32 @@ namespace MacMBoxExport
                                                         // its own list.
                                                         if (iSingleCsv == 1)
                                                         {
-                                                            if (Constants.class1Obj.FindFileInFromFList(mailForTempFlag.From.Address) == false && Constants.class1Obj.FindFileInToFList(mailForTempFlag.From.Address) == false &&
-                                                            Constants.class1Obj.FindFileInCcFList(mailForTempFlag.From.Address) == false && Constants.class1Obj.FindFileInBccFList(mailForTempFlag.From.Address) == false &&
-                                                            Constants.class1Obj.FindFileInBodyFList(mailForTempFlag.From.Address) == false)
+                                                            if (Constants.exporter.FindFileInFromFList(mailForTempFlag.From.Address) == false && Constants.exporter.FindFileInToFList(mailForTempFlag.From.Address) == false &&
+                                                            Constants.exporter.FindFileInCcFList(mailForTempFlag.From.Address) == false && Constants.exporter.FindFileInBccFList(mailForTempFlag.From.Address) == false &&
+                                                            Constants.exporter.FindFileInBodyFList(mailForTempFlag.From.Address) == false)
                                                             {
 
-                                                                Constants.class1Obj.writeEmailAddr(filePathExportEmail, fileNameExportEmail, mailForTempFlag.From);
+                                                                Constants.exporter.writeEmailAddr(filePathExportEmail, fileNameExportEmail, mailForTempFlag.From);
                                                                 // Address export reuses the attachment counters.
                                                                 // Each written address adds to nCount and
                                                                 // iTotAttDeletedCount, so the trial limit of 20
                                                                 // applies to addresses as well.
                                                                 nCount++;
                                                                 iTotAttDeletedCount++;
-                                                                Constants.class1Obj.DeletedAttPerFolderCountList[iForIndex] = nCount;
-                                                                Constants.class1Obj.FromListF.Add(mailForTempFlag.From.Address);
+                                                                Constants.exporter.DeletedAttPerFolderCountList[iForIndex] = nCount;
+                                                                Constants.exporter.FromListF.Add(mailForTempFlag.From.Address);
                                                             }
                                                         }
 
                                                         else
                                                         {
-                                                            if (Constants.class1Obj.FindFileInFromFList(mailForTempFlag.From.Address) == false)
+                                                            if (Constants.exporter.FindFileInFromFList(mailForTempFlag.From.Address) == false)
                                                             {
-                                                                Constants.class1Obj.writeEmailAddr(strTempDFP + ConstantsDll.TEN + curFolderList[iForIndex], "From.csv", mailForTempFlag.From);
+                                                                Constants.exporter.writeEmailAddr(strTempDFP + ConstantsDll.TEN + curFolderList[iForIndex], "From.csv", mailForTempFlag.From);
                                                                 nCount++;
                                                                 iTotAttDeletedCount++;
-                                                                Constants.class1Obj.DeletedAttPerFolderCountList[iForIndex] = nCount;
-                                                                Constants.class1Obj.FromListF.Add(mailForTempFlag.From.Address);
+                                                                Constants.exporter.DeletedAttPerFolderCountList[iForIndex] = nCount;
+                                                                Constants.exporter.FromListF.Add(mailForTempFlag.From.Address);
                                                             }
 
                                                         }
@@ -4327,26 +4327,26 @@ namespace MacMBoxExport
                                                         {
                                                             if (iSingleCsv == 1)
                                                             {
-                                                                if (Constants.class1Obj.FindFileInFromFList(t.ToString()) == false && Constants.class1Obj.FindFileInToFList(t.ToString()) == false &&
-                                                                Constants.class1Obj.FindFileInCcFList(t.ToString()) == false && Constants.class1Obj.FindFileInBccFList(t.ToString()) == false &&
-                                                                Constants.class1Obj.FindFileInBodyFList(t.ToString()) == false)
+                                                                if (Constants.exporter.FindFileInFromFList(t.ToString()) == false && Constants.exporter.FindFileInToFList(t.ToString()) == false &&
+                                                                Constants.exporter.FindFileInCcFList(t.ToString()) == false && Constants.exporter.FindFileInBccFList(t.ToString()) == false &&
+                                                                Constants.exporter.FindFileInBodyFList(t.ToString()) == false)
                                                                 {
-                                                                    Constants.class1Obj.writeEmailAddr(filePathExportEmail, fileNameExportEmail, t);
+                                                                    Constants.exporter.writeEmailAddr(filePathExportEmail, fileNameExportEmail, t);
                                                                     nCount++;
                                                                     iTotAttDeletedCount++;
-                                                                    Constants.class1Obj.DeletedAttPerFolderCountList[iForIndex] = nCount;
-                                                                    Constants.class1Obj.ToListF.Add(t.ToString());
+                                                                    Constants.exporter.DeletedAttPerFolderCountList[iForIndex] = nCount;
+                                                                    Constants.exporter.ToListF.Add(t.ToString());
                                                                 }
                                                             }
                                                             else
                                                             {
-                                                                if (Constants.class1Obj.FindFileInToFList(t.ToString()) == false)
+                                                                if (Constants.exporter.FindFileInToFList(t.ToString()) == false)
                                                                 {
-                                                                    Constants.class1Obj.writeEmailAddr(strTempDFP + ConstantsDll.TEN + curFolderList[iForIndex], "To.csv", t);
+                                                                    Constants.exporter.writeEmailAddr(strTempDFP + ConstantsDll.TEN + curFolderList[iForIndex], "To.csv", t);
                                                                     nCount++;
                                                                     iTotAttDeletedCount++;
-                                                                    Constants.class1Obj.DeletedAttPerFolderCountList[iForIndex] = nCount;
-                                                                    Constants.class1Obj.ToListF.Add(t.ToString());
+                                                                    Constants.exporter.DeletedAttPerFolderCountList[iForIndex] = nCount;
+                                                                    Constants.exporter.ToListF.Add(t.ToString());
                                                                 }
                                                             }
                                                         }
@@ -4372,26 +4372,26 @@ namespace MacMBoxExport
                                                         {
                                                             if (iSingleCsv == 1)
                                                             {
-                                                                if (Constants.class1Obj.FindFileInFromFList(t.ToString()) == false && Constants.class1Obj.FindFileInToFList(t.ToString()) == false &&
-                                                              Constants.class1Obj.FindFileInCcFList(t.ToString()) == false && Constants.class1Obj.FindFileInBccFList(t.ToString()) == false &&
-                                                              Constants.class1Obj.FindFileInBodyFList(t.ToString()) == false)
+                                                                if (Constants.exporter.FindFileInFromFList(t.ToString()) == false && Constants.exporter.FindFileInToFList(t.ToString()) == false &&
+                                                              Constants.exporter.FindFileInCcFList(t.ToString()) == false && Constants.exporter.FindFileInBccFList(t.ToString()) == false &&
+                                                              Constants.exporter.FindFileInBodyFList(t.ToString()) == false)
                                                                 {
-                                                                    Constants.class1Obj.writeEmailAddr(filePathExportEmail, fileNameExportEmail, t);
+                                                                    Constants.exporter.writeEmailAddr(filePathExportEmail, fileNameExportEmail, t);
                                                                     nCount++;
                                                                     iTotAttDeletedCount++;
-                                                                    Constants.class1Obj.DeletedAttPerFolderCountList[iForIndex] = nCount;
-                                                                    Constants.class1Obj.CcListF.Add(t.ToString());
+                                                                    Constants.exporter.DeletedAttPerFolderCountList[iForIndex] = nCount;
+                                                                    Constants.exporter.CcListF.Add(t.ToString());
                                                                 }
                                                             }
                                                             else
                                                             {
-                                                                if (Constants.class1Obj.FindFileInCcFList(t.ToString()) == false)
+                                                                if (Constants.exporter.FindFileInCcFList(t.ToString()) == false)
                                                                 {
-                                                                    Constants.class1Obj.writeEmailAddr(strTempDFP + ConstantsDll.TEN + curFolderList[iForIndex], "Cc.csv", t);
+                                                                    Constants.exporter.writeEmailAddr(strTempDFP + ConstantsDll.TEN + curFolderList[iForIndex], "Cc.csv", t);
                                                                     nCount++;
                                                                     iTotAttDeletedCount++;
-                                                                    Constants.class1Obj.DeletedAttPerFolderCountList[iForIndex] = nCount;
-                                                                    Constants.class1Obj.CcListF.Add(t.ToString());
+                                                                    Constants.exporter.DeletedAttPerFolderCountList[iForIndex] = nCount;
+                                                                    Constants.exporter.CcListF.Add(t.ToString());
                                                                 }
                                                             }
                                                         }
@@ -4417,26 +4417,26 @@ namespace MacMBoxExport
                                                         {
                                                             if (iSingleCsv == 1)
                                                             {
-                                                                if (Constants.class1Obj.FindFileInFromFList(t.ToString()) == false && Constants.class1Obj.FindFileInToFList(t.ToString()) == false &&
-                                                                Constants.class1Obj.FindFileInCcFList(t.ToString()) == false && Constants.class1Obj.FindFileInBccFList(t.ToString()) == false &&
-                                                                Constants.class1Obj.FindFileInBodyFList(t.ToString()) == false)
+                                                                if (Constants.exporter.FindFileInFromFList(t.ToString()) == false && Constants.exporter.FindFileInToFList(t.ToString()) == false &&
+                                                                Constants.exporter.FindFileInCcFList(t.ToString()) == false && Constants.exporter.FindFileInBccFList(t.ToString()) == false &&
+                                                                Constants.exporter.FindFileInBodyFList(t.ToString()) == false)
                                                                 {
-                                                                    Constants.class1Obj.writeEmailAddr(filePathExportEmail, fileNameExportEmail, t);
+                                                                    Constants.exporter.writeEmailAddr(filePathExportEmail, fileNameExportEmail, t);
                                                                     nCount++;
                                                                     iTotAttDeletedCount++;
-                                                                    Constants.class1Obj.DeletedAttPerFolderCountList[iForIndex] = nCount;
-                                                                    Constants.class1Obj.BccListF.Add(t.ToString());
+                                                                    Constants.exporter.DeletedAttPerFolderCountList[iForIndex] = nCount;
+                                                                    Constants.exporter.BccListF.Add(t.ToString());
                                                                 }
                                                             }
                                                             else
                                                             {
-                                                                if (Constants.class1Obj.FindFileInBccFList(t.ToString()) == false)
+                                                                if (Constants.exporter.FindFileInBccFList(t.ToString()) == false)
                                                                 {
-                                                                    Constants.class1Obj.writeEmailAddr(strTempDFP + ConstantsDll.TEN + curFolderList[iForIndex], "Bcc.csv", t);
+                                                                    Constants.exporter.writeEmailAddr(strTempDFP + ConstantsDll.TEN + curFolderList[iForIndex], "Bcc.csv", t);
                                                                     nCount++;
                                                                     iTotAttDeletedCount++;
-                                                                    Constants.class1Obj.DeletedAttPerFolderCountList[iForIndex] = nCount;
-                                                                    Constants.class1Obj.BccListF.Add(t.ToString());
+                                                                    Constants.exporter.DeletedAttPerFolderCountList[iForIndex] = nCount;
+                                                                    Constants.exporter.BccListF.Add(t.ToString());
                                                                 }
                                                             }
                                                         }
@@ -4456,36 +4456,36 @@ namespace MacMBoxExport
                                                         // GetEmailFromMessageBody fills BodyList with the
                                                         // addresses found in the plain body. The list is
                                                         // cleared per folder.
-                                                        Constants.class1Obj.GetEmailFromMessageBody(mailForTempFlag.Body);
+                                                        Constants.exporter.GetEmailFromMessageBody(mailForTempFlag.Body);
 
-                                                        foreach (string strTemp in Constants.class1Obj.BodyList)
+                                                        foreach (string strTemp in Constants.exporter.BodyList)
                                                         {
                                                             if (iSingleCsv == 1)
                                                             {
-                                                                if (Constants.class1Obj.FindFileInFromFList(strTemp) == false && Constants.class1Obj.FindFileInToFList(strTemp) == false &&
-                                                                    Constants.class1Obj.FindFileInCcFList(strTemp) == false && Constants.class1Obj.FindFileInBccFList(strTemp) == false &&
-                                                                    Constants.class1Obj.FindFileInBodyFList(strTemp) == false)
+                                                                if (Constants.exporter.FindFileInFromFList(strTemp) == false && Constants.exporter.FindFileInToFList(strTemp) == false &&
+                                                                    Constants.exporter.FindFileInCcFList(strTemp) == false && Constants.exporter.FindFileInBccFList(strTemp) == false &&
+                                                                    Constants.exporter.FindFileInBodyFList(strTemp) == false)
                                                                 {
                                                                     // A body address is turned into a MailAddress
                                                                     // through a cast for the shared writer.
-                                                                    Constants.class1Obj.writeEmailAddr(filePathExportEmail, fileNameExportEmail, (MailAddress)strTemp);
+                                                                    Constants.exporter.writeEmailAddr(filePathExportEmail, fileNameExportEmail, (MailAddress)strTemp);
 
                                                                     nCount++;
                                                                     iTotAttDeletedCount++;
-                                                                    Constants.class1Obj.DeletedAttPerFolderCountList[iForIndex] = nCount;
-                                                                    Constants.class1Obj.BodyListF.Add(strTemp);
+                                                                    Constants.exporter.DeletedAttPerFolderCountList[iForIndex] = nCount;
+                                                                    Constants.exporter.BodyListF.Add(strTemp);
                                                                 }
                                                             }
                                                             else
                                                             {
-                                                                if (Constants.class1Obj.FindFileInBodyFList(strTemp) == false)
+                                                                if (Constants.exporter.FindFileInBodyFList(strTemp) == false)
                                                                 {
-                                                                    Constants.class1Obj.writeEmailAddrFromBody(strTempDFP + ConstantsDll.TEN + curFolderList[iForIndex], "Body.csv", strTemp);
+                                                                    Constants.exporter.writeEmailAddrFromBody(strTempDFP + ConstantsDll.TEN + curFolderList[iForIndex], "Body.csv", strTemp);
 
                                                                     nCount++;
                                                                     iTotAttDeletedCount++;
-                                                                    Constants.class1Obj.DeletedAttPerFolderCountList[iForIndex] = nCount;
-                                                                    Constants.class1Obj.BodyListF.Add(strTemp);
+                                                                    Constants.exporter.DeletedAttPerFolderCountList[iForIndex] = nCount;
+                                                                    Constants.exporter.BodyListF.Add(strTemp);
                                                                 }
                                                             }
 
@@ -4509,7 +4509,7 @@ namespace MacMBoxExport
                                                     // folder.
                                                     if (iExportType != 20 && iExportType != 21)
                                                     {
-                                                        IntermediateProgress = index * ProgressValue + (mNo) * (ProgressValue / Constants.class1Obj.TotEMailsPerFolderCountList[index]);
+                                                        IntermediateProgress = index * ProgressValue + (mNo) * (ProgressValue / Constants.exporter.TotEMailsPerFolderCountList[index]);
                                                         this.BeginInvokeOnMainThread(() =>
                                                         {
                                                             UpdateIntermediateProgressBar();
@@ -4566,7 +4566,7 @@ namespace MacMBoxExport
                                         if (iExportType != 20 && iExportType != 21)
                                         {
                                             // Same progress formula as above, using iForIndex.
-                                            IntermediateProgress = iForIndex * ProgressValue + (mNo) * (ProgressValue / Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex]);
+                                            IntermediateProgress = iForIndex * ProgressValue + (mNo) * (ProgressValue / Constants.exporter.TotEMailsPerFolderCountList[iForIndex]);
                                             this.BeginInvokeOnMainThread(() =>
                                             {
                                                 UpdateIntermediateProgressBar();
@@ -4602,7 +4602,7 @@ namespace MacMBoxExport
 
                             try
                             {
-                                if (Constants.class1Obj.GetMailFromFoldersNextPage(ref mailsList, Constants.inputListFinFID[iForIndex]) == false)
+                                if (Constants.exporter.GetMailFromFoldersNextPage(ref mailsList, Constants.inputListFinFID[iForIndex]) == false)
                                     break;
                             }
                             catch (Exception e)
@@ -4700,12 +4700,12 @@ namespace MacMBoxExport
                     // Final status: SEVENEIGHT when stopped, SEVENNINE when iFlag1 is 2, and
                     // SEVENFIVE otherwise.
                     if (StopFlag)
-                        Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENEIGHT;
+                        Constants.exporter.ExportedStatusList[iForIndex] = ConstantsDll.SEVENEIGHT;
                     else
                     if (iFlag1 == 2)
-                        Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENNINE;
+                        Constants.exporter.ExportedStatusList[iForIndex] = ConstantsDll.SEVENNINE;
                     else
-                        Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENFIVE;
+                        Constants.exporter.ExportedStatusList[iForIndex] = ConstantsDll.SEVENFIVE;
                     // The bar moves to the end of this folder's share: ProgressValue × (iForIndex
                     // + 1). Example: ProgressValue 10 after the third folder gives 30.
                     Progress = ProgressValue * (iForIndex + 1);
@@ -4716,18 +4716,18 @@ namespace MacMBoxExport
                     });
 
 
-                    LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
+                    LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.exporter.inputListFin[iForIndex]);
                     // iMsgNo is always 1 here, since this method never changes it.
                     LogDll.WriteLog(ConstantsDll.EIGHTY + iMsgNo.ToString());
                     if (iExportType == 24 || iExportType == 25)
                     {
-                        LogDll.WriteLog(ConstantsDll.EIGHTONE + Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex].ToString());
+                        LogDll.WriteLog(ConstantsDll.EIGHTONE + Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex].ToString());
                     }
                     else
                     {
-                        LogDll.WriteLog(ConstantsDll.EIGHTTWO + Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex].ToString());
+                        LogDll.WriteLog(ConstantsDll.EIGHTTWO + Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex].ToString());
                     }
-                    LogDll.WriteLog(ConstantsDll.EIGHTTHREE + Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex].ToString());
+                    LogDll.WriteLog(ConstantsDll.EIGHTTHREE + Constants.exporter.FailedEMailsPerFolderCountList[iForIndex].ToString());
 
                     // Lists the failed numbers from NewFailedList. That list is not filled or
                     // cleared in this method.
@@ -4769,7 +4769,7 @@ namespace MacMBoxExport
                         LogDll.WriteLog(ConstantsDll.EIGHTFOUR + strNewFailed);
                     }
 
-                    LogDll.WriteLog(ConstantsDll.EIGHTFIVE + Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex].ToString());
+                    LogDll.WriteLog(ConstantsDll.EIGHTFIVE + Constants.exporter.TotEMailsPerFolderCountList[iForIndex].ToString());
                     if (iExportType == 24)
                     {
                         LogDll.WriteLog(ConstantsDll.EIGHTSIX + nCount.ToString());

@@ -16,7 +16,7 @@ namespace MacMBoxExport
     {
         #region BkThread next Office365
         /// <summary>
-        /// Background-worker body that copies every folder in Constants.class1Obj.inputListFin into
+        /// Background-worker body that copies every folder in Constants.exporter.inputListFin into
         /// the destination mailbox. It runs off the UI thread, so every control change is queued
         /// with BeginInvokeOnMainThread, and the worker never waits for those calls to finish. The
         /// steps run in this order: create the root folder, connect to the source, then for each
@@ -45,7 +45,7 @@ namespace MacMBoxExport
             #region try
             try
             {
-                string strMailbox = Constants.class1Obj.GetExportTypeString(iExportType);
+                string strMailbox = Constants.exporter.GetExportTypeString(iExportType);
                 LogDll.WriteLog(ConstantsDll.THREE + strMailbox);
                 LogDll.WriteLog(ConstantsDll.FOUR);
                 // Per-run state is reset before any connection, so a restart does not carry over
@@ -165,7 +165,7 @@ namespace MacMBoxExport
                         // A failed MailBee login (any result but 1) ends the worker after the
                         // connection alert is queued. An exception instead falls through to the
                         // Aspose login below.
-                        if (Constants.class1Obj.Tab1NextThread_LoginForLib2(ref imapSrc, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource) != 1)
+                        if (Constants.exporter.Tab1NextThread_LoginForLib2(ref imapSrc, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource) != 1)
                         {
                             Connection1AlertResponse = 0;
                             this.BeginInvokeOnMainThread(() =>
@@ -244,7 +244,7 @@ namespace MacMBoxExport
                 // the same folder. iForIndex must rise by exactly one on every path through the
                 // loop body, skip paths included. Otherwise later folders read and write another
                 // folder's entries.
-                foreach (string strEachFolder in Constants.class1Obj.inputListFin)
+                foreach (string strEachFolder in Constants.exporter.inputListFin)
                 {
                     string sTarget = strEachFolder;
                     // When the MailBee delimiter equals ConstantsDll.THIRTEEN, every
@@ -299,12 +299,12 @@ namespace MacMBoxExport
                     // skipped. It is not selected and no target folder is created for it. Skipping
                     // here also keeps that zero out of the progress formulas below, which divide
                     // by this count.
-                    if (Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex] == 0)
+                    if (Constants.exporter.TotEMailsPerFolderCountList[iForIndex] == 0)
                     {
-                        Constants.class1Obj.ConvertedEMailsPerFolderCountList.Insert(iForIndex, 0);
-                        Constants.class1Obj.FailedEMailsPerFolderCountList.Insert(iForIndex, 0);
-                        Constants.class1Obj.ExportedStatusList.Insert(iForIndex, ConstantsDll.FIFTEEN);
-                        LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
+                        Constants.exporter.ConvertedEMailsPerFolderCountList.Insert(iForIndex, 0);
+                        Constants.exporter.FailedEMailsPerFolderCountList.Insert(iForIndex, 0);
+                        Constants.exporter.ExportedStatusList.Insert(iForIndex, ConstantsDll.FIFTEEN);
+                        LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.exporter.inputListFin[iForIndex]);
                         LogDll.WriteLog(ConstantsDll.FOURNINE);
                         LogDll.WriteLog(ConstantsDll.FIFTY);
                         LogDll.WriteLog(ConstantsDll.FIVEONE);
@@ -339,7 +339,7 @@ namespace MacMBoxExport
                         // error, the folder is still copied using whatever rFolder holds.
                         do
                         {
-                            createFolderReturnValue = Constants.class1Obj.CreateEWSFolder(ref ews, strDestFolder, necessaryPath, ref rFolder);
+                            createFolderReturnValue = Constants.exporter.CreateEWSFolder(ref ews, strDestFolder, necessaryPath, ref rFolder);
                             if (createFolderReturnValue == 2 && iExportType == 16)
                             {
                                 try
@@ -362,10 +362,10 @@ namespace MacMBoxExport
                         } while ((createFolderReturnValue != 0) && (i < 2));
                         if (j == 1)
                         {
-                            Constants.class1Obj.ConvertedEMailsPerFolderCountList.Insert(iForIndex, 0);
-                            Constants.class1Obj.FailedEMailsPerFolderCountList.Insert(iForIndex, 0);
-                            Constants.class1Obj.ExportedStatusList.Insert(iForIndex, ConstantsDll.SEVENNINE);
-                            LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
+                            Constants.exporter.ConvertedEMailsPerFolderCountList.Insert(iForIndex, 0);
+                            Constants.exporter.FailedEMailsPerFolderCountList.Insert(iForIndex, 0);
+                            Constants.exporter.ExportedStatusList.Insert(iForIndex, ConstantsDll.SEVENNINE);
+                            LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.exporter.inputListFin[iForIndex]);
                             LogDll.WriteLog(ConstantsDll.FOURNINE);
                             LogDll.WriteLog(ConstantsDll.EIGHTNINE);
                             LogDll.WriteLog(ConstantsDll.NINETY);
@@ -399,7 +399,7 @@ namespace MacMBoxExport
                                 {
                                     var CurrentFolder = PerFolder.Substring(0, iNextDelemenator);
                                     string ModifiedFolder = string.Empty;
-                                    ModifiedFolder = Constants.class1Obj.ReturnLanguageText(ref CurrentFolder, selectedLang);
+                                    ModifiedFolder = Constants.exporter.ReturnLanguageText(ref CurrentFolder, selectedLang);
                                     if (ModifiedFolder.Length > 0)
                                     {
                                         CurrentFolder = ModifiedFolder;
@@ -418,7 +418,7 @@ namespace MacMBoxExport
                                 {
                                     var CurrentFolder = PerFolder;
                                     string ModifiedFolder = string.Empty;
-                                    ModifiedFolder = Constants.class1Obj.ReturnLanguageText(ref CurrentFolder, selectedLang);
+                                    ModifiedFolder = Constants.exporter.ReturnLanguageText(ref CurrentFolder, selectedLang);
                                     if (ModifiedFolder.Length > 0)
                                     {
                                         CurrentFolder = ModifiedFolder;
@@ -444,7 +444,7 @@ namespace MacMBoxExport
                         #endregion For Language Changes
                         // IMAPDestPath gets strOfficeDF as a prefix on this path, because
                         // strDestFolder does not contain it.
-                        Constants.class1Obj.CreateEWSFolder(ref ews, strDestFolder, necessaryPath, ref rFolder);
+                        Constants.exporter.CreateEWSFolder(ref ews, strDestFolder, necessaryPath, ref rFolder);
                         IMAPDestPath = strOfficeDF + ConstantsDll.TEN + strDestFolder;
                     }
                     #endregion
@@ -453,9 +453,9 @@ namespace MacMBoxExport
                     iCurConvertedEMailsPerFolder = 0;
                     // This folder's entries are inserted only here, after its target folder
                     // exists. Status FOURTWO stays until the final status below replaces it.
-                    Constants.class1Obj.ConvertedEMailsPerFolderCountList.Insert(iForIndex, 0);
-                    Constants.class1Obj.FailedEMailsPerFolderCountList.Insert(iForIndex, 0);
-                    Constants.class1Obj.ExportedStatusList.Insert(iForIndex, ConstantsDll.FOURTWO);
+                    Constants.exporter.ConvertedEMailsPerFolderCountList.Insert(iForIndex, 0);
+                    Constants.exporter.FailedEMailsPerFolderCountList.Insert(iForIndex, 0);
+                    Constants.exporter.ExportedStatusList.Insert(iForIndex, ConstantsDll.FOURTWO);
                     try
                     {
                         this.BeginInvokeOnMainThread(() =>
@@ -566,7 +566,7 @@ namespace MacMBoxExport
                                         iTotFailedEmailsCount++;
                                         try
                                         {
-                                            Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                            Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                             FailedList.Add(i);
                                             this.BeginInvokeOnMainThread(() =>
                                             {
@@ -639,7 +639,7 @@ namespace MacMBoxExport
                                     iTotFailedEmailsCount++;
                                     try
                                     {
-                                        Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                        Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                         FailedList.Add(i);
                                         this.BeginInvokeOnMainThread(() =>
                                         {
@@ -674,7 +674,7 @@ namespace MacMBoxExport
                                     #region connect Again
                                     try
                                     {
-                                        Constants.class1Obj.Tab1NextThread_LoginForLib2(ref imapSrc, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource);
+                                        Constants.exporter.Tab1NextThread_LoginForLib2(ref imapSrc, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource);
                                     }
                                     catch (System.Exception exc1)
                                     {
@@ -706,7 +706,7 @@ namespace MacMBoxExport
                                     iTotFailedEmailsCount++;
                                     try
                                     {
-                                        Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                        Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                         FailedList.Add(i);
                                         this.BeginInvokeOnMainThread(() =>
                                         {
@@ -750,7 +750,7 @@ namespace MacMBoxExport
 
                                 if (T3C1)
                                 {
-                                    bEmailCheckForConversion = Constants.class1Obj.CheckMessageSave(asposeMessage, T3C11, nsDate1, nsDate2, T3C12, strFromCtrl, T3C13, T3C14, T3C15, T3C16, T3C17, T3C18, strSubCtrl, dTab3Check1SizeCheckDouble, iTab3Check1SizeCheckType);
+                                    bEmailCheckForConversion = Constants.exporter.CheckMessageSave(asposeMessage, T3C11, nsDate1, nsDate2, T3C12, strFromCtrl, T3C13, T3C14, T3C15, T3C16, T3C17, T3C18, strSubCtrl, dTab3Check1SizeCheckDouble, iTab3Check1SizeCheckType);
                                 }
 
                                 #endregion Tab3Check1
@@ -834,7 +834,7 @@ namespace MacMBoxExport
                                                 iTotFailedEmailsCount++;
                                                 try
                                                 {
-                                                    Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                                    Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                                     this.BeginInvokeOnMainThread(() =>
                                                     {
                                                         UpdateExportStatus();
@@ -856,7 +856,7 @@ namespace MacMBoxExport
                                             iTotFailedEmailsCount++;
                                             try
                                             {
-                                                Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                                Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                                 this.BeginInvokeOnMainThread(() =>
                                                 {
                                                     UpdateExportStatus();
@@ -885,10 +885,10 @@ namespace MacMBoxExport
                                                     // failed. bTwoFiveChk then stays false, so the retry
                                                     // loop below leaves on its first round without
                                                     // appending.
-                                                    bTwoFiveChk = Constants.class1Obj.TwoFive(asposeMessage);
+                                                    bTwoFiveChk = Constants.exporter.TwoFive(asposeMessage);
                                                     if (!bTwoFiveChk)
                                                     {
-                                                        Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                                        Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                                         iTotFailedEmailsCount++;
                                                         this.BeginInvokeOnMainThread(() =>
                                                         {
@@ -903,7 +903,7 @@ namespace MacMBoxExport
                                                     LogDll.WriteErrorLog(" " + excStrr1 + " in VC.2.027");
                                                     try
                                                     {
-                                                        Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                                        Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                                         iTotFailedEmailsCount++;
                                                         this.BeginInvokeOnMainThread(() =>
                                                         {
@@ -954,7 +954,7 @@ namespace MacMBoxExport
                                                             Client.AppendMessage(rFolder.Uri, asposeMessage);
                                                             try
                                                             {
-                                                                Constants.class1Obj.ConvertedEMailsPerFolderCountList[k]++;
+                                                                Constants.exporter.ConvertedEMailsPerFolderCountList[k]++;
                                                                 iTotConvertedEmailsCount++;
                                                                 this.BeginInvokeOnMainThread(() =>
                                                                 {
@@ -1011,7 +1011,7 @@ namespace MacMBoxExport
                                                             #region file counter
                                                             try
                                                             {
-                                                                Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                                                Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                                                 iTotFailedEmailsCount++;
                                                                 this.BeginInvokeOnMainThread(() =>
                                                                 {
@@ -1092,7 +1092,7 @@ namespace MacMBoxExport
                                                 IntermediateProgress = (k * ProgressValue)
                                                                         + (i *
                                                                             (ProgressValue /
-                                                                             Constants.class1Obj
+                                                                             Constants.exporter
                                                                                  .TotEMailsPerFolderCountList[k]));
                                                 this.BeginInvokeOnMainThread(() =>
                                                 {
@@ -1155,7 +1155,7 @@ namespace MacMBoxExport
                                 #region Intermediate Progress for Mailbox email export
                                 if (iExportType != 20 && iExportType != 21)
                                 {
-                                    IntermediateProgress = (iForIndex * ProgressValue) + (i * (ProgressValue / Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex]));
+                                    IntermediateProgress = (iForIndex * ProgressValue) + (i * (ProgressValue / Constants.exporter.TotEMailsPerFolderCountList[iForIndex]));
                                     this.BeginInvokeOnMainThread(() =>
                                     {
                                         UpdateIntermediateProgressBar();
@@ -1211,7 +1211,7 @@ namespace MacMBoxExport
                                             iTotFailedEmailsCount++;
                                             try
                                             {
-                                                Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                                Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                                 FailedList.Add(i);
                                                 this.BeginInvokeOnMainThread(() =>
                                                 {
@@ -1268,7 +1268,7 @@ namespace MacMBoxExport
                                         #endregion Special Check
                                         LogDll.WriteErrorLog(ConstantsDll.FOURFIVE + i.ToString() + ConstantsDll.FOURSIX + strEachFolder);
                                         iTotFailedEmailsCount++;
-                                        Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                        Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                         FailedList.Add(i);
                                         this.BeginInvokeOnMainThread(() =>
                                         {
@@ -1289,7 +1289,7 @@ namespace MacMBoxExport
                                         #region connect Again
                                         try
                                         {
-                                            Constants.class1Obj.Tab1NextThread_LoginForLib2(ref imapSrc, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource);
+                                            Constants.exporter.Tab1NextThread_LoginForLib2(ref imapSrc, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource);
                                         }
                                         catch (System.Exception exc1)
                                         {
@@ -1319,7 +1319,7 @@ namespace MacMBoxExport
                                         iTotFailedEmailsCount++;
                                         try
                                         {
-                                            Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                            Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                             FailedList.Add(i);
                                             this.BeginInvokeOnMainThread(() =>
                                             {
@@ -1420,7 +1420,7 @@ namespace MacMBoxExport
                                                 iTotFailedEmailsCount++;
                                                 try
                                                 {
-                                                    Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                                    Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                                     this.BeginInvokeOnMainThread(() =>
                                                     {
                                                         UpdateExportStatus();
@@ -1442,7 +1442,7 @@ namespace MacMBoxExport
                                             iTotFailedEmailsCount++;
                                             try
                                             {
-                                                Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                                Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                                 this.BeginInvokeOnMainThread(() =>
                                                 {
                                                     UpdateExportStatus();
@@ -1465,10 +1465,10 @@ namespace MacMBoxExport
 
                                                 try
                                                 {
-                                                    bTwoFiveChk = Constants.class1Obj.TwoFive(asposeMessage);
+                                                    bTwoFiveChk = Constants.exporter.TwoFive(asposeMessage);
                                                     if (!bTwoFiveChk)
                                                     {
-                                                        Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                                        Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                                         iTotFailedEmailsCount++;
                                                         this.BeginInvokeOnMainThread(() =>
                                                         {
@@ -1483,7 +1483,7 @@ namespace MacMBoxExport
                                                     LogDll.WriteErrorLog(" " + excStrr1 + " in VC.2.055");
                                                     try
                                                     {
-                                                        Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                                        Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                                         iTotFailedEmailsCount++;
                                                         this.BeginInvokeOnMainThread(() =>
                                                         {
@@ -1520,7 +1520,7 @@ namespace MacMBoxExport
                                                             Client.AppendMessage(rFolder.Uri, asposeMessage);
                                                             try
                                                             {
-                                                                Constants.class1Obj.ConvertedEMailsPerFolderCountList[k]++;
+                                                                Constants.exporter.ConvertedEMailsPerFolderCountList[k]++;
                                                                 iTotConvertedEmailsCount++;
                                                                 this.BeginInvokeOnMainThread(() =>
                                                                 {
@@ -1568,7 +1568,7 @@ namespace MacMBoxExport
                                                             #region file counter
                                                             try
                                                             {
-                                                                Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                                                Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                                                 iTotFailedEmailsCount++;
                                                                 this.BeginInvokeOnMainThread(() =>
                                                                 {
@@ -1622,7 +1622,7 @@ namespace MacMBoxExport
                                                 IntermediateProgress = (k * ProgressValue)
                                                                         + (i *
                                                                             (ProgressValue /
-                                                                             Constants.class1Obj
+                                                                             Constants.exporter
                                                                                  .TotEMailsPerFolderCountList[k]));
                                                 this.BeginInvokeOnMainThread(() =>
                                                 {
@@ -1680,7 +1680,7 @@ namespace MacMBoxExport
                                     #region Intermediate Progress for Mailbox email export
                                     if (iExportType != 20 && iExportType != 21)
                                     {
-                                        IntermediateProgress = (iForIndex * ProgressValue) + (i * (ProgressValue / Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex]));
+                                        IntermediateProgress = (iForIndex * ProgressValue) + (i * (ProgressValue / Constants.exporter.TotEMailsPerFolderCountList[iForIndex]));
                                         this.BeginInvokeOnMainThread(() =>
                                         {
                                             UpdateIntermediateProgressBar();
@@ -1790,7 +1790,7 @@ namespace MacMBoxExport
                                             iTotFailedEmailsCount++;
                                             try
                                             {
-                                                Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                                Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                                 this.BeginInvokeOnMainThread(() =>
                                                 {
                                                     UpdateExportStatus();
@@ -1812,7 +1812,7 @@ namespace MacMBoxExport
                                         iTotFailedEmailsCount++;
                                         try
                                         {
-                                            Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                            Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                             this.BeginInvokeOnMainThread(() =>
                                             {
                                                 UpdateExportStatus();
@@ -1844,7 +1844,7 @@ namespace MacMBoxExport
                                     // counted anywhere.
                                     if (T3C1)
                                     {
-                                        bEmailCheckForConversion = Constants.class1Obj.CheckMessageSave(asposeMessage, T3C11, nsDate1, nsDate2, T3C12, strFromCtrl, T3C13, T3C14, T3C15, T3C16, T3C17, T3C18, strSubCtrl, dTab3Check1SizeCheckDouble, iTab3Check1SizeCheckType);
+                                        bEmailCheckForConversion = Constants.exporter.CheckMessageSave(asposeMessage, T3C11, nsDate1, nsDate2, T3C12, strFromCtrl, T3C13, T3C14, T3C15, T3C16, T3C17, T3C18, strSubCtrl, dTab3Check1SizeCheckDouble, iTab3Check1SizeCheckType);
 
                                     }
 
@@ -1910,7 +1910,7 @@ namespace MacMBoxExport
                                                     iTotFailedEmailsCount++;
                                                     try
                                                     {
-                                                        Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                                        Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                                         this.BeginInvokeOnMainThread(() =>
                                                         {
                                                             UpdateExportStatus();
@@ -1930,7 +1930,7 @@ namespace MacMBoxExport
                                                 iTotFailedEmailsCount++;
                                                 try
                                                 {
-                                                    Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                                    Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                                     this.BeginInvokeOnMainThread(() =>
                                                     {
                                                         UpdateExportStatus();
@@ -1961,10 +1961,10 @@ namespace MacMBoxExport
 
                                                         try
                                                         {
-                                                            bTwoFiveChk = Constants.class1Obj.TwoFive(asposeMessage);
+                                                            bTwoFiveChk = Constants.exporter.TwoFive(asposeMessage);
                                                             if (!bTwoFiveChk)
                                                             {
-                                                                Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                                                Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                                                 iTotFailedEmailsCount++;
                                                                 this.BeginInvokeOnMainThread(() =>
                                                                 {
@@ -1979,7 +1979,7 @@ namespace MacMBoxExport
                                                             LogDll.WriteErrorLog(" " + excStrr1 + " in VC.2.084");
                                                             try
                                                             {
-                                                                Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                                                Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                                                 iTotFailedEmailsCount++;
                                                                 this.BeginInvokeOnMainThread(() =>
                                                                 {
@@ -2019,7 +2019,7 @@ namespace MacMBoxExport
                                                                     imapClientDest.AppendMessages(IMAPDestPath, asposeMessage);
                                                                     try
                                                                     {
-                                                                        Constants.class1Obj.ConvertedEMailsPerFolderCountList[k]++;
+                                                                        Constants.exporter.ConvertedEMailsPerFolderCountList[k]++;
                                                                         iTotConvertedEmailsCount++;
                                                                         this.BeginInvokeOnMainThread(() =>
                                                                         {
@@ -2059,7 +2059,7 @@ namespace MacMBoxExport
                                                                 if (IMAPAppendAlertReturnFlag == 1)
                                                                 {
                                                                     iTotFailedEmailsCount++;
-                                                                    Constants.class1Obj.FailedEMailsPerFolderCountList[k]++;
+                                                                    Constants.exporter.FailedEMailsPerFolderCountList[k]++;
                                                                     break;
                                                                 }
                                                             }
@@ -2094,8 +2094,8 @@ namespace MacMBoxExport
                                                 // ProgressValue 100, the first folder (k = 0) and 10
                                                 // of 50 converted give 0 + 10 * 2 = 20.
                                                 IntermediateProgress = ((k) * ProgressValue) +
-                                                                ((Constants.class1Obj.ConvertedEMailsPerFolderCountList[k]) *
-                                                                 (ProgressValue / Constants.class1Obj.TotEMailsPerFolderCountList[k]));
+                                                                ((Constants.exporter.ConvertedEMailsPerFolderCountList[k]) *
+                                                                 (ProgressValue / Constants.exporter.TotEMailsPerFolderCountList[k]));
                                                 this.BeginInvokeOnMainThread(() =>
                                                 {
                                                     UpdateIntermediateProgressBar();
@@ -2200,7 +2200,7 @@ namespace MacMBoxExport
                     if (StopFlag)
                     {
                         #region Status
-                        Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENEIGHT;
+                        Constants.exporter.ExportedStatusList[iForIndex] = ConstantsDll.SEVENEIGHT;
                         #endregion Status
                     }
                     else
@@ -2208,11 +2208,11 @@ namespace MacMBoxExport
                         #region Status
                         if (iFlag1 == 2)
                         {
-                            Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENNINE;
+                            Constants.exporter.ExportedStatusList[iForIndex] = ConstantsDll.SEVENNINE;
                         }
                         else
                         {
-                            Constants.class1Obj.ExportedStatusList[iForIndex] = ConstantsDll.SEVENFIVE;
+                            Constants.exporter.ExportedStatusList[iForIndex] = ConstantsDll.SEVENFIVE;
                         }
                         #endregion Status
                     }
@@ -2230,12 +2230,12 @@ namespace MacMBoxExport
                     });
                     #endregion Progress
                     #region Log Result
-                    LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.class1Obj.inputListFin[iForIndex]);
+                    LogDll.WriteLog(ConstantsDll.FOUREIGHT + Constants.exporter.inputListFin[iForIndex]);
                     // On the Aspose path this always logs 1, because the resume start is reset
                     // there.
                     LogDll.WriteLog(ConstantsDll.EIGHTY + iStartFromThisMessageNo.ToString());
-                    LogDll.WriteLog(ConstantsDll.EIGHTTWO + Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex]);
-                    LogDll.WriteLog(ConstantsDll.EIGHTTHREE + Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex]);
+                    LogDll.WriteLog(ConstantsDll.EIGHTTWO + Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex]);
+                    LogDll.WriteLog(ConstantsDll.EIGHTTHREE + Constants.exporter.FailedEMailsPerFolderCountList[iForIndex]);
 
                     if (NewFailedList.Count > 0)
                     {
@@ -2272,7 +2272,7 @@ namespace MacMBoxExport
 
 
 
-                    LogDll.WriteLog(ConstantsDll.EIGHTFIVE + Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex]);
+                    LogDll.WriteLog(ConstantsDll.EIGHTFIVE + Constants.exporter.TotEMailsPerFolderCountList[iForIndex]);
                     LogDll.WriteLog(ConstantsDll.SIX);
                     LogDll.WriteLog(ConstantsDll.FOUR);
                     #endregion

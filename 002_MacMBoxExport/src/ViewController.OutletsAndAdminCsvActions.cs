@@ -641,7 +641,7 @@ namespace MacMBoxExport
                     }
                     // If readCSV returns false, the alert is shown, both flags are cleared and Tab
                     // 2 is restored before returning.
-                    if (!Constants.class1Obj.readCSV(selectedUrl))
+                    if (!Constants.exporter.readCSV(selectedUrl))
                     {
                         new NSAlert()
                         {
@@ -663,7 +663,7 @@ namespace MacMBoxExport
                     }
                     // An empty user list is handled like a read failure: same alert style, same
                     // flag reset, same UI restore.
-                    if (Constants.class1Obj.OfficeAdminUserList.Count > 0)
+                    if (Constants.exporter.OfficeAdminUserList.Count > 0)
                     {
                         // AdminCSVThread runs on a thread-pool thread, so RunWorkerAsync returns
                         // at once and this handler does not block the UI. That method must send

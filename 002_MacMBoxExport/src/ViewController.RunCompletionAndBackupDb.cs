@@ -44,7 +44,7 @@ namespace MacMBoxExport
 
 					// save the outlook file
 					string strOLMPath = DFP + ConstantsDll.TEN + strOLMName;
-					Constants.class1Obj.CreateOLMFile(DFP, strOLMPath);
+					Constants.exporter.CreateOLMFile(DFP, strOLMPath);
 				}
 				catch (Exception ex)
 				{
@@ -100,7 +100,7 @@ namespace MacMBoxExport
 			{
 				// Processed is the selected folders minus those skipped, e.g. 10 selected and 2
 				// skipped gives 8. If this throws, 0 is logged.
-				iTotFoldersProcessed = Constants.class1Obj.inputListFin.Count - iTotFoldersSkippedCount;
+				iTotFoldersProcessed = Constants.exporter.inputListFin.Count - iTotFoldersSkippedCount;
 			}
 			catch (Exception ex)
 			{
@@ -111,7 +111,7 @@ namespace MacMBoxExport
 			try
 			{
 				LogDll.WriteLog("Total Folders Processed :" + iTotFoldersProcessed.ToString() +
-					ConstantsDll.TEN + Constants.class1Obj.inputListFin.Count.ToString());
+					ConstantsDll.TEN + Constants.exporter.inputListFin.Count.ToString());
 				LogDll.WriteLog("Total Folders Skipped :" + iTotFoldersSkippedCount.ToString());
 
 				if (iExportType == 24)
@@ -175,7 +175,7 @@ namespace MacMBoxExport
 
 		public void PostActivation()
 		{
-			strProductType = Constants.class1Obj.ReadEntryFromConfigFile();
+			strProductType = Constants.exporter.ReadEntryFromConfigFile();
 			// "2" selects the standard title and resets the combo to its first entry, "3" the pro
 			// title; any other value, including an empty file entry, shows the demo title.
 			if (strProductType == "2")

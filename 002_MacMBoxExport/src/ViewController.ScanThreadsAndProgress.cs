@@ -371,7 +371,7 @@ namespace MacMBoxExport
 
             // Tab1SourceHost and Tab1SourcePort are filled through ref here from the source type
             // and the typed host and port. This must finish before the login worker below starts.
-            Constants.class1Obj.Tab1LoginProcDll(selectedSource, Tab1SourceEmail, ref Tab1SourceHost, ref Tab1SourcePort, Tab1Host.StringValue.Trim(), Tab1Port.StringValue.Trim());
+            Constants.exporter.Tab1LoginProcDll(selectedSource, Tab1SourceEmail, ref Tab1SourceHost, ref Tab1SourcePort, Tab1Host.StringValue.Trim(), Tab1Port.StringValue.Trim());
 
             Tab1ProgressBar.StartAnimation(this);
             Tab1ConnectionStatusText.StringValue = "Connecting. Please wait...";
@@ -559,15 +559,15 @@ namespace MacMBoxExport
                 // Before anything has been converted, a single row for the first folder is shown
                 // with zero counts. This needs entry 0 to exist in the name, total and status
                 // lists.
-                if (Constants.class1Obj.ConvertedEMailsPerFolderCountList.Count == ConstantsDll.ZEDL)
+                if (Constants.exporter.ConvertedEMailsPerFolderCountList.Count == ConstantsDll.ZEDL)
                 {
                     if (selectedSource == ConstantsDll.FO && bIAmAdminFlagS)
                     {
-                        Tab4DataSourceObj.Tab4TableList.Add(new Tab4Table(Constants.class1Obj.inputListAEmail[ConstantsDll.ZEDL] + ConstantsDll.TEN + Constants.class1Obj.inputListFin[ConstantsDll.ZEDL], Constants.class1Obj.TotEMailsPerFolderCountList[ConstantsDll.ZEDL].ToString(), "0", "0", Constants.class1Obj.ExportedStatusList[ConstantsDll.ZEDL]));
+                        Tab4DataSourceObj.Tab4TableList.Add(new Tab4Table(Constants.exporter.inputListAEmail[ConstantsDll.ZEDL] + ConstantsDll.TEN + Constants.exporter.inputListFin[ConstantsDll.ZEDL], Constants.exporter.TotEMailsPerFolderCountList[ConstantsDll.ZEDL].ToString(), "0", "0", Constants.exporter.ExportedStatusList[ConstantsDll.ZEDL]));
                     }
                     else
                     {
-                        Tab4DataSourceObj.Tab4TableList.Add(new Tab4Table(Constants.class1Obj.inputListFinUserEmail[ConstantsDll.ZEDL] + ConstantsDll.TEN + Constants.class1Obj.inputListFin[ConstantsDll.ZEDL], Constants.class1Obj.TotEMailsPerFolderCountList[ConstantsDll.ZEDL].ToString(), "0", "0", Constants.class1Obj.ExportedStatusList[ConstantsDll.ZEDL]));
+                        Tab4DataSourceObj.Tab4TableList.Add(new Tab4Table(Constants.exporter.inputListFinUserEmail[ConstantsDll.ZEDL] + ConstantsDll.TEN + Constants.exporter.inputListFin[ConstantsDll.ZEDL], Constants.exporter.TotEMailsPerFolderCountList[ConstantsDll.ZEDL].ToString(), "0", "0", Constants.exporter.ExportedStatusList[ConstantsDll.ZEDL]));
                     }
                 }
                 else
@@ -578,34 +578,34 @@ namespace MacMBoxExport
                         // For every other type it shows failed counts.
                         if ((iExportType == 24) || (iExportType == 25))
                         {
-                            if (Constants.class1Obj.inputListFin.Count >= (index + 1) && Constants.class1Obj.TotEMailsPerFolderCountList.Count >= (index + 1) &&
-                           Constants.class1Obj.ConvertedEMailsPerFolderCountList.Count >= (index + 1) && Constants.class1Obj.DeletedAttPerFolderCountList.Count >= (index + 1) && Constants.class1Obj.ExportedStatusList.Count >= (index + 1))
+                            if (Constants.exporter.inputListFin.Count >= (index + 1) && Constants.exporter.TotEMailsPerFolderCountList.Count >= (index + 1) &&
+                           Constants.exporter.ConvertedEMailsPerFolderCountList.Count >= (index + 1) && Constants.exporter.DeletedAttPerFolderCountList.Count >= (index + 1) && Constants.exporter.ExportedStatusList.Count >= (index + 1))
                             {
                                 // In FO admin mode each row is labelled with the mailbox from
                                 // inputListAEmail. Otherwise the label comes from
                                 // inputListFinUserEmail.
                                 if (selectedSource == ConstantsDll.FO && bIAmAdminFlagS)
                                 {
-                                    Tab4DataSourceObj.Tab4TableList.Add(new Tab4Table(Constants.class1Obj.inputListAEmail[index] + ConstantsDll.TEN + Constants.class1Obj.inputListFin[index], Constants.class1Obj.TotEMailsPerFolderCountList[index].ToString(), Constants.class1Obj.ConvertedEMailsPerFolderCountList[index].ToString(), Constants.class1Obj.DeletedAttPerFolderCountList[index].ToString(), Constants.class1Obj.ExportedStatusList[index]));
+                                    Tab4DataSourceObj.Tab4TableList.Add(new Tab4Table(Constants.exporter.inputListAEmail[index] + ConstantsDll.TEN + Constants.exporter.inputListFin[index], Constants.exporter.TotEMailsPerFolderCountList[index].ToString(), Constants.exporter.ConvertedEMailsPerFolderCountList[index].ToString(), Constants.exporter.DeletedAttPerFolderCountList[index].ToString(), Constants.exporter.ExportedStatusList[index]));
                                 }
                                 else
                                 {
-                                    Tab4DataSourceObj.Tab4TableList.Add(new Tab4Table(Constants.class1Obj.inputListFinUserEmail[index] + ConstantsDll.TEN + Constants.class1Obj.inputListFin[index], Constants.class1Obj.TotEMailsPerFolderCountList[index].ToString(), Constants.class1Obj.ConvertedEMailsPerFolderCountList[index].ToString(), Constants.class1Obj.DeletedAttPerFolderCountList[index].ToString(), Constants.class1Obj.ExportedStatusList[index]));
+                                    Tab4DataSourceObj.Tab4TableList.Add(new Tab4Table(Constants.exporter.inputListFinUserEmail[index] + ConstantsDll.TEN + Constants.exporter.inputListFin[index], Constants.exporter.TotEMailsPerFolderCountList[index].ToString(), Constants.exporter.ConvertedEMailsPerFolderCountList[index].ToString(), Constants.exporter.DeletedAttPerFolderCountList[index].ToString(), Constants.exporter.ExportedStatusList[index]));
                                 }
                             }
                         }
                         else
                         {
-                            if (Constants.class1Obj.inputListFin.Count >= (index + 1) && Constants.class1Obj.TotEMailsPerFolderCountList.Count >= (index + 1) &&
-                          Constants.class1Obj.ConvertedEMailsPerFolderCountList.Count >= (index + 1) && Constants.class1Obj.FailedEMailsPerFolderCountList.Count >= (index + 1) && Constants.class1Obj.ExportedStatusList.Count >= (index + 1))
+                            if (Constants.exporter.inputListFin.Count >= (index + 1) && Constants.exporter.TotEMailsPerFolderCountList.Count >= (index + 1) &&
+                          Constants.exporter.ConvertedEMailsPerFolderCountList.Count >= (index + 1) && Constants.exporter.FailedEMailsPerFolderCountList.Count >= (index + 1) && Constants.exporter.ExportedStatusList.Count >= (index + 1))
                             {
                                 if (selectedSource == ConstantsDll.FO && bIAmAdminFlagS)
                                 {
-                                    Tab4DataSourceObj.Tab4TableList.Add(new Tab4Table(Constants.class1Obj.inputListAEmail[index] + ConstantsDll.TEN + Constants.class1Obj.inputListFin[index], Constants.class1Obj.TotEMailsPerFolderCountList[index].ToString(), Constants.class1Obj.ConvertedEMailsPerFolderCountList[index].ToString(), Constants.class1Obj.FailedEMailsPerFolderCountList[index].ToString(), Constants.class1Obj.ExportedStatusList[index]));
+                                    Tab4DataSourceObj.Tab4TableList.Add(new Tab4Table(Constants.exporter.inputListAEmail[index] + ConstantsDll.TEN + Constants.exporter.inputListFin[index], Constants.exporter.TotEMailsPerFolderCountList[index].ToString(), Constants.exporter.ConvertedEMailsPerFolderCountList[index].ToString(), Constants.exporter.FailedEMailsPerFolderCountList[index].ToString(), Constants.exporter.ExportedStatusList[index]));
                                 }
                                 else
                                 {
-                                    Tab4DataSourceObj.Tab4TableList.Add(new Tab4Table(Constants.class1Obj.inputListFinUserEmail[index] + ConstantsDll.TEN + Constants.class1Obj.inputListFin[index], Constants.class1Obj.TotEMailsPerFolderCountList[index].ToString(), Constants.class1Obj.ConvertedEMailsPerFolderCountList[index].ToString(), Constants.class1Obj.FailedEMailsPerFolderCountList[index].ToString(), Constants.class1Obj.ExportedStatusList[index]));
+                                    Tab4DataSourceObj.Tab4TableList.Add(new Tab4Table(Constants.exporter.inputListFinUserEmail[index] + ConstantsDll.TEN + Constants.exporter.inputListFin[index], Constants.exporter.TotEMailsPerFolderCountList[index].ToString(), Constants.exporter.ConvertedEMailsPerFolderCountList[index].ToString(), Constants.exporter.FailedEMailsPerFolderCountList[index].ToString(), Constants.exporter.ExportedStatusList[index]));
                                 }
                             }
                         }
@@ -650,7 +650,7 @@ namespace MacMBoxExport
         {
             try
             {
-                Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex]++; 
+                Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex]++; 
 
                     iTotConvertedEmailsCount++;
                 ConstantsDll.iTotCountG++;
@@ -664,7 +664,7 @@ namespace MacMBoxExport
                 // ProgressValue 25, iForIndex 2, a folder total of 5 and iFileIndexForProgress 3,
                 // the value is 2*25 + 3*(25/5) = 65. A folder total of zero breaks the division.
                 // By then the counters above have already been incremented.
-                IntermediateProgress = (iForIndex * ProgressValue) + (ConstantsDll.iFileIndexForProgress * (ProgressValue / Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex]));
+                IntermediateProgress = (iForIndex * ProgressValue) + (ConstantsDll.iFileIndexForProgress * (ProgressValue / Constants.exporter.TotEMailsPerFolderCountList[iForIndex]));
 
                 BeginInvokeOnMainThread(() =>
                 {
@@ -686,7 +686,7 @@ namespace MacMBoxExport
             try
             {
 
-                Constants.class1Obj.ConvertedEMailsPerFolderCountList[iForIndex]++;
+                Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex]++;
 
                 iTotConvertedEmailsCount++;
                 ConstantsDll.iTotCountG++;
@@ -695,7 +695,7 @@ namespace MacMBoxExport
                 {
                     UpdateExportStatus();
                 });
-                IntermediateProgress = (iForIndex * ProgressValue) + (ConstantsDll.iFileIndexForProgress * (ProgressValue / Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex]));
+                IntermediateProgress = (iForIndex * ProgressValue) + (ConstantsDll.iFileIndexForProgress * (ProgressValue / Constants.exporter.TotEMailsPerFolderCountList[iForIndex]));
 
                 BeginInvokeOnMainThread(() =>
                 {
@@ -721,7 +721,7 @@ namespace MacMBoxExport
             try
             {
 
-                Constants.class1Obj.FailedEMailsPerFolderCountList[iForIndex]++;
+                Constants.exporter.FailedEMailsPerFolderCountList[iForIndex]++;
 
                 iTotFailedEmailsCount++;
 
@@ -730,7 +730,7 @@ namespace MacMBoxExport
                     UpdateExportStatus();
                 });
               
-                IntermediateProgress = (iForIndex * ProgressValue) + (ConstantsDll.iFileIndexForProgress * (ProgressValue / Constants.class1Obj.TotEMailsPerFolderCountList[iForIndex]));
+                IntermediateProgress = (iForIndex * ProgressValue) + (ConstantsDll.iFileIndexForProgress * (ProgressValue / Constants.exporter.TotEMailsPerFolderCountList[iForIndex]));
 
                 BeginInvokeOnMainThread(() =>
                 {

@@ -27,7 +27,7 @@ namespace MacMBoxExport
 				// Both flags are tested, so if both come back as 1 the host box ends up shown,
 				// because UnHideHostBox runs second. An empty help string leaves that title as it
 				// was.
-				Constants.class1Obj.Three(selectedSource, ref iTemp1, ref iTemp2, ref strTemp, ref strTemp1);
+				Constants.exporter.Three(selectedSource, ref iTemp1, ref iTemp2, ref strTemp, ref strTemp1);
 				if (iTemp1 == 1) { HideHostBox(); }
 				if (iTemp2 == 1) { UnHideHostBox(); }
 				try { if (strTemp.Length > 0) { Tab1Help1.Title = strTemp; Tab1Help1.SizeToFit(); } } catch { }

@@ -158,7 +158,7 @@ namespace MacMBoxExport
         {
             try
             {
-                int iRetValue = Constants.class1Obj.Tab1NextThread_LoginDll(ref imapClient, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource);
+                int iRetValue = Constants.exporter.Tab1NextThread_LoginDll(ref imapClient, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource);
                 if (iRetValue != ConstantsDll.ZEDL)
                 {
                     if (iRetValue == 2)
@@ -213,7 +213,7 @@ namespace MacMBoxExport
         {
             try
             {
-		int iRetValue = Constants.class1Obj.Tab1NextThread_LoginDll1(ref imapClientObj, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource);
+		int iRetValue = Constants.exporter.Tab1NextThread_LoginDll1(ref imapClientObj, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource);
                 if (iRetValue != ConstantsDll.ZEDL)
                 {
                     if (iRetValue == 2)
@@ -389,25 +389,25 @@ namespace MacMBoxExport
                         // domain.
                         credential = new NetworkCredential(Tab1SourceEmail, Tab1SourcePass, "");
                     }
-                    Constants.class1Obj.makeL();
+                    Constants.exporter.makeL();
                     ClientSource = null;
                     int i_x;
                     // Candidate service URIs are tried in order. The first one that yields a
                     // client is kept, and its URI is stored for later connections. Failures are
                     // logged and the next URI is tried.
-                    for (i_x = ConstantsDll.ZEDL; i_x < Constants.class1Obj.strMailbox.Count; i_x++)
+                    for (i_x = ConstantsDll.ZEDL; i_x < Constants.exporter.strMailbox.Count; i_x++)
                     {
                         try
                         {
                             if (selectedSource == ConstantsDll.FO)
                             {
-                                ClientSource = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(Constants.class1Obj.strMailbox[i_x], credentialsSource);
+                                ClientSource = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(Constants.exporter.strMailbox[i_x], credentialsSource);
                             }
                             else
                             {
-                                ClientSource = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(Constants.class1Obj.strMailbox[i_x], credential);
+                                ClientSource = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(Constants.exporter.strMailbox[i_x], credential);
                             }
-                            strOffice365URINameSource = Constants.class1Obj.strMailbox[i_x];
+                            strOffice365URINameSource = Constants.exporter.strMailbox[i_x];
                             break;
                         }
                         catch (Exception e)
@@ -591,7 +591,7 @@ namespace MacMBoxExport
                 }
                 else if (ConstantsDll.result.AccessToken != null)
                 {
-                    Constants.class1Obj.CreateMSGraphObj();
+                    Constants.exporter.CreateMSGraphObj();
                     return ConstantsDll.ZEDL;
                 }
                 else
@@ -604,7 +604,7 @@ namespace MacMBoxExport
                 // For IMAP, MailBee.NET is tried first and Aspose.Email is used only if it fails.
                 // iLibFlag records which library succeeded, and the tree builder uses it to choose
                 // how to list folders.
-                if (Constants.class1Obj.Tab1NextThread_LoginForLib1(ref objMailBee, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource) == 1)
+                if (Constants.exporter.Tab1NextThread_LoginForLib1(ref objMailBee, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource) == 1)
                 {
                     if (Tab1NextThread_Login() == 1)
                     {
@@ -761,7 +761,7 @@ namespace MacMBoxExport
         public void Tab1LoginProcBatchMode()
         {
             ConstantsDll.batch_mode = 1;
-            Constants.class1Obj.Tab1LoginProcBatchModeDll(selectedSource, ref Tab1SourceHost, ref Tab1SourcePort, Tab1SourceEmail, Tab1HostG, Tab1PortG);
+            Constants.exporter.Tab1LoginProcBatchModeDll(selectedSource, ref Tab1SourceHost, ref Tab1SourcePort, Tab1SourceEmail, Tab1HostG, Tab1PortG);
             BeginInvokeOnMainThread(() =>
             {
                 updateGUI();
@@ -838,7 +838,7 @@ namespace MacMBoxExport
                         string[] dir;
                         // A null split means the path cannot be placed, and the whole fill is
                         // abandoned.
-                        dir = Constants.class1Obj.getSubDirInfoTree(nodeTree.Name, folderDn, MailBeeDelimeter);
+                        dir = Constants.exporter.getSubDirInfoTree(nodeTree.Name, folderDn, MailBeeDelimeter);
                         if (dir == null)
                         {
                             LogDll.WriteErrorLog("VC.FDFT2.002");

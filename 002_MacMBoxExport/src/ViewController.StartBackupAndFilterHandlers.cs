@@ -66,7 +66,7 @@ namespace MacMBoxExport
 
 				// Cleared before GetSelectedItemsAdmin refills it, so repeated clicks do not add
 				// to the last user list.
-				Constants.class1Obj.OfficeAdminUserList.Clear();
+				Constants.exporter.OfficeAdminUserList.Clear();
 
 				GetSelectedItemsAdmin(nodeTree);
 
@@ -80,13 +80,13 @@ namespace MacMBoxExport
 			{
 				// All input lists are cleared together before GetSelectedItems refills them, so a
 				// repeated click starts from empty lists instead of adding to the last selection.
-				Constants.class1Obj.inputListFin.Clear();
+				Constants.exporter.inputListFin.Clear();
 				Constants.inputListFinFID.Clear();
-				Constants.class1Obj.inputListAEmail.Clear();
-				Constants.class1Obj.inputListFinRoot.Clear();
-				Constants.class1Obj.TotEMailsPerFolderCountList.Clear();
-                Constants.class1Obj.inputListFinArchFlag.Clear();
-                Constants.class1Obj.inputListFinUserEmail.Clear();
+				Constants.exporter.inputListAEmail.Clear();
+				Constants.exporter.inputListFinRoot.Clear();
+				Constants.exporter.TotEMailsPerFolderCountList.Clear();
+                Constants.exporter.inputListFinArchFlag.Clear();
+                Constants.exporter.inputListFinUserEmail.Clear();
 
                 if (Tab2DefaultFolder.State == NSCellStateValue.Off)
 				{
@@ -191,7 +191,7 @@ namespace MacMBoxExport
 
 				// Stops with an alert when nothing is selected. The progress step computed later
 				// divides by this count, so this check must stay ahead of that division.
-				if (Constants.class1Obj.inputListFin.Count <= ConstantsDll.ZEDL)
+				if (Constants.exporter.inputListFin.Count <= ConstantsDll.ZEDL)
 				{
 					var msg1 = new NSAlert()
 					{
@@ -208,7 +208,7 @@ namespace MacMBoxExport
 
 				// The export branches below compare this numeric code, while the validation above
 				// compares the combo title.
-				iExportType = Constants.class1Obj.GetSelectedExportType(Tab2Combo.SelectedItem.Title);
+				iExportType = Constants.exporter.GetSelectedExportType(Tab2Combo.SelectedItem.Title);
 
 				if (Tab2Combo.SelectedItem.Title == ConstantsDll.TENTWOFOUR)
 				{
@@ -544,7 +544,7 @@ namespace MacMBoxExport
 					Tab4ProgressBar.DoubleValue = ConstantsDll.ZEDL;
 					// Each selected item gets an equal share of the progress bar. The count cannot
 					// be zero here because empty selections were rejected earlier.
-					ProgressValue = ConstantsDll.ONHUDL / (Constants.class1Obj.inputListFin.Count);
+					ProgressValue = ConstantsDll.ONHUDL / (Constants.exporter.inputListFin.Count);
 						
 					BackgroundWorker bkThrLogin = new BackgroundWorker();
 					
@@ -592,9 +592,9 @@ namespace MacMBoxExport
 					Tab4Table.ReloadData();
 
 					Tab4ProgressBar.DoubleValue = ConstantsDll.ZEDL;
-					ProgressValue = ConstantsDll.ONHUDL / (Constants.class1Obj.inputListFin.Count);
+					ProgressValue = ConstantsDll.ONHUDL / (Constants.exporter.inputListFin.Count);
 
-					iExportType = Constants.class1Obj.GetSelectedExportType(Tab2Combo.SelectedItem.Title);
+					iExportType = Constants.exporter.GetSelectedExportType(Tab2Combo.SelectedItem.Title);
 
                     SelectedNamingCon = (int)Tab2Combo2.IndexOfSelectedItem;
 

@@ -47,7 +47,7 @@ namespace MacMBoxExport
 				try
 				{
 					LogDll.CreateInfoFile();
-					Constants.class1Obj.RegisterSyncfusionLicense();
+					Constants.exporter.RegisterSyncfusionLicense();
 				}
 				catch (Exception e)
 				{
@@ -57,7 +57,7 @@ namespace MacMBoxExport
 
 				try
 				{
-					Constants.class1Obj.RegisterMailBeeLicense();
+					Constants.exporter.RegisterMailBeeLicense();
 				}
 				catch (Exception e)
 				{
