@@ -24,8 +24,7 @@ namespace MacMBoxExport
                 // are written in one forward pass, and no field is patched afterwards.
                 FileStream fileStreamW = File.Create(strOLMPath);
 
-                byte[] array0 = new byte[] { 0, 0, 0, 0 };
-                byte[] dataSignature0000 = array0;
+                byte[] dataSignature0000 = new byte[] { 0, 0, 0, 0 };
 
                 foreach (string itemFile in lstFiles)
                 {
@@ -53,8 +52,7 @@ namespace MacMBoxExport
 
                         try
                         {
-                            byte[] arry = new byte[4] { 0, 0, 0, 0 };
-                            byte[] dataDDDD = arry;
+                            byte[] dataDDDD = new byte[4] { 0, 0, 0, 0 };
                             fileStreamW.Write(dataDDDD, 0, 4);
                         }
                         catch (Exception ex)
@@ -91,8 +89,7 @@ namespace MacMBoxExport
                         }
 
                         // 86 and 50 are the ASCII bytes "V2".
-                        byte[] array0000 = new byte[] { 86, 50, 0, 0 };
-                        byte[] dataVersion = array0000;
+                        byte[] dataVersion = new byte[] { 86, 50, 0, 0 };
 
                         fileStreamW.Write(dataVersion, 0, 4);
 
@@ -106,8 +103,7 @@ namespace MacMBoxExport
                         byte num7 = (byte)(num5 >> 8);
                         fileStreamW.WriteByte(num7);
 
-                        byte[] array0101 = new byte[2] { 1, 1 };
-                        byte[] numArray10 = array0101;
+                        byte[] numArray10 = new byte[2] { 1, 1 };
 
                         fileStreamW.Write(numArray10, 0, 2);
 
@@ -115,9 +111,7 @@ namespace MacMBoxExport
 
                         fileStreamW.Write(bytes, 0, bytes.Length);
 
-                        byte[] array01 = new byte[2] { 1, 0 };
-
-                        byte[] numArray01 = array01;
+                        byte[] numArray01 = new byte[2] { 1, 0 };
 
                         fileStreamW.Write(numArray01, 0, 2);
 
@@ -159,8 +153,7 @@ namespace MacMBoxExport
                 // and also uses it as the base for the table size.
                 long NextPostion = fileStreamW.Position;
 
-                byte[] arrayKey0000 = new byte[] { 0, 0, 0, 0 };
-                byte[] dataKeySignature = arrayKey0000;
+                byte[] dataKeySignature = new byte[] { 0, 0, 0, 0 };
                 // keyIndex advances only after a key has been fully written.
                 int keyIndex = 0;
 
@@ -180,8 +173,7 @@ namespace MacMBoxExport
 
                         try
                         {
-                            byte[] arry = new byte[4] { 0, 0, 0, 0 };
-                            byte[] dataDDDD = arry;
+                            byte[] dataDDDD = new byte[4] { 0, 0, 0, 0 };
                             fileStreamW.Write(dataDDDD, 0, 4);
                         }
                         catch (Exception ex)
@@ -217,8 +209,7 @@ namespace MacMBoxExport
                             LogDll.WriteErrorLog("RecoveryOLM - " + strEx);
                         }
 
-                        byte[] array0000 = new byte[] { 86, 50, 0, 0 };
-                        byte[] dataVersion = array0000;
+                        byte[] dataVersion = new byte[] { 86, 50, 0, 0 };
 
                         fileStreamW.Write(dataVersion, 0, 4);
 
@@ -232,8 +223,7 @@ namespace MacMBoxExport
                         // A key record matches an entry header except for these two zero bytes and
                         // the four zero bytes after them, which sit between the name length and
                         // the 1,1 marker, and except for the trailing offset.
-                        byte[] array000000 = new byte[2] { 0, 0 };
-                        byte[] dataPropertiesCunt = array000000;
+                        byte[] dataPropertiesCunt = new byte[2] { 0, 0 };
 
                         fileStreamW.Write(dataPropertiesCunt, 0, 2);
 
@@ -241,8 +231,7 @@ namespace MacMBoxExport
 
                         fileStreamW.Write(arrayProperties, 0, 4);
 
-                        byte[] array0101 = new byte[2] { 1, 1 };
-                        byte[] numArray10 = array0101;
+                        byte[] numArray10 = new byte[2] { 1, 1 };
 
                         fileStreamW.Write(numArray10, 0, 2);
 
@@ -250,9 +239,7 @@ namespace MacMBoxExport
 
                         fileStreamW.Write(bytes, 0, bytes.Length);
 
-                        byte[] array01 = new byte[2] { 1, 0 };
-
-                        byte[] numArray01 = array01;
+                        byte[] numArray01 = new byte[2] { 1, 0 };
 
                         fileStreamW.Write(numArray01, 0, 2);
 
@@ -304,8 +291,7 @@ namespace MacMBoxExport
                 long KeyEndPosition = fileStreamW.Position;
 
                 // The same 1024-byte zero block is written again at the very end of the trailer.
-                byte[] array1K = new byte[1024];
-                byte[] dataCNTKeyHeader = array1K;
+                byte[] dataCNTKeyHeader = new byte[1024];
 
                 try
                 {
@@ -363,9 +349,7 @@ namespace MacMBoxExport
 
                 fileStreamW.Write(dataPostion, 0, 8);
 
-                byte[] arrayKeyHeader = new byte[] { 86, 50, 0, 0, 7, 0, 7, 0, 50, 0, 50, 0, 1, 1, 1, 1, 1, 1, 50, 0, 50, 0, 1, 0, 0, 0, 0, 0 };
-
-                byte[] dataKeyHeader = arrayKeyHeader;
+                byte[] dataKeyHeader = new byte[] { 86, 50, 0, 0, 7, 0, 7, 0, 50, 0, 50, 0, 1, 1, 1, 1, 1, 1, 50, 0, 50, 0, 1, 0, 0, 0, 0, 0 };
 
                 try
                 {
@@ -398,8 +382,7 @@ namespace MacMBoxExport
 
                 fileStreamW.Write(arrayCntKey, 0, 4);
 
-                byte[] array60 = new byte[696];
-                byte[] dataKey8 = array60;
+                byte[] dataKey8 = new byte[696];
 
                 try
                 {
