@@ -129,7 +129,7 @@ namespace MacMBoxExport.Tests
             string account = NewAccount();
             using (ImapClient client = Connect(account))
             {
-                var data = new byte[1 << 22];
+                var data = new byte[6 << 20];
                 new Random(13).NextBytes(data);
                 for (int n = 0; n < 30; n++)
                     AddMail(client, "Bob <bob@example.com>", "Big " + n, new DateTime(2024, 1, 1), data);
@@ -139,7 +139,7 @@ namespace MacMBoxExport.Tests
             string dest = dir.Sub("out"), home = dir.Sub("home");
             try
             {
-                string output = Session.Run(string.Format(SignIn, account, dest) + "click Tab2StartBackup\nwait 1\nanswer 1000\n" +
+                string output = Session.Run(string.Format(SignIn, account, dest) + "click Tab2StartBackup\nwait 2\nanswer 1000\n" +
                     "click StopButton\nwait 120\nshow Tab4Table\nquit\n", home);
 
                 Assert.Contains("alert: Abort", output);
