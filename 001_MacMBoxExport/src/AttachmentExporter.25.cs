@@ -81,8 +81,7 @@ namespace MacMBoxExport
                 // example, a 300-character name becomes 259 characters.
                 if (strActualName.Length > 255)
                 {
-                    string tempstr = "";
-                    tempstr = strActualName.Remove(255, strActualName.Length - 255);
+                    string tempstr = strActualName.Remove(255, strActualName.Length - 255);
                     strActualName = tempstr;
                     strActualName = strActualName + ".mht";
                     int j = 1;
@@ -172,8 +171,7 @@ namespace MacMBoxExport
             {
                 if (strActualName.Length > 255)
                 {
-                    string tempstr = "";
-                    tempstr = strActualName.Remove(255, strActualName.Length - 255);
+                    string tempstr = strActualName.Remove(255, strActualName.Length - 255);
                     strActualName = tempstr;
                     strActualName = strActualName + ".mht";
                     int j = 1;

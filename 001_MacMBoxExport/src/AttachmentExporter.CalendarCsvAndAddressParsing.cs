@@ -181,9 +181,8 @@ namespace MacMBoxExport
             {
                 CcList.Clear();
                 string str1 = str;
-                int No = 0;
 
-                No = str1.LastIndexOf("|");
+                int No = str1.LastIndexOf("|");
                 while (No != -1)
                 {
 
@@ -219,9 +218,8 @@ namespace MacMBoxExport
 
                 BodyListSource.Clear();
                 string str1 = str;
-                int No = 0;
 
-                No = str1.LastIndexOf("|");
+                int No = str1.LastIndexOf("|");
                 while (No != -1)
                 {
 
@@ -258,9 +256,8 @@ namespace MacMBoxExport
             {
                 BccList.Clear();
                 string str1 = str;
-                int No = 0;
 
-                No = str1.LastIndexOf("|");
+                int No = str1.LastIndexOf("|");
                 while (No != -1)
                 {
 

@@ -150,8 +150,7 @@ namespace MacMBoxExport
             try
             {
 
-                int I = 0;
-                I = strTempItem.LastIndexOf(ConstantsDll.TEN);
+                int I = strTempItem.LastIndexOf(ConstantsDll.TEN);
                 if (I != 0)
                 {
 

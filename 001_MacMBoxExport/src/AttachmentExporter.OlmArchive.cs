@@ -162,8 +162,7 @@ namespace MacMBoxExport
                     try
                     {
                         FileInfo fileInfo = new FileInfo(itemFile);
-                        string strItemName = string.Empty;
-                        strItemName = itemFile.Remove(0, strFolderPath.Length + 1);
+                        string strItemName = itemFile.Remove(0, strFolderPath.Length + 1);
                         if ((fileInfo.Attributes & FileAttributes.Directory) == FileAttributes.Directory)
                         {
                             strItemName += @"\";

@@ -229,8 +229,7 @@ namespace MacMBoxExport
 
                                 addFile = addFile + Properties.Resources.str5463 + Properties.Resources.str213 + attch.Name + Properties.Resources.str213 + Properties.Resources.str172;
 
-                                string strAtt = string.Empty;
-                                strAtt = fullPath.Remove(0, DFP.Length + 1);
+                                string strAtt = fullPath.Remove(0, DFP.Length + 1);
                                 strAtt = strAtt.Replace(Properties.Resources.str5464, Properties.Resources.str206);
 
                                 addFile = addFile + Properties.Resources.str5465 + Properties.Resources.str213 + strAtt + Properties.Resources.str213 + Properties.Resources.str5466;

@@ -123,7 +123,6 @@ namespace MacMBoxExport
             // "x" + NINE + "1.eml" is tried next.
             while (File.Exists(strActualName) == true)
             {
-                strActualName = string.Empty;
                 strActualName = DFP + TEN + str + TEN + strFileSavingName + NINE + appendingIndex.ToString() + ".eml";
                 appendingIndex += 1;
             }
@@ -135,8 +134,7 @@ namespace MacMBoxExport
                 // counter are added.
                 if (strActualName.Length > 255)
                 {
-                    string name = "";
-                    name = strActualName.Remove(256, (strActualName.Length - 256));
+                    string name = strActualName.Remove(256, (strActualName.Length - 256));
                     strActualName = name;
                     strActualName = strActualName + ".eml";
                     int i = 1;
@@ -185,8 +183,7 @@ namespace MacMBoxExport
             {
                 if (strActualPDFName.Length > 255)
                 {
-                    string name = "";
-                    name = strActualPDFName.Remove(256, (strActualPDFName.Length - 256));
+                    string name = strActualPDFName.Remove(256, (strActualPDFName.Length - 256));
                     strActualPDFName = name;
                     strActualPDFName = strActualPDFName + ".pdf";
                     int i = 1;

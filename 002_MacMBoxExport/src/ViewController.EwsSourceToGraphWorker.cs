@@ -1293,8 +1293,7 @@ namespace MacMBoxExport
                                                         }
                                                         if (mapiCal != null)
                                                         {
-                                                            string str11 = string.Empty;
-                                                            str11 = Constants.exporter.GetCalendarCSVString(mapiCal);
+                                                            string str11 = Constants.exporter.GetCalendarCSVString(mapiCal);
                                                             try
                                                             {
                                                                 File.AppendAllText(Constants.exporter.inputListFinCSVFolderInfo[iNewIndex], ConstantsDll.FOUR);

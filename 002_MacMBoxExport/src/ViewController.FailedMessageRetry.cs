@@ -460,8 +460,7 @@ namespace MacMBoxExport
                                     // 0 is added after ConstantsDll.NINE and raised until the name
                                     // is free.
                                     if (outputFileName12.Length > 250){
-                                        string strPathAdjusted111 = "";
-                                        strPathAdjusted111 = outputFileName12.Remove(250, (outputFileName12.Length - 250));
+                                        string strPathAdjusted111 = outputFileName12.Remove(250, (outputFileName12.Length - 250));
                                         outputFileName12 = strPathAdjusted111;
                                         outputFileName12 = outputFileName12 + ConstantsDll.FIVETHREE;
                                         for (int i1 = 0; File.Exists(outputFileName12); i1++)

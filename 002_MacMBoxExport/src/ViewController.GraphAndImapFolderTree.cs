@@ -198,8 +198,7 @@ namespace MacMBoxExport
 
 
                     }
-                    string fullname1 = "";
-                    fullname1 = "Contacts" + ConstantsDll.TENTWONINE + ContactCount + ConstantsDll.TENTWOEIGHT;
+                    string fullname1 = "Contacts" + ConstantsDll.TENTWONINE + ContactCount + ConstantsDll.TENTWOEIGHT;
                     try
                     {
                         // The id "Con0" marks the default contacts node; folder nodes below use
@@ -284,8 +283,7 @@ namespace MacMBoxExport
                                 // contacts node made above already covers it.
                                 if (Confolder.DisplayName != "Contacts")
                                 {
-                                    string fullname1 = "";
-                                    fullname1 = Confolder.DisplayName + ConstantsDll.TENTWONINE + ContactCount + ConstantsDll.TENTWOEIGHT;
+                                    string fullname1 = Confolder.DisplayName + ConstantsDll.TENTWONINE + ContactCount + ConstantsDll.TENTWOEIGHT;
                                     try
                                     {
                                         Node nodeTemp1 = new Node(fullname1, Confolder.DisplayName, Confolder.DisplayName, 0, 0, 1, 0, ContactCount, 0, Confolder.DisplayName, "", "", 0, "Con" + Confolder.Id);
@@ -394,9 +392,8 @@ namespace MacMBoxExport
                             // are not carried into the next label.
                             CalendarCount = 0;
 
-                            string fullname = "";
 
-                            fullname = curca.Name + ConstantsDll.TENTWONINE + CalendarCount + ConstantsDll.TENTWOEIGHT;
+                            string fullname = curca.Name + ConstantsDll.TENTWONINE + CalendarCount + ConstantsDll.TENTWOEIGHT;
                             Node nodeTemp = null;
                             try
                             {

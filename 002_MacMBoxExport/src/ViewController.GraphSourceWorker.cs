@@ -713,8 +713,7 @@ namespace MacMBoxExport
                                     if (iTT != -1)
                                     {
                                         string strTemp3 = strTempName.Substring(0, iTT);
-                                        string strCPr1 = string.Empty;
-                                        strCPr1 = Constants.exporter.ReturnLanguageText(ref strTemp3, selectedLang);
+                                        string strCPr1 = Constants.exporter.ReturnLanguageText(ref strTemp3, selectedLang);
                                         if (strCPr1.Length > 0)
                                             strTemp3 = strCPr1;
                                         if (strCPrZz.Length == 0)
@@ -732,8 +731,7 @@ namespace MacMBoxExport
                                     else
                                     {
                                         string strTemp3 = strTempName;
-                                        string strCPr1 = string.Empty;
-                                        strCPr1 = Constants.exporter.ReturnLanguageText(ref strTemp3, selectedLang);
+                                        string strCPr1 = Constants.exporter.ReturnLanguageText(ref strTemp3, selectedLang);
                                         if (strCPr1.Length > 0)
                                             strTemp3 = strCPr1;
                                         if (strCPrZz.Length == 0)
@@ -1179,8 +1177,7 @@ namespace MacMBoxExport
                                     if (iTT != -1)
                                     {
                                         string strTemp3 = strTempName.Substring(0, iTT);
-                                        string strCPr1 = string.Empty;
-                                        strCPr1 = Constants.exporter.ReturnLanguageText(ref strTemp3, selectedLang);
+                                        string strCPr1 = Constants.exporter.ReturnLanguageText(ref strTemp3, selectedLang);
                                         if (strCPr1.Length > 0)
                                             strTemp3 = strCPr1;
                                         if (strCPrZz.Length == 0)
@@ -1196,8 +1193,7 @@ namespace MacMBoxExport
                                     else
                                     {
                                         string strTemp3 = strTempName;
-                                        string strCPr1 = string.Empty;
-                                        strCPr1 = Constants.exporter.ReturnLanguageText(ref strTemp3, selectedLang);
+                                        string strCPr1 = Constants.exporter.ReturnLanguageText(ref strTemp3, selectedLang);
                                         if (strCPr1.Length > 0)
                                             strTemp3 = strCPr1;
                                         if (strCPrZz.Length == 0)
@@ -1267,8 +1263,7 @@ namespace MacMBoxExport
                                             if (iTT != -1)
                                             {
                                                 string strTemp3 = strTempName.Substring(0, iTT);
-                                                string strCPr1 = string.Empty;
-                                                strCPr1 = Constants.exporter.ReturnLanguageText(ref strTemp3, selectedLang);
+                                                string strCPr1 = Constants.exporter.ReturnLanguageText(ref strTemp3, selectedLang);
                                                 if (strCPr1.Length > 0)
                                                     strTemp3 = strCPr1;
                                                 if (strCPrZz.Length == 0)
@@ -1284,8 +1279,7 @@ namespace MacMBoxExport
                                             else
                                             {
                                                 string strTemp3 = strTempName;
-                                                string strCPr1 = string.Empty;
-                                                strCPr1 = Constants.exporter.ReturnLanguageText(ref strTemp3, selectedLang);
+                                                string strCPr1 = Constants.exporter.ReturnLanguageText(ref strTemp3, selectedLang);
                                                 if (strCPr1.Length > 0)
                                                     strTemp3 = strCPr1;
                                                 if (strCPrZz.Length == 0)

@@ -398,8 +398,7 @@ namespace MacMBoxExport
                                 if (iNextDelemenator != -1)
                                 {
                                     var CurrentFolder = PerFolder.Substring(0, iNextDelemenator);
-                                    string ModifiedFolder = string.Empty;
-                                    ModifiedFolder = Constants.exporter.ReturnLanguageText(ref CurrentFolder, selectedLang);
+                                    string ModifiedFolder = Constants.exporter.ReturnLanguageText(ref CurrentFolder, selectedLang);
                                     if (ModifiedFolder.Length > 0)
                                     {
                                         CurrentFolder = ModifiedFolder;
@@ -417,8 +416,7 @@ namespace MacMBoxExport
                                 else
                                 {
                                     var CurrentFolder = PerFolder;
-                                    string ModifiedFolder = string.Empty;
-                                    ModifiedFolder = Constants.exporter.ReturnLanguageText(ref CurrentFolder, selectedLang);
+                                    string ModifiedFolder = Constants.exporter.ReturnLanguageText(ref CurrentFolder, selectedLang);
                                     if (ModifiedFolder.Length > 0)
                                     {
                                         CurrentFolder = ModifiedFolder;
