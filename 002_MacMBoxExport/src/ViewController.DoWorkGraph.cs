@@ -22,10 +22,10 @@ namespace MacMBoxExport
         /// <summary>
         /// Signs in to an Outlook.com / Hotmail destination (export types 17 and 23) through
         /// Microsoft Graph, for the address in EWSEmail. The sign-in result goes to
-        /// ConstantsDll.resultTar; the target's Aspose Graph client (T1EL1_Tar, used for calendars)
+        /// ConstantsDll.resultTar; the target's Aspose Graph client (CreateGraphTargetClient, used for calendars)
         /// and graphClientTar are built from it, and one folder listing checks that the mailbox
         /// answers. Tab2_EWSLoginThread waits for ConstantsDll.iAsyncThreadRet to leave zero, so
-        /// every exit sets it, and only after T1EL1_Tar, which resets it. Returns 1 on failure and
+        /// every exit sets it, and only after CreateGraphTargetClient, which resets it. Returns 1 on failure and
         /// the zero constant on success.
         /// </summary>
         public async Task<int> Tab2EWS_LoginO()
@@ -48,7 +48,7 @@ namespace MacMBoxExport
                     ConstantsDll.iAsyncThreadRet = 1;
                     return 1;
                 }
-                await T1EL1_Tar().ConfigureAwait(false);
+                await CreateGraphTargetClient().ConfigureAwait(false);
                 Constants.exporter.CreateMSGraphObjTar();
                 // The first call on the new client. A wrong account or a mailbox without mail
                 // access surfaces here as an exception.

@@ -35,13 +35,13 @@ namespace MacMBoxExport
                 public delegate void UpdateTab4Status ();
 		#endregion
 
-		#region T1EL
+		#region CreateGraphSourceClient
 		/// <summary>
 		/// Builds the source-side Graph client and stores it, with its token provider, in
 		/// ConstantsDll for later calls. Returns 1 only when setup throws. A failing folder listing
 		/// is swallowed, so the method still returns 0.
 		/// </summary>
-		async Task<int> T1EL1()
+		async Task<int> CreateGraphSourceClient()
 		{
 			try
 			{
@@ -91,12 +91,12 @@ namespace MacMBoxExport
 			return 0;
 		}
 		#endregion
-		#region T1EL_Tar
+		#region CreateGraphTargetClient
 		/// <summary>
-		/// Target-side counterpart of T1EL1. It fills EMLTAR, tokenProviderTar and clientTar
+		/// Target-side counterpart of CreateGraphSourceClient. It fills EMLTAR, tokenProviderTar and clientTar
 		/// instead and uses the same 0/1 return codes.
 		/// </summary>
-		async Task<int> T1EL1_Tar()
+		async Task<int> CreateGraphTargetClient()
 		{
 			try
 			{

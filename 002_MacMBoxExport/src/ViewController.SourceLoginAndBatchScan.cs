@@ -523,7 +523,7 @@ namespace MacMBoxExport
                     ConstantsDll.result = await publicClientApp.AcquireTokenInteractive(scopes).WithLoginHint(Tab1SourceEmail).ExecuteAsync().ConfigureAwait(false);
                     ConstantsDll.lastAcquiredAccessTokenInMS = ConstantsDll.GetCurrentTimeInMS();
                     authenticationResultSource = ConstantsDll.result;
-                    await T1EL1();
+                    await CreateGraphSourceClient();
                     ConstantsDll.iAsyncThreadRet = 1;
                     BeginInvokeOnMainThread(() =>
                     {
