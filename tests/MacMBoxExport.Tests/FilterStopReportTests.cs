@@ -139,8 +139,9 @@ namespace MacMBoxExport.Tests
             string dest = dir.Sub("out"), home = dir.Sub("home");
             try
             {
-                string output = Session.Run(string.Format(SignIn, account, dest) + "click Tab2StartBackup\nwait 2\nanswer 1000\n" +
-                    "click StopButton\nwait 120\nshow Tab4Table\nquit\n", home);
+                string output = Session.Run(string.Format(SignIn, account, dest) + "click Tab2StartBackup\n", home,
+                    () => Directory.GetFiles(dest, "*.eml", SearchOption.AllDirectories).Length > 0,
+                    "answer 1000\nclick StopButton\nwait 120\nshow Tab4Table\nquit\n");
 
                 Assert.Contains("alert: Abort", output);
                 Assert.Contains("alert: Conversion Aborted", output);

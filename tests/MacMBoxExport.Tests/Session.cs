@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
+using System.Threading;
 
 namespace MacMBoxExport.Tests
 {
@@ -52,7 +53,8 @@ namespace MacMBoxExport.Tests
             }
         }
 
-        public static string Run(string actions, string home = null)
+        // With ready given, the actions after it are sent once ready() holds (within two minutes).
+        public static string Run(string actions, string home = null, Func<bool> ready = null, string then = "")
         {
             var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "MacMBoxExport.dll"))
             {
@@ -78,6 +80,10 @@ namespace MacMBoxExport.Tests
             {
                 var error = program.StandardError.ReadToEndAsync();
                 program.StandardInput.Write(actions.Replace("\r", ""));
+                program.StandardInput.Flush();
+                for (var waited = Stopwatch.StartNew(); ready != null && !ready() && waited.Elapsed.TotalMinutes < 2;)
+                    Thread.Sleep(20);
+                program.StandardInput.Write(then);
                 program.StandardInput.Close();
                 string output = program.StandardOutput.ReadToEnd();
                 if (!program.WaitForExit(600000))
