@@ -78,6 +78,7 @@ namespace MacMBoxExport.Tests
             }
             using (var program = Process.Start(start))
             {
+                var output = program.StandardOutput.ReadToEndAsync();
                 var error = program.StandardError.ReadToEndAsync();
                 program.StandardInput.Write(actions.Replace("\r", ""));
                 program.StandardInput.Flush();
@@ -85,10 +86,9 @@ namespace MacMBoxExport.Tests
                     Thread.Sleep(20);
                 program.StandardInput.Write(then);
                 program.StandardInput.Close();
-                string output = program.StandardOutput.ReadToEnd();
                 if (!program.WaitForExit(600000))
                     program.Kill(true);
-                return output + error.Result;
+                return output.Result + error.Result;
             }
         }
     }
