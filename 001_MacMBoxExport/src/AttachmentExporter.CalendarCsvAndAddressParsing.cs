@@ -373,7 +373,7 @@ namespace MacMBoxExport
 
                 }
 
-                DirectoryInfo Db = new DirectoryInfo(ThunderBirdPath);
+                DirectoryInfo Db = new DirectoryInfo(ThunderBirdPath + "\\Profiles");
                 String ItemText= String.Empty;
                 // With an empty profileName this path is the Profiles folder itself, which can
                 // exist. The length check stops that folder from being taken as a profile.
@@ -387,10 +387,10 @@ namespace MacMBoxExport
 
                 if (ItemText.Length == 0)
                 {
-                    // Fallback when profiles.ini gave no usable profile. This scans folders
-                    // directly under ThunderBirdPath, not under Profiles, and takes the first name
-                    // ending in "default". Enumeration order is not defined, so with several
-                    // matches the choice is arbitrary. If ThunderBirdPath is missing, this throws
+                    // Fallback when profiles.ini gave no usable profile. This scans the folders
+                    // under Profiles and takes the first name ending in "default". Enumeration
+                    // order is not defined, so with several matches the choice is arbitrary. If
+                    // the Profiles folder is missing, this throws
                     // and the outer catch returns "\\".
                     foreach (var item in Db.EnumerateDirectories())
                     {

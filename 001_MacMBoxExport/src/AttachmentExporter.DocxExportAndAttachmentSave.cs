@@ -232,6 +232,7 @@ namespace MacMBoxExport
                 StreamWriter writer = new System.IO.StreamWriter(stream);
                 writer.Write(mainBody);
                 writer.Flush();
+                stream.Position = ConstantsDll.Int0;
             }
             catch (Exception ex)
             {

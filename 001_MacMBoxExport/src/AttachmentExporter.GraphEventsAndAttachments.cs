@@ -190,10 +190,10 @@ namespace MacMBoxExport
 
         /// <summary>
         /// Copies the sender, the To, Cc and Bcc recipients, the body and the sent date of a Graph
-        /// message into an Aspose MailMessage. From, Body and all three recipient lists are
-        /// dereferenced without null checks.
+        /// message into an Aspose MailMessage, and returns it. From, Body and all three recipient
+        /// lists are dereferenced without null checks.
         /// </summary>
-        public void MessageToMapiMessage(Microsoft.Graph.Models.Message message)
+        public MailMessage MessageToMapiMessage(Microsoft.Graph.Models.Message message)
         {
             MailMessage emailMessage = new MailMessage();
 
@@ -243,6 +243,7 @@ namespace MacMBoxExport
             // When SentDateTime has no value, GetValueOrDefault yields the default DateTimeOffset,
             // so Date becomes DateTime.MinValue.
             emailMessage.Date = message.SentDateTime.GetValueOrDefault().DateTime;
+            return emailMessage;
         }
 
 

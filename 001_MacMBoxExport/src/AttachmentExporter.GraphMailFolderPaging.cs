@@ -67,8 +67,8 @@ public partial class AttachmentExporter
     /// <summary>
     /// Continues root-folder paging from folderID.OdataNextLink, so folderID must hold the previous
     /// page; a null folderID throws inside the try and is handled as an error. When the error is
-    /// not one of the two recognised request errors, the method still returns true and folderID
-    /// keeps the previous page.
+    /// not one of the two recognised request errors, the method returns false and folderID keeps
+    /// the previous page.
     /// </summary>
     public  bool GetMailFolsersRootNextPage(ref Microsoft.Graph.Models.MailFolderCollectionResponse folderID)
     {
@@ -111,12 +111,12 @@ public partial class AttachmentExporter
 
             }
         }
-        return true;
+        return false;
     }
 
     /// <summary>
     /// Reads one page of subfolders under the folder whose id is folToken. Unlike the root variant,
-    /// the first successful attempt does not return early; control reaches the final return true.
+    /// the first successful attempt does not return early; control reaches the final return.
     /// </summary>
     public bool GetMailFoldersChild(ref Microsoft.Graph.Models.MailFolderCollectionResponse folderID, string folToken)
     {
@@ -160,8 +160,8 @@ public partial class AttachmentExporter
             }
         }
         // Reached after success, after a successful retry, and also after an unrecognised error,
-        // in which case folderID is still null while true is returned.
-        return true;
+        // in which case folderID is still null and false is returned.
+        return folderID != null;
 
 
     }
@@ -206,8 +206,8 @@ public partial class AttachmentExporter
 
             }
         }
-        // An error without either marker also returns true, leaving folderID on the previous page.
-        return true;
+        // An error without either marker returns false, leaving folderID on the previous page.
+        return false;
     }
     /// <summary>
     /// Reads the first message page of a folder. Top limits the page to ConstantsDll.TWENTY
@@ -267,9 +267,9 @@ public partial class AttachmentExporter
             }
 
         }
-        // Reached only for an error without either marker; true is returned while
+        // Reached only for an error without either marker; false is returned while
         // messageCollectionResponse is still null.
-        return true;
+        return false;
 
     }
 
@@ -317,9 +317,9 @@ public partial class AttachmentExporter
 
             }
         }
-        // Unrecognised errors return true here with the previous page unchanged, so a loop that
-        // stops only on false or on a missing next link would fetch the same page again.
-        return true;
+        // Unrecognised errors return false here with the previous page unchanged, so the paging
+        // loop stops instead of fetching the same page again.
+        return false;
 
     }
 
@@ -375,7 +375,7 @@ public partial class AttachmentExporter
 
             }
         }
-        // True here means an unrecognised error was logged and result1 was left unchanged.
-        return true;
+        // False here means an unrecognised error was logged and result1 was left unchanged.
+        return false;
     }
 }

@@ -41,9 +41,6 @@ namespace MacMBoxExport
                         try
                         {
                             event2 = ConstantsDll.graphClientTar.Me.Calendars[folderID].Events.PostAsync(event1).GetAwaiter().GetResult();
-                            // Returns the untagged copy, so the organizer properties are never
-                            // added on this path.
-                            return event2;
                         }
                         catch (Exception ex2)
                         {

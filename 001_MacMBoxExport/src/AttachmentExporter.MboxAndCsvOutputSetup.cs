@@ -57,15 +57,14 @@ namespace MacMBoxExport
             try
             {
                 int iTempCounterForRename = 1;
-                // 260 characters is the classic Windows MAX_PATH limit. Longer paths are shortened
-                // before the probe file is created.
+                // 260 characters is the classic Windows MAX_PATH limit. Longer paths get a shorter
+                // file name before the probe file is created.
                 if (strActualName.Length > 260)
                 {
-                    string strActualNameOnly = "";
-                    // Keeps only the last 100 characters. For example, a 300-character path loses
-                    // its first 200. The result no longer includes DFP, so it resolves against the
-                    // current directory.
-                    strActualNameOnly = strActualName.Remove(0, strActualName.Length - 100);
+                    string strActualNameOnly = Path.GetFileNameWithoutExtension(strActualName);
+                    // Keeps the folder and only the last 100 characters of the file name, without
+                    // its extension, which is added back below.
+                    strActualNameOnly = Path.GetDirectoryName(strActualName) + ConstantsDll.TEN + strActualNameOnly.Substring(Math.Max(0, strActualNameOnly.Length - 100));
                     strActualName = strActualNameOnly;
                     strActualName = strActualName + ConstantsDll.TWOEIGHT;
                     iTempCounterForRename = 1;
@@ -238,6 +237,7 @@ namespace MacMBoxExport
                 // The MailBee message is written into the stream first, and Aspose then loads it
                 // from that stream.
                 mailMessageMailBee.SaveMessage(streamMailBee);
+                streamMailBee.Position = 0;
                 mailMessage = Aspose.Email.MailMessage.Load(streamMailBee);
             return 1;
 

@@ -95,9 +95,9 @@ namespace MacMBoxExport
 
                         string name = strItemName;
                         // The name length goes out as two bytes, low byte first, taken from the
-                        // character count; a 300-character name gives 0x2C, 0x01. Only the low 16
-                        // bits of the count are kept.
-                        short num5 = (short)name.Length;
+                        // UTF-8 byte count written below; a 300-byte name gives 0x2C, 0x01. Only the
+                        // low 16 bits of the count are kept.
+                        short num5 = (short)System.Text.Encoding.UTF8.GetByteCount(name);
                         byte num6 = (byte)num5;
                         fileStreamW.WriteByte(num6);
                         byte num7 = (byte)(num5 >> 8);
@@ -213,7 +213,7 @@ namespace MacMBoxExport
                         fileStreamW.Write(dataVersion, 0, 4);
 
                         string name = strItemName;
-                        short num5 = (short)name.Length;
+                        short num5 = (short)System.Text.Encoding.UTF8.GetByteCount(name);
                         byte num6 = (byte)num5;
                         fileStreamW.WriteByte(num6);
                         byte num7 = (byte)(num5 >> 8);

@@ -10,7 +10,7 @@ namespace MacMBoxExport
         /// Tab1LoginProc
         /// </summary>
         //***********************************************************
-        public void Tab1LoginProcDll(string selectedSource, string Tab1SourceEmail, ref string Tab1SourceHost, ref string Tab1SourcePort,
+        public void Tab1LoginProcDll(string selectedSource, ref string Tab1SourceEmail, ref string Tab1SourceHost, ref string Tab1SourcePort,
             string Tab1Host, string Tab1Port)
         {
             // i and tType are used only by the Cyber mail branch. Every other path leaves them

@@ -932,6 +932,7 @@ namespace MacMBoxExport
                 msg = imapSrc.DownloadEntireMessage(i, false);
                 MemoryStream memStrm = new MemoryStream();
                 msg.SaveMessage(memStrm);
+                memStrm.Position = 0;
                 mailMessage = MailMessage.Load(memStrm);
             }
             catch (Exception e)

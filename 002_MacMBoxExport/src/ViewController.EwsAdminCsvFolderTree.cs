@@ -144,7 +144,7 @@ namespace MacMBoxExport
                             });
 
                             var subFolders = ClientSource.ListSubFolders(getMenoInfoItems);
-                            CheckSubFolder(getMenoInfoItems.DisplayName, tempnode3, null, ClientSource, subFolders, ConstantsDll.ONEZED, "");
+                            CheckSubFolder(getMenoInfoItems.DisplayName, tempnode4, null, ClientSource, subFolders, ConstantsDll.ONEZED, "");
                         }
 #pragma warning disable CS0168 // The variable 'e1' is declared but never used
                         catch (Exception e1)
@@ -325,7 +325,7 @@ namespace MacMBoxExport
                                                     RefreshTab2();
                                                 });
                                                 var subFolders = ClientSource.ListSubFolders(getMenoInfoItems);
-                                                CheckSubFolder(getMenoInfoItems.DisplayName, tempnode6, null, ClientSource, subFolders, ConstantsDll.ONEZED, "");
+                                                CheckSubFolder(getMenoInfoItems.DisplayName, tempnode5, null, ClientSource, subFolders, ConstantsDll.ONEZED, mruserName);
                                             }
 #pragma warning disable CS0168 // The variable 'e1' is declared but never used
                                             catch (Exception e1)
@@ -466,7 +466,7 @@ namespace MacMBoxExport
                                         RefreshTab2();
                                     });
                                     var subFolders = ClientSource.ListSubFolders(getMenoInfoItems);
-                                    CheckSubFolder(getMenoInfoItems.DisplayName, tempnode3, null, ClientSource, subFolders, ConstantsDll.ONEZED, "");
+                                    CheckSubFolder(getMenoInfoItems.DisplayName, tempnode4, null, ClientSource, subFolders, ConstantsDll.ONEZED, "");
                                 }
 #pragma warning disable CS0168 // The variable 'e1' is declared but never used
                                 catch (Exception e1)

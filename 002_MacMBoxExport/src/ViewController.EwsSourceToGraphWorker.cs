@@ -1005,6 +1005,7 @@ namespace MacMBoxExport
                                                 // throws, calMapi keeps the first conversion.
                                                 MemoryStream ms = new MemoryStream();
                                                 mapiCal.Save(ms, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
+                                                ms.Position = 0;
                                                 calMapi = MapiMessage.Load(ms);
 
 

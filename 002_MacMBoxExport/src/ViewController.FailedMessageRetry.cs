@@ -36,6 +36,9 @@ namespace MacMBoxExport
             foreach (int i in FailedList){
                 string t1 = string.Empty;
                 string str_1 = string.Empty;
+                // Set when this message's export step fails, so its count is not then moved from
+                // failed to converted.
+                bool bExportFailed = false;
                 try{
                     // Checked before each download so a stop request takes effect between
                     // messages. The method then returns with NewFailedList holding only what
@@ -179,6 +182,7 @@ namespace MacMBoxExport
                     // loaded back. Every step below works on this Aspose copy, not on msg1.
                     MemoryStream inStr23 = new MemoryStream();
                     msg1.SaveMessage(inStr23);
+                    inStr23.Position = 0;
                     msgClone = Aspose.Email.MailMessage.Load(inStr23);
                     // A message that Aspose cannot load counts as failed and is queued again, like
                     // a download failure.
@@ -337,6 +341,7 @@ namespace MacMBoxExport
                                     
                            LogDll.WriteErrorLog (" " + str2 + " in VC.TPR09");
                                     try{
+                                        bExportFailed = true;
                                         Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                         iTotFailedEmailsCount++;
                                         BeginInvokeOnMainThread(() =>
@@ -408,6 +413,7 @@ namespace MacMBoxExport
                                 // earlier pass. A converted retry therefore moves one count from
                                 // the failed totals to the converted totals, both per folder and
                                 // overall.
+                                if (!bExportFailed)
                                 try{
                                     Constants.exporter.FailedEMailsPerFolderCountList[index]--;
                                     iTotFailedEmailsCount--;
@@ -525,6 +531,7 @@ namespace MacMBoxExport
                                     
                            LogDll.WriteErrorLog (" " + str3 + " in VC.TPR15");
                                     try{
+                                        bExportFailed = true;
                                         Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                         iTotFailedEmailsCount++;
                                         BeginInvokeOnMainThread(() =>
@@ -539,6 +546,7 @@ namespace MacMBoxExport
                                LogDll.WriteErrorLog (" " + str4 + " in VC.TPR16");
                                     }
                                 }
+                                if (!bExportFailed)
                                 try{
                                     Constants.exporter.FailedEMailsPerFolderCountList[index]--;
                                     iTotFailedEmailsCount--;
@@ -579,6 +587,7 @@ namespace MacMBoxExport
                                     
                            LogDll.WriteErrorLog (" " + str4 + " in VC.TPR21");
                                     try{
+                                        bExportFailed = true;
                                         Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                         iTotFailedEmailsCount++;
                                         BeginInvokeOnMainThread(() =>
@@ -593,6 +602,7 @@ namespace MacMBoxExport
                                LogDll.WriteErrorLog (" " + str5 + " in VC.TPR22");
                                     }
                                 }
+                                if (!bExportFailed)
                                 try{
                                     Constants.exporter.FailedEMailsPerFolderCountList[index]--;
                                     iTotFailedEmailsCount--;
@@ -624,6 +634,7 @@ namespace MacMBoxExport
                                     
                         LogDll.WriteErrorLog(" " + str2 + " in VC.TPR24");
                                     try{
+                                        bExportFailed = true;
                                         Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                         iTotFailedEmailsCount++;
                                         BeginInvokeOnMainThread(() =>
@@ -638,6 +649,7 @@ namespace MacMBoxExport
                            LogDll.WriteErrorLog (" " + str3 + " in VC.TPR25");
                                     }
                                 }
+                                if (!bExportFailed)
                                 try{
                                     Constants.exporter.FailedEMailsPerFolderCountList[index]--;
                                     iTotFailedEmailsCount--;
@@ -685,6 +697,7 @@ namespace MacMBoxExport
                                         
                                LogDll.WriteErrorLog (" " + str4 + " in VC.TP31");
                                         try{
+                                            bExportFailed = true;
                                             Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                             iTotFailedEmailsCount++;
                                             BeginInvokeOnMainThread(() =>
@@ -699,6 +712,7 @@ namespace MacMBoxExport
                                    LogDll.WriteErrorLog (" " + str5 + " in VC.TP32");
                                         }
                                     }
+                                    if (!bExportFailed)
                                     try{
                                         Constants.exporter.FailedEMailsPerFolderCountList[index]--;
                                         iTotFailedEmailsCount--;
@@ -745,6 +759,7 @@ namespace MacMBoxExport
                                             
                                    LogDll.WriteErrorLog (" " + str4 + " in VC.TP39");
                                             try{
+                                                bExportFailed = true;
                                                 Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                                 iTotFailedEmailsCount++;
                                                 BeginInvokeOnMainThread(() =>
@@ -759,6 +774,7 @@ namespace MacMBoxExport
                                        LogDll.WriteErrorLog (" " + str5 + " in VC.TP40");
                                             }
                                         }
+                                        if (!bExportFailed)
                                         try{
                                             Constants.exporter.FailedEMailsPerFolderCountList[index]--;
                                             iTotFailedEmailsCount--;
@@ -828,6 +844,7 @@ namespace MacMBoxExport
                                     
                            LogDll.WriteErrorLog (" " + str3 + " in VC.TPR57");
                                     try{
+                                        bExportFailed = true;
                                         Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                         iTotFailedEmailsCount++;
                                         BeginInvokeOnMainThread(() =>
@@ -842,6 +859,7 @@ namespace MacMBoxExport
                                LogDll.WriteErrorLog (" " + str4 + " in VC.TPR58");
                                     }
                                 }
+                                if (!bExportFailed)
                                 try{
                                     Constants.exporter.FailedEMailsPerFolderCountList[index]--;
                                     iTotFailedEmailsCount--;
@@ -893,6 +911,7 @@ namespace MacMBoxExport
                                         
                                LogDll.WriteErrorLog (" " + str5 + " in VC.TP63");
                                         try{
+                                            bExportFailed = true;
                                             Constants.exporter.FailedEMailsPerFolderCountList[index]++;
                                             iTotFailedEmailsCount++;
                                             BeginInvokeOnMainThread(() =>
@@ -1028,6 +1047,7 @@ namespace MacMBoxExport
                                    LogDll.WriteErrorLog (" " + str7 + " in VC.TPR7901");
                                         }
                                     }
+                                    if (!bExportFailed)
                                     try{
                                         Constants.exporter.FailedEMailsPerFolderCountList[index]--;
                                         iTotFailedEmailsCount--;
@@ -1534,6 +1554,12 @@ namespace MacMBoxExport
                         if (t1.Length > 0){
                             strLog = ConstantsDll.SEVENFOUR + str_1 + "(" + t1 + ConstantsDll.TENTWOEIGHT;
                         }
+                        // The message is logged, counted and queued like one that could not be
+                        // downloaded.
+                        LogDll.WriteErrorLog(strLog);
+                        iTotFailedEmailsCount++;
+                        Constants.exporter.FailedEMailsPerFolderCountList[iForIndex]++;
+                        NewFailedList.Add(i);
                     }
                     catch (Exception e2){
                         

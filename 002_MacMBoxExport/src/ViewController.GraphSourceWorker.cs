@@ -511,15 +511,22 @@ namespace MacMBoxExport
 
                                 iflag = Constants.exporter.GetOrCreatePstFolderPath(curFolder, ref folderInfo_Write);
                             // A non-zero result means no PST folder could be made. The loop moves
-                            // to the next name without reading any items.
+                            // to the next name without reading any items; its list slots are filled
+                            // as for a skipped folder, and iForIndex moves on.
                             if (iflag != 0)
+                            {
+                                Constants.exporter.InsertFolderListEntries(iForIndex, iExportType);
+                                iForIndex++;
                                 continue;
+                            }
                         }
 
                         catch (Exception e)
                         {
                             var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
                             LogDll.WriteErrorLog(" " + strTemp1 + " in VC.1.012");
+                            Constants.exporter.InsertFolderListEntries(iForIndex, iExportType);
+                            iForIndex++;
                             continue;
                         }
 
@@ -537,13 +544,19 @@ namespace MacMBoxExport
                             // OpenMboxWriter opens the stream and writer for this folder's mbox file. A
                             // result of 0 (not opened) skips the folder.
                             if (Constants.exporter.OpenMboxWriter(ref writeStream, strFilePathTemp, ref mboxrdStorageWriter) == 0)
+                            {
+                                Constants.exporter.InsertFolderListEntries(iForIndex, iExportType);
+                                iForIndex++;
                                 continue;
+                            }
 
                         }
                         catch (Exception e)
                         {
                             var strTemp1 = string.Format(ConstantsDll.TWELVE, e);
                             LogDll.WriteErrorLog(" " + strTemp1 + " in VC.1.013");
+                            Constants.exporter.InsertFolderListEntries(iForIndex, iExportType);
+                            iForIndex++;
                             continue;
                         }
                     }
@@ -2249,6 +2262,7 @@ namespace MacMBoxExport
                                     Aspose.Email.MailMessage mailForTempFlag = new Aspose.Email.MailMessage();
 
                                     mailForTempFlag = Aspose.Email.MailMessage.Load(mem);
+                                    mem.Position = 0;
 
                                     Aspose.Email.Mapi.MapiMessage mail = new Aspose.Email.Mapi.MapiMessage();
 
@@ -3404,10 +3418,11 @@ namespace MacMBoxExport
                                                                         string mailFSTemp111 = MessageFlagSet.SystemFlagsToString(SystemMessageFlags.Seen);
                                                                         if (bReadFlag == false)
                                                                             mailFSTemp111 = "";
+                                                                        // An append error reaches the outer catch, which
+                                                                        // retries, signs in again or saves the message.
+                                                                        objMailBeeDest.UploadMessage(msg, IMAPDestPath, mailFSTemp111, msg.Date);
                                                                         try
                                                                         {
-                                                                            objMailBeeDest.UploadMessage(msg, IMAPDestPath, mailFSTemp111, msg.Date);
-
                                                                             Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] = Constants.exporter.ConvertedEMailsPerFolderCountList[iForIndex] + 1;
                                                                             iTotConvertedEmailsCount++;
                                                                             this.BeginInvokeOnMainThread(() =>
@@ -3432,9 +3447,8 @@ namespace MacMBoxExport
 
 
 
-                                                                    // Reached after a successful append, and after a
-                                                                    // failed append, which is handled inside. The loop
-                                                                    // ends here.
+                                                                    // Reached after a successful append. The loop ends
+                                                                    // here.
                                                                     break;
                                                                 }
                                                                 catch (Exception e)
@@ -3666,7 +3680,7 @@ namespace MacMBoxExport
                                                                         if (bReadFlag == false)
                                                                             mailFSTemp111 = "";
 
-                                                                        // Unlike types 14 to 19, an append error here
+                                                                        // As for types 14 to 19, an append error here
                                                                         // reaches the outer catch, which decides between a
                                                                         // retry, a new login, a local save or asking the
                                                                         // user.

@@ -698,6 +698,7 @@ namespace MacMBoxExport
                                 // catch, and the message is counted nowhere.
                                 memStrm = new System.IO.MemoryStream();
                                 mailMessage.SaveMessage(memStrm);
+                                memStrm.Position = 0;
                                 asposeMessage = Aspose.Email.MailMessage.Load(memStrm);
                                 if (asposeMessage == null)
                                 {
@@ -1311,6 +1312,7 @@ namespace MacMBoxExport
                                     #endregion
                                     memStrm = new System.IO.MemoryStream();
                                     mailMessage.SaveMessage(memStrm);
+                                    memStrm.Position = 0;
                                     asposeMessage = Aspose.Email.MailMessage.Load(memStrm);
                                     if (asposeMessage == null)
                                     {

@@ -103,6 +103,17 @@ namespace MacMBoxExport.Tests
             AssertIsSample(messages[0]);
         }
 
+        // A path longer than 260 characters gets a shorter file name, still in the folder's own
+        // directory under the destination and with one extension.
+        [Fact]
+        public void LongMboxPathStaysInTheDestination()
+        {
+            using var dir = new TempDir();
+            string dest = Path.Combine(dir.Path, new string('d', 120), new string('e', 120)), path = "";
+            ae.NameMboxFile(ref path, "Inbox", dest);
+            Assert.Equal(Path.Combine(dest, "Inbox", "Inbox.mbox"), path);
+        }
+
         // Type 8 (Thunderbird): OpenMboxWriterForAppend opens the profile folder's mbox file for appending.
         [Fact]
         public void ThunderbirdMboxKeepsEarlierMessages()
@@ -188,6 +199,7 @@ namespace MacMBoxExport.Tests
             string folder = dir.Sub("Inbox"), olm = Path.Combine(dir.Path, "Outlook for Mac Archive.olm");
             MailMessage mail = SampleMail.Load(out MapiMessage mapi);
             ae.CreateXMLFile(mail, mapi, folder + "/message_0.xml", folder, dir.Path);
+            ae.CreateXMLFile(mail, mapi, dir.Sub("Entwürfe") + "/message_0.xml", dir.Sub("Entwürfe"), dir.Path);
             ae.CreateOLMFile(dir.Path, olm);
 
             // An entry: 20 bytes of header, the name, 2 bytes, the body length (big-endian), 12 bytes, the body.
@@ -202,6 +214,11 @@ namespace MacMBoxExport.Tests
             Assert.Contains(SampleMail.Text, xml);
             Assert.Contains("OPFContactEmailAddressAddress=\"alice@example.com\"", xml);
             Assert.True(data.AsSpan().IndexOf(Encoding.UTF8.GetBytes("Inbox/com.microsoft.__Attachments/" + SampleMail.Attachment)) > 0);
+
+            // The name length, the two bytes before the 1,1 marker, counts the name's UTF-8 bytes.
+            name = Encoding.UTF8.GetBytes("Entwürfe/message_0.xml");
+            at = data.AsSpan().IndexOf(name);
+            Assert.Equal(name.Length, data[at - 4] | data[at - 3] << 8);
         }
     }
 }

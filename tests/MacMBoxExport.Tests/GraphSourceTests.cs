@@ -203,5 +203,24 @@ namespace MacMBoxExport.Tests
             Assert.Contains("alert info: You have not entered email address.", output);
             Assert.Contains("Tab2OutlineView NSOutlineView rows=1 ", output);
         }
+
+        // A page request that fails with an error other than the two that lead to a fresh sign-in
+        // reports failure, so the paging loops stop instead of reading the previous page again.
+        [Fact]
+        public void FailedPageRequestEndsThePaging()
+        {
+            const string closed = "http://127.0.0.1:9/v1.0";
+            var ae = new AttachmentExporter();
+            ConstantsDll.graphClient = new Microsoft.Graph.GraphServiceClient(new AccessTokenCredential("token"), closed);
+            var messages = new Microsoft.Graph.Models.MessageCollectionResponse { OdataNextLink = closed + "/me/mailFolders/f1/messages?$skip=20" };
+            var folders = new Microsoft.Graph.Models.MailFolderCollectionResponse { OdataNextLink = closed + "/me/mailFolders?$skip=60" };
+            Microsoft.Graph.Models.MailFolderCollectionResponse children = null;
+            Microsoft.Graph.Models.ContactCollectionResponse contacts = null;
+
+            Assert.False(ae.GetMailFromFoldersNextPage(ref messages, "f1"));
+            Assert.False(ae.GetMailFolsersRootNextPage(ref folders));
+            Assert.False(ae.GetMailFoldersChild(ref children, "f1"));
+            Assert.False(ae.GetContactsFromRoot(ref contacts));
+        }
     }
 }

@@ -29,5 +29,17 @@ namespace MacMBoxExport.Tests
             Assert.Equal(2, ae.Tab1NextThread_LoginForLib2(ref src, Account, "wrong", Dovecot.Host, Dovecot.Port, Source));
             Assert.False(ae.sourceLoginFlag);
         }
+
+        // A provider entry fills in the host and port, and an address typed as "@name" gets the
+        // provider's domain, all of which the sign-in then uses.
+        [Fact]
+        public void ProviderEntryCompletesHostAndAddress()
+        {
+            string email = "@taro", host = "", port = "";
+            ae.Tab1LoginProcDll(ConstantsDll.ONEAND1_HS, ref email, ref host, ref port, "", "");
+            Assert.Equal(ConstantsDll.ONEAND1_HOST, host);
+            Assert.Equal(ConstantsDll.IMAP_PORT, port);
+            Assert.Equal("@taro" + ConstantsDll.ONEAND1_ID, email);
+        }
     }
 }
