@@ -971,6 +971,7 @@ namespace MacMBoxExport
                                             }
                                             var saveOptions2 = new Aspose.Words.Loading.HtmlLoadOptions();
                                             saveOptions2.ResourceLoadingCallback = new HTMLCallBack();
+                                            sourceByteArray572.Position = 0;
                                             Aspose.Words.Document doc2 = new Aspose.Words.Document(sourceByteArray572, saveOptions2);
                                             doc2.ResourceLoadingCallback = new HTMLCallBack();
                                             doc2.Save(outputFileName121, Aspose.Words.SaveFormat.Pdf);

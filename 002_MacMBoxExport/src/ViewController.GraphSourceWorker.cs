@@ -797,8 +797,8 @@ namespace MacMBoxExport
                                 // Type 18 swaps TEN separators for NINE, so the whole source path
                                 // becomes one flat folder name.
                                 strTemp = strTemp.Replace(ConstantsDll.TEN, ConstantsDll.NINE);
-                                // Type 18 folder names are limited to 20 characters. Shorter names
-                                // skip this block, and no folder is created here for them.
+                                // Type 18 folder names are limited to 20 characters. A shorter
+                                // name is created as it stands.
                                 if (strTemp.Length > 20)
                                 {
                                     strTemp = strTemp.Substring(0, 20);
@@ -875,6 +875,14 @@ namespace MacMBoxExport
                                             Constants.exporter.CreateIMAPFolder(ref strTemp, imapClientDest);
                                         }
                                     }
+                                }
+                                else if (iTest == 1)
+                                {
+                                    Constants.exporter.CreateIMAPFolderMailBee(ref strTemp, objMailBeeDest, ind);
+                                }
+                                else
+                                {
+                                    Constants.exporter.CreateIMAPFolder(ref strTemp, imapClientDest);
                                 }
                             }
                             else if (iExportType == 13)
@@ -3115,6 +3123,7 @@ namespace MacMBoxExport
                                                                 }
                                                                 var lo = new Aspose.Words.Loading.HtmlLoadOptions();
                                                                 lo.ResourceLoadingCallback = new HTMLCallBack();
+                                                                stream.Position = 0;
                                                                 Aspose.Words.Document doc1 = new Aspose.Words.Document(stream, lo);
                                                                 doc1.ResourceLoadingCallback = new HTMLCallBack();
                                                                 doc1.Save(strPDFFileTemp, Aspose.Words.SaveFormat.Pdf);

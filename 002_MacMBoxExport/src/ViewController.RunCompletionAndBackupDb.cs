@@ -342,7 +342,7 @@ namespace MacMBoxExport
 			// lastID stays 0 unless an existing folder row is found, so a new folder, a missing
 			// user row or a logged exception all mean processing starts from the beginning.
 			lastID = 0;
-			string db_path = "/Users/appuser/Projects/DB/Backup.db";
+			string db_path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Projects/DB/Backup.db");
 			if (!File.Exists(db_path))
 			{
 				return false;
@@ -479,7 +479,7 @@ namespace MacMBoxExport
 		/// </summary>
 		public bool UpdateFolderTable(FolderTableRecord obj)
         {
-			string db_path = "/Users/appuser/Projects/DB/Backup.db";
+			string db_path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Projects/DB/Backup.db");
 			if (!File.Exists(db_path))
 			{
 				return false;
@@ -531,7 +531,7 @@ namespace MacMBoxExport
 			UsersTableList.Clear();
 			RootTableIndex = 0;
 			// if file doesnt exist
-			string db_path = "/Users/appuser/Projects/DB/Backup.db";
+			string db_path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Projects/DB/Backup.db");
 			if (!File.Exists(db_path))
 			{
 				return false;
