@@ -369,8 +369,9 @@ namespace MacMBoxExport
                 }
             }
 
-            // Tab1SourceEmail, Tab1SourceHost and Tab1SourcePort are filled through ref here from the source type
-            // and the typed host and port. This must finish before the login worker below starts.
+            // Tab1SourceEmail, Tab1SourceHost and Tab1SourcePort are filled through ref here from
+            // the source type and the typed host and port. This must finish before the login
+            // worker below starts.
             Constants.exporter.Tab1LoginProcDll(selectedSource, ref Tab1SourceEmail, ref Tab1SourceHost, ref Tab1SourcePort, Tab1Host.StringValue.Trim(), Tab1Port.StringValue.Trim());
 
             Tab1ProgressBar.StartAnimation(this);
